@@ -1,0 +1,10 @@
+namespace IxreVio.MobileCore.Core
+{
+    public enum CylinderState
+    {
+        /// <summary>
+        /// The values are explicit so that stored or transmitted numbers keep their meaning.
+        /// </summary>
+        NotOnFile = 0, BarcodeOnFile = 1, ManufacturerCombinationOnFile = 2
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxreVio.MobileCore.Interfaces.Signature
+{
+    public interface IPoint
+    {
+        double GetXPos();
+
+        double GetYPos();
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace IxreVio.MobileCore.Models.Attributes
+{
+	/// <summary>
+	/// Marker attribute with no members; it carries meaning only through reflection.
+	/// </summary>
+	public class CanSaveAttribute : Attribute
+	{
+    }
+}

@@ -1,0 +1,7 @@
+namespace IxreVio.MobileCore.SvgImageService
+{
+    public static class AssemblyInfo
+    {
+        public static void Preserve() { }
+    }
+}

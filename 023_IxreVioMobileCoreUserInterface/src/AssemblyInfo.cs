@@ -1,0 +1,9 @@
+namespace IxreVio.MobileCore.UserInterface
+{
+    public static class AssemblyInfo
+    {
+        public static void Preserve()
+        {
+        }
+    }
+}

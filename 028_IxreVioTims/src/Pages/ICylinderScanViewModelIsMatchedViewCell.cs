@@ -1,0 +1,16 @@
+using System.Diagnostics.CodeAnalysis;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace IxreVio.Tims.Pages
+{
+    [XamlFilePath("Views/CylinderScanViewCell/ICylinderScanViewModelIsMatchedViewCell.xaml")]
+    public partial class ICylinderScanViewModelIsMatchedViewCell : ViewCell
+    {
+        public ICylinderScanViewModelIsMatchedViewCell ()
+        {
+            // Loads the paired XAML layout; without this call the cell has no view.
+            InitializeComponent();
+        }
+    }
+}

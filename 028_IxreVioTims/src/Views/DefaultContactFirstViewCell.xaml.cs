@@ -1,0 +1,20 @@
+using IxreVio.Tims.ViewModels;
+using IxreVio.MobileCore.UserInterface.Common;
+using IxreVio.MobileCore.UserInterface.XamlConverters;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace IxreVio.Tims.Views
+{
+    [XamlFilePath("Views/DefaultContactFirstViewCell.xaml")]
+    public partial class DefaultContactFirstViewCell
+        : ViewCell
+    {
+        public DefaultContactFirstViewCell()
+        {
+            // Builds the cell from its XAML; the named converters must exist in enclosing or
+            // application resources.
+            InitializeComponent();
+        }
+    }
+}

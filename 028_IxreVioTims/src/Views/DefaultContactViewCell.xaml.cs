@@ -1,0 +1,16 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace IxreVio.Tims.Views
+{
+    [XamlFilePath("Views/DefaultContactViewCell.xaml")]
+    public partial class DefaultContactViewCell : ViewCell
+    {
+        public DefaultContactViewCell()
+        {
+            // Fails unless the StringToVisibilityConverter resources are defined in application
+            // resources.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using IxreVio.MobileCore.Models.Enums;
+using IxreVio.Tims.ViewModels;
+
+namespace IxreVio.Tims.Views
+{
+	/// <summary>
+	/// Lot-tracked cylinder line; rebuilds only the tracking lists affected by each update.
+	/// </summary>
+	public class OrderLineEditViewCylinderLotTracked : OrderLineEditViewCylinder
+	{
+		public OrderLineEditViewCylinderLotTracked(IOrderLineViewModel viewModel) : base(viewModel)
+		{
+		}
+
+		protected override void OnTrackingInformationUpdated(ITrackingInfoViewModel viewModel,
+			TrackingInfoUpdateType updateEventType)
+		{
+			// A lot price change can affect both directions, so both lists are rebuilt.
+			if (updateEventType == TrackingInfoUpdateType.LotPriceUpdated)
+			{
+				BuildTrackingInformationViews(ShipOrReturn.Ship, TrackingInformationContentViews[ShipOrReturn.Ship], false);
+				BuildTrackingInformationViews(ShipOrReturn.Return, TrackingInformationContentViews[ShipOrReturn.Return], false);
+			}
+			else if (updateEventType == TrackingInfoUpdateType.ItemAdded)
+				BuildTrackingInformationViews(viewModel.ShipOrReturn, TrackingInformationContentViews[viewModel.ShipOrReturn], false);
+			else if (updateEventType == TrackingInfoUpdateType.ItemRemoved)
+				BuildTrackingInformationViews(viewModel.ShipOrReturn, TrackingInformationContentViews[viewModel.ShipOrReturn], true);
+		}
+	}
+}

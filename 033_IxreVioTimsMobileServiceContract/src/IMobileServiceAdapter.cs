@@ -1,0 +1,69 @@
+using IxreVio.MobileCore.Core;
+using IxreVio.MobileCore.Interfaces.MobileService;
+using IxreVio.Tims.Models;
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Cylinder = IxreVio.MobileCore.Core.Cylinder;
+using Vendor = IxreVio.MobileCore.Core.Vendor;
+
+namespace IxreVio.Tims.MobileService.Contracts
+{
+    /// <summary>
+    /// Mirrors IMobileServiceV1 member for member, with the same names, parameters and return
+    /// types, so callers need not reference Refit. Keep the two lists in step when an endpoint is
+    /// added or changed.
+    /// </summary>
+    public interface IMobileServiceAdapter : IBaseTimsMobileServiceAdapter
+    {
+        Task<ApiResult<PhysicalInventoryHardgoodDetail>> AddPhysicalInventoryHardgoodDetail(PhysicalInventoryHardgoodDetail detail);
+        Task<ApiResult<Cylinder>> AttachTag(Cylinder cylinder);
+        Task<ApiResult<InventoryLocation>> CreateLocationFromStandard(InventoryLocation inventoryLocation);
+        /// <summary>
+        /// Fill, ReceiveFromVendor, Requalify, ShipToVendor, Transfer and Transition all take a
+        /// whole Cylinder and return only a Guid, not the updated cylinder.
+        /// </summary>
+        Task<ApiResult<Guid>> Fill(Cylinder cylinder);
+        /// <summary>
+        /// LockResource and UnlockResource both take and return a ResourceLock, so the value
+        /// returned by a lock can be passed straight to the matching unlock.
+        /// </summary>
+        Task<ApiResult<ResourceLock>> LockResource(ResourceLock resourceLock);
+        Task<ApiResult<Guid>> ReceiveFromVendor(Cylinder cylinder);
+        /// <summary>
+        /// Takes a Request&lt;T&gt; wrapper rather than a bare model, as RetrieveInventory and
+        /// RetrieveInventoryLocations do.
+        /// </summary>
+        Task<ApiResult<List<ReplenishQuantity>>> ReplenishQuantities(Request<ReplenishQuantity> request);
+        Task<ApiResult<Guid>> Requalify(Cylinder cylinder);
+        Task<ApiResult<ApplicationConfiguration>> RetrieveApplicationConfiguration();
+        Task<ApiResult<List<Branch>>> RetrieveBranches();
+        Task<ApiResult<CustomerPrice>> RetrieveCustomerPrice(CustomerPrice customerPrice);
+        Task<ApiResult<CylinderConfiguration>> RetrieveCylinderConfiguration();
+        Task<ApiResult<List<Inventory>>> RetrieveInventory(Request<Inventory> inventory);
+        Task<ApiResult<List<InventoryLocation>>> RetrieveInventoryLocations(Request<InventoryLocation> inventoryLocations);
+        Task<ApiResult<List<Location>>> RetrieveLocations();
+        Task<ApiResult<NotesConfiguration>> RetrieveNotesConfiguration();
+        Task<ApiResult<OrderConfiguration>> RetrieveOrderConfiguration();
+        /// <summary>
+        /// Returns a single PhysicalInventoryHardgood, while the list call below takes the same
+        /// type and returns many.
+        /// </summary>
+        Task<ApiResult<PhysicalInventoryHardgood>> RetrievePhysicalInventoryHardgoodDetails(PhysicalInventoryHardgood physicalInventoryHardgood);
+        Task<ApiResult<List<PhysicalInventoryHardgood>>> RetrievePhysicalInventoryHardgoodList(PhysicalInventoryHardgood physicalInventoryHardgood);
+        Task<ApiResult<ProspectsConfiguration>> RetrieveProspectsConfiguration();
+        Task<ApiResult<List<Salesperson>>> RetrieveSalespeople();
+        Task<ApiResult<List<Territory>>> RetrieveTerritories();
+        Task<ApiResult<List<Truck>>> RetrieveTrucks();
+        Task<ApiResult<List<Customer>>> SearchCustomers(Customer customer);
+        Task<ApiResult<List<Cylinder>>> SearchCylinders(Cylinder cylinder);
+        Task<ApiResult<List<Inventory>>> SearchInventory(Inventory inventory);
+        Task<ApiResult<List<Vendor>>> SearchVendors(Vendor vendor);
+        Task<ApiResult<Guid>> ShipToVendor(Cylinder cylinder);
+        Task<ApiResult<Guid>> Transfer(Cylinder cylinder);
+        Task<ApiResult<Guid>> Transition(Cylinder cylinder);
+        Task<ApiResult<ResourceLock>> UnlockResource(ResourceLock resourceLock);
+        Task<ApiResult<Cylinder>> UpdateCylinder(Cylinder cylinder);
+        Task<ApiResult<PhysicalInventoryHardgoodDetail>> UpdatePhysicalInventoryHardgoodDetail(PhysicalInventoryHardgoodDetail detail);
+    }
+}

@@ -1,0 +1,23 @@
+namespace IxreVio.Tims.Models
+{
+    /// <summary>
+    /// Features a user can be granted.
+    /// </summary>
+    public enum Authorizations
+    {
+        QuickOrder,
+        AddProspects,
+        CylinderInquiry,
+        Trucks,
+        WarehouseTransfers,
+        AttachTags,
+        VerifyChangeCylinders,
+        FillCylinders,
+        TransferCylinders,
+        TransitionCylinders,
+        RequalifyCylinders,
+        ReceiveFromVendor,
+        ShipToVendor,
+        PhysicalInventory
+    }
+}

@@ -1,0 +1,12 @@
+namespace IxreVio.Tims.Models
+{
+    public enum CategoryColorType
+    {
+        None,
+        Red,
+        Yellow,
+        Blue,
+        Green,
+        Black
+    }
+}

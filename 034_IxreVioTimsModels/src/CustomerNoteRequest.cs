@@ -1,0 +1,15 @@
+using System;
+
+namespace IxreVio.Tims.Models
+{
+    /// <summary>
+	/// Wildcard request info for the CustomerNote Service.
+	/// </summary>
+	public class CustomerNoteRequest
+    {
+        /// <summary>
+        /// Represents a unique Identifier
+        /// </summary>
+        public Guid CustomerId { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace IxreVio.Tims.Models
+{
+    public enum FeeType
+    {
+        None,
+        Order,
+        Rental,
+        Lease
+    }
+}

@@ -1,0 +1,6 @@
+namespace IxreVio.Tims.Models
+{
+    public class ForceRefreshData
+    {
+    }
+}

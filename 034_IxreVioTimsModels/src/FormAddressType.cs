@@ -1,0 +1,8 @@
+namespace IxreVio.Tims.Models
+{
+    public enum FormAddressType
+    {
+        RemitTo = 1,
+        SoldBy
+    }
+}

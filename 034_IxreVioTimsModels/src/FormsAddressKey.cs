@@ -1,0 +1,8 @@
+namespace IxreVio.Tims.Models
+{
+    public enum FormsAddressKey
+    {
+        AddressCode = 1,
+        CustomerBranch
+    }
+}

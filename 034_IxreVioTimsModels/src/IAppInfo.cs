@@ -1,0 +1,7 @@
+namespace IxreVio.Tims.Models
+{
+    public interface IAppInfo
+    {
+        string AppVersion { get; }
+    }
+}

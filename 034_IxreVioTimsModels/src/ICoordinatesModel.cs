@@ -1,0 +1,8 @@
+namespace IxreVio.Tims.Models
+{
+    public interface ICoordinatesModel
+    {
+        decimal? Latitude { get; set; }
+        decimal? Longitude { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxreVio.Tims.Models
+{
+    public enum InteractionType
+    {
+        PhoneCall,
+        Email,
+        SiteVisit
+    }
+}

@@ -1,0 +1,7 @@
+namespace IxreVio.Tims.Models
+{
+    public class InventoryDetailPageModel
+    {
+        public Inventory InventoryItem { get; set; }
+	}
+}

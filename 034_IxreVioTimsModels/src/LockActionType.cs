@@ -1,0 +1,8 @@
+namespace IxreVio.Tims.Models
+{
+    public enum LockActionType
+    {
+        Lock,
+        Unlock
+    }
+}

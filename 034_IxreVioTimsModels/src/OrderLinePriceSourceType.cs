@@ -1,0 +1,18 @@
+using IxreVio.MobileCore.Models.Attributes;
+
+namespace IxreVio.Tims.Models
+{
+    public enum OrderLinePriceSourceType
+    {
+        [DescriptionAttribute("Location")]
+        Location,
+        [DescriptionAttribute("History")]
+        History,
+        [DescriptionAttribute("Manual")]
+        Manual,
+        [DescriptionAttribute("Per Cubic Feet")]
+        PerCf,
+        [DescriptionAttribute("Gross Margin")]
+        GrossMargin
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxreVio.Tims.Models
+{
+    public enum PickupReasonType
+    {
+        NotApplicable,
+        Stop,
+        Required
+    }
+}

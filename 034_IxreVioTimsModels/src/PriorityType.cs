@@ -1,0 +1,9 @@
+namespace IxreVio.Tims.Models
+{
+    public enum PriorityType
+    {
+        Low,
+        Medium,
+        High
+    }
+}

@@ -1,0 +1,8 @@
+namespace IxreVio.Tims.Models
+{
+    public enum RebateContractType
+    {
+        Item = 3,
+        Future = 7
+    }
+}

@@ -1,0 +1,12 @@
+namespace IxreVio.Tims.Models
+{
+    /// <summary>
+    /// How often data is refreshed.
+    /// </summary>
+    public enum RefreshStrategy
+    {
+        Daily,
+        TwoHours,
+        Hourly
+    }
+}

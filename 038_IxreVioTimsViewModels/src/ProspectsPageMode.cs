@@ -1,0 +1,8 @@
+namespace IxreVio.Tims.ViewModels
+{
+	public enum ProspectsPageMode
+	{
+		MyProspects,
+		AllProspects
+	}
+}
