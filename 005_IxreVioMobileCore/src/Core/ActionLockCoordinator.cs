@@ -20,7 +20,7 @@ namespace IxreVio.MobileCore.Core
 		/// lockAction set, the check and the lock happen as one step, so two callers cannot both
 		/// pass.
 		/// </summary>
-		public static bool CanActionExecute(string actionName, bool lockAction)
+		public static bool CanActionExecute(string actionName, bool lockAction = true)
 		{
 			lock (mPadlock)
 			{

@@ -25,9 +25,7 @@ namespace IxreVio.MobileCore.Core
             }
             else if (jToken.Type == JTokenType.Float)
             {
-                // Convert.ToInt32 on a string parses integers only, so a text like "2.5" throws a
-                // FormatException here.
-                returnValue = Convert.ToInt32(jToken.ToString());
+                returnValue = (int)jToken.ToObject<double>();
             }
             else if (jToken.Type == JTokenType.Null && objectType == typeof(int?))
             {

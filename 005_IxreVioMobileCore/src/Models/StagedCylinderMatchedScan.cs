@@ -29,7 +29,7 @@ namespace IxreVio.MobileCore.Models
 		{
 			Cylinder = cylinder;
 			// A new scan from a barcode starts in the Matched state.
-			mType = (int)CylinderState.Matched;
+			mType = (int)StagedCylinderScanStateType.Matched;
         }
 		#endregion
 

@@ -38,7 +38,7 @@ namespace IxreVio.MobileCore.Models
 		/// <summary>
 		/// True only while Type holds MatchInProgress.
 		/// </summary>
-		public override bool IsMatchInProgress => Type == (int)CylinderState.MatchInProgress;
+		public override bool IsMatchInProgress => Type == (int)StagedCylinderScanStateType.InProgress;
 		#endregion
 	}
 }
