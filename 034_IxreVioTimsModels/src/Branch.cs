@@ -1,5 +1,4 @@
 using IxreVio.MobileCore.Models;
-using IxreVio.MobileCore.Models.Abstractions;
 
 namespace IxreVio.Tims.Models
 {

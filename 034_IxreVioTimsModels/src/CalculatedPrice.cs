@@ -1,5 +1,4 @@
 using IxreVio.MobileCore.Models;
-using IxreVio.MobileCore.Core.Enums;
 
 namespace IxreVio.Tims.Models
 {

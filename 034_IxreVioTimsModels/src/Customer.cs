@@ -1,8 +1,5 @@
-using IxreVio.MobileCore.App;
-using IxreVio.MobileCore.Core.Enums;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Models.Enums;
-using IxreVio.Tims.Models.Enums;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

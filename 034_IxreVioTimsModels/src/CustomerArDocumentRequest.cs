@@ -27,7 +27,7 @@ namespace IxreVio.Tims.Models
         /// <param name="customerId"></param>
         /// <param name="pageNumber"></param>
         /// <param name="pageSize"></param>
-        public CustomerArDocumentRequest(Guid customerId, int? pageNumber, int? pageSize) : base(pageNumber, pageSize)
+        public CustomerArDocumentRequest(Guid customerId, int? pageNumber = null, int? pageSize = null) : base(pageNumber, pageSize)
         {
             // Pagination state is keyed by the customer's Guid string, so each customer keeps its
             // own paging info. Two requests for the same customer share that key, even if their

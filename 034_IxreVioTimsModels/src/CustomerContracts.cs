@@ -2,9 +2,7 @@ using System;
 
 using Newtonsoft.Json;
 
-using IxreVio.MobileCore.Core.Services;
 using IxreVio.MobileCore.Models;
-using IxreVio.Tims.Models.Enums;
 
 namespace IxreVio.Tims.Models
 {

@@ -60,7 +60,7 @@ namespace IxreVio.Tims.Models
         /// <summary>
         /// Static overload for phone numbers that do not come from a Customer.
         /// </summary>
-        public static string GetFormattedPhoneNumber(string phone)
+        public static string GetFormattedPhoneNumber(this string phone)
         {
             return _FormatPhoneNumber(phone);
         }

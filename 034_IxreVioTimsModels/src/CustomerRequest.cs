@@ -1,5 +1,4 @@
 using IxreVio.MobileCore.Models.Enums;
-using IxreVio.Tims.Models.Enums;
 using System;
 
 namespace IxreVio.Tims.Models

@@ -17,7 +17,7 @@ namespace IxreVio.Tims.Models
             string formattedRentalMethod = string.Empty;
             // Each case returns the same text as the value's ToString, so a new enum member shows
             // as empty until a case is added for it.
-            switch (cylinderCurrent.RentalMethod)
+            switch ((RentalMethodTypes)cylinderCurrent.RentalMethod)
             {
                 case RentalMethodTypes.NotApplicable:
                     formattedRentalMethod = RentalMethodTypes.NotApplicable.ToString();

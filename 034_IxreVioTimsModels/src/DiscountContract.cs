@@ -1,4 +1,3 @@
-using IxreVio.MobileCore.Core.Services;
 using System;
 
 namespace IxreVio.Tims.Models

@@ -29,17 +29,17 @@ namespace IxreVio.Tims.Models
         }
 
         /// <summary>
-        /// Sort weight for order lines: Cylinder is 1, CylinderNew is 2, and every other type is 0.
+        /// Sort weight for order lines: Gas is 1, Rental is 2, and every other type is 0.
         /// </summary>
         public static int ItemTypeToOrderLineSortDirection(this ItemType type)
         {
             int itemType = 0;
             switch (type)
             {
-                case ItemType.Cylinder:
+                case ItemType.Gas:
                     itemType = 1;
                     break;
-                case ItemType.CylinderNew:
+                case ItemType.Rental:
                     itemType = 2;
                     break;
             }

@@ -67,7 +67,7 @@ namespace IxreVio.Tims.Models
         /// The flag only changes the title and the wording, to separate the verify field from the
         /// main serial number field.
         /// </summary>
-        public static ErrorInfo ToInvalidMfgSerialNumber(string manufacturerSerialNumber, bool isVerifyMfg)
+        public static ErrorInfo ToInvalidMfgSerialNumber(string manufacturerSerialNumber, bool isVerifyMfg = false)
         {
             return isVerifyMfg ? new ErrorInfo("Verify MFG Serial Number Validation", string.IsNullOrWhiteSpace(manufacturerSerialNumber) ? "Non-blank value required" : "Invalid Verify MFG Serial Number") : new ErrorInfo("MFG Serial Number Validation", string.IsNullOrWhiteSpace(manufacturerSerialNumber) ? "Non-blank value required" : "Invalid MFG Serial Number");
         }

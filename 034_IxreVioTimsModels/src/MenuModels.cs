@@ -71,7 +71,7 @@ namespace IxreVio.Tims.Models
                 }
             },
             {
-                ApplicationModeGroupType.UserInformation, new ApplicationModeGroup(ApplicationModeGroupType.UserInformation, new List<ApplicationModeType> {
+                ApplicationModeGroupType.Settings, new ApplicationModeGroup(ApplicationModeGroupType.Settings, new List<ApplicationModeType> {
                     ApplicationModeType.Settings
                 }) {
                     // Hidden from the menu but always authorized, so Settings can be reached by

@@ -18,7 +18,7 @@ namespace IxreVio.Tims.Models
 		/// Only the first location of each item is merged, so both items must have at least one
 		/// location or indexing throws.
 		/// </summary>
-		public static void MergeInventoryItemTrackingInformation(Inventory toItemitem, Inventory fromItemitem)
+		public static void MergeInventoryItemTrackingInformation(this Inventory toItemitem, Inventory fromItemitem)
 		{
 			var toItemLocation = toItemitem.Locations[0];
 			var fromItemLocation = fromItemitem.Locations[0];
@@ -72,7 +72,7 @@ namespace IxreVio.Tims.Models
 		/// Copies item fields onto an existing cylinder; CylinderVolume and SpecialFactor both take
 		/// the item's SpecialFactor.
 		/// </summary>
-		public static void TranslateInventoryItemToCylinder(Inventory item, Cylinder cylinder)
+		public static void TranslateInventoryItemToCylinder(this Inventory item, Cylinder cylinder)
 		{
 			cylinder.CylinderVolume = item.SpecialFactor;
 			cylinder.DecimalsInVolume = item.DecimalsInVolume;
@@ -140,7 +140,7 @@ namespace IxreVio.Tims.Models
 		/// Builds a new order line marked Added with a fresh id, taking location data from the
 		/// item's first location when it has one.
 		/// </summary>
-		public static OrderLine TranslateInventoryItemToOrderLine(Inventory item)
+		public static OrderLine TranslateInventoryItemToOrderLine(this Inventory item)
 		{
 			var location = item.Locations.HasData() ? item.Locations[0] : null;
 
@@ -158,7 +158,7 @@ namespace IxreVio.Tims.Models
 				Item = item,
 				ItemType = item.ItemType,
 				OrderLineId = Guid.NewGuid(),
-				OrderLineState = ObjectStateType.Added,
+				OrderLineState = ObjectStateType.New,
 				Part = item.Part.NullTrim(),
 				PrintShipsReturns = item.DoPrintShipsAndReturns,
 				SpecialFactor = item.SpecialFactor,
@@ -204,7 +204,7 @@ namespace IxreVio.Tims.Models
 			else
 				line.Quantity = defaultQuantity;
 
-			if (item.ItemType == ItemType.Product)
+			if (item.ItemType == ItemType.Gas)
 			{
 				if (line.PrintShipsReturns)
 				{
@@ -235,7 +235,7 @@ namespace IxreVio.Tims.Models
 		/// Applies a chosen location and order quantity to an existing line; the TryGetPrice result
 		/// is not used here.
 		/// </summary>
-		public static void TranslateInventoryLocationToOrderLine(InventoryLocation location, OrderLine line, decimal orderQuantity)
+		public static void TranslateInventoryLocationToOrderLine(this InventoryLocation location, OrderLine line, decimal orderQuantity)
 		{
 			location.TryGetPrice(orderQuantity, line.UnitOfMeasure);
 
@@ -332,7 +332,7 @@ namespace IxreVio.Tims.Models
         /// <summary>
         /// Maps a shipped gas serial onto a new cylinder keyed by its barcode.
         /// </summary>
-        public static Cylinder TranslateOrderLineGasSerialNumberToCylinder(OrderLineGasSerialNumber gasSerialNumber)
+        public static Cylinder TranslateOrderLineGasSerialNumberToCylinder(this OrderLineGasSerialNumber gasSerialNumber)
         {
             return new Cylinder
             {
@@ -399,7 +399,7 @@ namespace IxreVio.Tims.Models
 		/// Builds an item for counting with one location holding the bin and location code; the
 		/// units array is shared, not copied.
 		/// </summary>
-		public static Inventory TranslateToInventory(PhysicalInventoryHardgoodDetail physicalInventoryHardgoodDetail)
+		public static Inventory TranslateToInventory(this PhysicalInventoryHardgoodDetail physicalInventoryHardgoodDetail)
 		{
 			return new Inventory
 			{
@@ -518,7 +518,7 @@ namespace IxreVio.Tims.Models
 				ItemType = truckOrderLine.ItemType,
 				Location = truckOrderLine.Location,
 				OrderLineId = Guid.NewGuid(),
-				OrderLineState = ObjectStateType.Added,
+				OrderLineState = ObjectStateType.New,
 				Part = truckOrderLine.Part,
 				PrintShipsReturns = truckOrderLine.PrintShipReturns,
 				Supplier = truckOrderLine.Supplier.NullTrim(),

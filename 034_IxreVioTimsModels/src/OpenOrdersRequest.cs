@@ -9,8 +9,8 @@ namespace IxreVio.Tims.Models
     public class OpenOrdersRequest : BasePaginatedServiceRequest
     {
         public OpenOrdersRequest(Guid customerId,
-                                 int? pageNumber,
-                                 int? pageSize)
+                                 int? pageNumber = null,
+                                 int? pageSize = null)
             : base(pageNumber, pageSize)
         {
             // Keys locally kept paging state by customer, so each customer pages independently.

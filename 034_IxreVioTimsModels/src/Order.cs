@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using IxreVio.MobileCore.Models;
-using IxreVio.MobileCore.Models.Abstractions;
 using IxreVio.MobileCore.Models.Enums;
 using IxreVio.MobileCore.Models.Extensions;
 using IxreVio.MobileCore.Models.Order;

@@ -4,7 +4,7 @@ using IxreVio.MobileCore.Models.Enums;
 using System;
 using System.Collections.Generic;
 using IxreVio.MobileCore.Models;
-using static IxreVio.MobileCore.Models.PickingTicket;
+using IxreVio.MobileCore.Models.PickingTicket;
 
 namespace IxreVio.Tims.Models
 {

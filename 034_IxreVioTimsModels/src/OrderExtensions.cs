@@ -52,7 +52,7 @@ namespace IxreVio.Tims.Models
 		{
 			return (line.OrderLineState == ObjectStateType.New || !line.GasSerialNumbers.HasData() ||
 					line.GasSerialNumbers.HasData() &&
-					line.GasSerialNumbers.All(serial => serial.StateType != ObjectStateType.Retrieve)) &&
+					line.GasSerialNumbers.All(serial => serial.StateType != ObjectStateType.Existing)) &&
 					isCustomerOwnedActivated;
 		}
 
@@ -102,7 +102,7 @@ namespace IxreVio.Tims.Models
 		public static IEnumerable<OrderComment> GetAllComments(this Order @this)
 		{
 			Func<OrderComment, bool> validateComment = comment =>
-						comment.OrderCommentState != OrderCommentState.Cancelled && comment.CommentType.IsForTia();
+						comment.OrderCommentState != OrderCommentState.Deleted && comment.CommentType.IsForTia();
 
 			var commentsToBeSent = new List<OrderComment>();
 
@@ -132,7 +132,7 @@ namespace IxreVio.Tims.Models
 			if (assemblyLine.AssemblyType == AssemblyType.Kit)
 			{
 				var tieLine = assemblyLine.LineNumber;
-				foreach (var line in order.CurrentOrderLines().Where(line => line.AssemblyType == AssemblyType.Tie && line.ComponentTieLine.Matches(tieLine)))
+				foreach (var line in order.CurrentOrderLines().Where(line => line.AssemblyType == AssemblyType.Component && line.ComponentTieLine.Matches(tieLine)))
 				{
 					result.Add(line);
 				}
@@ -161,7 +161,7 @@ namespace IxreVio.Tims.Models
 		public static string GetNextComponentLineNumber(this Order order)
 		{
 			var nextLineNumber = "A01";
-			var orderLines = (from orderLine in order.OrderLines where orderLine.AssemblyType == AssemblyType.Tie orderby orderLine.LineNumber select orderLine).ToArray();
+			var orderLines = (from orderLine in order.OrderLines where orderLine.AssemblyType == AssemblyType.Component orderby orderLine.LineNumber select orderLine).ToArray();
 			if (orderLines.Any())
 			{
 				nextLineNumber = IncrementComponentLineNumber(orderLines.Last().LineNumber.NullTrim());
@@ -193,7 +193,7 @@ namespace IxreVio.Tims.Models
 			return
 				GetNextLineNumber(
 						order.OrderLines
-							.Where(line => line.AssemblyType != AssemblyType.Tie)
+							.Where(line => line.AssemblyType != AssemblyType.Component)
 							.Max(cmt => cmt.LineNumber));
 		}
 

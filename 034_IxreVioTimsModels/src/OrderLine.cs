@@ -152,6 +152,8 @@ namespace IxreVio.Tims.Models
 
         public decimal QuantityOnHand { get; set; }
 
+        public decimal QuantityReturned { get; set; }
+
         public decimal RetailPrice { get; set; }
 
         public int SequenceNumber { get; set; }

@@ -1,5 +1,3 @@
-using IxreVio.MobileCore.Core.Services;
-using IxreVio.Tims.Models.Enums;
 using System;
 
 namespace IxreVio.Tims.Models

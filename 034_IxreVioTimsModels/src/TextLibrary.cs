@@ -120,10 +120,22 @@ namespace IxreVio.Tims.Models
         }
 
         /// <summary>
+        /// Keys of GetAttachTagActionSheetItems(true): distributor, customer and vendor tag, then
+        /// Discard.
+        /// </summary>
+        public static class AttachTagActionSheetKeys
+        {
+            public const int AssignNewTag = 1;
+            public const int AssignSwapTag = 2;
+            public const int EnterHistoricalFill = 3;
+            public const int Discard = 4;
+        }
+
+        /// <summary>
         /// Keys are consecutive and start at 1, and Discard always takes the last key: 3 without
         /// the vendor option, 4 with it.
         /// </summary>
-        public static Dictionary<int, string> GetAttachTagActionSheetItems(bool includeVendor)
+        public static Dictionary<int, string> GetAttachTagActionSheetItems(bool includeVendor = false)
         {
             var items = new Dictionary<int, string>
             {

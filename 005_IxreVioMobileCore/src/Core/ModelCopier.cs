@@ -8,7 +8,7 @@ namespace IxreVio.MobileCore.Core
     /// </summary>
     public static class ModelCopier
     {
-        public static T Copy<T>(T source) where T : class
+        public static T Copy<T>(this T source) where T : class
         {
             return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(source, Formatting.None,
                 new JsonSerializerSettings { DefaultValueHandling = DefaultValueHandling.Ignore }));
