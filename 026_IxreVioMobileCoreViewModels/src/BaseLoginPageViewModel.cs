@@ -185,7 +185,7 @@ namespace IxreVio.MobileCore.ViewModels
         public virtual async Task ExecuteCancelButtonAction()
         {
             // Asks for confirmation first; the password popup opens only if the user accepts.
-            DialogManager.Show(DialogQuestion.ToResetApp(() => { TogglePopup.Invoke(PopupType.ResetApp, showPopup: true); }));
+            DialogManager.Show(DialogQuestion.ToResetApp(() => { TogglePopup.Invoke(PopupType.ResetPassword, true); }));
         }
         public abstract string ImageFilename { get; }
         public abstract string ImageFilenameSmall { get; }

@@ -222,7 +222,7 @@ namespace IxreVio.MobileCore.ViewModels
 
         #region Interface Methods
 
-        public string BuildActionUri(string actionName)
+        public string BuildActionUri([System.Runtime.CompilerServices.CallerMemberName] string actionName = null)
         {
             // Action URIs are "<name>/<action>", for example "OrderPageViewModel/BackCommand".
             // Overriding GetName changes every lock key this view model uses.
@@ -314,7 +314,7 @@ namespace IxreVio.MobileCore.ViewModels
                 ButtonAcceptText = "OK",
                 Title = "Session Expired",
                 Message = "Your session has expired. For security and verification purposes please enter your TIMS login information again.",
-                AcceptAction = () => forwardNavigationAction(DestinationMappings.Login, LoginReasonType.MobileSessionExpired)
+                AcceptAction = () => forwardNavigationAction(DestinationMappings.LoginPage, LoginReasonType.NotAuthorized)
             });
         }
 
@@ -327,7 +327,7 @@ namespace IxreVio.MobileCore.ViewModels
 
         public virtual void OnAuthorizationMessage()
         {
-            Navigate(new NavigationRequest { Action = NavigationAction.ConfirmSessionTokenForForm, Data = GetViewModelKey() });
+            Navigate(new NavigationRequest { Action = NavigationAction.ForwardToLogin, Data = GetViewModelKey() });
         }
 
         public virtual void OnPageAppearing()
@@ -438,14 +438,14 @@ namespace IxreVio.MobileCore.ViewModels
         protected void NavigateForwardRemoveFromStack(DestinationMappings destination, object data = null)
         {
             ThreadCoordinator.BeginInvokeOnMainThread(() => 
-            {mNavigationAction(new NavigationRequest { Action = NavigationAction.ForwardRemoveFromNavigationStack, Destination = destination, Data = data });}
+            {mNavigationAction(new NavigationRequest { Action = NavigationAction.ForwardAndRemoveFromStack, Destination = destination, Data = data });}
                 );
         }
 
         protected void NavigateForwardRemoveMultiplePagesFromStack(DestinationMappings destination, int numberOfPagesToRemove, object data = null)
         {
             ThreadCoordinator.BeginInvokeOnMainThread(() =>
-            {mNavigationAction(new NavigationRequest { Action = NavigationAction.ForwardRemoveFromNavigationStack, Destination = destination, Data = data , NumberOfPagesToRemove = numberOfPagesToRemove});});
+            {mNavigationAction(new NavigationRequest { Action = NavigationAction.ForwardAndRemoveFromStack, Destination = destination, Data = data , NumberOfPagesToRemove = numberOfPagesToRemove});});
         }
 
         protected void SendMessageOnUiThread<TMessage>(TMessage message)
@@ -484,13 +484,13 @@ namespace IxreVio.MobileCore.ViewModels
 
         protected bool TryHandleAuthorizationFailure(ErrorCode errorCode, Action<DestinationMappings, object> forwardNavigationAction)
         {
-            if (errorCode == ErrorCode.NotAuthorized)
+            if (errorCode == ErrorCode.AuthorizationFailure)
             {
                 HandleAuthorizationFailure(forwardNavigationAction);
             }
 
             // True only for NotAuthorized. Every other code is left to the caller.
-            return errorCode == ErrorCode.NotAuthorized;
+            return errorCode == ErrorCode.AuthorizationFailure;
         }
 
         protected bool TryHandleFailure<TType>(Result<TType> result, string title) where TType : class

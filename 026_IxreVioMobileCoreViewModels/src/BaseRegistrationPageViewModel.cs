@@ -222,7 +222,7 @@ namespace IxreVio.MobileCore.ViewModels
 
 		private async void _SetPhoneNumberAndPhoneName()
 		{
-			var canAccess = await PermissionCoordinator.CheckPermissionAndRequest(Permissions.ReadPhoneState).ConfigureAwait(false);
+			var canAccess = await PermissionCoordinator.CheckPermissionAndRequest(Permissions.Phone).ConfigureAwait(false);
 
 			if (canAccess)
 			{

@@ -73,9 +73,9 @@ namespace IxreVio.MobileCore.ViewModels
 							Title = "Scanner Type",
 							Prompts = new List<string>
 							{
-								BarcodeScannerType.Native.ToDescription(),
-								BarcodeScannerType.Bluetooth.ToDescription(),
-								BarcodeScannerType.OtgTrigger.ToDescription()
+								BarcodeScannerType.Laser.ToDescription(),
+								BarcodeScannerType.Industrial1D.ToDescription(),
+								BarcodeScannerType.Retail1D.ToDescription()
 							},
 							SelectedAction = selectedAction =>
 							{
@@ -141,14 +141,14 @@ namespace IxreVio.MobileCore.ViewModels
 
 				switch (ScannerType)
 				{
-					case BarcodeScannerType.Bluetooth:
-						scannerTypeAsString = BarcodeScannerType.Bluetooth.ToDescription();
+					case BarcodeScannerType.Industrial1D:
+						scannerTypeAsString = BarcodeScannerType.Industrial1D.ToDescription();
 						break;
-					case BarcodeScannerType.Native:
-						scannerTypeAsString = BarcodeScannerType.Native.ToDescription();
+					case BarcodeScannerType.Laser:
+						scannerTypeAsString = BarcodeScannerType.Laser.ToDescription();
 						break;
-					case BarcodeScannerType.OtgTrigger:
-						scannerTypeAsString = BarcodeScannerType.OtgTrigger.ToDescription();
+					case BarcodeScannerType.Retail1D:
+						scannerTypeAsString = BarcodeScannerType.Retail1D.ToDescription();
 						break;
 				}
 

@@ -101,7 +101,7 @@ namespace IxreVio.MobileCore.ViewModels
 				// Latitude and Longitude are read with .Value; a null throws and is caught below,
 				// so no map opens.
 				Device.OpenUri(new Uri(ViewModelMapHelper.GetMapUri(
-					new GeolocationPosition(cylinder.Latitude.Value, cylinder.Longitude.Value),
+					new GeolocationPosition((double)cylinder.Latitude.Value, (double)cylinder.Longitude.Value),
 					cylinder.Barcode)));
 			}
 			catch (Exception)

@@ -120,7 +120,7 @@ namespace IxreVio.MobileCore.ViewModels
             {
                 // Cms-sourced cylinders show where the change came from instead of the source type
                 // itself.
-                return Cylinder.CylinderSourceType == CylinderSourceType.Cms ?
+                return Cylinder.CylinderSourceType == CylinderSourceType.CylinderMaintenanceProgram ?
                         Cylinder.ChangeSource.ToDescription() :
                         Cylinder.CylinderSourceType.ToDescription();
             }
@@ -286,7 +286,7 @@ namespace IxreVio.MobileCore.ViewModels
             // A vendor is shown only for filled cylinders. Current records take the name from the
             // shipping last name, history records from the owner last name, and without a vendor
             // number only that name is shown.
-            if (Cylinder.CylinderStatus == Models.Enums.CylinderStatusType.Filled)
+            if (Cylinder.CylinderStatus == Models.Enums.CylinderStatusType.FilledInventory)
             {
                 if (IsHistory == 0)
                 {

@@ -195,7 +195,7 @@ namespace IxreVio.MobileCore.ViewModels
                             this.DialogManager.Show(new DialogActionSheet
                             {
                                 Title = "Search Mode",
-                                Prompts = new List<string> { CylinderSearchModeType.SearchByTagId.ToDescription(), CylinderSearchModeType.SearchByMfgSerialNumber.ToDescription() },
+                                Prompts = new List<string> { CylinderSearchModeType.TagId.ToDescription(), CylinderSearchModeType.MfgSerialNumber.ToDescription() },
                                 SelectedAction = selectedAction => this.ThreadCoordinator.BeginInvokeOnMainThread(() =>
                                 {
                                     this.ToggleGridSelectedIndex = selectedAction;
@@ -387,7 +387,7 @@ namespace IxreVio.MobileCore.ViewModels
             get
             {
                 return this.mScanViewModels.Any(scan => scan.ShipOrReturn == ShipOrReturn.Return
-                    && !scan.CanBeSaved && scan.StateType != StagedCylinderScanStateType.TagIDCreateNewNotPresent);
+                    && !scan.CanBeSaved && scan.StateType != StagedCylinderScanStateType.InProgress);
             }
         }
 
@@ -427,7 +427,7 @@ namespace IxreVio.MobileCore.ViewModels
                                 // again.
                                 bool dupesOverriden = this.mDuplicatesExistState == CylinderStagingDuplicatesExistType.DuplicatesResolved;
                                 this._CheckForDuplicates();
-                                if (this.mDuplicatesExistState == CylinderStagingDuplicatesExistType.DuplicatesPresent)
+                                if (this.mDuplicatesExistState == CylinderStagingDuplicatesExistType.DuplicatesExist)
                                 {
                                     this.DialogManager.Show(new DialogMessage
                                     {
@@ -521,7 +521,7 @@ namespace IxreVio.MobileCore.ViewModels
                             // A scanned exchange quantity is accepted only while the exchange icon
                             // is showing and the search is by serial number.
                             int? exchangeQty = this.FilterText.ToCylinderExchangeQuantity();
-                            if (exchangeQty != null && this.ShowRightNavBarIcon && this.SearchMode == CylinderSearchModeType.SearchByMfgSerialNumber)
+                            if (exchangeQty != null && this.ShowRightNavBarIcon && this.SearchMode == CylinderSearchModeType.MfgSerialNumber)
                             {
                                 this.mExchangeQuantity = exchangeQty.Value.ToString();
                                 this.HandleExchangeQuantity();
@@ -534,16 +534,16 @@ namespace IxreVio.MobileCore.ViewModels
                             {
                                 var unmatchedScan = new StagedCylinderUnmatchedScan(this.FilterText)
                                 {
-                                    Type = (int)StagedCylinderScanStateType.TagIDQuantity,
+                                    Type = (int)StagedCylinderScanStateType.TagIDNotAllowed,
                                     Index = this.mScanCounter++,
                                     ShipOrReturn = this.mPageMode,
-                                    IsScanMfgSerialNumber = this.SearchMode == CylinderSearchModeType.SearchByMfgSerialNumber,
+                                    IsScanMfgSerialNumber = this.SearchMode == CylinderSearchModeType.MfgSerialNumber,
                                 };
                                 this.AddUpdateScanViewModel(unmatchedScan);
                                 return;
                             }
 
-                            ValidationViolation validation = (this.SearchMode == CylinderSearchModeType.SearchByTagId
+                            ValidationViolation validation = (this.SearchMode == CylinderSearchModeType.TagId
                                                               ? CylinderStagingValidator.IsTagIdValidLength(this.FilterText, this.mCylinderStagingValidatorConfiguration.TagFormat)
                                                               : CylinderStagingValidator.IsMfgSerialNumberValidLength(this.FilterText));
 
@@ -565,10 +565,10 @@ namespace IxreVio.MobileCore.ViewModels
                             {
                                 var unmatchedScan = new StagedCylinderUnmatchedScan(this.FilterText)
                                 {
-                                    Type = (int)StagedCylinderScanStateType.TagIDInvalidStyle,
+                                    Type = (int)StagedCylinderScanStateType.TagIDInvalidLength,
                                     Index = this.mScanCounter++,
                                     ShipOrReturn = this.mPageMode,
-                                    IsScanMfgSerialNumber = this.SearchMode == CylinderSearchModeType.SearchByMfgSerialNumber,
+                                    IsScanMfgSerialNumber = this.SearchMode == CylinderSearchModeType.MfgSerialNumber,
                                     MatchType = validation.ViolationMessage
                                 };
                                 this.AddUpdateScanViewModel(unmatchedScan);
@@ -630,7 +630,7 @@ namespace IxreVio.MobileCore.ViewModels
             get
             {
                 return this.mScanViewModels.Any(scan => scan.ShipOrReturn == ShipOrReturn.Ship && !scan.CanBeSaved
-                    && scan.StateType != StagedCylinderScanStateType.TagIDCreateNewNotPresent);
+                    && scan.StateType != StagedCylinderScanStateType.InProgress);
             }
         }
 
@@ -695,8 +695,8 @@ namespace IxreVio.MobileCore.ViewModels
                 Set(ref this.mToggleGridSelectedIndex, value);
                 // Index 0 is tag ID. Every other index is serial number.
                 this.SearchMode = (value == 0
-                                   ? CylinderSearchModeType.SearchByTagId
-                                   : CylinderSearchModeType.SearchByMfgSerialNumber);
+                                   ? CylinderSearchModeType.TagId
+                                   : CylinderSearchModeType.MfgSerialNumber);
             }
         }
 
@@ -756,7 +756,7 @@ namespace IxreVio.MobileCore.ViewModels
             this.mExchangeQuantity = null;
             this.RaisePropertyChanged(() => this.ExchangeQuantity);
             this.mIsExchangeQtyPopup = true;
-            this.TogglePopup(PopupType.ExchangeQuantity, true);
+            this.TogglePopup(PopupType.ExchangeQtyPopup, true);
             return Task.FromResult(true);
         }
 
@@ -793,8 +793,8 @@ namespace IxreVio.MobileCore.ViewModels
                 {
                     this.mSavedViewModel.Scan = new StagedCylinderMatchedScan(cylinder.Barcode, cylinder)
                     {
-                        Type = (scanViewModel.ShipOrReturn == this.mPageMode ? (this.mPageMode == ShipOrReturn.Return ? (int)StagedCylinderScanStateType.TagIDDuplicateReturnMfgSerialMatch : (int)StagedCylinderScanStateType.TagIDDuplicateMfgSerialMatch)
-                            : (this.mPageMode == ShipOrReturn.Return ? (int)StagedCylinderScanStateType.TagIDMatchingMFGSerialReturn : (int)StagedCylinderScanStateType.TagIDMatchingMFGSerial)),
+                        Type = (scanViewModel.ShipOrReturn == this.mPageMode ? (this.mPageMode == ShipOrReturn.Return ? (int)StagedCylinderScanStateType.AlreadyStagedAsReturnError : (int)StagedCylinderScanStateType.AlreadyStagedAsShipError)
+                            : (this.mPageMode == ShipOrReturn.Return ? (int)StagedCylinderScanStateType.AlreadyStagedAsShip : (int)StagedCylinderScanStateType.AlreadyStagedAsReturn)),
                         Index = this.mSavedViewModel.Index,
                         ShipOrReturn = this.mPageMode,
                         IsScanMfgSerialNumber = true,
@@ -802,7 +802,7 @@ namespace IxreVio.MobileCore.ViewModels
                     this.AddUpdateScanViewModel(this.mSavedViewModel.Scan);
                     return;
                 }
-                cylinder.TaggedType = TaggedType.TagIDScannedFromCylinderList;
+                cylinder.TaggedType = TaggedType.TaggedInCylmas;
                 var result = new Result<List<Cylinder>>
                 {
                     Success = true,
@@ -814,7 +814,7 @@ namespace IxreVio.MobileCore.ViewModels
 
                 var scan = new StagedCylinderUnmatchedScan(this.mSavedViewModel.Scan, cylinder)
                 {
-                    Type = (int)StagedCylinderScanStateType.TagIDCreateNewNotPresent,
+                    Type = (int)StagedCylinderScanStateType.InProgress,
                     Barcode = cylinder.Barcode,
                     Index = this.mSavedViewModel.Index
                 };
@@ -850,7 +850,7 @@ namespace IxreVio.MobileCore.ViewModels
                 StagedCylinderScanStateType stateEnum = (StagedCylinderScanStateType)inventoryScan.Type;
                 // Neutral re-check states make no sound. Any other state that cannot be saved
                 // plays the alarm.
-                if (stateEnum != StagedCylinderScanStateType.TagIDCreateNewNotPresent)
+                if (stateEnum != StagedCylinderScanStateType.InProgress)
                 {
                     if (!stateEnum.CanSave())
                     {
@@ -871,31 +871,31 @@ namespace IxreVio.MobileCore.ViewModels
         {
             if (!searchResult.Success || searchResult.Value == null || searchResult.Value.Count == 0)
             {
-                inventoryScan.Cylinder.TaggedType = TaggedType.TagIDInvalidNotFoundLookup;
+                inventoryScan.Cylinder.TaggedType = TaggedType.Unknown;
                 // A successful search with no rows still counts as not found. Whether that is an
                 // error or only a confirmation depends on RequireCylmasMatch for the scan's
                 // direction.
                 if (searchResult.Success)
                 {
-                    inventoryScan.Cylinder.TaggedType = TaggedType.TagID;
-                    if (this.RequireCylmasMatch(inventoryScan.ShipOrReturn) && searchResult.ErrorCode != ErrorCode.NoSearchResults)
+                    inventoryScan.Cylinder.TaggedType = TaggedType.TaggedNotInCylmas;
+                    if (this.RequireCylmasMatch(inventoryScan.ShipOrReturn) && searchResult.ErrorCode != ErrorCode.NoConnectivity)
                     {
-                        inventoryScan.Type = (int)StagedCylinderScanStateType.TagIDStagedNotFound;
+                        inventoryScan.Type = (int)StagedCylinderScanStateType.TagIDNotFoundRequired;
                     }
                     else
                     {
-                        inventoryScan.Type = (int)StagedCylinderScanStateType.TagIDStagedNotFoundConfirmDialog;
+                        inventoryScan.Type = (int)StagedCylinderScanStateType.NotFound;
                     }
                 }
                 else
                 {
-                    // MultipleCylinderSearchResults is mapped to AuthFailure here. That state is
-                    // the one that offers login and search-again actions.
-                    if (searchResult.ErrorCode == ErrorCode.NoSearchResults) inventoryScan.Type = (int)StagedCylinderScanStateType.TagIDInvalidNotFound;
-                    else if (searchResult.ErrorCode == ErrorCode.MultipleCylinderSearchResults) inventoryScan.Type = (int)StagedCylinderScanStateType.AuthFailure;
+                    // An authorization failure gets the state that offers login and search-again
+                    // actions.
+                    if (searchResult.ErrorCode == ErrorCode.NoConnectivity) inventoryScan.Type = (int)StagedCylinderScanStateType.TagIDNotFoundNoConnectivity;
+                    else if (searchResult.ErrorCode == ErrorCode.AuthorizationFailure) inventoryScan.Type = (int)StagedCylinderScanStateType.AuthorizationFailure;
                     else
                     {
-                        inventoryScan.Type = (int)StagedCylinderScanStateType.TagIDInvalidWithMessage;
+                        inventoryScan.Type = (int)StagedCylinderScanStateType.WebServiceError;
                         inventoryScan.MatchType = searchResult.Message;
                     }
                 }
@@ -910,7 +910,7 @@ namespace IxreVio.MobileCore.ViewModels
                 // This may not be the matching cylinder receive back multiple by mfg
                 if (matchingCylinder != null)
                 {
-                    if (!matchingCylinder.TaggedType.HasValue) matchingCylinder.TaggedType = TaggedType.TagIDScanned;
+                    if (!matchingCylinder.TaggedType.HasValue) matchingCylinder.TaggedType = TaggedType.TaggedInCylmas;
                     // Validation runs on a copy, so the warehouse-transfer change to IsLotTracked
                     // below never reaches the cylinder that gets staged.
                     Cylinder savedMatchingCylinder = ModelCopier.Copy(matchingCylinder);
@@ -931,7 +931,7 @@ namespace IxreVio.MobileCore.ViewModels
 
                     // A customer-owned ship error is staged as it is and skips the stocked-item
                     // check.
-                    if (inventoryScan.Type == (int)StagedCylinderScanStateType.TagIDCustomerOwnedShip)
+                    if (inventoryScan.Type == (int)StagedCylinderScanStateType.CylinderCustomerOwnedShipNotAllowed)
                     {
                         this.AddUpdateScanViewModel(inventoryScan);
                     }
@@ -944,13 +944,13 @@ namespace IxreVio.MobileCore.ViewModels
                 {
                     if (this.RequireCylmasMatch(inventoryScan.ShipOrReturn))
                     {
-                        inventoryScan.Type = (int)StagedCylinderScanStateType.TagIDStagedNotFound;
+                        inventoryScan.Type = (int)StagedCylinderScanStateType.TagIDNotFoundRequired;
                     }
                     else
                     {
-                        inventoryScan.Type = (int)StagedCylinderScanStateType.TagIDStagedNotFoundConfirmDialog;
+                        inventoryScan.Type = (int)StagedCylinderScanStateType.NotFound;
                     }
-                    if (!inventoryScan.Cylinder.TaggedType.HasValue) inventoryScan.Cylinder.TaggedType = TaggedType.TagID;
+                    if (!inventoryScan.Cylinder.TaggedType.HasValue) inventoryScan.Cylinder.TaggedType = TaggedType.TaggedNotInCylmas;
                     this.AddUpdateScanViewModel(inventoryScan);
                 }
             }
@@ -975,8 +975,8 @@ namespace IxreVio.MobileCore.ViewModels
                         // tag IDs instead of serial numbers.
                         inventoryScan.Barcode = cylinder.Barcode;
                         inventoryScan.Type = duplicate.ShipOrReturn == this.mPageMode
-                            ? this.mPageMode == ShipOrReturn.Return ? (int)StagedCylinderScanStateType.TagIDDuplicateReturnMfgSerialMatch : (int)StagedCylinderScanStateType.TagIDDuplicateMfgSerialMatch
-                            : this.mPageMode == ShipOrReturn.Return ? (int)StagedCylinderScanStateType.TagIDMatchingMFGSerialReturn : (int)StagedCylinderScanStateType.TagIDMatchingMFGSerial;
+                            ? this.mPageMode == ShipOrReturn.Return ? (int)StagedCylinderScanStateType.AlreadyStagedAsReturnError : (int)StagedCylinderScanStateType.AlreadyStagedAsShipError
+                            : this.mPageMode == ShipOrReturn.Return ? (int)StagedCylinderScanStateType.AlreadyStagedAsShip : (int)StagedCylinderScanStateType.AlreadyStagedAsReturn;
 
                         var scan = new StagedCylinderMatchedScan(inventoryScan, cylinder)
                         {
@@ -992,7 +992,7 @@ namespace IxreVio.MobileCore.ViewModels
                     {
                         // set some reasonable guesses for fields that won't be scanned, otherwise produce an error when saving the
                         // resulting cylinder because we don't have enough info to write a tag
-                        if (!cylinder.TaggedType.HasValue) cylinder.TaggedType = TaggedType.TagIDScannedFromCylinderList;
+                        if (!cylinder.TaggedType.HasValue) cylinder.TaggedType = TaggedType.TaggedInCylmas;
                         inventoryScan.Barcode = cylinder.Barcode;
                         var result = new Result<List<Cylinder>>
                         {
@@ -1005,25 +1005,25 @@ namespace IxreVio.MobileCore.ViewModels
                 else
                 {
                     inventoryScan.Cylinders = mfgSerialResults.Value;
-                    inventoryScan.Type = (int)StagedCylinderScanStateType.TagIDMultipleMatchesFound;
+                    inventoryScan.Type = (int)StagedCylinderScanStateType.MultipleResults;
                     this.AddUpdateScanViewModel(inventoryScan);
                 }
             }
             else
             {
-                inventoryScan.Cylinder.TaggedType = TaggedType.TagIDInvalidNotFoundLookup;
+                inventoryScan.Cylinder.TaggedType = TaggedType.Unknown;
                 if (mfgSerialResults.Success)
                 {
-                    inventoryScan.Cylinder.TaggedType = TaggedType.TagIDStagedNotFoundConfirmDialog;
-                    inventoryScan.Type = this.RequireCylmasMatch(inventoryScan.ShipOrReturn) && mfgSerialResults.ErrorCode != ErrorCode.NoSearchResults ? (int)StagedCylinderScanStateType.TagIDStagedInvalidNotFound : (int)StagedCylinderScanStateType.TagIDMfgSerialNotFound;
+                    inventoryScan.Cylinder.TaggedType = TaggedType.TaglessNotInCylmas;
+                    inventoryScan.Type = this.RequireCylmasMatch(inventoryScan.ShipOrReturn) && mfgSerialResults.ErrorCode != ErrorCode.NoConnectivity ? (int)StagedCylinderScanStateType.MfgSerialNotFoundRequired : (int)StagedCylinderScanStateType.MfgSerialNotFound;
                 }
                 else
                 {
-                    if (mfgSerialResults.ErrorCode == ErrorCode.NoSearchResults) inventoryScan.Type = (int)StagedCylinderScanStateType.TagIDStagedInvalidNotFoundConfirmDialog;
-                    else if (mfgSerialResults.ErrorCode == ErrorCode.MultipleCylinderSearchResults) inventoryScan.Type = (int)StagedCylinderScanStateType.AuthFailure;
+                    if (mfgSerialResults.ErrorCode == ErrorCode.NoConnectivity) inventoryScan.Type = (int)StagedCylinderScanStateType.MfgSerialNotFoundNoConnectivity;
+                    else if (mfgSerialResults.ErrorCode == ErrorCode.AuthorizationFailure) inventoryScan.Type = (int)StagedCylinderScanStateType.AuthorizationFailure;
                     else
                     {
-                        inventoryScan.Type = (int)StagedCylinderScanStateType.TagIDInvalidWithMessage;
+                        inventoryScan.Type = (int)StagedCylinderScanStateType.WebServiceError;
                         inventoryScan.MatchType = mfgSerialResults.Message;
                     }
                 }
@@ -1042,7 +1042,7 @@ namespace IxreVio.MobileCore.ViewModels
             var actionSheetItems = new Dictionary<CylinderStagingResolutionType, string>
             {
                 {
-                    CylinderStagingResolutionType.Remove,
+                    CylinderStagingResolutionType.RemoveCylinder,
                     this.SelectedViewModel.Scan.TagIdAddedOutsideOfApp ? "Remove (not deleted from TIMS order)" : "Remove"
                 },
             };
@@ -1051,9 +1051,9 @@ namespace IxreVio.MobileCore.ViewModels
             {
                 if (this.mPageMode == ShipOrReturn.Ship)
                 {
-                    if (this.SelectedViewModel.StateType == StagedCylinderScanStateType.TagIDMultipleMatchesFound)
+                    if (this.SelectedViewModel.StateType == StagedCylinderScanStateType.MultipleResults)
                     {
-                        actionSheetItems.Add(CylinderStagingResolutionType.SearchMultiple, "Choose cylinder");
+                        actionSheetItems.Add(CylinderStagingResolutionType.ChooseCylinder, "Choose cylinder");
                     }
                     else if (this.SelectedViewModel.StateType.OnlyContinue())
                     {
@@ -1066,20 +1066,20 @@ namespace IxreVio.MobileCore.ViewModels
                         // with an item.
                         if (!this.IsOrderLineScanning)
                         {
-                            actionSheetItems.Add(CylinderStagingResolutionType.Override, this.IsNotFound(this.SelectedViewModel.StateType) ? "Associate item" : "Override item");
+                            actionSheetItems.Add(CylinderStagingResolutionType.OverrideItem, this.IsNotFound(this.SelectedViewModel.StateType) ? "Associate item" : "Override item");
                         }
                         else if (this.IsNotFound(this.SelectedViewModel.StateType))
                         {
-                            actionSheetItems.Add(CylinderStagingResolutionType.Override, "Associate item");
+                            actionSheetItems.Add(CylinderStagingResolutionType.OverrideItem, "Associate item");
                         }
                         if (this.CanEditVolume || this.CanEditLotNumber)
                         {
-                            actionSheetItems.Add(CylinderStagingResolutionType.Other, "Edit Volume / Lot #");
+                            actionSheetItems.Add(CylinderStagingResolutionType.EditVolumeLot, "Edit Volume / Lot #");
                         }
-                        if (this.SelectedViewModel.StateType == StagedCylinderScanStateType.TagIDMayBeReturnWarning)
+                        if (this.SelectedViewModel.StateType == StagedCylinderScanStateType.CylinderMayBeReturn)
                         {
-                            actionSheetItems.Add(CylinderStagingResolutionType.ConvertToShipOrReturn, "Move to returns");
-                            actionSheetItems.Add(CylinderStagingResolutionType.ContinueAsShip, "Keep as ship");
+                            actionSheetItems.Add(CylinderStagingResolutionType.SwapShipReturn, "Move to returns");
+                            actionSheetItems.Add(CylinderStagingResolutionType.KeepAsShip, "Keep as ship");
                         }
                     }
                 }
@@ -1087,38 +1087,38 @@ namespace IxreVio.MobileCore.ViewModels
                 {
                     actionSheetItems.Add(CylinderStagingResolutionType.Continue, "Continue");
                 }
-                else if (this.SelectedViewModel.StateType == StagedCylinderScanStateType.TagIDMultipleMatchesFound)
+                else if (this.SelectedViewModel.StateType == StagedCylinderScanStateType.MultipleResults)
                 {
-                    actionSheetItems.Add(CylinderStagingResolutionType.SearchMultiple, "Choose cylinder");
+                    actionSheetItems.Add(CylinderStagingResolutionType.ChooseCylinder, "Choose cylinder");
                 }
                 else if (this.IsNotFound(this.SelectedViewModel.StateType))
                 {
-                    actionSheetItems.Add(CylinderStagingResolutionType.Override, "Associate item");
+                    actionSheetItems.Add(CylinderStagingResolutionType.OverrideItem, "Associate item");
                 }
                 else if (this.SelectedViewModel.CanBeSaved)
                 {
                     if (this.mCylinderStagingValidatorConfiguration.MobileEnableItemOverrideReturns && !this.IsOrderLineScanning)
                     {
-                        actionSheetItems.Add(CylinderStagingResolutionType.Override, "Override item");
+                        actionSheetItems.Add(CylinderStagingResolutionType.OverrideItem, "Override item");
                     }
                     if (!string.IsNullOrEmpty(this.mCylinderStagingValidatorConfiguration.DefaultTruckFrozenState.NullTrim()))
                     {
-                        actionSheetItems.Add(CylinderStagingResolutionType.MarkRedTag, "Red tag");
+                        actionSheetItems.Add(CylinderStagingResolutionType.RedTagCylinder, "Red tag");
                     }
                     if (!string.IsNullOrEmpty(this.mCylinderStagingValidatorConfiguration.DefaultTruckFullState.NullTrim()))
                     {
-                        actionSheetItems.Add(CylinderStagingResolutionType.MarkFullReturnType1, "Full (borrowed)");
-                        actionSheetItems.Add(CylinderStagingResolutionType.MarkFullReturnType2, "Full (credit request)");
-                        actionSheetItems.Add(CylinderStagingResolutionType.MarkFullReturnType3, "Full (other)");
+                        actionSheetItems.Add(CylinderStagingResolutionType.FullCylinderBorrowed, "Full (borrowed)");
+                        actionSheetItems.Add(CylinderStagingResolutionType.FullCylinderCreditRequest, "Full (credit request)");
+                        actionSheetItems.Add(CylinderStagingResolutionType.FullCylinderOther, "Full (other)");
                     }
-                    if (this.SelectedViewModel.StateType == StagedCylinderScanStateType.TagIDFullIsShipWarning)
+                    if (this.SelectedViewModel.StateType == StagedCylinderScanStateType.CylinderFullMayBeShip)
                     {
-                        actionSheetItems.Add(CylinderStagingResolutionType.ConvertToShipOrReturn, "Move to ships");
+                        actionSheetItems.Add(CylinderStagingResolutionType.SwapShipReturn, "Move to ships");
                     }
-                    if (this.SelectedViewModel.StateType == StagedCylinderScanStateType.TagIDFullIsShipWarning
-                        || this.SelectedViewModel.StateType == StagedCylinderScanStateType.TagIDOtherCustomerReturnWarning)
+                    if (this.SelectedViewModel.StateType == StagedCylinderScanStateType.CylinderFullMayBeShip
+                        || this.SelectedViewModel.StateType == StagedCylinderScanStateType.CylinderMayBeReturnAnotherCustomer)
                     {
-                        actionSheetItems.Add(CylinderStagingResolutionType.ContinueAsReturn, "Keep as return");
+                        actionSheetItems.Add(CylinderStagingResolutionType.KeepAsReturn, "Keep as return");
                     }
                 }
 
@@ -1126,17 +1126,17 @@ namespace IxreVio.MobileCore.ViewModels
                 // offered. The Remove label states that the line is not deleted from the order.
                 if (this.SelectedViewModel.Scan.TagIdAddedOutsideOfApp)
                 {
-                    bool canEdit = actionSheetItems.ContainsKey(CylinderStagingResolutionType.Other);
+                    bool canEdit = actionSheetItems.ContainsKey(CylinderStagingResolutionType.EditVolumeLot);
                     actionSheetItems = new Dictionary<CylinderStagingResolutionType, string>
                     {
                         {
-                            CylinderStagingResolutionType.Remove,
+                            CylinderStagingResolutionType.RemoveCylinder,
                             "Remove (not deleted from TIMS order)"
                         },
                     };
                     if (canEdit)
                     {
-                        actionSheetItems.Add(CylinderStagingResolutionType.Other, "Edit Volume / Lot #");
+                        actionSheetItems.Add(CylinderStagingResolutionType.EditVolumeLot, "Edit Volume / Lot #");
                     }
                 }
             }
@@ -1155,26 +1155,26 @@ namespace IxreVio.MobileCore.ViewModels
                 ? new Dictionary<CylinderStagingResolutionType, string>
                 {
                     {
-                        CylinderStagingResolutionType.Remove,
+                        CylinderStagingResolutionType.RemoveCylinder,
                         "Remove"
                     },
                 }
                 : this._BuildActionSheetItems());
-            if (this.SelectedViewModel.StateType == StagedCylinderScanStateType.SuccessReturnDuplicate)
+            if (this.SelectedViewModel.StateType == StagedCylinderScanStateType.DuplicateTagIdOnSave)
             {
-                actionSheetItems.Add(CylinderStagingResolutionType.ContinueOnlyThis, "Keep this scan only");
+                actionSheetItems.Add(CylinderStagingResolutionType.KeepOnlyThisCylinder, "Keep this scan only");
             }
-            else if (this.SelectedViewModel.StateType == StagedCylinderScanStateType.AuthFailure)
+            else if (this.SelectedViewModel.StateType == StagedCylinderScanStateType.AuthorizationFailure)
             {
-                actionSheetItems.Add(CylinderStagingResolutionType.LoginToApp, "Login to the app");
-                actionSheetItems.Add(CylinderStagingResolutionType.SearchOne, "Search again");
-                actionSheetItems.Add(CylinderStagingResolutionType.SearchAll, "Search all auth failures again");
+                actionSheetItems.Add(CylinderStagingResolutionType.Login, "Login to the app");
+                actionSheetItems.Add(CylinderStagingResolutionType.SearchAgain, "Search again");
+                actionSheetItems.Add(CylinderStagingResolutionType.SearchAllAgain, "Search all auth failures again");
             }
 
             Action keepAction = () =>
             {
                 this.SelectedViewModel.Scan.MatchType = string.Empty;
-                this.SelectedViewModel.StateType = StagedCylinderScanStateType.FatalErrorIgnore;
+                this.SelectedViewModel.StateType = StagedCylinderScanStateType.Matched;
                 this.SelectedViewModel.Cylinder.CylinderStatus = CylinderStatusType.InService;
                 this._RaiseStandardProperties();
             };
@@ -1192,7 +1192,7 @@ namespace IxreVio.MobileCore.ViewModels
                     ButtonAcceptText = "SAVE",
                     ButtonDeclineText = "NO",
                     AcceptAction = () => this.SaveCommand.Execute(null),
-                    DeclineAction = () => { this.mDuplicatesExistState = CylinderStagingDuplicatesExistType.NoDupliactes; },
+                    DeclineAction = () => { this.mDuplicatesExistState = CylinderStagingDuplicatesExistType.DuplicatesDoNotExist; },
                 });
             };
 
@@ -1209,12 +1209,12 @@ namespace IxreVio.MobileCore.ViewModels
                         KeyValuePair<CylinderStagingResolutionType, string> selected = actionSheetItems.FirstOrDefault(item => item.Value.Matches(selectedAction.NullTrim()));
                         switch (selected.Key)
                         {
-                            case CylinderStagingResolutionType.ContinueOnlyThis:
+                            case CylinderStagingResolutionType.KeepOnlyThisCylinder:
                                 // Keeps the selected line and removes every other duplicate line
                                 // for the same cylinder barcode. Removed lines that came from the
                                 // order itself are kept in the deleted list so the save can
                                 // account for them.
-                                List<StagedCylinderScanViewModel> dupes = this.mScanViewModels.Where(scan => scan.Id != this.SelectedViewModel.Id && scan.StateType == StagedCylinderScanStateType.SuccessReturnDuplicate && scan.Cylinder.Barcode.Matches(this.SelectedViewModel.Cylinder.Barcode)).ToList();
+                                List<StagedCylinderScanViewModel> dupes = this.mScanViewModels.Where(scan => scan.Id != this.SelectedViewModel.Id && scan.StateType == StagedCylinderScanStateType.DuplicateTagIdOnSave && scan.Cylinder.Barcode.Matches(this.SelectedViewModel.Cylinder.Barcode)).ToList();
                                 if (dupes.Count > 0)
                                 {
                                     foreach (StagedCylinderScanViewModel dupe in dupes)
@@ -1228,7 +1228,7 @@ namespace IxreVio.MobileCore.ViewModels
                                     }
 
                                     this._CheckForDuplicates();
-                                    if (this.mDuplicatesExistState == CylinderStagingDuplicatesExistType.NoDupliactes)
+                                    if (this.mDuplicatesExistState == CylinderStagingDuplicatesExistType.DuplicatesDoNotExist)
                                     {
                                         duplicatesResolvedAction();
                                     }
@@ -1241,7 +1241,7 @@ namespace IxreVio.MobileCore.ViewModels
 
                                 break;
 
-                            case CylinderStagingResolutionType.Remove:
+                            case CylinderStagingResolutionType.RemoveCylinder:
                                 StagedCylinderScanViewModel viewModel = this.mScanViewModels.FirstOrDefault(scan => scan.Id == this.SelectedViewModel.Id);
                                 if (viewModel != null)
                                 {
@@ -1255,10 +1255,10 @@ namespace IxreVio.MobileCore.ViewModels
                                     // Duplicates are only re-checked when some are known to be
                                     // present. This keeps a plain remove from opening the save
                                     // prompt.
-                                    if (this.mDuplicatesExistState == CylinderStagingDuplicatesExistType.DuplicatesPresent)
+                                    if (this.mDuplicatesExistState == CylinderStagingDuplicatesExistType.DuplicatesExist)
                                     {
                                         this._CheckForDuplicates();
-                                        if (this.mDuplicatesExistState == CylinderStagingDuplicatesExistType.NoDupliactes)
+                                        if (this.mDuplicatesExistState == CylinderStagingDuplicatesExistType.DuplicatesDoNotExist)
                                         {
                                             duplicatesResolvedAction();
                                         }
@@ -1268,7 +1268,7 @@ namespace IxreVio.MobileCore.ViewModels
                                 this._ResetSelectedViewModel();
                                 break;
 
-                            case CylinderStagingResolutionType.Override:
+                            case CylinderStagingResolutionType.OverrideItem:
                                 // The line is saved before the selection is cleared, because
                                 // HandleOverrideItem works on mSavedViewModel.
                                 this.mSavedViewModel = SelectedViewModel;
@@ -1276,7 +1276,7 @@ namespace IxreVio.MobileCore.ViewModels
                                 this.HandleOverrideItem();
                                 break;
 
-                            case CylinderStagingResolutionType.Other:
+                            case CylinderStagingResolutionType.EditVolumeLot:
                                 this.mSavedViewModel = this.SelectedViewModel;
                                 if (!string.IsNullOrEmpty(this.SelectedViewModel.LotNumber.NullTrim()))
                                 {
@@ -1294,30 +1294,30 @@ namespace IxreVio.MobileCore.ViewModels
                                     this.RaisePropertyChanged(() => this.CanEditVolume);
                                 });
                                 this._ResetSelectedViewModel();
-                                this.TogglePopup(PopupType.ChangeLotVolume, true);
+                                this.TogglePopup(PopupType.CylinderVolumeLotPopup, true);
                                 break;
 
-                            case CylinderStagingResolutionType.MarkRedTag:
+                            case CylinderStagingResolutionType.RedTagCylinder:
                                 this.SelectedViewModel.Scan.Cylinder.IsRedTagged = true;
                                 this._ResetSelectedViewModel();
                                 this._RaiseStandardProperties();
                                 break;
 
-                            case CylinderStagingResolutionType.MarkFullReturnType1:
-                                this.SelectedViewModel.Scan.Cylinder.ReturnFull = ReturnFullType.ReturnFullBorrowed;
+                            case CylinderStagingResolutionType.FullCylinderBorrowed:
+                                this.SelectedViewModel.Scan.Cylinder.ReturnFull = ReturnFullType.DriverBorrowed;
                                 this._ResetSelectedViewModel();
                                 this._RaiseStandardProperties();
                                 break;
 
-                            case CylinderStagingResolutionType.MarkFullReturnType2:
-                                this.SelectedViewModel.Scan.Cylinder.ReturnFull = ReturnFullType.ReturnFullCreditRequest;
+                            case CylinderStagingResolutionType.FullCylinderCreditRequest:
+                                this.SelectedViewModel.Scan.Cylinder.ReturnFull = ReturnFullType.CustomerRequestsCredit;
                                 this._ResetSelectedViewModel();
 
                                 this._RaiseStandardProperties();
                                 break;
 
-                            case CylinderStagingResolutionType.MarkFullReturnType3:
-                                this.SelectedViewModel.Scan.Cylinder.ReturnFull = ReturnFullType.ReturnFullOther;
+                            case CylinderStagingResolutionType.FullCylinderOther:
+                                this.SelectedViewModel.Scan.Cylinder.ReturnFull = ReturnFullType.Other;
                                 this._ResetSelectedViewModel();
 
                                 this._RaiseStandardProperties();
@@ -1329,12 +1329,12 @@ namespace IxreVio.MobileCore.ViewModels
                                 // state and passing the cylinder through matched-result handling
                                 // again, under the same line index. Other states are simply marked
                                 // as ignorable errors.
-                                if (this.SelectedViewModel.StateType == StagedCylinderScanStateType.TagIDStatusFrozen ||
-                                            this.SelectedViewModel.StateType == StagedCylinderScanStateType.TagIDStatusLostCondemned ||
-                                            this.SelectedViewModel.StateType == StagedCylinderScanStateType.TagIDStatusRetired ||
-                                            this.SelectedViewModel.StateType == StagedCylinderScanStateType.TagIDStatusOutOfScope ||
-                                    (this.SelectedViewModel.StateType == StagedCylinderScanStateType.TagIDStatusEmpty
-                                        && this.mCylinderStagingValidatorConfiguration.WarnWhenShippingEmptyCylinders))
+                                if (this.SelectedViewModel.StateType == StagedCylinderScanStateType.CylinderStatusFrozen ||
+                                            this.SelectedViewModel.StateType == StagedCylinderScanStateType.CylinderStatusLost ||
+                                            this.SelectedViewModel.StateType == StagedCylinderScanStateType.CylinderStatusRetired ||
+                                            this.SelectedViewModel.StateType == StagedCylinderScanStateType.CylinderStatusOutOfScope ||
+                                    (this.SelectedViewModel.StateType == StagedCylinderScanStateType.CylinderStatusEmpty
+                                        && this.mCylinderStagingValidatorConfiguration.IncorrectStatusWarning))
                                 {
                                     this.SelectedViewModel.Cylinder.WorkflowState = null;
                                     var result = new Result<List<Cylinder>>
@@ -1345,7 +1345,7 @@ namespace IxreVio.MobileCore.ViewModels
 
                                     var continueScan = new StagedCylinderUnmatchedScan(this.SelectedViewModel.Scan, this.SelectedViewModel.Cylinder)
                                     {
-                                        Type = (int)StagedCylinderScanStateType.TagIDCreateNewNotPresent,
+                                        Type = (int)StagedCylinderScanStateType.InProgress,
                                         Index = this.SelectedViewModel.Index,
                                     };
                                     // The line is re-validated under its existing index and Id, so
@@ -1357,28 +1357,28 @@ namespace IxreVio.MobileCore.ViewModels
                                 else
                                 {
                                     this.SelectedViewModel.Scan.MatchType = string.Empty;
-                                    this.SelectedViewModel.StateType = StagedCylinderScanStateType.FatalErrorIgnore;
+                                    this.SelectedViewModel.StateType = StagedCylinderScanStateType.Matched;
                                     this._ResetSelectedViewModel();
                                     this._RaiseStandardProperties();
                                 }
                                 break;
 
-                            case CylinderStagingResolutionType.SearchMultiple:
+                            case CylinderStagingResolutionType.ChooseCylinder:
                                 // The line is saved so that the cylinder chosen on the next page
                                 // can be applied to it through _LoadCylinder.
                                 this.mSavedViewModel = this.SelectedViewModel;
-                                NavigateForward(DestinationMappings.ProductSelect, this.SelectedViewModel.Cylinders);
+                                NavigateForward(DestinationMappings.CylinderListPage, this.SelectedViewModel.Cylinders);
                                 break;
 
-                            case CylinderStagingResolutionType.ContinueAsReturn:
-                            case CylinderStagingResolutionType.ContinueAsShip:
+                            case CylinderStagingResolutionType.KeepAsReturn:
+                            case CylinderStagingResolutionType.KeepAsShip:
                                 keepAction();
                                 this._ResetSelectedViewModel();
                                 break;
 
-                            case CylinderStagingResolutionType.ConvertToShipOrReturn:
+                            case CylinderStagingResolutionType.SwapShipReturn:
                                 this.SelectedViewModel.Scan.MatchType = string.Empty;
-                                this.SelectedViewModel.StateType = StagedCylinderScanStateType.FatalErrorIgnore;
+                                this.SelectedViewModel.StateType = StagedCylinderScanStateType.Matched;
                                 // Flips the line between ship and return before re-validating it,
                                 // so the validator judges it in its new direction.
                                 this.SelectedViewModel.ShipOrReturn = (this.SelectedViewModel.ShipOrReturn == ShipOrReturn.Ship ? ShipOrReturn.Return : ShipOrReturn.Ship);
@@ -1392,20 +1392,20 @@ namespace IxreVio.MobileCore.ViewModels
 
                                 var convertedScan = new StagedCylinderUnmatchedScan(this.SelectedViewModel.Scan, this.SelectedViewModel.Cylinder)
                                 {
-                                    Type = (int)StagedCylinderScanStateType.TagIDCreateNewNotPresent,
+                                    Type = (int)StagedCylinderScanStateType.InProgress,
                                 };
                                 this.HandleTagIdResults(result2, convertedScan);
                                 this._ResetSelectedViewModel();
                                 break;
 
-                            case CylinderStagingResolutionType.LoginToApp:
+                            case CylinderStagingResolutionType.Login:
                                 this.NavigateToLoginPage();
                                 break;
 
-                            case CylinderStagingResolutionType.SearchOne:
-                            case CylinderStagingResolutionType.SearchAll:
+                            case CylinderStagingResolutionType.SearchAgain:
+                            case CylinderStagingResolutionType.SearchAllAgain:
                                 List<StagedCylinderScanViewModel> selectedViewModels;
-                                if (selected.Key != CylinderStagingResolutionType.SearchAll)
+                                if (selected.Key != CylinderStagingResolutionType.SearchAllAgain)
                                 {
                                     // search for just the one thats been scanned
                                     selectedViewModels = new List<StagedCylinderScanViewModel>();
@@ -1417,7 +1417,7 @@ namespace IxreVio.MobileCore.ViewModels
                                     // filter, so "Search all" only retries auth failures that are
                                     // visible in the current list.
                                     selectedViewModels = this.ScanViewModels.Where(scan =>
-                                        scan.StateType == StagedCylinderScanStateType.AuthFailure).ToList();
+                                        scan.StateType == StagedCylinderScanStateType.AuthorizationFailure).ToList();
                                 }
                                 // The selection is cleared before the loop because _HandleBarcode
                                 // sends lookups out in the background.
@@ -1427,7 +1427,7 @@ namespace IxreVio.MobileCore.ViewModels
                                 {
                                     var retryScan = new StagedCylinderUnmatchedScan(authFailedViewModel.Scan, authFailedViewModel.Cylinder)
                                     {
-                                        Type = (int)StagedCylinderScanStateType.TagIDCreateNewNotPresent,
+                                        Type = (int)StagedCylinderScanStateType.InProgress,
                                         Index = authFailedViewModel.Index,
                                         IsScanMfgSerialNumber = authFailedViewModel.Scan.IsScanMfgSerialNumber,
                                         ShipOrReturn = authFailedViewModel.Scan.ShipOrReturn
@@ -1464,14 +1464,14 @@ namespace IxreVio.MobileCore.ViewModels
             // Acknowledgement applies only to tag-ID scans. A line in the same mode is
             // re-validated under its own index, and a line from the other mode gets a new matched
             // line built from a copy of its cylinder.
-            if (this.SearchMode == CylinderSearchModeType.SearchByTagId && scanViewModel != null)
+            if (this.SearchMode == CylinderSearchModeType.TagId && scanViewModel != null)
             {
                 if (scanViewModel.ShipOrReturn == this.PageMode)
                 {
                     scanViewModel.Cylinder.RequiresAcknowledgement = false;
                     var scan = new StagedCylinderUnmatchedScan(scanViewModel.Scan, scanViewModel.Cylinder)
                     {
-                        Type = (int)StagedCylinderScanStateType.TagIDCreateNewNotPresent,
+                        Type = (int)StagedCylinderScanStateType.InProgress,
                         Barcode = scanViewModel.Cylinder.Barcode,
                         OrderTieLineId = scanViewModel.Scan.OrderTieLineId,
                         TagIdAddedOutsideOfApp = true,
@@ -1488,10 +1488,10 @@ namespace IxreVio.MobileCore.ViewModels
 
                 var viewModelScan = new StagedCylinderMatchedScan(barcode, cylClone)
                 {
-                    Type = (this.mPageMode == ShipOrReturn.Ship ? (int)StagedCylinderScanStateType.TagIDMatchingMFGSerialReturn : (int)StagedCylinderScanStateType.TagIDMatchingMFGSerial),
+                    Type = (this.mPageMode == ShipOrReturn.Ship ? (int)StagedCylinderScanStateType.AlreadyStagedAsReturn : (int)StagedCylinderScanStateType.AlreadyStagedAsShip),
                     Index = this.mScanCounter++,
                     ShipOrReturn = this.mPageMode,
-                    IsScanMfgSerialNumber = this.SearchMode == CylinderSearchModeType.SearchByMfgSerialNumber,
+                    IsScanMfgSerialNumber = this.SearchMode == CylinderSearchModeType.MfgSerialNumber,
                 };
                 this.AddUpdateScanViewModel(viewModelScan);
             }
@@ -1508,21 +1508,21 @@ namespace IxreVio.MobileCore.ViewModels
                     {
                         StagedCylinderMatchedScan scan = new StagedCylinderMatchedScan(barcode, duplicateViewModel.Cylinder)
                         {
-                            Type = (this.mPageMode == ShipOrReturn.Ship ? (int)StagedCylinderScanStateType.TagIDMatchingMFGSerialReturn : (int)StagedCylinderScanStateType.TagIDMatchingMFGSerial),
+                            Type = (this.mPageMode == ShipOrReturn.Ship ? (int)StagedCylinderScanStateType.AlreadyStagedAsReturn : (int)StagedCylinderScanStateType.AlreadyStagedAsShip),
                             Index = this.mScanCounter++,
                             ShipOrReturn = this.mPageMode,
-                            IsScanMfgSerialNumber = this.SearchMode == CylinderSearchModeType.SearchByMfgSerialNumber
+                            IsScanMfgSerialNumber = this.SearchMode == CylinderSearchModeType.MfgSerialNumber
                         };
                         this.AddUpdateScanViewModel(scan);
                     }
                     else
                     {
                         StagedCylinderUnmatchedScan scan = new StagedCylinderUnmatchedScan(barcode);
-                        scan.Type = (this.mPageMode == ShipOrReturn.Ship ? (int)StagedCylinderScanStateType.TagIDDuplicateMfgSerialMatch : (int)StagedCylinderScanStateType.TagIDDuplicateReturnMfgSerialMatch);
+                        scan.Type = (this.mPageMode == ShipOrReturn.Ship ? (int)StagedCylinderScanStateType.AlreadyStagedAsShipError : (int)StagedCylinderScanStateType.AlreadyStagedAsReturnError);
                         scan.Index = this.mScanCounter++;
                         scan.ShipOrReturn = this.mPageMode;
-                        scan.IsScanMfgSerialNumber = this.SearchMode == CylinderSearchModeType.SearchByMfgSerialNumber;
-                        scan.MatchType = this.SearchMode == CylinderSearchModeType.SearchByTagId ?
+                        scan.IsScanMfgSerialNumber = this.SearchMode == CylinderSearchModeType.MfgSerialNumber;
+                        scan.MatchType = this.SearchMode == CylinderSearchModeType.TagId ?
                                                         $"Tag ID already staged as a {((scan.ShipOrReturn == ShipOrReturn.Ship) ? "ship" : "return")}"
                                                         :  $"MFG serial number already staged as a {((scan.ShipOrReturn == ShipOrReturn.Ship) ? "ship" : "return")}";
                         this.AddUpdateScanViewModel(scan);
@@ -1532,10 +1532,10 @@ namespace IxreVio.MobileCore.ViewModels
                 {
                     var scan = new StagedCylinderUnmatchedScan(barcode)
                     {
-                        Type = (int)StagedCylinderScanStateType.TagIDCustomerOwnedLineWithTagIDsNotMatched,
+                        Type = (int)StagedCylinderScanStateType.TagIdCannotBeAddedToExistingCustomerOwnedLine,
                         Index = this.mScanCounter++,
                         ShipOrReturn = this.mPageMode,
-                        IsScanMfgSerialNumber = this.SearchMode == CylinderSearchModeType.SearchByMfgSerialNumber
+                        IsScanMfgSerialNumber = this.SearchMode == CylinderSearchModeType.MfgSerialNumber
                     };
                     this.AddUpdateScanViewModel(scan);
                 }
@@ -1543,10 +1543,10 @@ namespace IxreVio.MobileCore.ViewModels
                 {
                     var scan = new StagedCylinderUnmatchedScan(barcode)
                     {
-                        Type = (int)StagedCylinderScanStateType.TagIDCreateNewNotPresent,
+                        Type = (int)StagedCylinderScanStateType.InProgress,
                         Index = this.mScanCounter++,
                         ShipOrReturn = this.mPageMode,
-                        IsScanMfgSerialNumber = this.SearchMode == CylinderSearchModeType.SearchByMfgSerialNumber
+                        IsScanMfgSerialNumber = this.SearchMode == CylinderSearchModeType.MfgSerialNumber
                     };
                     this._HandleBarcode(scan);
                 }
@@ -1557,10 +1557,10 @@ namespace IxreVio.MobileCore.ViewModels
         {
             switch (stateType)
             {
-                case StagedCylinderScanStateType.TagIDStagedNotFoundConfirmDialog:
-                case StagedCylinderScanStateType.TagIDMfgSerialNotFound:
-                case StagedCylinderScanStateType.TagIDInvalidNotFound:
-                case StagedCylinderScanStateType.TagIDStagedInvalidNotFoundConfirmDialog:
+                case StagedCylinderScanStateType.NotFound:
+                case StagedCylinderScanStateType.MfgSerialNotFound:
+                case StagedCylinderScanStateType.TagIDNotFoundNoConnectivity:
+                case StagedCylinderScanStateType.MfgSerialNotFoundNoConnectivity:
                     return true;
             }
             return false;
@@ -1589,7 +1589,7 @@ namespace IxreVio.MobileCore.ViewModels
             }
             else if (this.mInvalidSupPart.Any(supPart => supPart.Matches(DataFormatter.FormatSupplierPart(matchingCylinder.Supplier, matchingCylinder.Part))))
             {
-                inventoryScan.Type = (int)StagedCylinderScanStateType.TagIDMatchedItemNotInStockGas;
+                inventoryScan.Type = (int)StagedCylinderScanStateType.ItemNotTrackedAtLocation;
                 inventoryScan.MatchType = this._BuildItemNotTrackedMessage(DataFormatter.FormatSupplierPart(matchingCylinder.Supplier, matchingCylinder.Part), DataFormatter.FormatLocation(this.mGasLocation));
                 this.AddUpdateScanViewModel(inventoryScan);
             }
@@ -1616,7 +1616,7 @@ namespace IxreVio.MobileCore.ViewModels
                         {
                             this.mInvalidSupPart.Add(part);
 
-                            inventoryScan.Type = (int)StagedCylinderScanStateType.TagIDNotPresentAtLocation;
+                            inventoryScan.Type = (int)StagedCylinderScanStateType.ItemNotFoundAtLocation;
                             inventoryScan.MatchType = this._BuildItemNotFoundMessage(part, DataFormatter.FormatLocation(this.mGasLocation));
                         }
                         else if (item.IsTagIdRequired)
@@ -1637,13 +1637,13 @@ namespace IxreVio.MobileCore.ViewModels
                         {
                             this.mInvalidSupPart.Add(part);
 
-                            inventoryScan.Type = (int)StagedCylinderScanStateType.TagIDMatchedItemNotInStockGas;
+                            inventoryScan.Type = (int)StagedCylinderScanStateType.ItemNotTrackedAtLocation;
                             inventoryScan.MatchType = this._BuildItemNotTrackedMessage(part, this.mGasLocation);
                         }
                     }
                     else
                     {
-                        inventoryScan.Type = (int)StagedCylinderScanStateType.TagIDInvalidWithMessage;
+                        inventoryScan.Type = (int)StagedCylinderScanStateType.WebServiceError;
                         inventoryScan.MatchType = this._BuildItemNotFoundMessage(part, DataFormatter.FormatLocation(this.mGasLocation));
                     }
 
@@ -1689,11 +1689,11 @@ namespace IxreVio.MobileCore.ViewModels
         /// </summary>
         private void _CheckForDuplicates()
         {
-            this.mDuplicatesExistState = CylinderStagingDuplicatesExistType.NoDupliactes;
+            this.mDuplicatesExistState = CylinderStagingDuplicatesExistType.DuplicatesDoNotExist;
             // Already-flagged duplicates are kept in the set even though they cannot be saved.
             // Without them, a pair flagged on an earlier pass would never be seen again or
             // restored.
-            List<StagedCylinderScanViewModel> viewModels = this.mScanViewModels.Where(scan => scan.CanBeSaved || scan.StateType == StagedCylinderScanStateType.SuccessReturnDuplicate)
+            List<StagedCylinderScanViewModel> viewModels = this.mScanViewModels.Where(scan => scan.CanBeSaved || scan.StateType == StagedCylinderScanStateType.DuplicateTagIdOnSave)
                 .Where(scan => scan.Cylinder.Barcode.Matches("888888") == false).ToList(); // 888888 signifies, we only want non-cyl staging lines
             if (viewModels.Any())
             {
@@ -1705,24 +1705,24 @@ namespace IxreVio.MobileCore.ViewModels
                         && vm.Cylinder.Barcode.Matches(viewModel.Barcode) && vm.ShipOrReturn == viewModel.ShipOrReturn);
                     if (duplicateViewModel != null)
                     {
-                        this.mDuplicatesExistState = CylinderStagingDuplicatesExistType.DuplicatesPresent;
+                        this.mDuplicatesExistState = CylinderStagingDuplicatesExistType.DuplicatesExist;
                         // here we need to take action and create an exchange of the cylinder  however
                         // we need to just update the state and "treat" it as a duplicate that way it will add it
                         // there will then be duplicates present in the list and the client side template
                         // will recognize and then mark them both as duplicates.
                         // when saving, there's an extra check for dupes
-                        if (duplicateViewModel.StateType != StagedCylinderScanStateType.SuccessReturnDuplicate)
+                        if (duplicateViewModel.StateType != StagedCylinderScanStateType.DuplicateTagIdOnSave)
                         {
                             duplicateViewModel.Scan.MatchType = string.Empty;
                             duplicateViewModel.SavedStateType = duplicateViewModel.StateType;
-                            duplicateViewModel.StateType = StagedCylinderScanStateType.SuccessReturnDuplicate;
+                            duplicateViewModel.StateType = StagedCylinderScanStateType.DuplicateTagIdOnSave;
                         }
 
-                        if (viewModel.StateType != StagedCylinderScanStateType.SuccessReturnDuplicate)
+                        if (viewModel.StateType != StagedCylinderScanStateType.DuplicateTagIdOnSave)
                         {
                             viewModel.Scan.MatchType = string.Empty;
                             viewModel.SavedStateType = viewModel.StateType;
-                            viewModel.StateType = StagedCylinderScanStateType.SuccessReturnDuplicate;
+                            viewModel.StateType = StagedCylinderScanStateType.DuplicateTagIdOnSave;
                         }
                     }
                 }
@@ -1731,7 +1731,7 @@ namespace IxreVio.MobileCore.ViewModels
             // The backing fields are written directly so that no property-change event fires per
             // field. The single batch on the main thread below raises them all together after the
             // list has been updated.
-            if (this.mDuplicatesExistState == CylinderStagingDuplicatesExistType.DuplicatesPresent)
+            if (this.mDuplicatesExistState == CylinderStagingDuplicatesExistType.DuplicatesExist)
             {
                 this.mShowAllScans = false;
                 this.mShowErrorScans = true;
@@ -1741,7 +1741,7 @@ namespace IxreVio.MobileCore.ViewModels
                 // Once no duplicate pair is left, every line still flagged gets its pre-duplicate
                 // state back. For example, a pair resolved by removing one member returns the
                 // survivor to the state it had before.
-                var dupsTurnedError = viewModels.Where(vm => vm.StateType == StagedCylinderScanStateType.SuccessReturnDuplicate);
+                var dupsTurnedError = viewModels.Where(vm => vm.StateType == StagedCylinderScanStateType.DuplicateTagIdOnSave);
                 foreach (var dup in dupsTurnedError)
                 {
                     dup.Scan.MatchType = string.Empty;
@@ -1828,13 +1828,13 @@ namespace IxreVio.MobileCore.ViewModels
         {
             if (violation == null)
             {
-                scan.Type = (int)StagedCylinderScanStateType.FatalErrorIgnore;
+                scan.Type = (int)StagedCylinderScanStateType.Matched;
                 scan.MatchType = string.Empty;
             }
             else if (violation.ViolationId == ViolationIds.CylinderDoesNotMatchOrderLine)
             {
                 scan.MatchType = violation.ViolationMessage;
-                scan.Type = (int)StagedCylinderScanStateType.TagIDInvalidSKU;
+                scan.Type = (int)StagedCylinderScanStateType.InvalidForLine;
             }
             else if (violation.ViolationId == ViolationIds.CylinderCustomerOwnedShipNotAllowed)
             {
@@ -1843,11 +1843,11 @@ namespace IxreVio.MobileCore.ViewModels
                 if (!this.mCylinderStagingValidatorConfiguration.IsWarehouseTransfer)
                 {
                     scan.MatchType = violation.ViolationMessage;
-                    scan.Type = (int)StagedCylinderScanStateType.TagIDCustomerOwnedShip;
+                    scan.Type = (int)StagedCylinderScanStateType.CylinderCustomerOwnedShipNotAllowed;
                 }
                 else
                 {
-                    scan.Type = (int)StagedCylinderScanStateType.FatalErrorIgnore;
+                    scan.Type = (int)StagedCylinderScanStateType.Matched;
                     scan.MatchType = string.Empty;
                     violation = null; //force it to move on so we can still try to transer it
                 }
@@ -1857,11 +1857,11 @@ namespace IxreVio.MobileCore.ViewModels
                 if (!this.mCylinderStagingValidatorConfiguration.IsWarehouseTransfer)
                 {
                     scan.MatchType = violation.ViolationMessage;
-                    scan.Type = (int)StagedCylinderScanStateType.TagIDCustomerOwnedShipWarning;
+                    scan.Type = (int)StagedCylinderScanStateType.CylinderCustomerOwnedShipNotAllowedWarning;
                 }
                 else
                 {
-                    scan.Type = (int)StagedCylinderScanStateType.FatalErrorIgnore;
+                    scan.Type = (int)StagedCylinderScanStateType.Matched;
                     scan.MatchType = string.Empty;
                     violation = null; //force it to move on so we can still try to transer it
                 }
@@ -1869,23 +1869,23 @@ namespace IxreVio.MobileCore.ViewModels
             else if (violation.ViolationId == ViolationIds.CylinderMayBeReturnAnotherCustomer)
             {
                 scan.MatchType = violation.ViolationMessage;
-                scan.Type = (int)StagedCylinderScanStateType.TagIDOtherCustomerReturnWarning;
+                scan.Type = (int)StagedCylinderScanStateType.CylinderMayBeReturnAnotherCustomer;
             }
             else if (violation.ViolationId == ViolationIds.CylinderMayBeReturn)
             {
-                scan.Type = (int)StagedCylinderScanStateType.TagIDMayBeReturnWarning;
+                scan.Type = (int)StagedCylinderScanStateType.CylinderMayBeReturn;
             }
             else if (violation.ViolationId == ViolationIds.CylinderStatusFrozen)
             {
-                scan.Type = (int)StagedCylinderScanStateType.TagIDStatusFrozen;
+                scan.Type = (int)StagedCylinderScanStateType.CylinderStatusFrozen;
             }
             else if (violation.ViolationId == ViolationIds.CylinderStatusRetired)
             {
-                scan.Type = (int)StagedCylinderScanStateType.TagIDStatusRetired;
+                scan.Type = (int)StagedCylinderScanStateType.CylinderStatusRetired;
             }
             else if (violation.ViolationId == ViolationIds.CylinderStatusLost)
             {
-                scan.Type = (int)StagedCylinderScanStateType.TagIDStatusLostCondemned;
+                scan.Type = (int)StagedCylinderScanStateType.CylinderStatusLost;
             }
             else if (violation.ViolationId == ViolationIds.CylinderStatusOutOfScope)
             {
@@ -1894,37 +1894,37 @@ namespace IxreVio.MobileCore.ViewModels
                 if (scan.OrderTieLineId.HasValue || scan.TagIdAddedOutsideOfApp)
                 {
                     violation = null;
-                    scan.Type = (int)StagedCylinderScanStateType.FatalErrorIgnore;
+                    scan.Type = (int)StagedCylinderScanStateType.Matched;
                     scan.MatchType = string.Empty;
                 }
                 else
                 {
-                    scan.Type = (int)StagedCylinderScanStateType.TagIDStatusOutOfScope;
+                    scan.Type = (int)StagedCylinderScanStateType.CylinderStatusOutOfScope;
                 }
             }
             else if (violation.ViolationId == ViolationIds.CylinderStatusEmpty)
             {
-                scan.Type = (int)StagedCylinderScanStateType.TagIDStatusEmpty;
+                scan.Type = (int)StagedCylinderScanStateType.CylinderStatusEmpty;
             }
             else if (violation.ViolationId == ViolationIds.CylinderFullMayBeShip)
             {
-                scan.Type = (int)StagedCylinderScanStateType.TagIDFullIsShipWarning;
+                scan.Type = (int)StagedCylinderScanStateType.CylinderFullMayBeShip;
             }
             else if (violation.ViolationId == ViolationIds.InvalidVolume)
             {
-                scan.Type = (int)StagedCylinderScanStateType.TagIDInvalidVolume;
+                scan.Type = (int)StagedCylinderScanStateType.RequiresVolume;
             }
             else if (violation.ViolationId == ViolationIds.InvalidLot)
             {
-                scan.Type = (int)StagedCylinderScanStateType.TagIDInvalidLot;
+                scan.Type = (int)StagedCylinderScanStateType.RequiresLotNumber;
             }
             else if (violation.ViolationId == ViolationIds.InvalidVolumeLot)
             {
-                scan.Type = (int)StagedCylinderScanStateType.TagIDInvalidVolumeLot;
+                scan.Type = (int)StagedCylinderScanStateType.RequiresVolumeLotNumber;
             }
             else if (violation.ViolationId == ViolationIds.CylinderOutOfTest)
             {
-                scan.Type = (int)StagedCylinderScanStateType.TagIDStatusOutOfTest;
+                scan.Type = (int)StagedCylinderScanStateType.CylinderOutOfTest;
             }
             // This applies the violation message to every violation that was not waived, including
             // branches that set only the Type.
@@ -1949,7 +1949,7 @@ namespace IxreVio.MobileCore.ViewModels
         /// </summary>
         private StagedCylinderScanViewModel _TryGetDuplicateScan(string barcode)
         {
-            return this.SearchMode != CylinderSearchModeType.SearchByTagId ? this._TryGetDuplicateMfgSerial(barcode) : this._TryGetDuplicateTagId(barcode);
+            return this.SearchMode != CylinderSearchModeType.TagId ? this._TryGetDuplicateMfgSerial(barcode) : this._TryGetDuplicateTagId(barcode);
         }
 
         /// <summary>

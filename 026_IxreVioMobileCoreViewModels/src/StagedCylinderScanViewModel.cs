@@ -116,11 +116,11 @@ namespace IxreVio.MobileCore.ViewModels
                 {
                     switch (Cylinder.ReturnFull)
                     {
-                        case ReturnFullType.CreditRequest:
+                        case ReturnFullType.CustomerRequestsCredit:
                             result = @"Cylinder has been flagged as full (credit request)";
                             break;
 
-                        case ReturnFullType.Borrowed:
+                        case ReturnFullType.DriverBorrowed:
                             result = @"Cylinder has been flagged as full (borrowed)";
                             break;
 
@@ -155,7 +155,7 @@ namespace IxreVio.MobileCore.ViewModels
         public bool IsErrorMatched
         {
             // A duplicate scan can still be matched, but it is not reported as an error match.
-            get { return Scan.IsMatched && (Scan.Type != (int)StagedCylinderScanStateType.Duplicate); }
+            get { return Scan.IsMatched && (Scan.Type != (int)StagedCylinderScanStateType.DuplicateTagId); }
         }
 
         /// <summary>

@@ -207,7 +207,7 @@ namespace IxreVio.MobileCore.ViewModels.Configuration
             {
                 SelectedViewModel.Description = "FALSE";
 
-                ApplicationDataAccess.Delete(Models.Sqlite.ApplicationDataAccessKeyType.CachedRequestResponse);
+                ApplicationDataAccess.Delete(Models.Sqlite.ApplicationDataAccessKeyType.JsonLogging);
                 // The rows are rebuilt as a new list rather than removed in place.
                 ListItems = ListItems.Where(item => !item.Title.StartsWith("/v")).ToList();
             }

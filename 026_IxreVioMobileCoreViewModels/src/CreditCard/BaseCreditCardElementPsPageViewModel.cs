@@ -1,13 +1,11 @@
 using Acr.UserDialogs;
 using IxreVio.MobileCore.Core;
-using IxreVio.MobileCore.Coordinators;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Models.Enums;
 using IxreVio.MobileCore.ViewModels.CreditCard.ElementPS;
 using IxreVio.MobileCore.ViewModels.Contracts.DataContracts.CreditCard;
 using Plugin.Messaging;
 using System;
-using Plugin.Messaging.Abstractions;
 using Xamarin.Forms;
 using System.Threading;
 using IxreVio.MobileCore.IocService;
@@ -163,7 +161,7 @@ namespace IxreVio.MobileCore.ViewModels.CreditCard
             try
             {
                 ICreditCardSerializer creditCardSerializer = CreditCardFactory.CreateSerializer(CreditCardMerchantCredential);
-                mResponse = creditCardSerializer.ParseResponse(CreditCardRequestType.Push, url);
+                mResponse = creditCardSerializer.ParseResponse(CreditCardRequestType.PaymentAccountCreate, url);
             }
             catch (Exception exception)
             {
@@ -254,7 +252,7 @@ namespace IxreVio.MobileCore.ViewModels.CreditCard
                         {
                             // The hosted page address is the Iframe URL with the setup ID appended
                             // directly, so that URL must end where the ID is expected.
-                            UniformResourceLocator = new UrlWebViewSource {Url = GetCreditCardUrl(CreditCardUrlType.Iframe) + transactionSetupId};
+                            UniformResourceLocator = new UrlWebViewSource {Url = GetCreditCardUrl(CreditCardUrlType.HostedPayment) + transactionSetupId};
                             // Clears any earlier hosted-page result so Save stays disabled until
                             // this new transaction posts back.
                             mResponse = null;
@@ -281,7 +279,7 @@ namespace IxreVio.MobileCore.ViewModels.CreditCard
             if (_CanSaveElementPs())
             {
                 string cardNumber;
-                if (mResponse.KeyElements.TryGetValue(ResponseKeyElementType.CardNumber, out cardNumber))
+                if (mResponse.KeyElements.TryGetValue(ResponseKeyElementType.LastFourDigits, out cardNumber))
                 {
                     CardNumber = cardNumber;
                 }

@@ -161,7 +161,7 @@ namespace IxreVio.MobileCore.ViewModels.CreditCard
             CreditCardAutoPayViewModel = new CreditCardAutoPayViewModel();
             
             // Set the list of supported credit cards
-            CreditCardTypes = EnumExtensions.ToNameStringList<CreditCardType>(type => type != CreditCardType.UNSUPPORTED);
+            CreditCardTypes = EnumExtensions.ToNameStringList<CreditCardType>(type => type != CreditCardType.Default);
         }
        
         /// <summary>
@@ -597,9 +597,9 @@ namespace IxreVio.MobileCore.ViewModels.CreditCard
         /// <returns>The credit card type description</returns>
         public string GetCreditCardTypeDescription()
         {
-            // The card type dropdown leaves out UNSUPPORTED, so list index 0 maps to enum value 1,
-            // which is why 1 is added here and 1 is subtracted when setting the index. This
-            // assumes UNSUPPORTED is the enum's value 0.
+            // The card type dropdown leaves out Default, the last member, so list index 0 maps to
+            // Visa, enum value 1, which is why 1 is added here and 1 is subtracted when setting
+            // the index.
             return CreditCardAutoPayViewModel.IsNewCard
                 ? ((CreditCardType) CreditCardTypeIndex + 1).ToDescription()
                 : CreditCardAutoPayViewModel.CardType;
@@ -613,16 +613,16 @@ namespace IxreVio.MobileCore.ViewModels.CreditCard
         public static CreditCardType ResolveCreditCardType(string cardNumber)
         {
             // Numbers that are null, empty or not matched by VALID_CARD_REGEX resolve to OTHER.
-            var type = CreditCardType.OTHER;
+            var type = CreditCardType.Unknown;
             if (!string.IsNullOrEmpty(cardNumber) && VALID_CARD_REGEX.IsMatch(cardNumber))
             {
-                type = CreditCardType.OTHER;
+                type = CreditCardType.Unknown;
                 // The checks run in order and none of them stops early, so a later match overrides
                 // an earlier one. The brand patterns start with different digits, so in practice
                 // at most one of them matches.
                 if (VISA_REGEX.IsMatch(cardNumber))
                 {
-                    type = CreditCardType.VISA;
+                    type = CreditCardType.Visa;
 
                 }
 
@@ -630,22 +630,22 @@ namespace IxreVio.MobileCore.ViewModels.CreditCard
                 // through its 2[0-9]{15} branch, so they need this extra range test.
                 if (MASTER_CARD_REGEX.IsMatch(cardNumber) || _AdditionalMastercardMatch(cardNumber))
                 {
-                    type = CreditCardType.MASTERCARD;
+                    type = CreditCardType.Mastercard;
                 }
 
                 if (DINERS_REGEX.IsMatch(cardNumber))
                 {
-                    type = CreditCardType.DINERS;
+                    type = CreditCardType.Diners;
                 }
 
                 if (DISCOVER_REGEX.IsMatch(cardNumber))
                 {
-                    type = CreditCardType.DISCOVER;
+                    type = CreditCardType.Discover;
                 }
 
                 if (AMEX_REGEX.IsMatch(cardNumber))
                 {
-                    type = CreditCardType.AMEX;
+                    type = CreditCardType.AmericanExpress;
                 }
             }
 

@@ -20,7 +20,7 @@ namespace IxreVio.MobileCore.ViewModels.CreditCard
                     IsNewCard = true,
                     FirstName = "New",
                     LastName = "Card",
-                    CreditCardCompany = CreditCardType.New,
+                    CreditCardCompany = CreditCardType.Default,
                     LastDigitsOfCardNumber = string.Empty,
                     Notes = "Use this for entering a new card"
                 };

@@ -40,7 +40,7 @@ namespace IxreVio.MobileCore.ViewModels.Note
             // The action lock prevents a double tap from navigating twice.
             if (ActionLockCoordinator.CanActionExecute(BuildActionUri()))
             {
-                NavigateForwardRemoveFromStack(DestinationMappings.NoteEntry, SelectedViewModel.NoteTemplate);
+                NavigateForwardRemoveFromStack(DestinationMappings.NoteEntryPage, SelectedViewModel.NoteTemplate);
             }
         }
     }

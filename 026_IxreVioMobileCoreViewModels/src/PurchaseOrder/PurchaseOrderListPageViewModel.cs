@@ -84,8 +84,8 @@ namespace IxreVio.MobileCore.ViewModels.PurchaseOrder
                 {
                     PoNumber = SelectedViewModel.PurchaseOrderNumber,
                     PurchaseOrderType = mAreGasPurchaseOrders
-                        ? PurchaseOrderType.GasPurchaseOrder
-                        : PurchaseOrderType.BlanketPoNumberPurchaseOrders
+                        ? PurchaseOrderType.Gas
+                        : PurchaseOrderType.Hardgood
                 };
                 Back(blanketPoInformation);
             }

@@ -95,7 +95,7 @@ namespace IxreVio.MobileCore.ViewModels.SelectListPopup
         /// Keyboard appearing and behavior types for use when adding a new item
         /// </summary>
         /// <value>The DORVEVO entry behavior type.</value>
-        public CUEntryBehaviorType CUEntryBehaviorType => IsPhoneNumber ? CUEntryBehaviorType.Phone : CUEntryBehaviorType.Email;
+        public CUEntryBehaviorType CUEntryBehaviorType => IsPhoneNumber ? CUEntryBehaviorType.Telephone : CUEntryBehaviorType.Email;
 
         /// <summary>
         /// Can be used to focus on the new item entry control.

@@ -15,7 +15,7 @@ namespace IxreVio.MobileCore.ViewModels.SelectListPopup
 
         public override string Title => "Select fax numbers";
 
-        protected override PopupType PopupType => PopupType.Fax;
+        protected override PopupType PopupType => PopupType.FaxNumbersPopup;
         
         protected override void NotifyDuplicateValue(string value)
         {

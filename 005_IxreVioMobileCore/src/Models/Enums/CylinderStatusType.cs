@@ -30,6 +30,8 @@ namespace IxreVio.MobileCore.Models.Enums
         [Description("Out of scope")]
         OutOfScope = 8,
         [Description("Retired")]
-        Retired = 9
+        Retired = 9,
+        [Description("In service")]
+        InService = 10
     }
 }

@@ -22,7 +22,7 @@ namespace IxreVio.MobileCore.Models.Extensions
         /// A fixed "$" prefix is used whatever the culture; e.g. 2 decimals gives "$0.00", so 3.5
         /// formats as "$3.50".
         /// </summary>
-        public static string ToFormattedPrice(this decimal dec, int decimalsInPrice)
+        public static string ToFormattedPrice(this decimal dec, int decimalsInPrice = 2)
         {
             return string.Format(string.Format("${{0:0.{0}}}", new string('0', decimalsInPrice)), dec);
         }
@@ -36,7 +36,7 @@ namespace IxreVio.MobileCore.Models.Extensions
             return string.Format(string.Format("{{0}}{{1:0.{0}}}{{2}}", new string('0', (int)decimals)), prefix, @this, suffix);
         }
 
-        public static string ToStringUsingDecimalPlaces(this decimal @decimal, int decimalPlaces)
+        public static string ToStringUsingDecimalPlaces(this decimal @decimal, int decimalPlaces = 0)
         {
             return @decimal.ToString(_ResolveStringFormat(decimalPlaces));
         }

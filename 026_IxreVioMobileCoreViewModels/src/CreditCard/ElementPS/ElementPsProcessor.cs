@@ -24,12 +24,12 @@ namespace IxreVio.MobileCore.ViewModels.CreditCard.ElementPS
         {
             return ProcessResponseMethod(() =>
                 {
-                    var request = mSerializer.SerializeRequest(CreditCardRequestType.TransactionSetup);
-                    // Sends to the address for the Test URL type. Reading Result blocks the
+                    var request = mSerializer.SerializeRequest(CreditCardRequestType.TransactionSetupRequest);
+                    // Sends to the address for the Transactional URL type. Reading Result blocks the
                     // calling thread until the send finishes; running it on the thread pool keeps
                     // the await from needing the caller's context.
-                    var task = Task.Run(async () => await Transmit(request,mCreditCardUrl(CreditCardUrlType.Test)));
-                    return mSerializer.ParseResponse(CreditCardRequestType.TransactionSetup, task.Result);
+                    var task = Task.Run(async () => await Transmit(request,mCreditCardUrl(CreditCardUrlType.Transactional)));
+                    return mSerializer.ParseResponse(CreditCardRequestType.TransactionSetupRequest, task.Result);
                 });
         }
     }

@@ -49,7 +49,7 @@ namespace IxreVio.MobileCore.ViewModels.CreditCard.ElementPS
                                 elementPsResponse.KeyElements.Add(ResponseKeyElementType.PaymentAccountId, keyValuePairList[1]);
                                 break;
                             case "LastFour":
-                                elementPsResponse.KeyElements.Add(ResponseKeyElementType.LastFour, keyValuePairList[1]);
+                                elementPsResponse.KeyElements.Add(ResponseKeyElementType.LastFourDigits, keyValuePairList[1]);
                                 break;
                         }
                     }
@@ -63,11 +63,11 @@ namespace IxreVio.MobileCore.ViewModels.CreditCard.ElementPS
             ICreditCardResponse creditCardResponse;
             switch (requestType)
             {
-                case CreditCardRequestType.TransactionSetup:
+                case CreditCardRequestType.TransactionSetupRequest:
                     creditCardResponse = _ParseTransactionSetupResponse(response);
                     break;
 
-                case CreditCardRequestType.AccountCreate:
+                case CreditCardRequestType.PaymentAccountCreate:
                     creditCardResponse = ParsePaymentAccountCreateResponse(response);
                     break;
 
@@ -84,7 +84,7 @@ namespace IxreVio.MobileCore.ViewModels.CreditCard.ElementPS
             XElement request;
             switch (requestType)
             {
-                case CreditCardRequestType.TransactionSetup:
+                case CreditCardRequestType.TransactionSetupRequest:
                     request = _SerializerTransactionSetupRequest();
                     break;
                 default:
