@@ -30,13 +30,13 @@ namespace IxreVio.MobileCore.ApiInvoker
 			mMessengerService = messengerService;
 		}
 		/// <summary>
-		/// For calls whose payload carries an acknowledge type; Info maps to ErrorCode.ApiInfo and
-		/// other non-success types map to ErrorCode.ApiException.
+		/// For calls whose payload carries an acknowledge type; ValidateionFailure maps to ErrorCode.ApiValidationFailure and
+		/// other non-success types map to ErrorCode.ApiFailure.
 		/// </summary>
 		public async Task<Result<TResultType>> ExecuteApiAction<TResultType>(
 			Func<Task<ApiResult<TResultType>>> execute, 
 			Func<ApiInvokerException, Result<TResultType>> apiExceptionHandler, 
-			string webExceptionErrorMessage)
+			string failureMessage)
 		{
 			try
 			{
@@ -44,7 +44,7 @@ namespace IxreVio.MobileCore.ApiInvoker
 				// still yields a failed result instead of an exception.
 				if (!mConnectivity.IsConnected)
 				{
-					return Result<TResultType>.Fail(ErrorCode.Connectivity, "Unable to connect to the network. Please connect to a wireless network and try again.");
+					return Result<TResultType>.Fail(ErrorCode.NoConnectivity, "Unable to connect to the network. Please connect to a wireless network and try again.");
 				}
 
 				var apiResult = await execute.Invoke().ConfigureAwait(false);
@@ -61,9 +61,9 @@ namespace IxreVio.MobileCore.ApiInvoker
 				{
 					Success = false,
 					Message = apiResult.Message,
-					ErrorCode = apiResult.AcknowledgeType == AcknowledgeType.Info
-									? ErrorCode.ApiInfo
-									: ErrorCode.ApiException,
+					ErrorCode = apiResult.AcknowledgeType == AcknowledgeType.ValidateionFailure
+									? ErrorCode.ApiValidationFailure
+									: ErrorCode.ApiFailure,
 					Value = apiResult.Value
 				};
 			}
@@ -75,37 +75,37 @@ namespace IxreVio.MobileCore.ApiInvoker
 				{
 					// ReasonPhrase can be null, so an empty string is sent instead.
 					mMessengerService.Send(new AuthorizationMessage { Data = apiException.ReasonPhrase ?? "" });
-					return Result<TResultType>.Fail(ErrorCode.Authorization, "Authorization is no longer valid");
+					return Result<TResultType>.Fail(ErrorCode.AuthorizationFailure, "Authorization is no longer valid");
 				}
 
 				if (apiExceptionHandler != null)
 				{
-					return apiExceptionHandler.Invoke(_ApiExceptionToApiInvokerException(apiException, webExceptionErrorMessage));
+					return apiExceptionHandler.Invoke(_ApiExceptionToApiInvokerException(apiException, failureMessage));
 				}
 
 				// Without a handler a non-401 API error is reduced to the caller's message with
-				// ErrorCode.None, dropping status and content.
-				return Result<TResultType>.Fail(ErrorCode.None, webExceptionErrorMessage);
+				// ErrorCode.Unknown, dropping status and content.
+				return Result<TResultType>.Fail(ErrorCode.Unknown, failureMessage);
 			}
 			catch (WebException)
 			{
-				return Result<TResultType>.Fail(ErrorCode.WebException, webExceptionErrorMessage);
+				return Result<TResultType>.Fail(ErrorCode.OtherConnectivityIssue, failureMessage);
 			}
 			catch (TaskCanceledException)
 			{
-				return Result<TResultType>.Fail(ErrorCode.WebException, webExceptionErrorMessage);
+				return Result<TResultType>.Fail(ErrorCode.OtherConnectivityIssue, failureMessage);
 			}
 			catch (FormatException)
 			{
-				return Result<TResultType>.Fail(ErrorCode.WebException, webExceptionErrorMessage);
+				return Result<TResultType>.Fail(ErrorCode.OtherConnectivityIssue, failureMessage);
 			}
 			catch (AggregateException exception)
 			{
-				return Result<TResultType>.Fail(ErrorCode.AggregateException, ApiInvokerHelper.FormateAggregateExceptionMessage(webExceptionErrorMessage, exception));
+				return Result<TResultType>.Fail(ErrorCode.AggregateException, ApiInvokerHelper.FormateAggregateExceptionMessage(failureMessage, exception));
 			}
 			catch (Exception exception)
 			{
-  				return Result<TResultType>.Fail(ErrorCode.None, ApiInvokerHelper.FormateExceptionMessage(webExceptionErrorMessage, exception));
+  				return Result<TResultType>.Fail(ErrorCode.Unknown, ApiInvokerHelper.FormateExceptionMessage(failureMessage, exception));
 			}
 		}
 		/// <summary>
@@ -115,13 +115,13 @@ namespace IxreVio.MobileCore.ApiInvoker
 		public async Task<Result<TResultType>> ExecuteApiAction<TResultType>(
 			Func<Task<TResultType>> execute, 
 			Func<ApiInvokerException, Result<TResultType>> apiExceptionHandler, 
-			string webExceptionErrorMessage)
+			string failureMessage)
 		{
 			try
 			{
 				if (!mConnectivity.IsConnected)
 				{
-					return Result<TResultType>.Fail(ErrorCode.Connectivity, "Unable to connect to the network. Please connect to a wireless network and try again.");
+					return Result<TResultType>.Fail(ErrorCode.NoConnectivity, "Unable to connect to the network. Please connect to a wireless network and try again.");
 				}
 
 				// Success is set before awaiting; if execute throws, this object is discarded and
@@ -135,35 +135,35 @@ namespace IxreVio.MobileCore.ApiInvoker
 				if (apiException.StatusCode == HttpStatusCode.Unauthorized)
 				{
 					mMessengerService.Send(new AuthorizationMessage { Data = apiException.ReasonPhrase ?? "" });
-					return Result<TResultType>.Fail(ErrorCode.Authorization, "Authorization is no longer valid");
+					return Result<TResultType>.Fail(ErrorCode.AuthorizationFailure, "Authorization is no longer valid");
 				}
 
 				if (apiExceptionHandler != null)
 				{
-					return apiExceptionHandler.Invoke(_ApiExceptionToApiInvokerException(apiException, webExceptionErrorMessage));
+					return apiExceptionHandler.Invoke(_ApiExceptionToApiInvokerException(apiException, failureMessage));
 				}
 
-				return Result<TResultType>.Fail(ErrorCode.None, webExceptionErrorMessage);
+				return Result<TResultType>.Fail(ErrorCode.Unknown, failureMessage);
 			}
 			catch (WebException)
 			{
-				return Result<TResultType>.Fail(ErrorCode.WebException, webExceptionErrorMessage);
+				return Result<TResultType>.Fail(ErrorCode.OtherConnectivityIssue, failureMessage);
 			}
 			catch (TaskCanceledException)
 			{
-				return Result<TResultType>.Fail(ErrorCode.WebException, webExceptionErrorMessage);
+				return Result<TResultType>.Fail(ErrorCode.OtherConnectivityIssue, failureMessage);
 			}
 			catch (FormatException)
 			{
-				return Result<TResultType>.Fail(ErrorCode.WebException, webExceptionErrorMessage);
+				return Result<TResultType>.Fail(ErrorCode.OtherConnectivityIssue, failureMessage);
 			}
 			catch (AggregateException exception)
 			{
-				return Result<TResultType>.Fail(ErrorCode.AggregateException, ApiInvokerHelper.FormateAggregateExceptionMessage(webExceptionErrorMessage, exception));
+				return Result<TResultType>.Fail(ErrorCode.AggregateException, ApiInvokerHelper.FormateAggregateExceptionMessage(failureMessage, exception));
 			}
 			catch (Exception exception)
 			{
-				return Result<TResultType>.Fail(ErrorCode.None, ApiInvokerHelper.FormateExceptionMessage(webExceptionErrorMessage, exception));
+				return Result<TResultType>.Fail(ErrorCode.Unknown, ApiInvokerHelper.FormateExceptionMessage(failureMessage, exception));
 			}
 		}
 		/// <summary>
@@ -173,13 +173,13 @@ namespace IxreVio.MobileCore.ApiInvoker
 		public async Task<Result> ExecuteApiAction(
 			Func<Task<Result>> execute,
 			Func<ApiInvokerException, Result> apiExceptionHandler = null,
-			string webExceptionErrorMessage = "Unable to connect to the network. Please connect to a wireless network and try again.")
+			string failureMessage = "Unable to connect to the network. Please connect to a wireless network and try again.")
         {
 			try
 			{
 				if (!mConnectivity.IsConnected)
 				{
-					return Result.Fail(ErrorCode.Connectivity, "Unable to connect to the network. Please connect to a wireless network and try again.");
+					return Result.Fail(ErrorCode.NoConnectivity, "Unable to connect to the network. Please connect to a wireless network and try again.");
 				}
 
 				return await execute.Invoke().ConfigureAwait(false);
@@ -189,31 +189,31 @@ namespace IxreVio.MobileCore.ApiInvoker
 				if (apiException.StatusCode == HttpStatusCode.Unauthorized)
 				{
 					mMessengerService.Send(new AuthorizationMessage { Data = apiException.ReasonPhrase ?? "" });
-					return Result.Fail(ErrorCode.Authorization, "Authorization is no longer valid");
+					return Result.Fail(ErrorCode.AuthorizationFailure, "Authorization is no longer valid");
 				}
 
 				if (apiExceptionHandler != null)
 				{
-                    return apiExceptionHandler.Invoke(_ApiExceptionToApiInvokerException(apiException, webExceptionErrorMessage));
+                    return apiExceptionHandler.Invoke(_ApiExceptionToApiInvokerException(apiException, failureMessage));
 				}
 
-				return Result.Fail(ErrorCode.None, webExceptionErrorMessage);
+				return Result.Fail(ErrorCode.Unknown, failureMessage);
 			}
 			catch (WebException)
 			{
-				return Result.Fail(ErrorCode.WebException, webExceptionErrorMessage);
+				return Result.Fail(ErrorCode.OtherConnectivityIssue, failureMessage);
 			}
 			catch (TaskCanceledException)
 			{
-				return Result.Fail(ErrorCode.WebException, webExceptionErrorMessage);
+				return Result.Fail(ErrorCode.OtherConnectivityIssue, failureMessage);
 			}
 			catch (FormatException)
 			{
-				return Result.Fail(ErrorCode.WebException, webExceptionErrorMessage);
+				return Result.Fail(ErrorCode.OtherConnectivityIssue, failureMessage);
 			}
 			catch (AggregateException exception)
 			{
-				return Result.Fail(ErrorCode.AggregateException, ApiInvokerHelper.FormateAggregateExceptionMessage(webExceptionErrorMessage, exception));
+				return Result.Fail(ErrorCode.AggregateException, ApiInvokerHelper.FormateAggregateExceptionMessage(failureMessage, exception));
 			}
 			catch (OperationFailedException exception)
 			{
@@ -221,21 +221,21 @@ namespace IxreVio.MobileCore.ApiInvoker
 			}
 			catch (Exception exception)
 			{
-				return Result.Fail(ErrorCode.None, ApiInvokerHelper.FormateExceptionMessage(webExceptionErrorMessage, exception));
+				return Result.Fail(ErrorCode.Unknown, ApiInvokerHelper.FormateExceptionMessage(failureMessage, exception));
 			}
 		}
 		public async Task<Result> ExecuteApiAction(
 			Func<Task<Result>> execute,
 			AsyncLock lockTarget,
 			Func<ApiInvokerException, Result> apiExceptionHandler = null,
-			string webExceptionErrorMessage = "Unable to connect to the network. Please connect to a wireless network and try again.")
+			string failureMessage = "Unable to connect to the network. Please connect to a wireless network and try again.")
 		{
 			// Holding the lock across the whole call, including the connectivity check and error
 			// mapping, serialises every call that shares this AsyncLock; disposal releases it even
 			// when the inner call faults.
 			using (await lockTarget.LockAsync().ConfigureAwait(false))
 			{
-				return await ExecuteApiAction(execute, apiExceptionHandler, webExceptionErrorMessage).ConfigureAwait(false);
+				return await ExecuteApiAction(execute, apiExceptionHandler, failureMessage).ConfigureAwait(false);
 			}
 		}
 		/// <summary>
@@ -245,13 +245,13 @@ namespace IxreVio.MobileCore.ApiInvoker
 		public async Task<Result<TResultType>> ExecuteApiAction<TResultType>(
 			Func<Task<Result<TResultType>>> execute, 
 			Func<ApiInvokerException, Result<TResultType>> apiExceptionHandler = null, 
-			string webExceptionErrorMessage = "Unable to connect to the network. Please connect to a wireless network and try again.")
+			string failureMessage = "Unable to connect to the network. Please connect to a wireless network and try again.")
 		{
 			try
 			{
 				if (!mConnectivity.IsConnected)
 				{
-					return Result<TResultType>.Fail(ErrorCode.Connectivity, "Unable to connect to the network. Please connect to a wireless network and try again.");
+					return Result<TResultType>.Fail(ErrorCode.NoConnectivity, "Unable to connect to the network. Please connect to a wireless network and try again.");
 				}
 
 				return await execute.Invoke().ConfigureAwait(false);
@@ -261,48 +261,48 @@ namespace IxreVio.MobileCore.ApiInvoker
 				if (apiException.StatusCode == HttpStatusCode.Unauthorized)
 				{
 					mMessengerService.Send(new AuthorizationMessage { Data = apiException.ReasonPhrase ?? "" });
-					return Result<TResultType>.Fail(ErrorCode.Authorization, "Authorization is no longer valid");
+					return Result<TResultType>.Fail(ErrorCode.AuthorizationFailure, "Authorization is no longer valid");
 				}
 
 				if (apiExceptionHandler != null)
 				{
-					return apiExceptionHandler.Invoke(_ApiExceptionToApiInvokerException(apiException, webExceptionErrorMessage));
+					return apiExceptionHandler.Invoke(_ApiExceptionToApiInvokerException(apiException, failureMessage));
 				}
 
-				return Result<TResultType>.Fail(ErrorCode.None, webExceptionErrorMessage);
+				return Result<TResultType>.Fail(ErrorCode.Unknown, failureMessage);
 			}
 			catch (WebException)
 			{
-				return Result<TResultType>.Fail(ErrorCode.WebException, webExceptionErrorMessage);
+				return Result<TResultType>.Fail(ErrorCode.OtherConnectivityIssue, failureMessage);
 			}
 			catch (TaskCanceledException)
 			{
-				return Result<TResultType>.Fail(ErrorCode.WebException, webExceptionErrorMessage);
+				return Result<TResultType>.Fail(ErrorCode.OtherConnectivityIssue, failureMessage);
 			}
 			catch (FormatException)
 			{
-				return Result<TResultType>.Fail(ErrorCode.WebException, webExceptionErrorMessage);	
+				return Result<TResultType>.Fail(ErrorCode.OtherConnectivityIssue, failureMessage);	
 			}
 			catch (AggregateException exception)
 			{
-				return Result<TResultType>.Fail(ErrorCode.AggregateException, ApiInvokerHelper.FormateAggregateExceptionMessage(webExceptionErrorMessage, exception));
+				return Result<TResultType>.Fail(ErrorCode.AggregateException, ApiInvokerHelper.FormateAggregateExceptionMessage(failureMessage, exception));
 			}
 			catch (Exception exception)
 			{
-				return Result<TResultType>.Fail(ErrorCode.None, ApiInvokerHelper.FormateExceptionMessage(webExceptionErrorMessage, exception));
+				return Result<TResultType>.Fail(ErrorCode.Unknown, ApiInvokerHelper.FormateExceptionMessage(failureMessage, exception));
 			}
 		}
 		public async Task<Result<TResultType>> ExecuteApiAction<TResultType>(
 			Func<Task<Result<TResultType>>> execute, 
 			AsyncLock lockTarget,
 			Func<ApiInvokerException, Result<TResultType>> apiExceptionHandler = null, 
-			string webExceptionErrorMessage = "Unable to connect to the network. Please connect to a wireless network and try again.")
+			string failureMessage = "Unable to connect to the network. Please connect to a wireless network and try again.")
 		{
 			// The lock is released on dispose even if the inner call throws, though the inner
 			// overload already turns exceptions into results.
 			using (await lockTarget.LockAsync().ConfigureAwait(false))
 			{
-               return await this.ExecuteApiAction(execute, apiExceptionHandler, webExceptionErrorMessage).ConfigureAwait(false);
+               return await this.ExecuteApiAction(execute, apiExceptionHandler, failureMessage).ConfigureAwait(false);
 			}
 		}
 
@@ -310,7 +310,7 @@ namespace IxreVio.MobileCore.ApiInvoker
 		/// Copies the Refit response details into the app's own exception type, so caller handlers
 		/// do not depend on Refit, and carries the caller's fallback message along.
 		/// </summary>
-		private ApiInvokerException _ApiExceptionToApiInvokerException(ApiException apiException, string webExceptionErrorMessage)
+		private ApiInvokerException _ApiExceptionToApiInvokerException(ApiException apiException, string failureMessage)
 		{
             return new ApiInvokerException()
             {
@@ -320,7 +320,7 @@ namespace IxreVio.MobileCore.ApiInvoker
 			    ReasonPhrase = apiException.ReasonPhrase,
 			    ResponseHeaders = apiException.Headers,
 			    StatusCode = apiException.StatusCode,
-			    WebExceptionMessage = webExceptionErrorMessage
+			    WebExceptionMessage = failureMessage
 			};
 		}
     }

@@ -6,7 +6,6 @@ using IxreVio.MobileCore.ApiInvoker.Contracts;
 using IxreVio.MobileCore.Interfaces.CrashTracker;
 using IxreVio.MobileCore.Interfaces.DeviceInformation;
 using IxreVio.MobileCore.Interfaces.Dialog;
-using IxreVio.MobileCore.Interfaces.Log;
 using IxreVio.MobileCore.Interfaces.RefreshData;
 using IxreVio.MobileCore.Interfaces.Settings;
 using IxreVio.MobileCore.Interfaces.ThreadCoordinator;
@@ -94,7 +93,7 @@ namespace IxreVio.MobileCore.App
                     BaseAddress = new Uri(IocService.GetInstance<ILocalSettings>().IsStagingRegistration
                     ? IocService.GetInstance<IGlobalSettings>().RegistrationStagingApiEndpoint
                     : IocService.GetInstance<IGlobalSettings>().RegistrationApiEndpoint)
-                }));
+                }, new RefitSettings(new NewtonsoftJsonContentSerializer())));
 
             // The plugin singletons are wrapped in factories, so each resolve returns the plugin's
             // current instance.

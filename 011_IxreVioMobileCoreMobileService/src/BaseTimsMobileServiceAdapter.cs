@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using IxreVio.MobileCore.Extensions;
 using IxreVio.MobileCore.Interfaces.MobileService;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Models.Enums;
@@ -248,7 +247,7 @@ namespace IxreVio.MobileCore.MobileService
                     // With request-and-reply logging on, the entry is saved under its own id as a
                     // JsonLog; otherwise the raw JSON is saved keyed by the uri.
                     StaticConfigurationCore.SaveJsonActionSecondaryKey(requestId.ToString(),
-                        ApplicationDataAccessKeyType.APIResponseLog, JsonConvert.SerializeObject(jsonLog));
+                        ApplicationDataAccessKeyType.JsonLog, JsonConvert.SerializeObject(jsonLog));
                 }
                 else
                 {
@@ -281,7 +280,7 @@ namespace IxreVio.MobileCore.MobileService
                     };
 
                     StaticConfigurationCore.SaveJsonActionSecondaryKey(responseId.ToString(),
-                        ApplicationDataAccessKeyType.APIResponseLog,JsonConvert.SerializeObject(jsonLog));
+                        ApplicationDataAccessKeyType.JsonLog,JsonConvert.SerializeObject(jsonLog));
                 }
                 else
                 {

@@ -1,8 +1,12 @@
+using System;
+using System.Net.Http;
 using IxreVio.MobileCore.Interfaces.Authentication;
 using IxreVio.MobileCore.Interfaces.MobileService;
 using IxreVio.MobileCore.Interfaces.Settings;
 using IxreVio.MobileCore.IocService;
 using IxreVio.MobileCore.Models.Enums;
+using Newtonsoft.Json;
+using Refit;
 
 namespace IxreVio.MobileCore.MobileService
 {
@@ -50,7 +54,7 @@ namespace IxreVio.MobileCore.MobileService
 
         private IBaseTimsMobileServiceAdapter _CreateTimsMobileService(TimsMobileServiceVersion version)
         {
-            return version == TimsMobileServiceVersion.V2 ? GetTimsMobileServiceAdapterV2() : GetTimsMobileServiceAdapterV1();
+            return version == TimsMobileServiceVersion.Version2_0_0_0 ? GetTimsMobileServiceAdapterV2() : GetTimsMobileServiceAdapterV1();
         }
 
         protected IAuthenticator Authenticator => mAuthenticator.Value;
@@ -63,6 +67,20 @@ namespace IxreVio.MobileCore.MobileService
         protected virtual IBaseTimsMobileServiceAdapter GetTimsMobileServiceAdapterV2()
         {
             return GetTimsMobileServiceAdapterV1();
+        }
+
+        /// <summary>
+        /// Builds the Refit service at the mobile endpoint plus the given suffix; its handler puts the
+        /// current token on each call and saves a token the service hands back.
+        /// </summary>
+        protected TService GetService<TService>(string baseAddressSuffix)
+        {
+            var client = new HttpClient(new AuthenticatedHttpClientHandler(Authenticator.GetToken, _SaveToken<TService>, new HttpClientHandler()))
+            {
+                BaseAddress = new Uri(LocalSettings.MobileEndpoint + baseAddressSuffix)
+            };
+            var jsonSettings = new JsonSerializerSettings { DefaultValueHandling = DoIgnoreJsonDefaultValues ? DefaultValueHandling.Ignore : DefaultValueHandling.Include };
+            return RestService.For<TService>(client, new RefitSettings(new NewtonsoftJsonContentSerializer(jsonSettings)));
         }
 
         private void _SaveToken<TVersion>(string token)

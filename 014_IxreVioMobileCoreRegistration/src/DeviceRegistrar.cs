@@ -52,7 +52,7 @@ namespace IxreVio.MobileCore.Registration
             LocalSettings.RegisteredOrganizationName = registrationResult.organizationName;
             LocalSettings.AuthenticationEndpoint = registrationResult.authenticationEndpoint;
             LocalSettings.MobileEndpoint = registrationResult.mobileEndpoint;
-            // An apiVersion that matches no known description is stored as Legacy.
+            // An apiVersion that matches no known description is stored as Version1_0_0_0.
             LocalSettings.TimsMobileServiceVersion = _ParseMobileServiceVersion(registrationResult.apiVersion);
 
             //notify if endpoints have changed
@@ -68,7 +68,7 @@ namespace IxreVio.MobileCore.Registration
 
         /// <summary>
         /// Turns a failed registration call into a failed Result with a readable message.
-        /// shouldWipe is set only when the server reports the device as Disabled.
+        /// shouldWipe is set only when the server reports the device as Wipe.
         /// </summary>
         public virtual Result HandleApiException(
             ApiInvokerException apiException,
@@ -77,9 +77,9 @@ namespace IxreVio.MobileCore.Registration
             const string FAIL_REASON_GENERAL = "Unable to register. Please try again.";
             var failReasonTotal = FAIL_REASON_GENERAL;
             shouldWipe = false;
-            // Every failure is reported as ServerProblem except Disabled, which becomes
-            // RemoteAppDisablement.
-            var errorCode = ErrorCode.ServerProblem;
+            // Every failure is reported as RegistrationFailure except Wipe, which becomes
+            // RegistrationFailureCausingWipe.
+            var errorCode = ErrorCode.RegistrationFailure;
 
             try
             {
@@ -90,64 +90,64 @@ namespace IxreVio.MobileCore.Registration
                 {
                     switch (registrationResult.errorCode.Value)
                     {
-                        case RegistrationErrorCode.UnhandledException:
-                            failReasonTotal = RegistrationErrorCode.UnhandledException.ToDescription();
+                        case RegistrationErrorCode.ErrorCodeNotSet:
+                            failReasonTotal = RegistrationErrorCode.ErrorCodeNotSet.ToDescription();
                             break;
 
-                        case RegistrationErrorCode.InvalidRequest:
-                            failReasonTotal = RegistrationErrorCode.InvalidRequest.ToDescription();
+                        case RegistrationErrorCode.DeviceUniqueIdNotSet:
+                            failReasonTotal = RegistrationErrorCode.DeviceUniqueIdNotSet.ToDescription();
                             break;
 
-                        case RegistrationErrorCode.InvalidOrganizationCode:
-                            failReasonTotal = RegistrationErrorCode.InvalidOrganizationCode.ToDescription();
+                        case RegistrationErrorCode.InvalidOrganizationRegistrationCode:
+                            failReasonTotal = RegistrationErrorCode.InvalidOrganizationRegistrationCode.ToDescription();
                             break;
 
-                        case RegistrationErrorCode.LicenseNotFound:
-                            failReasonTotal = RegistrationErrorCode.LicenseNotFound.ToDescription();
+                        case RegistrationErrorCode.InvalidProduct:
+                            failReasonTotal = RegistrationErrorCode.InvalidProduct.ToDescription();
                             break;
 
-                        case RegistrationErrorCode.OrganizationLicenseExpired:
-                            failReasonTotal = RegistrationErrorCode.OrganizationLicenseExpired.ToDescription();
+                        case RegistrationErrorCode.InvalidOrganization:
+                            failReasonTotal = RegistrationErrorCode.InvalidOrganization.ToDescription();
                             break;
 
-                        case RegistrationErrorCode.MultipleRegistrationForOrganization:
-                            failReasonTotal = RegistrationErrorCode.MultipleRegistrationForOrganization.ToDescription();
+                        case RegistrationErrorCode.NoAvailableRegistrationSlotsForOrganization:
+                            failReasonTotal = RegistrationErrorCode.NoAvailableRegistrationSlotsForOrganization.ToDescription();
                             break;
 
-                        case RegistrationErrorCode.LicenseUnsupportedRequest:
-                            failReasonTotal = RegistrationErrorCode.LicenseUnsupportedRequest.ToDescription();
+                        case RegistrationErrorCode.ProductNotSet:
+                            failReasonTotal = RegistrationErrorCode.ProductNotSet.ToDescription();
                             break;
 
-                        case RegistrationErrorCode.InvalidDeviceRegistration:
-                            failReasonTotal = RegistrationErrorCode.InvalidDeviceRegistration.ToDescription();
+                        case RegistrationErrorCode.DeviceRegistrationInactive:
+                            failReasonTotal = RegistrationErrorCode.DeviceRegistrationInactive.ToDescription();
                             break;
 
                         // This is the only refusal that asks for a wipe. The caller acts on it
                         // after the call has returned.
-                        case RegistrationErrorCode.Disabled:
-                            failReasonTotal = RegistrationErrorCode.Disabled.ToDescription();
+                        case RegistrationErrorCode.Wipe:
+                            failReasonTotal = RegistrationErrorCode.Wipe.ToDescription();
                             shouldWipe = true;
-                            errorCode = ErrorCode.RemoteAppDisablement;
+                            errorCode = ErrorCode.RegistrationFailureCausingWipe;
                             break;
 
-                        case RegistrationErrorCode.LicenseFeatureNotLicenced:
-                            failReasonTotal = RegistrationErrorCode.LicenseFeatureNotLicenced.ToDescription();
+                        case RegistrationErrorCode.OrganziationNotLicensed:
+                            failReasonTotal = RegistrationErrorCode.OrganziationNotLicensed.ToDescription();
                             break;
 
-                        case RegistrationErrorCode.AppTypeNotAllowedForLicense:
-                            failReasonTotal = RegistrationErrorCode.AppTypeNotAllowedForLicense.ToDescription();
+                        case RegistrationErrorCode.UnsupportedVersion:
+                            failReasonTotal = RegistrationErrorCode.UnsupportedVersion.ToDescription();
                             break;
 
-                        case RegistrationErrorCode.LicensePlatformTypeProhibited:
-                            failReasonTotal = RegistrationErrorCode.LicensePlatformTypeProhibited.ToDescription();
+                        case RegistrationErrorCode.Unauthorized:
+                            failReasonTotal = RegistrationErrorCode.Unauthorized.ToDescription();
                             break;
 
-                        case RegistrationErrorCode.OrganizationCodeFormatInvalid:
-                            failReasonTotal = RegistrationErrorCode.OrganizationCodeFormatInvalid.ToDescription();
+                        case RegistrationErrorCode.OrganizationRegistrationCodeNotSet:
+                            failReasonTotal = RegistrationErrorCode.OrganizationRegistrationCodeNotSet.ToDescription();
                             break;
 
-                        case RegistrationErrorCode.UnknownFatalError:
-                            failReasonTotal = RegistrationErrorCode.UnknownFatalError.ToDescription();
+                        case RegistrationErrorCode.NotFound:
+                            failReasonTotal = RegistrationErrorCode.NotFound.ToDescription();
                             break;
 
                         default:
@@ -172,7 +172,7 @@ namespace IxreVio.MobileCore.Registration
 
         /// <summary>
         /// Builds the request from device information and the stored user details, then runs it
-        /// through the API invoker under the registration lock. A Disabled reply starts a wipe
+        /// through the API invoker under the registration lock. A Wipe reply starts a wipe
         /// confirmation before the result is returned.
         /// </summary>
         public virtual async Task<Result> RegisterDevice(string organizationRegistrationCode, string deviceNickname, long? devicePhoneNumber)
@@ -199,7 +199,7 @@ namespace IxreVio.MobileCore.Registration
                           };
 
             // shouldWipe is captured by the exception handler lambda. It is true after this await
-            // only if that handler ran and saw Disabled.
+            // only if that handler ran and saw Wipe.
             var finalResult = await ApiInvoker.ExecuteApiAction(() => ExecuteRegistrationCheck(request),
                                                                              mRegistrationApiLock,
                                                                              exception => HandleApiException(exception, out
@@ -247,7 +247,7 @@ namespace IxreVio.MobileCore.Registration
                     result = true;
                     forceControlledState = false;
                 }
-                else if (registerResult.ErrorCode == ErrorCode.Timeout || registerResult.ErrorCode == ErrorCode.NoConnection)
+                else if (registerResult.ErrorCode == ErrorCode.OtherConnectivityIssue || registerResult.ErrorCode == ErrorCode.NoConnectivity)
                 {
                     result = true;
                     forceControlledState = true;
@@ -322,12 +322,12 @@ namespace IxreVio.MobileCore.Registration
 
         /// <summary>
         /// Matches apiVersion against each enum member's description, ignoring case under the
-        /// current culture. The first match wins and Legacy is the fallback, so a null or unknown
-        /// version becomes Legacy.
+        /// current culture. The first match wins and Version1_0_0_0 is the fallback, so a null or unknown
+        /// version becomes Version1_0_0_0.
         /// </summary>
         private TimsMobileServiceVersion _ParseMobileServiceVersion(string apiVersion)
         {
-            var version = TimsMobileServiceVersion.Legacy;
+            var version = TimsMobileServiceVersion.Version1_0_0_0;
             foreach (TimsMobileServiceVersion v in Enum.GetValues(typeof(TimsMobileServiceVersion)))
             {
                 if (string.Equals(v.ToDescription(), apiVersion, StringComparison.CurrentCultureIgnoreCase))

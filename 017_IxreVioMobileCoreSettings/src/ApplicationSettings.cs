@@ -28,7 +28,7 @@ namespace IxreVio.MobileCore.Settings
         /// Also the registration test value: while the stored version is missing or empty,
         /// IsRegistered() returns false.
         /// </summary>
-        private const TimsMobileServiceVersion DEFAULTVALUE_TIMS_MOBILE_SERVICE_VERSION = TimsMobileServiceVersion.Unsupported;
+        private const TimsMobileServiceVersion DEFAULTVALUE_TIMS_MOBILE_SERVICE_VERSION = TimsMobileServiceVersion.Unknown;
 
         /// <summary>
         /// Default Constructor
@@ -116,7 +116,7 @@ namespace IxreVio.MobileCore.Settings
                 // gives an unnamed CustomerSearchType value.
                 if (!string.IsNullOrEmpty(strVal))
                     return (CustomerSearchType)Convert.ToInt32(strVal);
-                return CustomerSearchType.Name;
+                return CustomerSearchType.BillToName;
             }
             set => SetValue(nameof(CustomerSearchType), ((int)value).ToString());
         }
@@ -281,12 +281,12 @@ namespace IxreVio.MobileCore.Settings
         public bool IsRegistered()
         {
             // GetValue never returns null, so a missing value shows up as string.Empty; all four
-            // strings must be non-empty and the version must not be Unsupported.
+            // strings must be non-empty and the version must not be Unknown.
             return OrganizationRegistrationCode != string.Empty &&
                    RegisteredOrganizationName != string.Empty &&
                    MobileEndpoint != string.Empty &&
                    AuthenticationEndpoint != string.Empty &&
-                   TimsMobileServiceVersion != TimsMobileServiceVersion.Unsupported;
+                   TimsMobileServiceVersion != TimsMobileServiceVersion.Unknown;
         }
 
         /// <summary>

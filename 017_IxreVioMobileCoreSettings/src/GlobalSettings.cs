@@ -13,16 +13,17 @@ namespace IxreVio.MobileCore.Settings
         public abstract string RegistrationProductName { get; }
 
         /// <summary>
-        /// Gets the registration Api endpoint
+        /// Gets the registration Api endpoint: a value stored under this name in the settings store
+        /// points it elsewhere, else the constant in Settings
         /// </summary>
         public virtual string RegistrationApiEndpoint
-            => "https://device-registration.example/api";
+            => Settings.Instance.GetValueOrDefault(nameof(RegistrationApiEndpoint), Settings.REGISTRATION_API_ENDPOINT);
 
         /// <summary>
-        /// Gets the staging registration Api endpoint
+        /// Gets the staging registration Api endpoint, overridable in the same way
         /// </summary>
         public virtual string RegistrationStagingApiEndpoint
-            => "https://device-registration-staging.example/api";
+            => Settings.Instance.GetValueOrDefault(nameof(RegistrationStagingApiEndpoint), Settings.REGISTRATION_STAGING_API_ENDPOINT);
 
         /// <summary>
         /// Default constructor

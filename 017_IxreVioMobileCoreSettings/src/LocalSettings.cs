@@ -150,10 +150,10 @@ namespace IxreVio.MobileCore.Settings
         private const string KEY_USER_NAME = "UserName";
 
         /// <summary>
-        /// Also the registration test value: while the stored version is Unsupported,
+        /// Also the registration test value: while the stored version is Unknown,
         /// IsRegistered() returns false.
         /// </summary>
-        private const TimsMobileServiceVersion DEFAULTVALUE_TIMS_MOBILE_SERVICE_VERSION = TimsMobileServiceVersion.Unsupported;
+        private const TimsMobileServiceVersion DEFAULTVALUE_TIMS_MOBILE_SERVICE_VERSION = TimsMobileServiceVersion.Unknown;
 
         #endregion
 
@@ -593,9 +593,9 @@ namespace IxreVio.MobileCore.Settings
             MobileEndpoint = DefaultValueString;
             OrganizationRegistrationCode = DefaultValueString;
             RegisteredOrganizationName = DefaultValueString;
-            // Writing Unsupported is what makes IsRegistered() return false after a hard reset,
+            // Writing Unknown is what makes IsRegistered() return false after a hard reset,
             // along with the empty endpoints and organization values.
-            TimsMobileServiceVersion = TimsMobileServiceVersion.Unsupported;
+            TimsMobileServiceVersion = TimsMobileServiceVersion.Unknown;
             UserName = DefaultValueString;
         }
 
@@ -611,7 +611,7 @@ namespace IxreVio.MobileCore.Settings
                    RegisteredOrganizationName != DefaultValueString &&
                    MobileEndpoint != DefaultValueString &&
                    AuthenticationEndpoint != DefaultValueString &&
-                   TimsMobileServiceVersion != TimsMobileServiceVersion.Unsupported;
+                   TimsMobileServiceVersion != TimsMobileServiceVersion.Unknown;
         }
 
         /// <summary>

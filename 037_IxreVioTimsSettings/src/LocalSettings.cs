@@ -57,20 +57,17 @@ namespace IxreVio.Tims.Settings
         }
 
         /// <summary>
-        /// Gets or sets a value indicating the operational mode of the application.
+        /// Gets or sets a value indicating the operational mode (screen) of the application.
         ///
-        /// Online - Searches offline first, then online if not found in offline database.
-        /// OfflineOnly - Only searches offline.
-        ///
-        /// Defaults to Online if not set.
+        /// Defaults to Menu if not set.
         /// </summary>
         public ApplicationModeType ApplicationModeType
         {
             get
             {
                 string value = GetValue(nameof(ApplicationModeType));
-                // When unset, the mode is Online, as stated in the summary.
-                return string.IsNullOrEmpty(value) ? ApplicationModeType.Online : (ApplicationModeType) Convert.ToInt32(value);
+                // When unset, the mode is the home menu, as stated in the summary.
+                return string.IsNullOrEmpty(value) ? ApplicationModeType.Menu : (ApplicationModeType) Convert.ToInt32(value);
             }
 
             set { SetValue(nameof(ApplicationModeType), CastEnumToString(value)); }
@@ -85,8 +82,8 @@ namespace IxreVio.Tims.Settings
             get
             {
                 string value = GetValue(nameof(ApplicationSubModeType));
-                // When unset, the sub mode is Undefined.
-                return string.IsNullOrEmpty(value) ? ApplicationSubModeType.Undefined : (ApplicationSubModeType) Convert.ToInt32(value);
+                // When unset, the sub mode is None.
+                return string.IsNullOrEmpty(value) ? ApplicationSubModeType.None : (ApplicationSubModeType) Convert.ToInt32(value);
             }
 
             set { SetValue(nameof(ApplicationSubModeType), CastEnumToString(value)); }
@@ -132,8 +129,8 @@ namespace IxreVio.Tims.Settings
             get
             {
                 string value = GetValue(nameof(FrontCounterSearchType));
-                // When unset, the search type is Both.
-                return string.IsNullOrEmpty(value) ? FrontCounterSearchType.Both : (FrontCounterSearchType)Convert.ToInt32(value);
+                // When unset, the search type is All (no flag set: search by every field).
+                return string.IsNullOrEmpty(value) ? FrontCounterSearchType.All : (FrontCounterSearchType)Convert.ToInt32(value);
             }
 
             set { SetValue(nameof(FrontCounterSearchType), CastEnumToString(value)); }
