@@ -13,6 +13,8 @@ using ScanditBarcodePicker.Android.Recognition;
 using Xamarin.Forms.Platform.Android;
 using Barcode = ScanditBarcodePicker.Android.Recognition.Barcode;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(IxreVio.MobileCore.BarcodeScanner.BaseScanningView), typeof(AndroidScanningViewRenderer))]
+
 namespace IxreVio.MobileCore.BarcodeScanner.Droid
 {
     public class AndroidScanningViewRenderer : ViewRenderer<BaseScanningView, BarcodePicker>, IOnScanListener
@@ -56,7 +58,7 @@ namespace IxreVio.MobileCore.BarcodeScanner.Droid
             var result = p0.NewlyRecognizedCodes.FirstOrDefault();
             // If valid, store the results
             if (result != null)
-                Element.Barcode = new IxreVio.MobileCore.Models.BarcodeScanner.Barcode(result.Data, ScanType.Initial, result.SymbologyName);
+                Element.Barcode = new IxreVio.MobileCore.Models.BarcodeScanner.Barcode(result.Data, ScanType.Successful, result.SymbologyName);
             // Pauses the native session directly as well as through the IsScanning change.
             p0.PauseScanning();
         }
@@ -123,7 +125,7 @@ namespace IxreVio.MobileCore.BarcodeScanner.Droid
 
             // A ScannerType outside these three values creates no picker and leaves mPicker as it
             // was.
-            if (Element.ScannerType == BarcodeScannerType.WedgeScanner)
+            if (Element.ScannerType == BarcodeScannerType.Laser)
             {
                 settings.RestrictedAreaScanningEnabled = true;
                 // A hotspot height of 0.05 narrows restricted scanning to a thin band around the
@@ -137,7 +139,7 @@ namespace IxreVio.MobileCore.BarcodeScanner.Droid
                 SetNativeControl(mPicker);
                 mPicker.StartScanning(true);
             }
-            else if (Element.ScannerType == BarcodeScannerType.TrayScanner)
+            else if (Element.ScannerType == BarcodeScannerType.Industrial1D)
             {
                 settings.RestrictedAreaScanningEnabled = true;
                 // Both area indexes get the same band, 5% to 95% wide and 45% to 55% high, centred
@@ -154,7 +156,7 @@ namespace IxreVio.MobileCore.BarcodeScanner.Droid
                 SetNativeControl(mPicker);
                 mPicker.StartScanning(true);
             }
-            else if (Element.ScannerType == BarcodeScannerType.WebcamScanner)
+            else if (Element.ScannerType == BarcodeScannerType.Retail1D)
             {
                 // No restriction, so codes are searched over the whole camera image.
                 settings.RestrictedAreaScanningEnabled = false;
@@ -208,7 +210,7 @@ namespace IxreVio.MobileCore.BarcodeScanner.Droid
                 return;
             // A refused camera permission returns here as well, so the flag stays false and later
             // ScannerType changes never build a picker.
-            if (!await PermissionCoordinator.CheckPermissionAndRequest(Permissions.UseCamera))
+            if (!await PermissionCoordinator.CheckPermissionAndRequest(Permissions.Camera))
                 return;
 
             // Set only after both checks pass; _ScanningViewOnPropertyChanged relies on it before

@@ -189,6 +189,16 @@ namespace IxreVio.MobileCore.Sqlite.Droid
             }
         }
 
+        public List<T> Query<T>(string[] primaryKeys) where T : class, ISqliteIdentifiable, new()
+        {
+            lock (SharedDatabaseConnection)
+            {
+                // Rows come back in the order of the given keys; a key with no row yields no item.
+                return SharedDatabaseConnection.Table<T>().Where(item => Enumerable.Contains(primaryKeys, item.Id)).ToList()
+                    .OrderBy(item => Array.IndexOf(primaryKeys, item.Id)).ToList();
+            }
+        }
+
         public List<T> QueryByIndex<T>(string secondaryIndex) where T : class, ISqliteIdentifiable, new()
         {
             lock (SharedDatabaseConnection)

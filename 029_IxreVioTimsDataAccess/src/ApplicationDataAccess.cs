@@ -12,7 +12,7 @@ namespace IxreVio.Tims.DataAccess
     /// Stores single app-level values under fixed keys in the unencrypted database, each save
     /// writing under its own ApplicationDataAccessKeyType key.
     /// </summary>
-    public class ApplicationDataAccess : MobileCore.Models.Sqlite.ApplicationDataAccess, IApplicationDataAccess
+    public class ApplicationDataAccess : MobileCore.Models.Sqlite.ApplicationDataAccess, Contracts.IApplicationDataAccess
     {
         public ApplicationDataAccess(ISqliteDatabaseUnencrypted database)
             : base(database)
@@ -21,7 +21,7 @@ namespace IxreVio.Tims.DataAccess
 
         public void InsertPendingOrder(Order order)
         {
-            Insert(ApplicationDataAccessKeyType.PendingOrderKey, order);
+            Insert(ApplicationDataAccessKeyType.Order, order);
         }
 
         public void SaveConfiguration(LocationsConfiguration locationsConfiguration)
@@ -50,8 +50,8 @@ namespace IxreVio.Tims.DataAccess
         /// </summary>
         public void SaveConfiguration(OrderConfiguration orderConfiguration)
         {
-            Insert(ApplicationDataAccessKeyType.PrinterList, orderConfiguration.Printers ?? new List<Printer>());
-            Insert(ApplicationDataAccessKeyType.ShipViaList, orderConfiguration.ShipVias ?? new List<ShipVia>());
+            Insert(ApplicationDataAccessKeyType.TimsPrinters, orderConfiguration.Printers ?? new List<Printer>());
+            Insert(ApplicationDataAccessKeyType.ShipVias, orderConfiguration.ShipVias ?? new List<ShipVia>());
 
             // Clearing both lists keeps them out of the OrderConfiguration record, so they are
             // kept only under their own keys. This mutates the caller's object: after this call
@@ -73,7 +73,7 @@ namespace IxreVio.Tims.DataAccess
         /// </summary>
         public Order SelectPendingOrder()
         {
-            return SelectNull<Order>(ApplicationDataAccessKeyType.PendingOrderKey);
+            return SelectNull<Order>(ApplicationDataAccessKeyType.Order);
         }
     }
 }

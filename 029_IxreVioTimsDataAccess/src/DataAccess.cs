@@ -33,6 +33,10 @@ namespace IxreVio.Tims.DataAccess
             // Passing false here, unlike the true for the detail table below, keeps these tables
             // as they are.
             mDatabase.CreateTables<CylinderFillEntity, ReceiveFromVendorEntity, PhysicalInventoryHardgoodEntity>(false);
+            mDatabase.CreateTables<CustomerContractsEntity, NoteTemplateEntity, SalespersonEntity, TaskTemplateEntity, TerritoryEntity>(false);
+            // The stores looked up by secondary or tertiary id get those columns indexed.
+            mDatabase.CreateTables<CustomerEntity, CustomerArDocumentEntity, CustomerAutoPayEntity, CylinderBalanceSummaryEntity, CylinderEntity>(true);
+            mDatabase.CreateTables<InventoryEntity, OrderEntity, OrderHistoryEntity>(true);
             // This needs to be separate because we recreate it and don't want to wipe the data.
             mDatabase.CreateTable<PhysicalInventoryHardgoodDetailEntity>(true);
         }

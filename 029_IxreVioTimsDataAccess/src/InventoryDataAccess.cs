@@ -1,6 +1,5 @@
 using IxreVio.MobileCore.Interfaces.Sqlite;
 using IxreVio.MobileCore.Models.Sqlite;
-using IxreVio.MobileCore.Models.Statistics;
 using IxreVio.Tims.DataAccess.Contracts;
 using IxreVio.Tims.Models;
 

@@ -1,6 +1,5 @@
 using System;
 using IxreVio.MobileCore.Interfaces.Sqlite;
-using IxreVio.MobileCore.Interfaces.Sqlite.Entities;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Models.Sqlite;
 using IxreVio.Tims.DataAccess.Contracts;

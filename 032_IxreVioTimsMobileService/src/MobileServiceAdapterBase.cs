@@ -1,4 +1,5 @@
 using IxreVio.MobileCore.Core;
+using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.MobileService;
 using IxreVio.Tims.MobileService.Contracts;
 using IxreVio.Tims.Models;
@@ -251,5 +252,220 @@ namespace IxreVio.Tims.MobileService
         /// <returns>Returns the updated physical inventory hardgood detail.</returns>
         public abstract Task<ApiResult<PhysicalInventoryHardgoodDetail>> UpdatePhysicalInventoryHardgoodDetail(
             PhysicalInventoryHardgoodDetail detail);
+
+        /// <summary>
+        /// Cancels an order.
+        /// </summary>
+        public abstract Task<ApiResult<CancelOrderResponse>> CancelOrder(CancelOrderRequest request);
+
+        /// <summary>
+        /// Converts a quote into an invoice order.
+        /// </summary>
+        public abstract Task<ApiResult<OrderResponse>> ConvertQuoteToInvoice(QuoteToInvoiceRequest request);
+
+        /// <summary>
+        /// Creates a customer contact; returns the customer's contacts.
+        /// </summary>
+        public abstract Task<ApiResult<List<CustomerContact>>> CreateContact(CustomerContact contact);
+
+        /// <summary>
+        /// Creates a customer note; returns the customer's notes.
+        /// </summary>
+        public abstract Task<ApiResult<List<Note>>> CreateNote(Note note);
+
+        /// <summary>
+        /// Creates an order; returns the order as saved.
+        /// </summary>
+        public abstract Task<ApiResult<Order>> CreateOrder(Order order);
+
+        /// <summary>
+        /// Creates a prospect; returns the prospect as a customer.
+        /// </summary>
+        public abstract Task<ApiResult<Customer>> CreateProspect(CustomerRequest customerRequest);
+
+        /// <summary>
+        /// Creates a task for one or more customers; returns the tasks.
+        /// </summary>
+        public abstract Task<ApiResult<List<Note>>> CreateTask(CreateTaskRequest request);
+
+        /// <summary>
+        /// Deletes the customer contact with the given id.
+        /// </summary>
+        public abstract Task<ApiResult<BooleanResponse>> DeleteContact(IdentityRequest request);
+
+        /// <summary>
+        /// Emails and/or faxes an order confirmation.
+        /// </summary>
+        public abstract Task<ApiResult<BooleanResponse>> EmailFaxConfirmation(OrderConfirmationRequest request);
+
+        /// <summary>
+        /// Runs a credit card preauthorization for an order.
+        /// </summary>
+        public abstract Task<ApiResult<PreauthorizationResponse>> ExecutePreauthorization(PreAuthorization preAuthorization);
+
+        /// <summary>
+        /// Starts a warehouse transfer order.
+        /// </summary>
+        public abstract Task<ApiResult<Order>> InitiateTransfer(Order order);
+
+        /// <summary>
+        /// Loads cylinders, hardgoods and inventory onto a truck.
+        /// </summary>
+        public abstract Task<ApiResult<BooleanResponse>> LoadTruck(TruckLoadUnloadRequest request);
+
+        /// <summary>
+        /// Prices inventory items for a customer.
+        /// </summary>
+        public abstract Task<ApiResult<PriceResponse>> PriceTimsInventory(PriceRequest request);
+
+        /// <summary>
+        /// Prints an order's picking ticket on a branch printer.
+        /// </summary>
+        public abstract Task<ApiResult<BooleanResponse>> PrintPickingTicket(PrintPickingTicketRequest request);
+
+        /// <summary>
+        /// Records an interaction with a customer.
+        /// </summary>
+        public abstract Task<ApiResult<BooleanResponse>> RecordCustomerInteraction(CustomerInteractionRequest request);
+
+        /// <summary>
+        /// Retrieves a customer's autopay records.
+        /// </summary>
+        public abstract Task<ApiResult<CustomerAutoPayResponse>> RetrieveAccountAutoPay(AutoPayRequest request);
+
+        /// <summary>
+        /// Retrieves a customer's accounts receivable documents.
+        /// </summary>
+        public abstract Task<ApiResult<CustomerAccountsReceivableDocumentResponse>> RetrieveCustomerArDocuments(CustomerArDocumentRequest request);
+
+        /// <summary>
+        /// Retrieves a customer's contracts.
+        /// </summary>
+        public abstract Task<ApiResult<CustomerContracts>> RetrieveCustomerContracts(CustomerContractsRequest request);
+
+        /// <summary>
+        /// Retrieves a customer's cylinder balance summaries.
+        /// </summary>
+        public abstract Task<ApiResult<List<CylinderBalanceSummary>>> RetrieveCustomerCylinderSummaries(CylinderBalanceRequest request);
+
+        /// <summary>
+        /// Retrieves the cylinders held by the customer with the given id.
+        /// </summary>
+        public abstract Task<ApiResult<CylinderResponse>> RetrieveCustomerCylinders(IdentityRequest request);
+
+        /// <summary>
+        /// Retrieves the full customer records for the given customer ids.
+        /// </summary>
+        public abstract Task<ApiResult<List<Customer>>> RetrieveFullCustomers(Request<Guid> customerIds);
+
+        /// <summary>
+        /// Retrieves a customer's notes.
+        /// </summary>
+        public abstract Task<ApiResult<List<Note>>> RetrieveNotes(CustomerNoteRequest request);
+
+        /// <summary>
+        /// Retrieves a customer's open orders.
+        /// </summary>
+        public abstract Task<ApiResult<OpenOrdersResponse>> RetrieveOpenOrders(OpenOrdersRequest request);
+
+        /// <summary>
+        /// Retrieves one order.
+        /// </summary>
+        public abstract Task<ApiResult<Order>> RetrieveOrder(OrderRequest request);
+
+        /// <summary>
+        /// Retrieves the credit card transactions of orders.
+        /// </summary>
+        public abstract Task<ApiResult<CreditCardTransactionResponse>> RetrieveOrderCreditCardTransactions(CreditCardTransactionRequest request);
+
+        /// <summary>
+        /// Retrieves a customer's order history.
+        /// </summary>
+        public abstract Task<ApiResult<List<OrderHistory>>> RetrieveOrderHistory(OrderHistoryRequest request);
+
+        /// <summary>
+        /// Retrieves the prospects matching the request.
+        /// </summary>
+        public abstract Task<ApiResult<ProspectsListResponse>> RetrieveProspects(ProspectsListRequest request);
+
+        /// <summary>
+        /// Finds the customers, orders or cylinder matching a quick order search.
+        /// </summary>
+        public abstract Task<ApiResult<QuickOrderResponse>> RetrieveQuickOrders(QuickOrderRequest request);
+
+        /// <summary>
+        /// Retrieves the tasks of the given customers.
+        /// </summary>
+        public abstract Task<ApiResult<List<Note>>> RetrieveTasks(CustomerTaskRequest request);
+
+        /// <summary>
+        /// Retrieves tax codes by id or search text.
+        /// </summary>
+        public abstract Task<ApiResult<TaxCodeResponse>> RetrieveTaxCodes(TaxCodeRequest request);
+
+        /// <summary>
+        /// Retrieves a truck's base stock.
+        /// </summary>
+        public abstract Task<ApiResult<TruckBaseStockResponse>> RetrieveTruckBaseStock(TruckBaseStockRequest request);
+
+        /// <summary>
+        /// Retrieves the inventory on a truck.
+        /// </summary>
+        public abstract Task<ApiResult<TruckInventoryResponse>> RetrieveTruckInventory(TruckInventoryRequest request);
+
+        /// <summary>
+        /// Retrieves the last known locations of trucks.
+        /// </summary>
+        public abstract Task<ApiResult<TruckLocationResponse>> RetrieveTruckLocation(TruckLocationRequest request);
+
+        /// <summary>
+        /// Retrieves a truck's orders for a ship date.
+        /// </summary>
+        public abstract Task<ApiResult<TruckOrdersResponse>> RetrieveTruckOrders(TruckOrdersRequest request);
+
+        /// <summary>
+        /// Saves delivery receipts, emailing them when asked.
+        /// </summary>
+        public abstract Task<ApiResult<BooleanResponse>> SaveReceiptMarkup(SaveReceiptsRequest request);
+
+        /// <summary>
+        /// Searches customers by the list request's filters.
+        /// </summary>
+        public abstract Task<ApiResult<List<Customer>>> SearchTimsCustomers(CustomersListRequest request);
+
+        /// <summary>
+        /// Unloads cylinders, hardgoods and inventory from a truck.
+        /// </summary>
+        public abstract Task<ApiResult<BooleanResponse>> UnloadTruck(TruckLoadUnloadRequest request);
+
+        /// <summary>
+        /// Updates a customer contact; returns the customer's contacts.
+        /// </summary>
+        public abstract Task<ApiResult<List<CustomerContact>>> UpdateContact(CustomerContact contact);
+
+        /// <summary>
+        /// Updates a customer note; returns the customer's notes.
+        /// </summary>
+        public abstract Task<ApiResult<List<Note>>> UpdateNote(Note note);
+
+        /// <summary>
+        /// Updates an order; returns the order as saved.
+        /// </summary>
+        public abstract Task<ApiResult<Order>> UpdateOrder(Order order);
+
+        /// <summary>
+        /// Sets the handheld status of orders.
+        /// </summary>
+        public abstract Task<ApiResult<List<OrderHandheldStatusResponse>>> UpdateOrderHeaderStatus(OrderHandheldStatusUpdateRequest request);
+
+        /// <summary>
+        /// Updates a prospect; returns the prospect as a customer.
+        /// </summary>
+        public abstract Task<ApiResult<Customer>> UpdateProspect(CustomerRequest customerRequest);
+
+        /// <summary>
+        /// Updates a task; returns the tasks.
+        /// </summary>
+        public abstract Task<ApiResult<List<Note>>> UpdateTask(Note task);
     }
 }

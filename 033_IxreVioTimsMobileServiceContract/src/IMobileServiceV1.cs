@@ -1,4 +1,5 @@
 using IxreVio.MobileCore.Core;
+using IxreVio.MobileCore.Models;
 using IxreVio.Tims.Models;
 using Refit;
 using System;
@@ -180,5 +181,177 @@ namespace IxreVio.Tims.MobileService.Contracts
         [Headers("Authorization: Bearer")]
         [Post("/physicalinventory/v1/hardgood/update")]
         Task<ApiResult<PhysicalInventoryHardgoodDetail>> UpdatePhysicalInventoryHardgoodDetail([Body]PhysicalInventoryHardgoodDetail detail);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/order/v1/cancel")]
+        Task<ApiResult<CancelOrderResponse>> CancelOrder([Body]CancelOrderRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/order/v1/quote/convert")]
+        Task<ApiResult<OrderResponse>> ConvertQuoteToInvoice([Body]QuoteToInvoiceRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/account/v1/contact/create")]
+        Task<ApiResult<List<CustomerContact>>> CreateContact([Body]CustomerContact contact);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/account/v1/note/create")]
+        Task<ApiResult<List<Note>>> CreateNote([Body]Note note);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/order/v1/create")]
+        Task<ApiResult<Order>> CreateOrder([Body]Order order);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/account/v1/prospect/create")]
+        Task<ApiResult<Customer>> CreateProspect([Body]CustomerRequest customerRequest);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/account/v1/task/create")]
+        Task<ApiResult<List<Note>>> CreateTask([Body]CreateTaskRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/account/v1/contact/delete")]
+        Task<ApiResult<BooleanResponse>> DeleteContact([Body]IdentityRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/order/v1/confirmation/send")]
+        Task<ApiResult<BooleanResponse>> EmailFaxConfirmation([Body]OrderConfirmationRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/order/v1/creditcard/preauthorize")]
+        Task<ApiResult<PreauthorizationResponse>> ExecutePreauthorization([Body]PreAuthorization preAuthorization);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/order/v1/transfer/initiate")]
+        Task<ApiResult<Order>> InitiateTransfer([Body]Order order);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/truck/v1/load")]
+        Task<ApiResult<BooleanResponse>> LoadTruck([Body]TruckLoadUnloadRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/inventory/v1/price")]
+        Task<ApiResult<PriceResponse>> PriceTimsInventory([Body]PriceRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/order/v1/pickingticket/print")]
+        Task<ApiResult<BooleanResponse>> PrintPickingTicket([Body]PrintPickingTicketRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/account/v1/interaction/record")]
+        Task<ApiResult<BooleanResponse>> RecordCustomerInteraction([Body]CustomerInteractionRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/account/v1/autopay/retrieve")]
+        Task<ApiResult<CustomerAutoPayResponse>> RetrieveAccountAutoPay([Body]AutoPayRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/account/v1/ardocuments/retrieve")]
+        Task<ApiResult<CustomerAccountsReceivableDocumentResponse>> RetrieveCustomerArDocuments([Body]CustomerArDocumentRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/account/v1/contracts/retrieve")]
+        Task<ApiResult<CustomerContracts>> RetrieveCustomerContracts([Body]CustomerContractsRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/account/v1/cylinders/summaries/retrieve")]
+        Task<ApiResult<List<CylinderBalanceSummary>>> RetrieveCustomerCylinderSummaries([Body]CylinderBalanceRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/account/v1/cylinders/retrieve")]
+        Task<ApiResult<CylinderResponse>> RetrieveCustomerCylinders([Body]IdentityRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/account/v1/retrieve")]
+        Task<ApiResult<List<Customer>>> RetrieveFullCustomers([Body]Request<Guid> customerIds);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/account/v1/note/retrieve")]
+        Task<ApiResult<List<Note>>> RetrieveNotes([Body]CustomerNoteRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/order/v1/open/retrieve")]
+        Task<ApiResult<OpenOrdersResponse>> RetrieveOpenOrders([Body]OpenOrdersRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/order/v1/retrieve")]
+        Task<ApiResult<Order>> RetrieveOrder([Body]OrderRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/order/v1/creditcard/transactions/retrieve")]
+        Task<ApiResult<CreditCardTransactionResponse>> RetrieveOrderCreditCardTransactions([Body]CreditCardTransactionRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/order/v1/history/retrieve")]
+        Task<ApiResult<List<OrderHistory>>> RetrieveOrderHistory([Body]OrderHistoryRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/account/v1/prospect/retrieve")]
+        Task<ApiResult<ProspectsListResponse>> RetrieveProspects([Body]ProspectsListRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/order/v1/quickorder/retrieve")]
+        Task<ApiResult<QuickOrderResponse>> RetrieveQuickOrders([Body]QuickOrderRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/account/v1/task/retrieve")]
+        Task<ApiResult<List<Note>>> RetrieveTasks([Body]CustomerTaskRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/configuration/v1/taxcode/retrieve")]
+        Task<ApiResult<TaxCodeResponse>> RetrieveTaxCodes([Body]TaxCodeRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/truck/v1/basestock/retrieve")]
+        Task<ApiResult<TruckBaseStockResponse>> RetrieveTruckBaseStock([Body]TruckBaseStockRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/truck/v1/inventory/retrieve")]
+        Task<ApiResult<TruckInventoryResponse>> RetrieveTruckInventory([Body]TruckInventoryRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/truck/v1/location/retrieve")]
+        Task<ApiResult<TruckLocationResponse>> RetrieveTruckLocation([Body]TruckLocationRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/truck/v1/orders/retrieve")]
+        Task<ApiResult<TruckOrdersResponse>> RetrieveTruckOrders([Body]TruckOrdersRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/order/v1/receipt/save")]
+        Task<ApiResult<BooleanResponse>> SaveReceiptMarkup([Body]SaveReceiptsRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/account/v1/list/search")]
+        Task<ApiResult<List<Customer>>> SearchTimsCustomers([Body]CustomersListRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/truck/v1/unload")]
+        Task<ApiResult<BooleanResponse>> UnloadTruck([Body]TruckLoadUnloadRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/account/v1/contact/update")]
+        Task<ApiResult<List<CustomerContact>>> UpdateContact([Body]CustomerContact contact);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/account/v1/note/update")]
+        Task<ApiResult<List<Note>>> UpdateNote([Body]Note note);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/order/v1/update")]
+        Task<ApiResult<Order>> UpdateOrder([Body]Order order);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/order/v1/status/update")]
+        Task<ApiResult<List<OrderHandheldStatusResponse>>> UpdateOrderHeaderStatus([Body]OrderHandheldStatusUpdateRequest request);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/account/v1/prospect/update")]
+        Task<ApiResult<Customer>> UpdateProspect([Body]CustomerRequest customerRequest);
+
+        [Headers("Authorization: Bearer")]
+        [Post("/account/v1/task/update")]
+        Task<ApiResult<List<Note>>> UpdateTask([Body]Note task);
     }
 }

@@ -182,22 +182,22 @@ namespace IxreVio.Tims.ServiceProxies
 
         private async Task<Result<List<CustomerContact>>> _CreateContact(CustomerContact request)
         {
-            throw new Exception();
+            return await CreateResult(TimsMobileService.CreateContact(request)).ConfigureAwait(false);
         }
 
         private async Task<Result<List<Note>>> _CreateNote(Note request)
         {
-            throw new Exception();
+            return await CreateResult(TimsMobileService.CreateNote(request)).ConfigureAwait(false);
         }
 
         private async Task<Result<Customer>> _CreateProspect(CustomerRequest createCustomerRequest)
         {
-            throw new Exception();
+            return await CreateResult(TimsMobileService.CreateProspect(createCustomerRequest)).ConfigureAwait(false);
         }
 
         private async Task<Result<List<Note>>> _CreateTask(CreateTaskRequest request)
         {
-            throw new Exception();
+            return await CreateResult(TimsMobileService.CreateTask(request)).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -272,7 +272,7 @@ namespace IxreVio.Tims.ServiceProxies
 
         private async Task<Result<CustomerAccountsReceivableDocumentResponse>> _RetrieveCustomerArDocuments(CustomerArDocumentRequest request)
         {
-            throw new Exception();
+            return await CreateResult(TimsMobileService.RetrieveCustomerArDocuments(request)).ConfigureAwait(false);
         }
 
         /// <summary>

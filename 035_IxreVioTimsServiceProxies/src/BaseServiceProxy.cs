@@ -4,8 +4,10 @@ using IxreVio.MobileCore.Models.Extensions;
 using IxreVio.Tims.Models;
 using IxreVio.Tims.MobileService.Contracts;
 using IxreVio.Tims.Settings.Contracts;
+using IxreVio.MobileCore.Models.Enums;
 using Newtonsoft.Json;
 using System;
+using System.Threading.Tasks;
 using ApiInvoker = IxreVio.MobileCore.ApiInvoker.Contracts;
 
 namespace IxreVio.Tims.ServiceProxies
@@ -45,6 +47,28 @@ namespace IxreVio.Tims.ServiceProxies
         }
 
         #endregion Private Class Methods
+
+        #region Protected Class Methods
+
+        /// <summary>
+        /// Awaits a service call and turns its answer into a Result the way ApiInvoker does for
+        /// calls it runs directly: success only on AcknowledgeType.Success, otherwise the service's
+        /// message with ApiValidationFailure or ApiFailure.
+        /// </summary>
+        protected async Task<Result<TResultType>> CreateResult<TResultType>(Task<ApiResult<TResultType>> serviceCall)
+        {
+            var apiResult = await serviceCall.ConfigureAwait(false);
+            return new Result<TResultType>
+            {
+                Success = apiResult.IsApiSuccess(),
+                Message = apiResult.IsApiSuccess() ? null : apiResult.Message,
+                ErrorCode = apiResult.IsApiSuccess() ? ErrorCode.Unknown
+                    : apiResult.AcknowledgeType == MobileCore.Core.AcknowledgeType.ValidateionFailure ? ErrorCode.ApiValidationFailure : ErrorCode.ApiFailure,
+                Value = apiResult.Value
+            };
+        }
+
+        #endregion Protected Class Methods
 
         #region Protected Overrideable Class Methods
 

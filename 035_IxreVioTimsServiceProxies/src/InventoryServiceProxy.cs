@@ -50,10 +50,11 @@ namespace IxreVio.Tims.ServiceProxies
 
         public async Task<Result<PriceResponse>> PriceTimsInventory(PriceRequest request)
         {
-            // Because the method is async, this exception does not escape the call itself. It is
-            // stored in the returned task, so the caller sees it only when awaiting. Awaiting then
-            // throws instead of yielding an error Result, unlike every other method here.
-            throw new Exception();
+            return await this.ApiInvoker.ExecuteApiAction(
+                () => this.TimsMobileService.PriceTimsInventory(request),
+                this.HandleApiException<PriceResponse>,
+                ServiceProxyConstants.PriceTimsInventoryWebExceptionError)
+                .ConfigureAwait(continueOnCapturedContext: false);
         }
 
         /// <summary>

@@ -13,44 +13,50 @@ using Newtonsoft.Json;
 namespace IxreVio.Tims.ServiceProxies
 {
     /// <summary>
-    /// Proxy for order operations; only the front-counter lookup and receipt saving go through
-    /// ApiInvoker.
+    /// Proxy for order operations; every call goes through ApiInvoker.
     /// </summary>
     public class OrderServiceProxy : BaseServiceProxy, IOrderServiceProxy
     {
         public async Task<Result<CancelOrderResponse>> CancelOrder(CancelOrderRequest request)
         {
-            throw new Exception();
+            return await ApiInvoker.ExecuteApiAction(() => TimsMobileService.CancelOrder(request),
+                HandleApiException<CancelOrderResponse>, ServiceProxyConstants.CancelOrderWebExceptionError).ConfigureAwait(false);
         }
 
         public async Task<Result<OrderResponse>> ConvertQuoteToInvoice(QuoteToInvoiceRequest request)
         {
-            throw new Exception();
+            return await ApiInvoker.ExecuteApiAction(() => TimsMobileService.ConvertQuoteToInvoice(request),
+                HandleApiException<OrderResponse>, ServiceProxyConstants.ConvertQuoteToInvoiceWebExceptionError).ConfigureAwait(false);
         }
 
         public async Task<Result<Order>> CreateOrder(Order order)
         {
-            throw new Exception();
+            return await ApiInvoker.ExecuteApiAction(() => TimsMobileService.CreateOrder(order),
+                HandleApiException<Order>, ServiceProxyConstants.CreateOrderWebExceptionError).ConfigureAwait(false);
         }
 
         public async Task<Result<BooleanResponse>> EmailFaxConfirmation(OrderConfirmationRequest request)
         {
-            throw new Exception();
+            return await ApiInvoker.ExecuteApiAction(() => TimsMobileService.EmailFaxConfirmation(request),
+                HandleApiException<BooleanResponse>, ServiceProxyConstants.EmailFaxConfirmationWebExceptionError).ConfigureAwait(false);
         }
 
         public async Task<Result<PreauthorizationResponse>> ExecutePreauthorization(PreAuthorization preAuthorization)
         {
-            throw new Exception();
+            return await ApiInvoker.ExecuteApiAction(() => TimsMobileService.ExecutePreauthorization(preAuthorization),
+                HandleApiException<PreauthorizationResponse>, ServiceProxyConstants.ExecutePreauthorizationWebExceptionError).ConfigureAwait(false);
         }
 
         public async Task<Result<Order>> InitiateTransfer(Order order)
         {
-            throw new Exception();
+            return await ApiInvoker.ExecuteApiAction(() => TimsMobileService.InitiateTransfer(order),
+                HandleApiException<Order>, ServiceProxyConstants.InitiateTransferWebExceptionError).ConfigureAwait(false);
         }
 
         public async Task<Result<BooleanResponse>> PrintPickingTicket(PrintPickingTicketRequest request)
         {
-            throw new Exception();
+            return await ApiInvoker.ExecuteApiAction(() => TimsMobileService.PrintPickingTicket(request),
+                HandleApiException<BooleanResponse>, ServiceProxyConstants.PrintPickingTicketWebExceptionError).ConfigureAwait(false);
         }
 
         public async Task<Result<FrontCounterResponse>> RetrieveFrontCounterOrders(FrontCounterRequest request)
@@ -64,23 +70,27 @@ namespace IxreVio.Tims.ServiceProxies
 
         public async Task<Result<OpenOrdersResponse>> RetrieveOpenOrders(OpenOrdersRequest request)
         {
-            throw new Exception();
+            return await ApiInvoker.ExecuteApiAction(() => TimsMobileService.RetrieveOpenOrders(request),
+                HandleApiException<OpenOrdersResponse>, ServiceProxyConstants.GetOpenOrdersWebExceptionError).ConfigureAwait(false);
         }
 
         public async Task<Result<Order>> RetrieveOrder(OrderRequest request)
         {
-            throw new Exception();
+            return await ApiInvoker.ExecuteApiAction(() => TimsMobileService.RetrieveOrder(request),
+                HandleApiException<Order>, ServiceProxyConstants.GetOrderWebExceptionError).ConfigureAwait(false);
         }
 
         public async Task<Result<CreditCardTransactionResponse>> RetrieveOrderCreditCardTransactions(
             CreditCardTransactionRequest request)
         {
-            throw new Exception();
+            return await ApiInvoker.ExecuteApiAction(() => TimsMobileService.RetrieveOrderCreditCardTransactions(request),
+                HandleApiException<CreditCardTransactionResponse>, ServiceProxyConstants.GetOrderCreditCardTransactionsWebExceptionError).ConfigureAwait(false);
         }
 
         public async Task<Result<List<OrderHistory>>> RetrieveOrderHistory(Guid customerId)
         {
-            throw new Exception();
+            return await ApiInvoker.ExecuteApiAction(() => TimsMobileService.RetrieveOrderHistory(new OrderHistoryRequest { CustomerId = customerId }),
+                HandleApiException<List<OrderHistory>>, ServiceProxyConstants.GetOrderHistoryWebExceptionError).ConfigureAwait(false);
         }
 
         public async Task<Result> SaveReceiptMarkup(DeliveryReceipt[] deliveryReceipts)
@@ -93,13 +103,15 @@ namespace IxreVio.Tims.ServiceProxies
 
         public async Task<Result<Order>> UpdateOrder(Order order)
         {
-            throw new Exception();
+            return await ApiInvoker.ExecuteApiAction(() => TimsMobileService.UpdateOrder(order),
+                HandleApiException<Order>, ServiceProxyConstants.UpdateOrderWebExceptionError).ConfigureAwait(false);
         }
 
         public async Task<Result<List<OrderHandheldStatusResponse>>> UpdateOrderHeaderStatus(
             OrderHandheldStatusUpdateRequest request)
         {
-            throw new Exception();
+            return await ApiInvoker.ExecuteApiAction(() => TimsMobileService.UpdateOrderHeaderStatus(request),
+                HandleApiException<List<OrderHandheldStatusResponse>>, ServiceProxyConstants.UpdateOrderHeaderStatusWebExceptionError).ConfigureAwait(false);
         }
 
         #region /* Private methods */
@@ -107,13 +119,25 @@ namespace IxreVio.Tims.ServiceProxies
         private async Task<Result<FrontCounterResponse>> _RetrieveFrontCounterOrders(
             FrontCounterRequest frontCounterRequest)
         {
-            // Always returns an unsuccessful result that still carries a non-null, empty response,
-            // so callers must check Success rather than testing Value for null.
+            // A failed search still carries a non-null, empty response; a found one carries the
+            // quick order answer translated into a front counter response.
             var result = new Result<FrontCounterResponse>
             {
                 Value = new FrontCounterResponse(),
                 Success = false
             };
+            var quickOrderResult = await CreateResult(TimsMobileService.RetrieveQuickOrders(new QuickOrderRequest
+            {
+                FrontCounterSearchType = frontCounterRequest.FrontCounterSearchType,
+                SearchText = frontCounterRequest.SearchText
+            })).ConfigureAwait(false);
+            result.Success = quickOrderResult.Success;
+            result.Message = quickOrderResult.Message;
+            result.ErrorCode = quickOrderResult.ErrorCode;
+            if (quickOrderResult.Success && quickOrderResult.Value != null)
+            {
+                result.Value = _TranslateToFrontCounterResponse(quickOrderResult.Value);
+            }
             return result;
         }
 
@@ -126,7 +150,7 @@ namespace IxreVio.Tims.ServiceProxies
                 Receipts = receipts.ToArray()
             };
 
-            throw new Exception();
+            return await CreateResult(TimsMobileService.SaveReceiptMarkup(request)).ConfigureAwait(false);
         }
 
         /// <summary>

@@ -20,7 +20,7 @@ namespace IxreVio.Tims.ServiceProxies
             return await ApiInvoker
                 .ExecuteApiAction(
                     () => TimsMobileService.SearchVendors(vendor),
-                    HandleApiException,
+                    HandleApiException<List<Vendor>>,
                     ServiceProxyConstants.SearchVendorsWebExceptionError)
                 .ConfigureAwait(false);
         }

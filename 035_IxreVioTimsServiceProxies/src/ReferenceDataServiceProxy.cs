@@ -18,18 +18,15 @@ namespace IxreVio.Tims.ServiceProxies
             return await ApiInvoker
                 .ExecuteApiAction(
                     () => TimsMobileService.LockResource(resourceLock),
-                    HandleApiException,
+                    HandleApiException<ResourceLock>,
                     ServiceProxyConstants.LockResourceWebExceptionError)
                 .ConfigureAwait(false);
         }
 
-        /// <summary>
-        /// Because the method is async, the exception is stored in the returned task. It surfaces
-        /// when the task is awaited, not when the method is called.
-        /// </summary>
         public async Task<Result<TaxCodeResponse>> RetrieveTaxCodes(TaxCodeRequest taxCodeRequest)
         {
-            throw new Exception();
+            return await ApiInvoker.ExecuteApiAction(() => TimsMobileService.RetrieveTaxCodes(taxCodeRequest),
+                HandleApiException<TaxCodeResponse>, ServiceProxyConstants.TaxCodesWebExceptionError).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -41,7 +38,7 @@ namespace IxreVio.Tims.ServiceProxies
             return await ApiInvoker
                 .ExecuteApiAction(
                     () => TimsMobileService.UnlockResource(resourceLock),
-                    HandleApiException,
+                    HandleApiException<ResourceLock>,
                     ServiceProxyConstants.UnlockResourceWebExceptionError)
                 .ConfigureAwait(false);
         }

@@ -1,0 +1,12 @@
+using IxreVio.MobileCore.Interfaces.Sqlite;
+using IxreVio.Tims.Models;
+
+namespace IxreVio.Tims.DataAccess.Contracts
+{
+    /// <summary>
+    /// Local store of territory records; every member comes from IDataAccessBase.
+    /// </summary>
+    public interface ITerritoryDataAccess : IDataAccessBase<Territory>
+    {
+    }
+}

@@ -1,0 +1,88 @@
+// Stand-in for the mobile service's inventory routes (IMobileServiceV1 SearchInventory, RetrieveInventory,
+// RetrieveInventoryLocations, CreateLocationFromStandard): items of data.json with their locations, bins, lots and serials.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.AspNetCore.Routing;
+using Newtonsoft.Json.Linq;
+
+namespace Server.Mobile
+{
+	public static class Inventory
+	{
+		public static IEnumerable<JObject> Items(Store store) => store["inventory"].OfType<JObject>();
+
+		public static IEnumerable<JObject> Locations(Store store) => Items(store).SelectMany(item => item.Items("Locations"));
+
+		public static JObject Find(Store store, Guid? id, string supplier, string part) =>
+			Items(store).FirstOrDefault(item => id != null ? item.Id("InventoryItemId") == id : item.Is("Supplier", supplier) && item.Is("Part", part));
+
+		public static void Map(IEndpointRouteBuilder routes, Store store)
+		{
+			// The search text matches part, supplier, descriptions and manufacturer's number in part, or a UPC, lot or serial number whole;
+			// a location named keeps only items stocked there.
+			routes.Post(store, "/inventory/v1/search", (criteria, user) =>
+			{
+				string text = criteria.Str("SearchText"), supplier = criteria.Str("Supplier"), part = criteria.Str("Part");
+				var codes = _Codes(criteria);
+				return Api.Ok(Items(store).Where(item => (supplier == null || item.Is("Supplier", supplier)) && (part == null || item.Is("Part", part)) && (text == null || _Matches(item, text)))
+					.Select(item => _At(item, codes)).Where(item => codes == null || item.Items("Locations").Any()).ToList());
+			});
+
+			routes.Post(store, "/inventory/v1/retrieve", (request, user) => Api.Ok(request.Items("Values")
+				.Select(value => Find(store, value.Id("InventoryItemId"), value.Str("Supplier"), value.Str("Part")) is JObject item ? _At(item, _Codes(value)) : null)
+				.Where(item => item != null).ToList()));
+
+			routes.Post(store, "/inventory/v1/location/retrieve", (request, user) => Api.Ok(request.Items("Values").SelectMany(value =>
+				Locations(store).Where(location => value.Id("InventoryLocationId") is Guid id ? location.Id("InventoryLocationId") == id
+					: value.Id("InventoryId") is Guid itemId ? location.Id("InventoryId") == itemId
+					: location.Is("Supplier", value.Str("Supplier")) && location.Is("Part", value.Str("Part")) && (value.Str("Location") == null || location.Is("Location", value.Str("Location")))))
+				.Distinct().ToList()));
+
+			// A new location of an item takes its bins and settings from the item's standard location, and no stock.
+			routes.Post(store, "/inventory/v1/location/createfromstandard", (posted, user) =>
+			{
+				var item = Find(store, posted.Id("InventoryId"), posted.Str("Supplier"), posted.Str("Part"));
+				if (item == null) return Api.Refuse("Item not on file.");
+				var code = posted.Str("Location");
+				var place = store["locations"].OfType<JObject>().FirstOrDefault(l => code != null && l.Is("LocationCode", code));
+				if (place == null) return Api.Refuse($"Location {code} not on file.");
+				var existing = item.Items("Locations").FirstOrDefault(l => l.Is("Location", code));
+				if (existing != null) return Api.Ok(existing);
+
+				var standard = item.Items("Locations").FirstOrDefault(l => l.Is("Location", store.Configuration("application").Str("StandardLocation")));
+				var created = standard?.Clone("Lots", "HardgoodSerialNumbers", "Cylinders", "Rentals") ?? new JObject();
+				created.CopyFrom(posted, false);
+				created["InventoryLocationId"] = Guid.NewGuid();
+				created["InventoryId"] = item["InventoryItemId"].DeepClone();
+				created["Supplier"] = item["Supplier"].DeepClone();
+				created["Part"] = item["Part"].DeepClone();
+				created["Location"] = code;
+				created["Description"] = place["Description"]?.DeepClone();
+				created["QuantityOnHand"] = 0;
+				created["QuantityCommitted"] = 0;
+				item.List("Locations").Add(created);
+				return Api.Ok(created);
+			});
+		}
+
+		/// <summary>The location codes a request names, or null for all.</summary>
+		private static string[] _Codes(JToken value)
+		{
+			var codes = value.Items("Locations").Select(l => l.Str("Location")).Where(code => code != null).ToArray();
+			return codes.Length == 0 ? null : codes;
+		}
+
+		private static JObject _At(JObject item, string[] codes)
+		{
+			var copy = item.Clone();
+			if (codes != null) copy["Locations"] = new JArray(item.Items("Locations").Where(l => codes.Any(code => l.Is("Location", code))));
+			return copy;
+		}
+
+		private static bool _Matches(JObject item, string text) =>
+			item.Has(text, "Part", "Supplier", "Description", "Description2", "ManufacturerPartNumber", "NounCode") ||
+			item.Items("UnitsOfMeasure").Any(u => u.Is("UpcNumber", text) || (u["Upcs"] as JArray)?.Any(upc => upc.ToString() == text) == true) ||
+			item.Items("Locations").Any(l => l.Items("Lots").Any(lot => lot.Is("LotNumber", text)) || l.Items("HardgoodSerialNumbers").Any(serial => serial.Is("SerialNumber", text)));
+	}
+}
