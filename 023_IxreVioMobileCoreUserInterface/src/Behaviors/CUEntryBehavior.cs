@@ -130,7 +130,7 @@ namespace IxreVio.MobileCore.UserInterface.Behaviors
                 var hasDecimalPlaces
                     = CUEntryBehaviorInfo.DecimalPlaces.HasValue;
                 if (CUEntryBehaviorInfo.CUEntryBehaviorType
-                    == CUEntryBehaviorType.Decimal)
+                    == CUEntryBehaviorType.Numeric)
                 {
                     // A lone "." becomes "0." unless zero decimal places are configured.
                     if ((!hasDecimalPlaces
@@ -162,7 +162,7 @@ namespace IxreVio.MobileCore.UserInterface.Behaviors
                 }
 
                 if (CUEntryBehaviorInfo.CUEntryBehaviorType
-                    == CUEntryBehaviorType.PhoneNumber)
+                    == CUEntryBehaviorType.Telephone)
                 {
                     // Limits are applied to digits only, so the 10-digit cap ignores formatting
                     // characters; the result is then reformatted, so reverting also yields
@@ -187,7 +187,7 @@ namespace IxreVio.MobileCore.UserInterface.Behaviors
                     }
                 }
                 else if (CUEntryBehaviorInfo.CUEntryBehaviorType
-                    == CUEntryBehaviorType.Zipcode)
+                    == CUEntryBehaviorType.ZipCode)
                 {
                     text = text.NullTrim();
                     if (text == "-" || text == ".")
@@ -270,7 +270,7 @@ namespace IxreVio.MobileCore.UserInterface.Behaviors
                     if (!string.IsNullOrEmpty(text))
                     {
                         if (CUEntryBehaviorInfo.CUEntryBehaviorType
-                            == CUEntryBehaviorType.Decimal)
+                            == CUEntryBehaviorType.Numeric)
                         {
                             // Maximum is checked before minimum, so if the maximum is below the
                             // minimum the minimum wins.
@@ -315,9 +315,9 @@ namespace IxreVio.MobileCore.UserInterface.Behaviors
                             }
                         }
                         else if ((CUEntryBehaviorInfo.CUEntryBehaviorType
-                            == CUEntryBehaviorType.String)
+                            == CUEntryBehaviorType.AlphaNumeric)
                             || (CUEntryBehaviorInfo.CUEntryBehaviorType
-                            == CUEntryBehaviorType.Zipcode))
+                            == CUEntryBehaviorType.ZipCode))
                         {
                             if (CUEntryBehaviorInfo.IsUppercase)
                             {
@@ -327,15 +327,15 @@ namespace IxreVio.MobileCore.UserInterface.Behaviors
                         // Padding applies only to Decimal and String types, after clamping and
                         // uppercasing.
                         if ((CUEntryBehaviorInfo.CUEntryBehaviorType
-                            == CUEntryBehaviorType.Decimal)
+                            == CUEntryBehaviorType.Numeric)
                             || (CUEntryBehaviorInfo.CUEntryBehaviorType
-                            == CUEntryBehaviorType.String))
+                            == CUEntryBehaviorType.AlphaNumeric))
                         {
                             text = _TryPadLeft(text);
                         }
                     }
                     else if (CUEntryBehaviorInfo.CUEntryBehaviorType
-                        == CUEntryBehaviorType.Decimal)
+                        == CUEntryBehaviorType.Numeric)
                     {
                         if (CUEntryBehaviorInfo.MinimumValue.HasValue)
                         {
@@ -343,7 +343,7 @@ namespace IxreVio.MobileCore.UserInterface.Behaviors
                         }
                     }
                     if (CUEntryBehaviorInfo.CUEntryBehaviorType
-                        == CUEntryBehaviorType.Money)
+                        == CUEntryBehaviorType.Currency)
                     {
                         // Money is formatted even when empty; the maximum is compared after
                         // stripping "$", and a clamped value is written as "$" plus the bare

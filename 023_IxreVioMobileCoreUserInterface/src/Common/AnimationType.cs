@@ -7,6 +7,8 @@ namespace IxreVio.MobileCore.UserInterface.Common
     {
         None,
         BackgroundColor,
-        BoxviewOpacity
+        BoxviewOpacity,
+        ScaleUpDownwards,
+        ScaleUpLeftwards
     }
 }

@@ -41,7 +41,7 @@ namespace IxreVio.MobileCore.UserInterface.Pages
             // default enum value.
             if(Device.Idiom == TargetIdiom.Phone)
             {
-                DeviceOrientationType = DeviceOrientationType.PortraitFixed;
+                DeviceOrientationType = DeviceOrientationType.Portrait;
             }
 
             // Don't have a visible NavigationBar

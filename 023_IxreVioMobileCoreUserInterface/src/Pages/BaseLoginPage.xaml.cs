@@ -16,7 +16,6 @@ namespace IxreVio.MobileCore.UserInterface.Pages
     /// <para>This class handles the forget password popup and will focus the password entry control on display.</para>
     /// <para>May be extended for future behavior specific to the client side app (clinics, research text and other clickable functionality to move between secondary pages).</para>
     /// </summary>
-    [XamlFilePath("Pages/BaseLoginPage.xaml")]
     public abstract partial class BaseLoginPage : BaseContentPagePopup
     {
         private IPopupPageViewModel mPopupPageViewModel;

@@ -7,6 +7,9 @@ using IxreVio.MobileCore.UserInterface.Contracts;
 using IxreVio.MobileCore.ViewModels.Contracts;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using MasterDetailPage = Xamarin.Forms.MasterDetailPage;
+using NavigationPage = Xamarin.Forms.NavigationPage;
+using Page = Xamarin.Forms.Page;
 
 namespace IxreVio.MobileCore.UserInterface.Pages
 {
@@ -26,7 +29,7 @@ namespace IxreVio.MobileCore.UserInterface.Pages
 
         protected BaseMasterDetailPage()
         {
-            On<iOS>().SetApplyShadow(true);
+            ((Xamarin.Forms.FlyoutPage)this).On<Xamarin.Forms.PlatformConfiguration.iOS>().SetApplyShadow(true);
             NavigationPage.SetHasNavigationBar(this, false);
 
             IsPresentedChanged += HandleIsPresentedChanged;

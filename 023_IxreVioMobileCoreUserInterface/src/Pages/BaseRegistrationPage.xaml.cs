@@ -20,7 +20,7 @@ namespace IxreVio.MobileCore.UserInterface.Pages
             DeviceNicknameEntry.InnerFocus += _OnInnerFocus;
             PhoneNumberEntry.InnerFocus += _OnInnerFocus;
             // Only the phone field gets phone-number entry behaviour.
-            PhoneNumberEntry.Entry.CUEntryBehaviorType = CUEntryBehaviorType.PhoneNumber;
+            PhoneNumberEntry.Entry.CUEntryBehaviorType = CUEntryBehaviorType.Telephone;
         }
 
         public abstract void _OnInnerFocus(object sender, FocusEventArgs focusEventArgs);

@@ -32,20 +32,24 @@ namespace IxreVio.MobileCore.UserInterface.Pages
         {
             switch (navigationRequest.Action)
             {
-                case NavigationAction.New:
-                    // For New, 0 becomes 1, so at least the page that made the request is dropped
+                case NavigationAction.ForwardAndRemoveFromStack:
+                    // Here 0 becomes 1, so at least the page that made the request is dropped
                     // once the new page appears.
                     var num = navigationRequest.NumberOfPagesToRemove == 0 ? 1 : navigationRequest.NumberOfPagesToRemove;
                     this.PushAsync(navigationRequest.Destination, navigationRequest.Data, num, true);
                     return;
-                case NavigationAction.Push:
+                case NavigationAction.Forward:
                     this.PushAsync(navigationRequest.Destination, navigationRequest.Data, 0, true);
                     return;
-                case NavigationAction.Pop:
+                case NavigationAction.Back:
                     this.PopAsync(navigationRequest.Data, true);
                     return;
-                case NavigationAction.Root:
+                case NavigationAction.ForwardAndMakeRoot:
                     this.PushToRoot(navigationRequest.Destination, navigationRequest.Data);
+                    return;
+                case NavigationAction.ForwardToLogin:
+                    // The session's authorization was refused: the login page asks for it again.
+                    this.PushAsync(DestinationMappings.LoginPage, LoginReasonType.NotAuthorized, 0, true);
                     return;
             }
 

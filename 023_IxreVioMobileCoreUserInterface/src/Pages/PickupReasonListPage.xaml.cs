@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.MobileCore.UserInterface.Pages
 {
-    [XamlFilePath("Pages/PickupReasonListPage.xaml")]
     public partial class PickupReasonListPage : BaseContentPage
     {
         #region Constructor---------------------------------------------------------------------

@@ -24,7 +24,7 @@ namespace IxreVio.MobileCore.UserInterface.Pages
 
             // The cast throws InvalidCastException unless data is a SignatureAcknowledgement or
             // null.
-            mViewModel = new SignaturePageViewModel((DataContracts.SignatureAcknowledgement)data);
+            mViewModel = new SignaturePageViewModel((ViewModels.Contracts.DataContracts.SignatureAcknowledgement)data);
             BindingContext = mViewModel;
         }
 

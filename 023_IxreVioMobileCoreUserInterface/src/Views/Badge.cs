@@ -213,9 +213,9 @@ namespace IxreVio.MobileCore.UserInterface.Views
         {
             var showCount = badge.ShowCount();
             badge.mCountBox.IsVisible = showCount;
-            // CanceledDelivery keeps the count but turns the box red. Every other state uses
+            // ErrorWithCount keeps the count but turns the box red. Every other state uses
             // orange. This replaces any BadgeColor value whenever Count or ErrorState changes.
-            badge.mCountBox.Color = (this.ErrorState == BadgeErrorState.CanceledDelivery)
+            badge.mCountBox.Color = (this.ErrorState == BadgeErrorState.ErrorWithCount)
                 ? AppColors.Red
                 : AppColors.OrangeTims;
             badge.mCountLabel.IsVisible = showCount;
@@ -230,15 +230,15 @@ namespace IxreVio.MobileCore.UserInterface.Views
         }
 
         /// <summary>
-        /// The count shows only in None or CanceledDelivery, and only when positive. A zero or
+        /// The count shows only in NoError or ErrorWithCount, and only when positive. A zero or
         /// negative count hides both the box and the label.
         /// </summary>
-        private bool ShowCount() => (this.ErrorState == BadgeErrorState.None || this.ErrorState == BadgeErrorState.CanceledDelivery) && this.Count > 0;
+        private bool ShowCount() => (this.ErrorState == BadgeErrorState.NoError || this.ErrorState == BadgeErrorState.ErrorWithCount) && this.Count > 0;
 
         /// <summary>
-        /// The count and the error image never show together, because ShowCount excludes the Error
+        /// The count and the error image never show together, because ShowCount excludes the ErrorWithNoCount
         /// state.
         /// </summary>
-        private bool ShowErrorImage() => this.ErrorState == BadgeErrorState.Error;
+        private bool ShowErrorImage() => this.ErrorState == BadgeErrorState.ErrorWithNoCount;
     }
 }

@@ -207,7 +207,7 @@ namespace IxreVio.MobileCore.UserInterface.Views
                 Text = text,
                 Style = AppStyles.Size16TextStyle,
                 InputTransparent = true,
-                TextColor = AppColors.OrangeVelvovex,
+                TextColor = AppColors.OrangeTims,
                 VerticalOptions = LayoutOptions.Center,
                 BackgroundColor = AppColors.Transparent
             };

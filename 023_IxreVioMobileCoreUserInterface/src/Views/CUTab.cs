@@ -3,9 +3,7 @@ using Xamarin.Forms;
 using IxreVio.MobileCore.SvgImageService;
 using IxreVio.MobileCore.UserInterface.Common;
 using IxreVio.MobileCore.UserInterface.Helpers;
-using IxreVio.MobileCore.UserInterface.Models;
 using IxreVio.MobileCore.Core.Models;
-using IxreVio.MobileCore.Core.Extensions;
 
 namespace IxreVio.MobileCore.UserInterface.Views
 {
@@ -61,7 +59,7 @@ namespace IxreVio.MobileCore.UserInterface.Views
             SetBinding(ExtendedCommandProperty,
                        new Binding("TabCommand"));
 
-            SetBinding(PageModeProperty,
+            this.SetBinding(PageModeProperty,
                        "PageMode");
 
             ColumnDefinitions        = new ColumnDefinitionCollection

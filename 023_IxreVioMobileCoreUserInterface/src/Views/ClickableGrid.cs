@@ -193,6 +193,15 @@ namespace IxreVio.MobileCore.UserInterface.Views
                             await BoxView.AnimateOpacity();
                         }
                         break;
+
+                    // The box grows from its top edge, or from its right edge, and shrinks back.
+                    case AnimationType.ScaleUpDownwards:
+                    case AnimationType.ScaleUpLeftwards:
+                        if (BoxView != null)
+                        {
+                            await BoxView.AnimateScaleUp(grid.AnimationType == AnimationType.ScaleUpDownwards);
+                        }
+                        break;
                 }
             }
         }

@@ -17,7 +17,7 @@ namespace IxreVio.MobileCore.UserInterface.Views
         /// its own.
         /// </summary>
         public static readonly BindableProperty CountProperty = BindableProperty.Create(propertyName: nameof(Count), typeof(int), typeof(ClickableNotificationIcon), 0, propertyChanged: _CountChanged);
-        public static readonly BindableProperty ErrorStateProperty = BindableProperty.Create(propertyName: nameof(ErrorState), typeof(BadgeErrorState), typeof(ClickableNotificationIcon), BadgeErrorState.None, propertyChanged: _OnErrorStateChanged);
+        public static readonly BindableProperty ErrorStateProperty = BindableProperty.Create(propertyName: nameof(ErrorState), typeof(BadgeErrorState), typeof(ClickableNotificationIcon), BadgeErrorState.NoError, propertyChanged: _OnErrorStateChanged);
         public static readonly BindableProperty ImageNameProperty = BindableProperty.Create(propertyName: nameof(ImageName), typeof(string), typeof(ClickableNotificationIcon), null, propertyChanged: _ImageNameChanged);
 
         /// <summary>

@@ -114,11 +114,11 @@ namespace IxreVio.MobileCore.UserInterface.Views
             }, 0, 1);
             // Rebuild dereferences ViewModel without a null check. It is only reached with a
             // non-null value through _ViewModelChanged, or from a direct call.
-            AddChild(stateDate, RowDefinitions.Count - 1, 0, 1, 2);
+            this.AddChild(stateDate, RowDefinitions.Count - 1, 0, 1, 2);
             _AddRow();
             // The barcode and the date/time stack share one row: no row is added between them, so
             // both use the same index.
-            AddChild(new Label
+            this.AddChild(new Label
             {
                 Text = ViewModel.Barcode,
                 Style = AppStyles.Size17BoldTextStyle,
@@ -127,7 +127,7 @@ namespace IxreVio.MobileCore.UserInterface.Views
             }, RowDefinitions.Count - 1, 0, 1, 2);
 
             // The date and time go in column 1 of the barcode row, aligned to the end and top.
-            AddChild(new StackLayout
+            this.AddChild(new StackLayout
             {
                 VerticalOptions = LayoutOptions.Start,
                 HorizontalOptions = LayoutOptions.End,
@@ -237,7 +237,7 @@ namespace IxreVio.MobileCore.UserInterface.Views
                 mapImage.SetBinding(ClickableSvgImageView.CommandProperty, "ViewLocationCommand");
                 // The map button sits in column 2 and spans both coordinate rows.
                 gridTwoColumn.AddChild(mapImage, 0, 2, 2);
-                AddChild(gridTwoColumn, RowDefinitions.Count - 1, 0, 1, 2);
+                this.AddChild(gridTwoColumn, RowDefinitions.Count - 1, 0, 1, 2);
             }
 
             // Closing spacer row, so its index is never used by any child.
@@ -260,7 +260,7 @@ namespace IxreVio.MobileCore.UserInterface.Views
         private void _AddSpanLabel(string promptText, string dataText, LineBreakMode lineBreakMode)
         {
             _AddRow();
-            AddChild(new Label {FormattedText = _CreateFormattedString(promptText, dataText), LineBreakMode = lineBreakMode},
+            this.AddChild(new Label {FormattedText = _CreateFormattedString(promptText, dataText), LineBreakMode = lineBreakMode},
                 RowDefinitions.Count - 1, 0, 1, 2);
         }
 

@@ -109,7 +109,7 @@ namespace IxreVio.MobileCore.UserInterface.Views
     {
       // With lockOnCall set, this call also takes the lock. Every path inside this branch reaches
       // the unlock below, including when the item cannot be selected.
-      if (BindingContext != null && ActionLockCoordinator.CanActionExecute(ListViewGrid.ON_ITEM_TAPPED_LOCK_NAME, lockOnCall: true))
+      if (BindingContext != null && ActionLockCoordinator.CanActionExecute(ListViewGrid.ON_ITEM_TAPPED_LOCK_NAME, lockAction: true))
       {
         // The recognizer is attached to this grid, so the sender is expected to be this instance.
         // Any other sender means nothing is selected.

@@ -99,10 +99,10 @@ namespace IxreVio.MobileCore.UserInterface.Views
 
           views.Remove(menuItem.Key);
 
-          secondaryGrid.AddChild(menuItem.Value, column: column, row: 0);
+          secondaryGrid.AddChild(menuItem.Value, columnIndex: column, rowIndex: 0);
         }
 
-        mainGrid.AddChild(secondaryGrid, row: row, column: 0);
+        mainGrid.AddChild(secondaryGrid, rowIndex: row, columnIndex: 0);
 
         row++;
       }
@@ -123,7 +123,7 @@ namespace IxreVio.MobileCore.UserInterface.Views
 
         views.Remove(menuItem.Key);
 
-        grid.AddChild(menuItem.Value, row: row, column: 0);
+        grid.AddChild(menuItem.Value, rowIndex: row, columnIndex: 0);
 
         row++;
       }

@@ -32,7 +32,7 @@ namespace IxreVio.MobileCore.UserInterface.Views
             typeof(OrderLinePaymentDetails),
             default(OrderLinePaymentDetailsGroup),
             BindingMode.OneWay, 
-            default(Func<BindableObject, object, bool>), 
+            default(BindableProperty.ValidateValueDelegate), 
             _OnPaymentDetailsChanged);
 
         /// <summary>

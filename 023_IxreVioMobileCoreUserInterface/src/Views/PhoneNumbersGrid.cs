@@ -1,4 +1,3 @@
-using IxreVio.MobileCore.Models.Core;
 using IxreVio.MobileCore.Models.Extensions;
 using IxreVio.MobileCore.SvgImageService;
 using IxreVio.MobileCore.UserInterface.Common;
@@ -34,7 +33,7 @@ namespace IxreVio.MobileCore.UserInterface.Views
             typeof(PhoneNumbersGrid),
             default(PhoneNumberViewModel[]),
             BindingMode.OneWay, 
-            default(Func<BindableObject, object, bool>),
+            default(BindableProperty.ValidateValueDelegate),
             _OnPhoneNumberViewModelsChanged);
 
         public void Build(IEnumerable<PhoneNumberViewModel> phoneNumbers)

@@ -1,5 +1,4 @@
 using IxreVio.MobileCore.UserInterface.Common;
-using IxreVio.MobileCore.Core.Constants;
 using Xamarin.Forms.Xaml;
 
 namespace IxreVio.MobileCore.UserInterface.Views

@@ -157,7 +157,7 @@ namespace IxreVio.MobileCore.UserInterface.Views
         {
             // When enabled, the label is white under the Primary scheme and CancelButtonTextColor
             // otherwise. When disabled, it is gray under every scheme.
-            mCancelButton.ButtonLabel.TextColor = ((RelayCommand)sender).CanExecute(null) ? ButtonGroupColorScheme == ButtonGroupColorScheme.Primary ? AppColors.White : CancelButtonTextColor : AppColors.Gray;
+            mCancelButton.ButtonLabel.TextColor = ((RelayCommand)sender).CanExecute(null) ? ButtonGroupColorScheme == ButtonGroupColorScheme.AllBlueBackgroundPage ? AppColors.White : CancelButtonTextColor : AppColors.Gray;
         }
 
         private void _HandleSaveButtonCanExecuteChanged(object sender, System.EventArgs eventArgs)

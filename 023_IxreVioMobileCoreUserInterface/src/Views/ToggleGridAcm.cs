@@ -1,4 +1,3 @@
-using IxreVio.MobileCore.ViewModels.Contracts.GridItems;
 using Xamarin.Forms;
 
 namespace IxreVio.MobileCore.UserInterface.Views

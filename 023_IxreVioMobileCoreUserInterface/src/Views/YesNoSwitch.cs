@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace IxreVio.MobileCore.UserInterface.Views
+{
+    /// <summary>
+    /// A switch whose platform renderer labels its states Yes and No.
+    /// </summary>
+    public class YesNoSwitch : Switch
+    {
+    }
+}
