@@ -1,7 +1,9 @@
 // Stand-in for the mobile service's plumbing: the ApiResult envelope the adapter reads (005 Core/ApiResult), the
 // ErrorResponse body BaseServiceProxy reads from a 400 (034 ErrorResponse), and routes whose body is read with Newtonsoft.Json.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using IxreVio.MobileCore.Core;
@@ -20,8 +22,23 @@ namespace Server
 
 		public static IResult Ok(object value) => Json(new ApiResult<object> { AcknowledgeType = AcknowledgeType.Success, Value = value });
 
-		/// <summary>A request the service turns down: AcknowledgeType ValidateionFailure with the reason.</summary>
-		public static IResult Refuse(string message) => Json(new ApiResult<object> { AcknowledgeType = AcknowledgeType.ValidateionFailure, Message = message });
+		/// <summary>A request the service turns down: AcknowledgeType ValidateionFailure with the reason (and a value where the caller reads one).</summary>
+		public static IResult Refuse(string message, object value = null) => Json(new ApiResult<object> { AcknowledgeType = AcknowledgeType.ValidateionFailure, Message = message, Value = value });
+
+		/// <summary>A BooleanResponse (034): IsSuccess, or the reason it failed.</summary>
+		public static IResult Done(string refusal = null) =>
+			refusal == null ? Ok(new JObject { ["IsSuccess"] = true }) : Refuse(refusal, new JObject { ["IsSuccess"] = false, ["Message"] = refusal });
+
+		/// <summary>The request's page (PageNumber from 0; every record when it names no PageSize) in the response's list, with TotalCount.</summary>
+		public static JObject Page(JToken request, IEnumerable<JObject> records, string list, JObject response)
+		{
+			var all = records.ToList();
+			int size = (int)request.Num("PageSize"), page = (int)request.Num("PageNumber");
+			response[list] = new JArray(size > 0 ? all.Skip(page * size).Take(size) : all);
+			response["PageNumber"] = page;
+			response["TotalCount"] = all.Count;
+			return response;
+		}
 
 		public static IResult Bad(string message) => Json(new JObject { ["Message"] = message }, StatusCodes.Status400BadRequest);
 

@@ -29,6 +29,11 @@ namespace Server
 
 		public JObject User(string userName) => this["users"].OfType<JObject>().FirstOrDefault(user => user.Is("UserName", userName));
 
+		public string Initials(string userName) => User(userName)?.Str("Initials") ?? userName;
+
+		/// <summary>Whether the card processor approves (set only by starting the server with --payments approve); else it declines.</summary>
+		public bool ApprovesPayments { get; set; }
+
 		#region Locks
 
 		/// <summary>Locks a resource for a user: the lock id, the same one again for its holder, or null while another user holds it.</summary>
@@ -75,6 +80,12 @@ namespace Server
 
 		/// <summary>Whether any of the named properties contains the text.</summary>
 		public static bool Has(this JToken token, string text, params string[] names) => names.Any(name => token.Str(name)?.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
+
+		/// <summary>The list property's ids (Guid.Empty for one that isn't), empty when missing.</summary>
+		public static List<Guid> Ids(this JToken token, string name) =>
+			((token as JObject)?[name] as JArray)?.Select(value => Guid.TryParse(value.ToString(), out var id) ? id : Guid.Empty).ToList() ?? new List<Guid>();
+
+		public static IEnumerable<string> Texts(this JToken token, string name) => ((token as JObject)?[name] as JArray)?.Select(value => value.ToString()) ?? Enumerable.Empty<string>();
 
 		public static IEnumerable<JObject> Items(this JToken token, string name) => ((token as JObject)?[name] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>();
 

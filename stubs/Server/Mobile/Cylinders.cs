@@ -122,7 +122,7 @@ namespace Server.Mobile
 			if (location != null)
 			{
 				cylinder["Location"] = location.Str("LocationCode");
-				cylinder["LocationId"] = location["LocationId"]?.DeepClone();
+				cylinder["LocationId"] = location["LocationId"]?.DeepClone() ?? Guid.Empty;
 			}
 			if (dateSet != null && posted.Str(dateSet) == null) cylinder[dateSet] = J.Now;
 			_SetState(store, cylinder, posted["WorkflowState"] as JObject ?? (defaultState == null ? null : store.Configuration("cylinder")[defaultState] as JObject));

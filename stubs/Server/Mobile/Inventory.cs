@@ -1,5 +1,6 @@
 // Stand-in for the mobile service's inventory routes (IMobileServiceV1 SearchInventory, RetrieveInventory,
-// RetrieveInventoryLocations, CreateLocationFromStandard): items of data.json with their locations, bins, lots and serials.
+// RetrieveInventoryLocations, CreateLocationFromStandard, PriceTimsInventory): items of data.json with their locations, bins,
+// lots and serials, priced for a customer.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -47,23 +48,46 @@ namespace Server.Mobile
 				var code = posted.Str("Location");
 				var place = store["locations"].OfType<JObject>().FirstOrDefault(l => code != null && l.Is("LocationCode", code));
 				if (place == null) return Api.Refuse($"Location {code} not on file.");
-				var existing = item.Items("Locations").FirstOrDefault(l => l.Is("Location", code));
-				if (existing != null) return Api.Ok(existing);
-
-				var standard = item.Items("Locations").FirstOrDefault(l => l.Is("Location", store.Configuration("application").Str("StandardLocation")));
-				var created = standard?.Clone("Lots", "HardgoodSerialNumbers", "Cylinders", "Rentals") ?? new JObject();
-				created.CopyFrom(posted, false);
-				created["InventoryLocationId"] = Guid.NewGuid();
-				created["InventoryId"] = item["InventoryItemId"].DeepClone();
-				created["Supplier"] = item["Supplier"].DeepClone();
-				created["Part"] = item["Part"].DeepClone();
-				created["Location"] = code;
-				created["Description"] = place["Description"]?.DeepClone();
-				created["QuantityOnHand"] = 0;
-				created["QuantityCommitted"] = 0;
-				item.List("Locations").Add(created);
-				return Api.Ok(created);
+				return Api.Ok(item.Items("Locations").FirstOrDefault(l => l.Is("Location", code)) ?? AddLocation(store, item, code, posted));
 			});
+
+			// A price (CustomerPrice) for each item criteria names, in the unit of measure named (the item's first when none is).
+			routes.Post(store, "/inventory/v1/price", (request, user) =>
+			{
+				var customerId = request.Id("CustomerId");
+				if (Accounts.Customer(store, customerId) == null) return Api.Refuse("Customer not on file.");
+				var prices = new JArray();
+				foreach (var criteria in request.Items("Criterias"))
+				{
+					string supplier = criteria.Str("Supplier"), part = criteria.Str("Part"), unitName = criteria.Str("UnitOfMeasure");
+					var item = Find(store, null, supplier, part);
+					if (item == null) return Api.Refuse($"Item {supplier} {part} not on file.");
+					var unit = item.Items("UnitsOfMeasure").FirstOrDefault(u => unitName == null || u.Is("Name", unitName));
+					if (unit == null) return Api.Refuse($"Unit of measure {unitName} not on file for item {supplier} {part}.");
+					var price = new JObject { ["Supplier"] = supplier, ["Part"] = part, ["Location"] = criteria.Str("Location"), ["Quantity"] = criteria.Num("Quantity"), ["UnitOfMeasure"] = unit.DeepClone() };
+					Accounts.Price(store, customerId, item, price);
+					prices.Add(new JObject { ["CustomerId"] = customerId, ["Prices"] = new JArray(price) });
+				}
+				return Api.Ok(new JObject { ["Prices"] = prices });
+			});
+		}
+
+		/// <summary>A new location of the item (the posted properties set), with the bins and settings of its standard location and no stock.</summary>
+		public static JObject AddLocation(Store store, JObject item, string code, JToken posted = null)
+		{
+			var standard = item.Items("Locations").FirstOrDefault(l => l.Is("Location", store.Configuration("application").Str("StandardLocation")));
+			var created = standard?.Clone("Lots", "HardgoodSerialNumbers", "Cylinders", "Rentals") ?? new JObject();
+			if (posted != null) created.CopyFrom(posted, false);
+			created["InventoryLocationId"] = Guid.NewGuid();
+			created["InventoryId"] = item["InventoryItemId"].DeepClone();
+			created["Supplier"] = item["Supplier"].DeepClone();
+			created["Part"] = item["Part"].DeepClone();
+			created["Location"] = code;
+			created["Description"] = store["locations"].OfType<JObject>().FirstOrDefault(l => l.Is("LocationCode", code))?["Description"]?.DeepClone();
+			created["QuantityOnHand"] = 0;
+			created["QuantityCommitted"] = 0;
+			item.List("Locations").Add(created);
+			return created;
 		}
 
 		/// <summary>The location codes a request names, or null for all.</summary>

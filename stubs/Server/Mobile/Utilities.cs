@@ -1,6 +1,8 @@
 // Stand-in for the mobile service's resource locks (IMobileServiceV1 LockResource/UnlockResource): a truck, cylinder
-// or count file is held by one user at a time until unlocked.
+// or count file is held by one user at a time until unlocked; a locked truck names its user (CurrentUsername).
+using System;
 using Microsoft.AspNetCore.Routing;
+using Newtonsoft.Json.Linq;
 
 namespace Server.Mobile
 {
@@ -16,6 +18,7 @@ namespace Server.Mobile
 				var id = store.Lock(type, resource, user);
 				if (id == null) return Api.Refuse($"{resource} is locked by {store.LockedBy(type, resource)}.");
 				resourceLock["LockId"] = id;
+				if (_Truck(store, type, resource) is JObject truck) truck["CurrentUsername"] = user;
 				return Api.Ok(resourceLock);
 			});
 
@@ -27,9 +30,13 @@ namespace Server.Mobile
 				var holder = store.LockedBy(type, resource);
 				if (id == null && holder != null && holder != user) return Api.Refuse($"{resource} is locked by {holder}.");
 				store.Unlock(type, resource, id, user);
+				if (_Truck(store, type, resource) is JObject truck && store.LockedBy(type, resource) == null) truck["CurrentUsername"] = "";
 				resourceLock["LockId"] = null;
 				return Api.Ok(resourceLock);
 			});
 		}
+
+		private static JObject _Truck(Store store, int type, string resource) =>
+			type == Trucks.TruckLock && Guid.TryParse(resource, out var truckId) ? Trucks.Find(store, truckId) : null;
 	}
 }
