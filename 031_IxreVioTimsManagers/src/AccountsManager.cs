@@ -160,7 +160,7 @@ namespace IxreVio.Tims.Managers
 
                     // Prospect data is merged only onto customers in this download. Prospects
                     // whose id is not in the download are ignored.
-                    if (downloadResult.ProspectsResult)
+                    if (downloadResult.ProspectsResult.Success)
                     {
                         foreach (var prospect in downloadResult.ProspectsResult.Value.Prospects)
                         {
@@ -198,7 +198,7 @@ namespace IxreVio.Tims.Managers
 
                 refreshMessage.IsSuccess = downloadResult.CustomersResult.Success;
                 refreshMessage.Message = downloadResult.CustomersResult.Message;
-                refreshMessage.IsAuthorizationFailure = downloadResult.CustomersResult.ErrorCode == ErrorCode.Unauthorized;
+                refreshMessage.IsAuthorizationFailure = downloadResult.CustomersResult.ErrorCode == ErrorCode.AuthorizationFailure;
                 RefreshDataServiceProxy.LoadData(refreshMessage);
             }
         }
@@ -271,7 +271,7 @@ namespace IxreVio.Tims.Managers
                     // keeps the search copy over the stored one.
                     customersToInsert.AddRange(existingCustomers.Where(existingCustomer => !searchResult.Value.Any(searchCustomer => searchCustomer.CustomerId == existingCustomer.CustomerId)));
 
-                    CustomerDataAccess.Save(customersToInsert.DistinctBy(customerToInsert => customerToInsert.CustomerId).ToList());
+                    CustomerDataAccess.Save(LinqExtensions.DistinctBy(customersToInsert, customerToInsert => customerToInsert.CustomerId).ToList());
                 }
             }
 
@@ -322,7 +322,7 @@ namespace IxreVio.Tims.Managers
                 customersToInsert.AddRange(customerResults);
                 customersToInsert.AddRange(existingCustomers.Where(existingCustomer => !customerResults.Any(searchProspect => searchProspect.CustomerId == existingCustomer.CustomerId)));
 
-                CustomerDataAccess.Save(customersToInsert.DistinctBy(customerToInsert => customerToInsert.CustomerId).ToList());
+                CustomerDataAccess.Save(LinqExtensions.DistinctBy(customersToInsert, customerToInsert => customerToInsert.CustomerId).ToList());
             }
             else if (prospectsListRequest.CustomerIds?.Any() == true)
             {
@@ -601,13 +601,13 @@ namespace IxreVio.Tims.Managers
         {
             // These flags are cleared and saved before the customer becomes current, so the
             // per-customer refreshes are not treated as still running.
-            customer.RefreshTypes[RefreshType.Note] = false;
-            customer.RefreshTypes[RefreshType.Task] = false;
-            customer.RefreshTypes[RefreshType.ArDocument] = false;
+            customer.RefreshTypes[RefreshType.RefreshTypeNotes] = false;
+            customer.RefreshTypes[RefreshType.RefreshTypeTasks] = false;
+            customer.RefreshTypes[RefreshType.RefreshTypeArDocuments] = false;
             customer.RefreshTypes[RefreshType.WarehouseCustomer] = false;
-            customer.RefreshTypes[RefreshType.CustomerContracts] = false;
-            customer.RefreshTypes[RefreshType.CustomerInteractionHistory] = false;
-            customer.RefreshTypes[RefreshType.CylinderBalanceSummary] = false;
+            customer.RefreshTypes[RefreshType.RetrieveCustomerContracts] = false;
+            customer.RefreshTypes[RefreshType.RefreshCustomerInteractionHistory] = false;
+            customer.RefreshTypes[RefreshType.RefreshTypeCylinderBalanceSummaries] = false;
 
             CustomerDataAccess.Save(customer);
 
@@ -639,10 +639,10 @@ namespace IxreVio.Tims.Managers
             // The configured policy applies only when the customer has no reason list. A present
             // list decides on its own. An empty list gives true here, false for Stop and false for
             // Warning.
-            bool handlingNoWarning = StaticConfiguration.Order.AllowOrdersForSuspendedCustomers != AllowOrdersForSuspendedCustomersType.WarnAboutAllSuspendedCustomersAndPreventOrderCreation;
+            bool handlingNoWarning = StaticConfiguration.Order.AllowOrdersForSuspendedCustomers != AllowOrdersForSuspendedCustomersType.StopEntry;
             if (customer?.CustomerSuspendedReasons != null)
             {
-                handlingNoWarning = customer.CustomerSuspendedReasons.All(reason => reason.SuspensionLevel != CustomerSuspensionLevel.Stop);
+                handlingNoWarning = customer.CustomerSuspendedReasons.All(reason => reason.SuspensionLevel != CustomerSuspensionLevel.HardStop);
             }
 
             return handlingNoWarning;
@@ -652,10 +652,10 @@ namespace IxreVio.Tims.Managers
         {
             // With a reason list present, any Stop-level reason means stop, whatever the
             // configured policy is.
-            bool handlingStop = StaticConfiguration.Order.AllowOrdersForSuspendedCustomers == AllowOrdersForSuspendedCustomersType.WarnAboutAllSuspendedCustomersAndPreventOrderCreation;
+            bool handlingStop = StaticConfiguration.Order.AllowOrdersForSuspendedCustomers == AllowOrdersForSuspendedCustomersType.StopEntry;
             if (customer?.CustomerSuspendedReasons != null)
             {
-                handlingStop = customer.CustomerSuspendedReasons.Any(reason => reason.SuspensionLevel == CustomerSuspensionLevel.Stop);
+                handlingStop = customer.CustomerSuspendedReasons.Any(reason => reason.SuspensionLevel == CustomerSuspensionLevel.HardStop);
             }
 
             return handlingStop;
@@ -665,10 +665,10 @@ namespace IxreVio.Tims.Managers
         {
             // With a reason list present, only a Warn-level reason warns. The
             // WarnAboutAllSuspendedCustomers setting is then ignored.
-            bool handlingWarning = StaticConfiguration.Order.AllowOrdersForSuspendedCustomers == AllowOrdersForSuspendedCustomersType.WarnAboutAllSuspendedCustomers;
+            bool handlingWarning = StaticConfiguration.Order.AllowOrdersForSuspendedCustomers == AllowOrdersForSuspendedCustomersType.WarningMessage;
             if (customer?.CustomerSuspendedReasons != null)
             {
-                handlingWarning = customer.CustomerSuspendedReasons.Any(reason => reason.SuspensionLevel == CustomerSuspensionLevel.Warn);
+                handlingWarning = customer.CustomerSuspendedReasons.Any(reason => reason.SuspensionLevel == CustomerSuspensionLevel.Warning);
             }
 
             return handlingWarning;
@@ -679,7 +679,7 @@ namespace IxreVio.Tims.Managers
             Result<List<Customer>> result = await AccountsServiceProxy.SearchCustomers(new Customer {CustomerCode = customerCode, SearchText = searchText}).ConfigureAwait(false);
 
             // A failed search returns an empty list instead of the service value. A successful
-            // search with no rows is marked NoSearchResults so callers can tell "none found" from
+            // search with no rows is marked NotOnFile so callers can tell "none found" from
             // an error.
             return new Result<List<Customer>>
             {
@@ -687,7 +687,7 @@ namespace IxreVio.Tims.Managers
                 Success = result.Success,
                 ErrorCode = result.ErrorCode,
                 Message = result.Message,
-                ValidationFailureType = result.Success && !result.Value.HasData() ? ValidationFailureType.NoSearchResults : ValidationFailureType.None
+                ValidationFailureType = result.Success && !result.Value.HasData() ? ValidationFailureType.NotOnFile : ValidationFailureType.None
             };
         }
 
@@ -732,7 +732,7 @@ namespace IxreVio.Tims.Managers
         public async Task<Result<List<CustomerAutoPay>>> RetrieveAutoPays(Customer customer)
         {
             var autoPayRefreshMessage = new AutoPayRefreshMessage { IsSuccess = false };
-            Result<CustomerAutoPayResponse> result = await AccountsServiceProxy.RetrieveAccountAutoPay(new AutoPayRequest(customer.CustomerId)).ConfigureAwait(false);
+            Result<CustomerAutoPayResponse> result = await AccountsServiceProxy.RetrieveAccountAutoPay(new AutoPayRequest(customer.CustomerId, null, null)).ConfigureAwait(false);
             var autoPays = new List<CustomerAutoPay>();
             if (result.Success)
             {
@@ -753,22 +753,22 @@ namespace IxreVio.Tims.Managers
                     autoPayRefreshMessage.Value = autoPays;
                 }
 
-                customer.LastRefreshDates[RefreshType.AutoPay] = DateTime.Now;
+                customer.LastRefreshDates[RefreshType.RefreshTypeAutoPays] = DateTime.Now;
                 autoPayRefreshMessage.IsSuccess = true;
             }
 
             // The pending flag is cleared even on failure so the refresh does not look like it is
             // still running.
-            customer.RefreshTypes[RefreshType.AutoPay] = false;
+            customer.RefreshTypes[RefreshType.RefreshTypeAutoPays] = false;
             autoPayRefreshMessage.Message = result.Message;
-            autoPayRefreshMessage.IsAuthorizationFailure = result.ErrorCode == ErrorCode.Unauthorized;
+            autoPayRefreshMessage.IsAuthorizationFailure = result.ErrorCode == ErrorCode.AuthorizationFailure;
             // Only the refresh fields are copied onto a freshly read stored record, so other
             // fields saved meanwhile are not overwritten by the caller's copy.
             Customer current = CustomerDataAccess.Select(customer.CustomerId);
             if (current != null && current.CustomerId == customer.CustomerId)
             {
-                current.LastRefreshDates[RefreshType.AutoPay] = customer.LastRefreshDates[RefreshType.AutoPay];
-                current.RefreshTypes[RefreshType.AutoPay] = customer.RefreshTypes[RefreshType.AutoPay];
+                current.LastRefreshDates[RefreshType.RefreshTypeAutoPays] = customer.LastRefreshDates[RefreshType.RefreshTypeAutoPays];
+                current.RefreshTypes[RefreshType.RefreshTypeAutoPays] = customer.RefreshTypes[RefreshType.RefreshTypeAutoPays];
                 CustomerDataAccess.Save(current);
             }
 
@@ -790,7 +790,7 @@ namespace IxreVio.Tims.Managers
             {
                 IsSuccess = getArDocumentsResult.Success,
                 Message = getArDocumentsResult.Message,
-                IsAuthorizationFailure = getArDocumentsResult.ErrorCode == ErrorCode.Unauthorized
+                IsAuthorizationFailure = getArDocumentsResult.ErrorCode == ErrorCode.AuthorizationFailure
             };
 
             Customer customer = CustomerDataAccess.Select(customerArDocumentRequest.CustomerId);
@@ -820,7 +820,7 @@ namespace IxreVio.Tims.Managers
 
                 customer.TotalCurrentAmount = getArDocumentsResult.Value.TotalCurrentAmount.Value;
                 customer.TotalPastDueAmount = getArDocumentsResult.Value.TotalPastDueAmount.Value;
-                customer.LastRefreshDates[RefreshType.ArDocument] = DateTime.Now;
+                customer.LastRefreshDates[RefreshType.RefreshTypeArDocuments] = DateTime.Now;
                 arDocumentsRefreshedMessage.IsSuccess = true;
                 arDocumentsRefreshedMessage.UniqueLocalPaginationInfoId = customerArDocumentRequest.UniqueLocalPaginationInfoId;
                 // Deleting and saving AR documents is deferred to the paginated refresh handler
@@ -842,7 +842,7 @@ namespace IxreVio.Tims.Managers
 
             // Cleared even on failure. The customer is saved in both cases; see the note on the
             // next line.
-            customer.RefreshTypes[RefreshType.ArDocument] = false;
+            customer.RefreshTypes[RefreshType.RefreshTypeArDocuments] = false;
             CustomerDataAccess.Save(customer);    //Must update refresh time on customer so that DataHelpers.GetDataToDisplayAsync doesn't think there is still a background refresh happening
             // The current customer is matched by code, not by id, and is replaced with the stored
             // record.
@@ -851,7 +851,7 @@ namespace IxreVio.Tims.Managers
                 CurrentCustomer.Instance = customer;
             }
 
-            PaginatedRefreshDataServiceProxy.HandleTimsRefreshMessage(arDocumentsRefreshedMessage);
+            PaginatedRefreshDataServiceProxy.HandleTimsRefreshMessage<ArDocumentsRefreshedMessage, CustomerArDocument>(arDocumentsRefreshedMessage);
         }
 
         public async Task<Result<CustomerContracts>> RetrieveCustomerContracts(Customer customer)
@@ -896,23 +896,23 @@ namespace IxreVio.Tims.Managers
                     refreshMessage.Value = new List<CustomerContracts> {result.Value};
                 }
 
-                customer.LastRefreshDates[RefreshType.CustomerContracts] = DateTime.Now;
+                customer.LastRefreshDates[RefreshType.RetrieveCustomerContracts] = DateTime.Now;
                 refreshMessage.IsSuccess = true;
             }
 
             // Cleared even on failure. Only the refresh fields are copied onto the stored record
             // before saving.
-            customer.RefreshTypes[RefreshType.CustomerContracts] = false;
+            customer.RefreshTypes[RefreshType.RetrieveCustomerContracts] = false;
             Customer current = CustomerDataAccess.Select(customer.CustomerId);
             if (current != null && current.CustomerId == customer.CustomerId)
             {
-                current.LastRefreshDates[RefreshType.CustomerContracts] = customer.LastRefreshDates[RefreshType.CustomerContracts];
-                current.RefreshTypes[RefreshType.CustomerContracts] = customer.RefreshTypes[RefreshType.CustomerContracts];
+                current.LastRefreshDates[RefreshType.RetrieveCustomerContracts] = customer.LastRefreshDates[RefreshType.RetrieveCustomerContracts];
+                current.RefreshTypes[RefreshType.RetrieveCustomerContracts] = customer.RefreshTypes[RefreshType.RetrieveCustomerContracts];
                 CustomerDataAccess.Save(current);
             }
 
             refreshMessage.Message = result.Message;
-            refreshMessage.IsAuthorizationFailure = result.ErrorCode == ErrorCode.Unauthorized;
+            refreshMessage.IsAuthorizationFailure = result.ErrorCode == ErrorCode.AuthorizationFailure;
             RefreshDataServiceProxy.LoadData(refreshMessage);
             return result;
         }
@@ -956,7 +956,7 @@ namespace IxreVio.Tims.Managers
                     CustomerCode = customer.CustomerCode
                 });
             Task<Result<CylinderResponse>> RetrieveCustomerCylindersTask = null;
-            if (customer.CylinderTrackingMethod == CylinderTrackingMethod.Serial)
+            if (customer.CylinderTrackingMethod == CylinderTrackingMethod.SerialNumber)
             {
                 RetrieveCustomerCylindersTask = AccountsServiceProxy.RetrieveCustomerCylinders(customerId);
             }
@@ -991,7 +991,7 @@ namespace IxreVio.Tims.Managers
                     refreshMessage.Value = result.Value;
                 }
 
-                customer.LastRefreshDates[RefreshType.CylinderBalanceSummary] = DateTime.Now;
+                customer.LastRefreshDates[RefreshType.RefreshTypeCylinderBalanceSummaries] = DateTime.Now;
                 refreshMessage.IsSuccess = true;
             }
 
@@ -1009,17 +1009,17 @@ namespace IxreVio.Tims.Managers
                     refreshMessage.CylindersRefreshMessage.Value = cylinderResult.Value.Cylinders.ToList();
                 }
 
-                customer.LastRefreshDates[RefreshType.Cylinder] = DateTime.Now;
+                customer.LastRefreshDates[RefreshType.RefreshCylinders] = DateTime.Now;
                 refreshMessage.CylindersRefreshMessage.IsSuccess = true;
             }
 
             // Both flags are cleared whether or not either call succeeded.
-            customer.RefreshTypes[RefreshType.CylinderBalanceSummary] = false;
-            customer.RefreshTypes[RefreshType.Cylinder] = false;
+            customer.RefreshTypes[RefreshType.RefreshTypeCylinderBalanceSummaries] = false;
+            customer.RefreshTypes[RefreshType.RefreshCylinders] = false;
             refreshMessage.CylindersRefreshMessage.Message = cylinderResult.Message;
             refreshMessage.Message = result.Message;
             // Only the summary call's error code sets IsAuthorizationFailure.
-            refreshMessage.IsAuthorizationFailure = result.ErrorCode == ErrorCode.Unauthorized;
+            refreshMessage.IsAuthorizationFailure = result.ErrorCode == ErrorCode.AuthorizationFailure;
             CustomerDataAccess.Save(customer);
             if (CurrentCustomer.Instance != null && CurrentCustomer.Instance.CustomerCode.Matches(customer.CustomerCode))
             {
@@ -1089,7 +1089,7 @@ namespace IxreVio.Tims.Managers
 
             refreshMessage.Value = customersFound;
             refreshMessage.Message = searchResult.Message;
-            refreshMessage.IsAuthorizationFailure = searchResult.ErrorCode == ErrorCode.Unauthorized;
+            refreshMessage.IsAuthorizationFailure = searchResult.ErrorCode == ErrorCode.AuthorizationFailure;
             RefreshDataServiceProxy.LoadData(refreshMessage);
             return new Result
             {
@@ -1151,7 +1151,7 @@ namespace IxreVio.Tims.Managers
 
             refreshMessage.Value = customersFound;
             refreshMessage.Message = searchResult.Message;
-            refreshMessage.IsAuthorizationFailure = searchResult.ErrorCode == ErrorCode.Unauthorized;
+            refreshMessage.IsAuthorizationFailure = searchResult.ErrorCode == ErrorCode.AuthorizationFailure;
             RefreshDataServiceProxy.LoadData(refreshMessage);
             return new Result
             {
@@ -1173,22 +1173,22 @@ namespace IxreVio.Tims.Managers
                 customer.Notes = result.Value ?? new List<Note>();
                 refreshMessage.Value = result.Value;
 
-                customer.LastRefreshDates[RefreshType.Note] = DateTime.Now;
+                customer.LastRefreshDates[RefreshType.RefreshTypeNotes] = DateTime.Now;
                 refreshMessage.IsSuccess = true;
             }
 
             // Cleared even on failure. The notes and refresh fields are copied onto a freshly read
             // stored record.
-            customer.RefreshTypes[RefreshType.Note] = false;
+            customer.RefreshTypes[RefreshType.RefreshTypeNotes] = false;
             refreshMessage.Message = result.Message;
-            refreshMessage.IsAuthorizationFailure = result.ErrorCode == ErrorCode.Unauthorized;
+            refreshMessage.IsAuthorizationFailure = result.ErrorCode == ErrorCode.AuthorizationFailure;
 
             Customer current = CustomerDataAccess.Select(customer.CustomerId);
             if (current != null && current.CustomerId == customer.CustomerId)
             {
                 current.Notes = customer.Notes;
-                current.LastRefreshDates[RefreshType.Note] = customer.LastRefreshDates[RefreshType.Note];
-                current.RefreshTypes[RefreshType.Note] = customer.RefreshTypes[RefreshType.Note];
+                current.LastRefreshDates[RefreshType.RefreshTypeNotes] = customer.LastRefreshDates[RefreshType.RefreshTypeNotes];
+                current.RefreshTypes[RefreshType.RefreshTypeNotes] = customer.RefreshTypes[RefreshType.RefreshTypeNotes];
                 CustomerDataAccess.Save(current);
             }
 
@@ -1221,22 +1221,22 @@ namespace IxreVio.Tims.Managers
                 refreshMessage.Value = result.Value;
 
                 // Completed tasks are not kept on the customer.
-                customer.Tasks.RemoveAll(task => task.TaskStateType == TaskStateTypes.Completed);
+                customer.Tasks.RemoveAll(task => task.TaskStateType == TaskStateTypes.Complete);
 
-                customer.LastRefreshDates[RefreshType.Task] = DateTime.Now;
+                customer.LastRefreshDates[RefreshType.RefreshTypeTasks] = DateTime.Now;
                 refreshMessage.IsSuccess = true;
             }
 
-            customer.RefreshTypes[RefreshType.Task] = false;
+            customer.RefreshTypes[RefreshType.RefreshTypeTasks] = false;
             refreshMessage.Message = result.Message;
-            refreshMessage.IsAuthorizationFailure = result.ErrorCode == ErrorCode.Unauthorized;
+            refreshMessage.IsAuthorizationFailure = result.ErrorCode == ErrorCode.AuthorizationFailure;
 
             Customer current = CustomerDataAccess.Select(customer.CustomerId);
             if (current != null && current.CustomerId == customer.CustomerId)
             {
                 current.Tasks = customer.Tasks;
-                current.LastRefreshDates[RefreshType.Task] = customer.LastRefreshDates[RefreshType.Task];
-                current.RefreshTypes[RefreshType.Task] = customer.RefreshTypes[RefreshType.Task];
+                current.LastRefreshDates[RefreshType.RefreshTypeTasks] = customer.LastRefreshDates[RefreshType.RefreshTypeTasks];
+                current.RefreshTypes[RefreshType.RefreshTypeTasks] = customer.RefreshTypes[RefreshType.RefreshTypeTasks];
                 CustomerDataAccess.Save(current);
             }
 
@@ -1280,7 +1280,7 @@ namespace IxreVio.Tims.Managers
             }
             else
             {
-                RefreshDataServiceProxy.LoadData(new FullCustomerRefreshMessage {IsSuccess = false, IsAuthorizationFailure = result.ErrorCode == ErrorCode.Unauthorized, Message = result.Message});
+                RefreshDataServiceProxy.LoadData(new FullCustomerRefreshMessage {IsSuccess = false, IsAuthorizationFailure = result.ErrorCode == ErrorCode.AuthorizationFailure, Message = result.Message});
             }
 
             return result;

@@ -80,7 +80,7 @@ namespace IxreVio.Tims.Managers
 			{
 				// Notices are dropped on every platform other than iOS, so on those platforms the
 				// queue stays empty and no message is sent.
-				if (DeviceInfo.Platform == DevicePlatform.Ios)
+				if (DeviceInfo.Platform == DevicePlatform.iOS)
 				{
 					// The message is sent inside the lock, so a listener that dequeues on receipt
 					// will always find this entry already queued.

@@ -63,8 +63,8 @@ namespace IxreVio.Tims.Managers
         static List<Authorizations> CylinderAuthorizations = new List<Authorizations>
         {
             Authorizations.CylinderMaintenance,
-            Authorizations.CylinderQueries,
-            Authorizations.CylinderReceipts,
+            Authorizations.CylinderInquiry,
+            Authorizations.ReceiveFromVendor,
             Authorizations.CylinderRepairAssembly,
             Authorizations.CylinderSalesOrders,
             Authorizations.CylinderShipping,
@@ -152,7 +152,7 @@ namespace IxreVio.Tims.Managers
         /// </summary>
         /// <returns></returns>
         public bool IsAuthorizedForPhysicalInventory ()
-            => this.LocalSettings.Authorizations.Any (authorization => authorization == Authorizations.CylinderRoomInventory);
+            => this.LocalSettings.Authorizations.Any (authorization => authorization == Authorizations.PhysicalInventory);
 
         /// <summary>
         /// Determines if the user is authorized for truck operations.
@@ -167,9 +167,9 @@ namespace IxreVio.Tims.Managers
         /// <returns></returns>
         public List<CylinderWorkflowState> ResolveCylinderDefaultWorkflowStates ()
             => StaticConfiguration.Cylinder.CylinderWorkflowStates
-                                  .Where (state => state.StatusType == CylinderStatusType.Customer ||
+                                  .Where (state => state.StatusType == CylinderStatusType.CustomerSite ||
                                                    state.StatusType == CylinderStatusType.Qc ||
-                                                   state.StatusType == CylinderStatusType.Undefined)
+                                                   state.StatusType == CylinderStatusType.Bogus)
                                   .ToList ();
 
         /// <summary>
@@ -196,9 +196,9 @@ namespace IxreVio.Tims.Managers
                         // This uses the same status filter as
                         // ResolveCylinderDefaultWorkflowStates, so other status types never appear
                         // in the result.
-                        if (state.StatusType == CylinderStatusType.Customer ||
+                        if (state.StatusType == CylinderStatusType.CustomerSite ||
                             state.StatusType == CylinderStatusType.Qc ||
-                            state.StatusType == CylinderStatusType.Undefined)
+                            state.StatusType == CylinderStatusType.Bogus)
                         {
                             states.Add (state);
                         }
@@ -288,7 +288,7 @@ namespace IxreVio.Tims.Managers
             {
                 this.ApplicationDataAccess.SaveConfiguration (new ApplicationConfiguration
                 {
-                    ConfigurationState = ConfigurationState.Retrieving
+                    ConfigurationState = ConfigurationState.Downloading
                 });
             }
 
@@ -304,7 +304,7 @@ namespace IxreVio.Tims.Managers
                     WasLastRetrievalSuccess = false,
                     LastRetrievalErrorMessage = retrieveResult.Message,
                     LastRetrieval = DateTime.Now,
-                    ConfigurationState = ConfigurationState.Failed
+                    ConfigurationState = ConfigurationState.FailedDownloading
                 };
 
                 this.ApplicationDataAccess.SaveConfiguration (retrieveResult.Value);
@@ -315,7 +315,7 @@ namespace IxreVio.Tims.Managers
                 retrieveResult.Value.WasLastRetrievalSuccess = true;
                 retrieveResult.Value.LastRetrievalErrorMessage = string.Empty;
                 retrieveResult.Value.LastRetrieval = DateTime.Now;
-                retrieveResult.Value.ConfigurationState = ConfigurationState.Retrieved;
+                retrieveResult.Value.ConfigurationState = ConfigurationState.SuccessfullyDownloaded;
 
                 // This copies the setting into a process-wide flag, so it takes effect on the next
                 // screen without a restart.
@@ -377,7 +377,7 @@ namespace IxreVio.Tims.Managers
             {
                 this.ApplicationDataAccess.SaveConfiguration (new CylinderConfiguration
                 {
-                    ConfigurationState = ConfigurationState.Retrieving
+                    ConfigurationState = ConfigurationState.Downloading
                 });
             }
 
@@ -434,7 +434,7 @@ namespace IxreVio.Tims.Managers
                 retrieveResult.Value.WasLastRetrievalSuccess = true;
                 retrieveResult.Value.LastRetrievalErrorMessage = string.Empty;
                 retrieveResult.Value.LastRetrieval = DateTime.Now;
-                retrieveResult.Value.ConfigurationState = ConfigurationState.Retrieved;
+                retrieveResult.Value.ConfigurationState = ConfigurationState.SuccessfullyDownloaded;
 
                 this.ApplicationDataAccess.SaveConfiguration (retrieveResult.Value);
 
@@ -449,7 +449,7 @@ namespace IxreVio.Tims.Managers
                     WasLastRetrievalSuccess = false,
                     LastRetrievalErrorMessage = retrieveResult.Message,
                     LastRetrieval = DateTime.Now,
-                    ConfigurationState = ConfigurationState.Failed
+                    ConfigurationState = ConfigurationState.FailedDownloading
                 };
 
                 this.ApplicationDataAccess.SaveConfiguration (retrieveResult.Value);
@@ -469,7 +469,7 @@ namespace IxreVio.Tims.Managers
             // "Retrieving" record, even when locations were loaded before.
             var locationsConfiguration = new LocationsConfiguration
             {
-                ConfigurationState = ConfigurationState.Retrieving
+                ConfigurationState = ConfigurationState.Downloading
             };
             this.ApplicationDataAccess.SaveConfiguration (locationsConfiguration);
 
@@ -486,7 +486,7 @@ namespace IxreVio.Tims.Managers
                     WasLastRetrievalSuccess = false,
                     LastRetrievalErrorMessage = retrieveResult.Message,
                     LastRetrieval = DateTime.Now,
-                    ConfigurationState = ConfigurationState.Failed
+                    ConfigurationState = ConfigurationState.FailedDownloading
                 };
                 this.ApplicationDataAccess.SaveConfiguration (locationsConfiguration);
             }
@@ -498,7 +498,7 @@ namespace IxreVio.Tims.Managers
                 locationsConfiguration.WasLastRetrievalSuccess = true;
                 locationsConfiguration.LastRetrievalErrorMessage = String.Empty;
                 locationsConfiguration.LastRetrieval = DateTime.Now;
-                locationsConfiguration.ConfigurationState = ConfigurationState.Retrieved;
+                locationsConfiguration.ConfigurationState = ConfigurationState.SuccessfullyDownloaded;
                 this.ApplicationDataAccess.SaveConfiguration (locationsConfiguration);
             }
 
@@ -688,7 +688,7 @@ namespace IxreVio.Tims.Managers
             var retrieveTask = this.ConfigurationServiceProxy.RetrieveTrucks ().ConfigureAwait (false);
             var trucksConfiguration = new TrucksConfiguration
             {
-                ConfigurationState = ConfigurationState.Retrieving
+                ConfigurationState = ConfigurationState.Downloading
             };
             this.ApplicationDataAccess.SaveConfiguration (trucksConfiguration);
 
@@ -703,7 +703,7 @@ namespace IxreVio.Tims.Managers
                     WasLastRetrievalSuccess = false,
                     LastRetrievalErrorMessage = retrieveResult.Message,
                     LastRetrieval = DateTime.Now,
-                    ConfigurationState = ConfigurationState.Failed
+                    ConfigurationState = ConfigurationState.FailedDownloading
                 };
                 this.ApplicationDataAccess.SaveConfiguration (trucksConfiguration);
             }
@@ -713,7 +713,7 @@ namespace IxreVio.Tims.Managers
                 trucksConfiguration.WasLastRetrievalSuccess = true;
                 trucksConfiguration.LastRetrievalErrorMessage = String.Empty;
                 trucksConfiguration.LastRetrieval = DateTime.Now;
-                trucksConfiguration.ConfigurationState = ConfigurationState.Retrieved;
+                trucksConfiguration.ConfigurationState = ConfigurationState.SuccessfullyDownloaded;
                 this.ApplicationDataAccess.SaveConfiguration (trucksConfiguration);
             }
 

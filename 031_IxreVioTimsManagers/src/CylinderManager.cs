@@ -31,11 +31,11 @@ namespace IxreVio.Tims.Managers
 
                 // The service reports a duplicate tag only through the message text, so "already
                 // on file" is matched case-insensitively and turned into a typed
-                // TagIdAlreadyOnFile failure that callers can branch on. NullTrim keeps a null
+                // AlreadyOnFile failure that callers can branch on. NullTrim keeps a null
                 // message from throwing here.
-                if (!result.Success && result.ErrorCode == ErrorCode.ValidationFailed && result.Message.NullTrim().ToLower().IndexOf("already on file", StringComparison.CurrentCultureIgnoreCase) >= 0)
+                if (!result.Success && result.ErrorCode == ErrorCode.ApiValidationFailure && result.Message.NullTrim().ToLower().IndexOf("already on file", StringComparison.CurrentCultureIgnoreCase) >= 0)
                 {
-                    result.ValidationFailureType = ValidationFailureType.TagIdAlreadyOnFile;
+                    result.ValidationFailureType = ValidationFailureType.AlreadyOnFile;
                     result.Message = "Tag ID already on file";
                 }
                 return result;
@@ -66,7 +66,7 @@ namespace IxreVio.Tims.Managers
                         parseResult = date.TryParseDate(parseFormats, out dateResult);
                         break;
                     }
-                    case CylinderFieldType.ManufacturerDate:
+                    case CylinderFieldType.ManufacturersDate:
                     {
                         if (CylinderValidationEngine.ValidateManufacturerDate(date,
                                 StaticConfiguration.Cylinder.DoRequireManufacturerDate) == null)
@@ -82,7 +82,7 @@ namespace IxreVio.Tims.Managers
                                 out dateResult);
                         break;
                     }
-                    case CylinderFieldType.ShelfLifeExpirationDate:
+                    case CylinderFieldType.ShelfLifeDate:
                     {
                         // isShelfLifeRequired is dereferenced with .Value, so callers must pass a
                         // non-null value for the shelf-life field; null throws
@@ -92,7 +92,7 @@ namespace IxreVio.Tims.Managers
                                 out dateResult);
                         break;
                     }
-                    case CylinderFieldType.LotExpirationDate:
+                    case CylinderFieldType.LotNumberExpirationDate:
                     {
                         // The lot validator parses the date itself. A default DateTime output
                         // means nothing was parsed, for example blank optional input, and that
@@ -113,7 +113,7 @@ namespace IxreVio.Tims.Managers
             return await ProcessResultMethodAsync(async () =>
             {
                 _CleanCylinder(cylinder);
-                cylinder.CylinderSourceType = CylinderSourceType.FillAttach;
+                cylinder.CylinderSourceType = CylinderSourceType.TimsPlantFillCylinder;
                 cylinder.Quantity = quantity;
                 cylinder.UserInitials = LocalSettings.Initials;
                 return await CylindersServiceProxy.Fill(cylinder).ConfigureAwait(false);
@@ -187,7 +187,7 @@ namespace IxreVio.Tims.Managers
                 cylinder.ShelfLifeExpirationDate = cylinder.IsShelfLifeRequired
                     ? cylinder.ShelfLifeExpirationDate
                     : DateTime.MaxValue;
-                cylinder.CylinderSourceType = CylinderSourceType.Receipt;
+                cylinder.CylinderSourceType = CylinderSourceType.TimsPlantReceiveFromVendor;
                 cylinder.Quantity = quantity;
                 cylinder.UserInitials = LocalSettings.Initials;
                 return await CylindersServiceProxy.ReceiveFromVendor(cylinder).ConfigureAwait(false);
@@ -228,7 +228,7 @@ namespace IxreVio.Tims.Managers
             {
                 var cylinder = new Cylinder
                 {
-                    CylinderSourceType = CylinderSourceType.Requalify,
+                    CylinderSourceType = CylinderSourceType.TimsPlantRequalifyCylinders,
                     CylinderId = cylinderId,
                     UserInitials = LocalSettings.Initials,
                     LocationId = locationId,
@@ -252,7 +252,7 @@ namespace IxreVio.Tims.Managers
                     ManufacturerSerialNumber = manufacturersSerialNumber
                 };
                 var serviceResult = await _SearchCylinders(cylinder).ConfigureAwait(false);
-                if (serviceResult.ValidationFailureType == ValidationFailureType.ObjectNotFound)
+                if (serviceResult.ValidationFailureType == ValidationFailureType.NotOnFile)
                     serviceResult.Message = "MFG serial number not on file";
                 return serviceResult;
             }).ConfigureAwait(false);
@@ -280,7 +280,7 @@ namespace IxreVio.Tims.Managers
             return await ProcessResultMethodAsync(async () =>
             {
                 _CleanCylinder(cylinder);
-                cylinder.CylinderSourceType = CylinderSourceType.SendToVendor;
+                cylinder.CylinderSourceType = CylinderSourceType.TimsPlantShipToVendor;
                 cylinder.DateSentToVendor = dateSentToVendor;
                 cylinder.LastSentToVendorDate = dateSentToVendor;
                 cylinder.UserInitials = LocalSettings.Initials;
@@ -294,7 +294,7 @@ namespace IxreVio.Tims.Managers
             {
                 var cylinder = new Cylinder
                 {
-                    CylinderSourceType = CylinderSourceType.TransferCylinder,
+                    CylinderSourceType = CylinderSourceType.TimsPlantTransferCylinders,
                     CylinderId = cylinderId,
                     LocationId = locationId,
                     TruckNumber = truckNumber ?? 0,
@@ -311,7 +311,7 @@ namespace IxreVio.Tims.Managers
             {
                 var cylinder = new Cylinder
                 {
-                    CylinderSourceType = CylinderSourceType.TransitionToStateCylinder,
+                    CylinderSourceType = CylinderSourceType.TimsPlantTransitionCylinders,
                     CylinderId = cylinderId,
                     LocationId = locationId,
                     UserInitials = LocalSettings.Initials,
@@ -319,6 +319,18 @@ namespace IxreVio.Tims.Managers
                 };
                 return await CylindersServiceProxy.Transition(cylinder).ConfigureAwait(false);
             }).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// Checks whether a tag ID is in use: a tag ID not on file is a successful search with no
+        /// cylinder, so it is free to attach.
+        /// </summary>
+        public async Task<Result<Cylinder>> TrySearchForCylinderUsingTagId(string tagId)
+        {
+            var result = await SearchCylindersByTagId(tagId, false, false).ConfigureAwait(false);
+            if (result.ValidationFailureType == ValidationFailureType.NotOnFile)
+                result.Success = true;
+            return result;
         }
 
         public async Task<Result<Cylinder>> UpdateCylinder(Cylinder cylinder)
@@ -330,9 +342,9 @@ namespace IxreVio.Tims.Managers
                 // Same duplicate-tag translation as in AttachTag: updating a cylinder can collide
                 // with an existing tag ID, and callers rely on the typed failure rather than the
                 // raw text.
-                if (!result.Success && result.ErrorCode == ErrorCode.ValidationFailed && result.Message.NullTrim().ToLower().IndexOf("already on file", StringComparison.CurrentCultureIgnoreCase) >= 0)
+                if (!result.Success && result.ErrorCode == ErrorCode.ApiValidationFailure && result.Message.NullTrim().ToLower().IndexOf("already on file", StringComparison.CurrentCultureIgnoreCase) >= 0)
                 {
-                    result.ValidationFailureType = ValidationFailureType.TagIdAlreadyOnFile;
+                    result.ValidationFailureType = ValidationFailureType.AlreadyOnFile;
                     result.Message = "Tag ID already on file";
                 }
                 return result;
@@ -437,7 +449,7 @@ namespace IxreVio.Tims.Managers
             }
             else
             {
-                if (searchFilterResult.ErrorCode == ErrorCode.ValidationFailed)
+                if (searchFilterResult.ErrorCode == ErrorCode.ApiValidationFailure)
                 {
                     var resultMessage = searchFilterResult.Message.NullTrim();
                     var isManufacturerSerialGuid = Guid.TryParse(resultMessage, out var serviceGuid);
@@ -446,17 +458,17 @@ namespace IxreVio.Tims.Managers
                     // may be a bare GUID that identifies a specific not-found condition. Any other
                     // validation message passes through unchanged with no failure type set.
                     if (resultMessage.IndexOf("could not lock", StringComparison.CurrentCultureIgnoreCase) >= 0)
-                        searchFilterResult.ValidationFailureType = ValidationFailureType.ObjectLocked;
+                        searchFilterResult.ValidationFailureType = ValidationFailureType.CouldNotObtainLock;
                     else if (isManufacturerSerialGuid &&
                              serviceGuid == new Guid("DE45D70D-93EA-4D05-9FF8-9B2758C24FB5"))
                     {
-                        searchFilterResult.ValidationFailureType = ValidationFailureType.ObjectNotFound;
+                        searchFilterResult.ValidationFailureType = ValidationFailureType.NotOnFile;
                         searchFilterResult.Message = "Cylinder not on file";
                     }
                     else if (isManufacturerSerialGuid &&
                              serviceGuid == new Guid("8E801A81-0458-48BE-9CBE-A9BDEB0C7D6F"))
                     {
-                        searchFilterResult.ValidationFailureType = ValidationFailureType.ObjectNotFound;
+                        searchFilterResult.ValidationFailureType = ValidationFailureType.NotOnFile;
                         searchFilterResult.Message = "No cylinders on file for manufacturer serial number";
                     }
                 }

@@ -4,7 +4,7 @@ using IxreVio.Tims.Models;
 using System;
 namespace IxreVio.Tims.Managers
 {
-  [IocService.ExportDependency(typeof(IDataSynchronizationManager), IocService.DependencyScope.Singleton, true)]
+  [ExportDependency(typeof(IDataSynchronizationManager), DependencyScope.Singleton, true)]
   public class DataSynchronizationManager : BaseManager, IDataSynchronizationManager
   {
     public bool IsRefreshRequired(Customer customer, RefreshType type)
@@ -21,8 +21,8 @@ namespace IxreVio.Tims.Managers
 
     private static RefreshStrategy _GetTypeRefreshStrategy(RefreshType type)
     {
-      // Types not listed fall back to Immediately, meaning once per calendar day.
-      RefreshStrategy strategy = RefreshStrategy.Immediately;
+      // Types not listed fall back to Daily, meaning once per calendar day.
+      RefreshStrategy strategy = RefreshStrategy.Daily;
       switch (type)
       {
         case RefreshType.App:
@@ -33,17 +33,17 @@ namespace IxreVio.Tims.Managers
         case RefreshType.EisReasonsAppliesTo:
         case RefreshType.RouteControl:
         case RefreshType.InvoiceReason:
-          strategy = RefreshStrategy.Immediately;
+          strategy = RefreshStrategy.Daily;
           break;
         case RefreshType.Customer:
-          strategy = RefreshStrategy.Whenever;
+          strategy = RefreshStrategy.Hourly;
           break;
         case RefreshType.Promo:
         case RefreshType.PromoFutures:
-          strategy = RefreshStrategy.Hourly;
+          strategy = RefreshStrategy.TwoHours;
           break;
         case RefreshType.PromoHistory:
-          strategy = RefreshStrategy.Whenever;
+          strategy = RefreshStrategy.Hourly;
           break;
       }
       return strategy;
@@ -59,17 +59,17 @@ namespace IxreVio.Tims.Managers
       RefreshStrategy strategy = _GetTypeRefreshStrategy(type);
       switch (strategy)
       {
-        case RefreshStrategy.Immediately:
+        case RefreshStrategy.Daily:
           needsRefresh = (lastRefreshDate == DateTime.MinValue || DateTime.Today.Date != lastRefreshDate.Date);
           break;
-        case RefreshStrategy.Hourly:
+        case RefreshStrategy.TwoHours:
           // TimeSpan.Hours is only the hours component, not the total, so with the day check a gap
           // of 2 to 23 hours triggers; at 09:00 after 07:30, Hours is 1, so no refresh yet.
           needsRefresh = (lastRefreshDate == DateTime.MinValue || (DateTime.Now - lastRefreshDate).Hours >= 2 || DateTime.Today.Date != lastRefreshDate.Date);
           break;
-        case RefreshStrategy.Whenever:
-          // Same rule as Hourly but with a threshold of one hour, so types mapped to Whenever
-          // refresh more often than Hourly ones.
+        case RefreshStrategy.Hourly:
+          // Same rule as TwoHours but with a threshold of one hour, so types mapped to Hourly
+          // refresh more often than TwoHours ones.
           needsRefresh = (lastRefreshDate == DateTime.MinValue || (DateTime.Now - lastRefreshDate).Hours >= 1 || DateTime.Today.Date != lastRefreshDate.Date);
           break;
       }

@@ -5,7 +5,7 @@ using IxreVio.Tims.ServiceProxies;
 using IxreVio.Tims.ServiceProxies.Contracts;
 namespace IxreVio.Tims.Managers
 {
-  [IocService.ExportDependency(typeof(IEisManager), IocService.DependencyScope.Singleton, true)]
+  [ExportDependency(typeof(IEisManager), DependencyScope.Singleton, true)]
   public class EisManager : IEisManager
   {
     /// <summary>
@@ -24,7 +24,7 @@ namespace IxreVio.Tims.Managers
             MinLength = definition.LengthMin,
             MaxLength = definition.LengthMax
           };
-        case EisFieldType.Text:
+        case EisFieldType.SingleLineText:
           return new EisTextFieldValidatorEngine
           {
             Required = definition.IsRequired,

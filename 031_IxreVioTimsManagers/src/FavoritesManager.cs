@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 namespace IxreVio.Tims.Managers
 {
-  [IocService.ExportDependency(typeof(IFavoritesManager), IocService.DependencyScope.Transient, true)]
+  [ExportDependency(typeof(IFavoritesManager), DependencyScope.Transient, true)]
   public class FavoritesManager : IFavoritesManager
   {
     private readonly LazyDependency<IFavoriteDataAccess> mFavoriteDataAccess = new LazyDependency<IFavoriteDataAccess>();

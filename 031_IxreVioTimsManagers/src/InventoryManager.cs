@@ -87,17 +87,17 @@ namespace IxreVio.Tims.Managers
 			{
 				// Every detail sent through this path is marked as a serialized part. The detail
 				// download also keeps only serialized parts.
-				detail.ItemType = ItemType.SerializedPart;
+				detail.ItemType = ItemType.Hardgood;
 
 				var result = await InventoryServiceProxy.AddPhysicalInventoryHardgoodDetail(detail);
 
 				// The service reports some outcomes as a GUID in Message. The already-on-file GUID
-				// is mapped to a policy failure so callers can tell it apart from other errors.
+				// is mapped to an AlreadyOnFile failure so callers can tell it apart from other errors.
 				if (!string.IsNullOrEmpty(result.Message)
 					&& Guid.TryParse(result.Message, out var guid)
 					&& guid.ToString().Matches(PHYSICAL_INVENTORY_DETAIL_ALREADY_ON_FILE))
 				{
-					result.ValidationFailureType = ValidationFailureType.Policy;
+					result.ValidationFailureType = ValidationFailureType.AlreadyOnFile;
 				}
 
 				return result;
@@ -106,10 +106,10 @@ namespace IxreVio.Tims.Managers
 
 		/// <summary>
 		///     Prioritize the inventory results that match on
-		///     RetrieveMatchingInventoryType.SerialNumberMatchPartMachineOnly if any exist.
-		///     If not, use the results matching on RetrieveMatchingInventoryType.UpcMatch,
-		///     then RetrieveMatchingInventoryType.ManufacturerBarcodeMatch,
-		///     then RetrieveMatchingInventoryType.LocationStdMatchPartMachine.
+		///     RetrieveMatchingInventoryType.HardgoodSerialNumber if any exist.
+		///     If not, use the results matching on RetrieveMatchingInventoryType.UniversalProductCode,
+		///     then RetrieveMatchingInventoryType.ManufacturersNumber,
+		///     then RetrieveMatchingInventoryType.SupplierPart.
 		///     If none of these exist the inventory is returned unchanged.
 		/// </summary>
 		public List<Inventory> ApplyMultipleMatchInventoryHierarchy(List<Inventory> inventory)
@@ -119,30 +119,30 @@ namespace IxreVio.Tims.Managers
 			// The first match kind present wins, in this order: serial number, UPC, manufacturer
 			// barcode, location standard. Only items with that flag are returned. An empty list,
 			// or one with none of these flags, comes back as the same instance.
-			if (inventory.Any(item => item.RetrieveMatchingInventoryType.HasFlag(RetrieveMatchingInventoryType.SerialNumberMatchPartMachineOnly)))
+			if (inventory.Any(item => item.RetrieveMatchingInventoryType.HasFlag(RetrieveMatchingInventoryType.HardgoodSerialNumber)))
 			{
 				inventoryResult = inventory
 					.Where(item => item.RetrieveMatchingInventoryType
-						.HasFlag(RetrieveMatchingInventoryType.SerialNumberMatchPartMachineOnly))
+						.HasFlag(RetrieveMatchingInventoryType.HardgoodSerialNumber))
 					.ToList();
 			}
-			else if (inventory.Any(item => item.RetrieveMatchingInventoryType.HasFlag(RetrieveMatchingInventoryType.UpcMatch)))
+			else if (inventory.Any(item => item.RetrieveMatchingInventoryType.HasFlag(RetrieveMatchingInventoryType.UniversalProductCode)))
 			{
 				inventoryResult = inventory
 					.Where(item => item.RetrieveMatchingInventoryType
-					.HasFlag(RetrieveMatchingInventoryType.UpcMatch))
+					.HasFlag(RetrieveMatchingInventoryType.UniversalProductCode))
 					.ToList();
 			}
-			else if (inventory.Any(item => item.RetrieveMatchingInventoryType.HasFlag(RetrieveMatchingInventoryType.ManufacturerBarcodeMatch)))
+			else if (inventory.Any(item => item.RetrieveMatchingInventoryType.HasFlag(RetrieveMatchingInventoryType.ManufacturersNumber)))
 			{
 				inventoryResult = inventory.Where(item => item.RetrieveMatchingInventoryType
-					.HasFlag(RetrieveMatchingInventoryType.ManufacturerBarcodeMatch))
+					.HasFlag(RetrieveMatchingInventoryType.ManufacturersNumber))
 					.ToList();
 			}
-			else if (inventory.Any(item => item.RetrieveMatchingInventoryType.HasFlag(RetrieveMatchingInventoryType.LocationStdMatchPartMachine)))
+			else if (inventory.Any(item => item.RetrieveMatchingInventoryType.HasFlag(RetrieveMatchingInventoryType.SupplierPart)))
 			{
 				inventoryResult = inventory.Where(item => item.RetrieveMatchingInventoryType
-					.HasFlag(RetrieveMatchingInventoryType.LocationStdMatchPartMachine))
+					.HasFlag(RetrieveMatchingInventoryType.SupplierPart))
 					.ToList();
 			}
 			else
@@ -192,10 +192,10 @@ namespace IxreVio.Tims.Managers
 				},
 
 				RetrieveMatchingInventoryType =
-					RetrieveMatchingInventoryType.UpcMatch
-					| RetrieveMatchingInventoryType.ManufacturerBarcodeMatch
-					| RetrieveMatchingInventoryType.LocationStdMatchPartMachine
-					| RetrieveMatchingInventoryType.SerialNumberMatchPartMachineOnly,
+					RetrieveMatchingInventoryType.UniversalProductCode
+					| RetrieveMatchingInventoryType.ManufacturersNumber
+					| RetrieveMatchingInventoryType.SupplierPart
+					| RetrieveMatchingInventoryType.HardgoodSerialNumber,
 			};
 
 			// The standard location is always searched as well, unless it is the requested
@@ -307,7 +307,7 @@ namespace IxreVio.Tims.Managers
 				MessengerService.Send(new PriceRefreshedMessage
 				{
 					IsSuccess = false,
-					IsAuthorizationFailure = result.ErrorCode == ErrorCode.NotAuthorized,
+					IsAuthorizationFailure = result.ErrorCode == ErrorCode.AuthorizationFailure,
 					Message = result.Message.NullTrim()
 				});
 
@@ -363,14 +363,14 @@ namespace IxreVio.Tims.Managers
 				{
 					if (result.Value == null)
 					{
-						result.ValidationFailureType = ValidationFailureType.EntityNotFound;
+						result.ValidationFailureType = ValidationFailureType.NotOnFile;
 					}
 					else if (inventory.Locations.HasData()
 						&& inventory.Locations.Count == 1
 						&& !result.Value.Locations.HasData()
 						)
 					{
-						result.ValidationFailureType = ValidationFailureType.Location;
+						result.ValidationFailureType = ValidationFailureType.LocationNotOnFile;
 					}
 				}
 
@@ -389,11 +389,11 @@ namespace IxreVio.Tims.Managers
 					})
 					.ConfigureAwait(false);
 
-				// A successful call with no data is flagged EntityNotFound but still reports
+				// A successful call with no data is flagged NotOnFile but still reports
 				// success.
 				if (result.Success && !result.Value.HasData())
 				{
-					result.ValidationFailureType = ValidationFailureType.EntityNotFound;
+					result.ValidationFailureType = ValidationFailureType.NotOnFile;
 				}
 
 				return result;
@@ -582,7 +582,7 @@ namespace IxreVio.Tims.Managers
 				}
 
 				refreshMessage.Message = serverResult.Message;
-				refreshMessage.IsAuthorizationFailure = serverResult.ErrorCode == ErrorCode.NotAuthorized;
+				refreshMessage.IsAuthorizationFailure = serverResult.ErrorCode == ErrorCode.AuthorizationFailure;
 
 				RefreshDataServiceProxy.LoadData(refreshMessage);
 				return serverResult;
@@ -605,7 +605,7 @@ namespace IxreVio.Tims.Managers
 					{
 						// Only items matched purely by UPC are checked, and the first unit of
 						// measure whose UPC equals the search text is flagged.
-						if (inventoryItem.RetrieveMatchingInventoryType == RetrieveMatchingInventoryType.UpcMatch
+						if (inventoryItem.RetrieveMatchingInventoryType == RetrieveMatchingInventoryType.UniversalProductCode
 							&& inventoryItem.UnitsOfMeasure.HasData())
 						{
 							var matchingUnitOfMeasure = inventoryItem.UnitsOfMeasure.FirstOrDefault(uom =>
@@ -666,7 +666,7 @@ namespace IxreVio.Tims.Managers
 			{
 				lotResult.Success = true;
 				// The lot is taken from the first lot of the first location of the first item. A
-				// successful search with nothing found gives Success true with EntityNotFound.
+				// successful search with nothing found gives Success true with NotOnFile.
 				var firstInventoryItem = result.Value.HasData() ? result.Value.First() : null;
 				var firstInventoryLocation = firstInventoryItem != null && firstInventoryItem.Locations.HasData()
 					? firstInventoryItem.Locations.First()
@@ -679,7 +679,7 @@ namespace IxreVio.Tims.Managers
 				}
 				else
 				{
-					lotResult.ValidationFailureType = ValidationFailureType.EntityNotFound;
+					lotResult.ValidationFailureType = ValidationFailureType.NotOnFile;
 				}
 			}
 
@@ -691,23 +691,23 @@ namespace IxreVio.Tims.Managers
 		{
 			return await ProcessResultMethodAsync(async () =>
 			{
-				detail.ItemType = ItemType.SerializedPart;
+				detail.ItemType = ItemType.Hardgood;
 
 				var result = await InventoryServiceProxy.UpdatePhysicalInventoryHardgoodDetail(detail);
 
 				// GUID codes in Message are mapped to validation types: the not-current GUID
-				// becomes EntityLocked and the not-on-file GUID becomes EntityNotFound. Any other
+				// becomes RecordUpdatedByAnotherSource and the not-on-file GUID becomes NotOnFile. Any other
 				// message leaves the type unchanged.
 				if (!string.IsNullOrEmpty(result.Message)
 					&& Guid.TryParse(result.Message, out var guid))
 				{
 					if (guid.ToString().Matches(PHYSICAL_INVENTORY_DETAIL_NOT_CURRENT))
 					{
-						result.ValidationFailureType = ValidationFailureType.EntityLocked;
+						result.ValidationFailureType = ValidationFailureType.RecordUpdatedByAnotherSource;
 					}
 					else if (guid.ToString().Matches(PHYSICAL_INVENTORY_DETAIL_NOT_ON_FILE))
 					{
-						result.ValidationFailureType = ValidationFailureType.EntityNotFound;
+						result.ValidationFailureType = ValidationFailureType.NotOnFile;
 					}
 				}
 
@@ -720,7 +720,7 @@ namespace IxreVio.Tims.Managers
 			// ACM handling applies only when ACM is configured and cylinders are tracked by tag
 			// id, location and lot.
 			isAcmCustomerWithAcmActivated = StaticConfiguration.Application.IsAcmConfigured &&
-								cylinderTrackingMethod == CylinderTrackingMethod.TagIdLocationLot;
+								cylinderTrackingMethod == CylinderTrackingMethod.AdvancedCylinderTracking;
 
 			// For ACM, transfers, quotes and new warehouse transfers, locations that require a tag
 			// id are not quantity controlled.
@@ -785,7 +785,7 @@ namespace IxreVio.Tims.Managers
 					// result.Value, which is why the save below persists the filtered details.
 					serverPhysicalInventoryHardgood.PhysicalInventoryHardgoodDetails = serverPhysicalInventoryHardgood.PhysicalInventoryHardgoodDetails
 						.Where(detail =>
-							detail.ItemType == ItemType.SerializedPart)
+							detail.ItemType == ItemType.Hardgood)
 						.ToList();
 
 					foreach (var detail in serverPhysicalInventoryHardgood.PhysicalInventoryHardgoodDetails)
@@ -841,7 +841,7 @@ namespace IxreVio.Tims.Managers
 				result.Value
 			};
 			refreshMessage.Message = result.Message;
-			refreshMessage.IsAuthorizationFailure = result.ErrorCode == ErrorCode.NotAuthorized;
+			refreshMessage.IsAuthorizationFailure = result.ErrorCode == ErrorCode.AuthorizationFailure;
 
 			return refreshMessage;
 		}
@@ -859,7 +859,7 @@ namespace IxreVio.Tims.Managers
 					}
 				},
 				Part = part,
-				RetrieveMatchingInventoryType = RetrieveMatchingInventoryType.LotNumberMatchPartMachineOnly,
+				RetrieveMatchingInventoryType = RetrieveMatchingInventoryType.LotNumber,
 				SearchText = lotNumber,
 				Supplier = supplier
 			}).ConfigureAwait(false);

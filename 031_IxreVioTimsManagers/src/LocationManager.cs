@@ -45,7 +45,7 @@ namespace IxreVio.Tims.Managers
 		{
 			// The outstanding-receiving entry is deleted before the position is requested, so it
 			// is gone even when retrieval fails.
-			ApplicationDataAccess.Delete(ApplicationDataAccessKeyType.ReceivingOutstanding);
+			ApplicationDataAccess.Delete(ApplicationDataAccessKeyType.CylinderCoordinates);
 
 			LocationResult result = await _RetrieveCurrentPositionAsync( 50 ).ConfigureAwait(false);
 
@@ -72,7 +72,7 @@ namespace IxreVio.Tims.Managers
 		{
 			// Each failure message clears only its own flag and any other message leaves both
 			// flags as they were, so matching depends on these exact strings.
-			if( !result )
+			if( !result.Success )
 			{
 				if( string.Equals( result.Message, "Application location services are not granted." ) )
 				{
@@ -108,7 +108,7 @@ namespace IxreVio.Tims.Managers
 				// request.
 				Result locationServicesResult = await VerifyLocationServices().ConfigureAwait(false);
 
-				if( locationServicesResult )
+				if( locationServicesResult.Success )
 				{
 					result = await Location.RetrieveCurrentPositionAsync( false ).ConfigureAwait(false);
 				}

@@ -9,7 +9,6 @@ using IxreVio.Tims.DataAccess.Contracts;
 using IxreVio.Tims.Managers.Contracts;
 using IxreVio.Tims.Models;
 using IxreVio.Tims.ServiceProxies.Contracts;
-using IxreVio.MobileCore.Interfaces.Messenger;
 using IxreVio.MobileCore.Interfaces.RefreshData;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Models.Enums;
@@ -138,7 +137,7 @@ namespace IxreVio.Tims.Managers
                         //loop through server download data and set any additional CCF flags on lines downloaded,
                         //did this over translation to have more control over our lines that may be different than the servers
                         orderLine.IsCylinderAcmTracked = orderLine.IsTagIdRequired
-                                                         && customer.CylinderTrackingMethod == CylinderTrackingMethod.Acm
+                                                         && customer.CylinderTrackingMethod == CylinderTrackingMethod.AdvancedCylinderTracking
                                                          && StaticConfiguration.Application.IsAcmConfigured;
                         orderLine.Item = ModelTranslator.TranslateOrderLineToInventoryItem(orderLine);
 
@@ -202,7 +201,7 @@ namespace IxreVio.Tims.Managers
             // A required PO takes the helper's default; otherwise it takes the blanket PO number,
             // which may be empty.
             order.PurchaseOrder = customer.IsPurchaseOrderRequired
-                ? poHelper.GetDefaultPoNumber()
+                ? poHelper.GetDefaultPoNumber(false)
                 : poHelper.BlanketPoNumber;
 
             order.GasPurchaseOrder = customer.GasPurchaseOrderRequired
@@ -247,7 +246,7 @@ namespace IxreVio.Tims.Managers
                 // Users without the warehouse transfer right never see warehouse customers in
                 // front counter results.
                 if (response.Value.Customers.HasData()
-                    && !LocalSettings.Authorizations.Contains(Authorizations.WarehouseTransfer))
+                    && !LocalSettings.Authorizations.Contains(Authorizations.WarehouseTransfers))
                 {
                     response.Value.Customers = response.Value.Customers
                                                    .Where(customer => !customer.IsWarehouseCustomer())
@@ -276,7 +275,7 @@ namespace IxreVio.Tims.Managers
                             foreach (var serial in line.GasSerialNumbers)
                             {
                                 //can only come from SQL Server, or from gas serial retrieval in the main form, always 1
-                                serial.TaggedType = TaggedType.AlreadyTagged;
+                                serial.TaggedType = TaggedType.TaggedInCylmas;
                             }
                         }
                     }
@@ -307,8 +306,8 @@ namespace IxreVio.Tims.Managers
                 // instead of replacing it.
                 if (CurrentCustomer.Instance != null && CurrentCustomer.Instance.CustomerId == openOrdersRequest.CustomerId)
                 {
-                    CurrentCustomer.Instance.RefreshTypes[RefreshType.OpenOrders] = false;
-                    CurrentCustomer.Instance.LastRefreshDates[RefreshType.OpenOrders] = DateTime.Now;
+                    CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeOrders] = false;
+                    CurrentCustomer.Instance.LastRefreshDates[RefreshType.RefreshTypeOrders] = DateTime.Now;
                 }
             }).ConfigureAwait(false);
         }
@@ -406,15 +405,15 @@ namespace IxreVio.Tims.Managers
                         refreshMessage.Value = getOrderHistoryResult.Value;
                     }
 
-                    customer.LastRefreshDates[RefreshType.OrderHistory] = DateTime.Now;
+                    customer.LastRefreshDates[RefreshType.RefreshTypeOrderHistory] = DateTime.Now;
                     refreshMessage.IsSuccess = true;
                 }
 
                 // The refresh flag is cleared even on failure, so failures don't cause the refresh
                 // to repeat forever.
-                customer.RefreshTypes[RefreshType.OrderHistory] = false;
+                customer.RefreshTypes[RefreshType.RefreshTypeOrderHistory] = false;
 
-                refreshMessage.IsAuthorizationFailure = (getOrderHistoryResult.ErrorCode == ErrorCode.AccessNotAuthorized);
+                refreshMessage.IsAuthorizationFailure = (getOrderHistoryResult.ErrorCode == ErrorCode.AuthorizationFailure);
                 refreshMessage.Message = getOrderHistoryResult.Message;
 
                 CustomerDataAccess.Save(customer);
@@ -598,9 +597,9 @@ namespace IxreVio.Tims.Managers
                         serverLine.IsCylinderAcmTracked = clientLine.IsCylinderAcmTracked;
                         foreach (var gasSerialNumber in serverLine.GasSerialNumbers)
                         {
-                            // Marked Unchanged because the server has accepted them; a later
+                            // Marked Existing because the server has accepted them; a later
                             // update then sends them with no pending change.
-                            gasSerialNumber.StateType = ObjectStateType.Unchanged;
+                            gasSerialNumber.StateType = ObjectStateType.Existing;
                         }
                     }
                 }
@@ -617,13 +616,13 @@ namespace IxreVio.Tims.Managers
             {
                 IsSuccess = getOrdersResult.Success,
                 Message = getOrdersResult.Message,
-                IsAuthorizationFailure = (getOrdersResult.ErrorCode == ErrorCode.AccessNotAuthorized)
+                IsAuthorizationFailure = (getOrdersResult.ErrorCode == ErrorCode.AuthorizationFailure)
             };
 
             var customer = CustomerDataAccess.Select(openOrdersRequest.CustomerId);
             if (getOrdersResult.Success)
             {
-                customer.LastRefreshDates[RefreshType.OpenOrders] = DateTime.Now;
+                customer.LastRefreshDates[RefreshType.RefreshTypeOrders] = DateTime.Now;
                 refreshMessage.IsSuccess = true;
 
                 refreshMessage.UniqueLocalPaginationInfoId = openOrdersRequest.UniqueLocalPaginationInfoId;
@@ -655,12 +654,12 @@ namespace IxreVio.Tims.Managers
                 };
             }
 
-            customer.RefreshTypes[RefreshType.OpenOrders] = false;
+            customer.RefreshTypes[RefreshType.RefreshTypeOrders] = false;
 
             CustomerDataAccess.Save(customer);
             customerInstanceAction?.Invoke(customer);
 
-            PaginatedRefreshDataServiceProxy.HandleTimsRefreshMessage(refreshMessage);
+            PaginatedRefreshDataServiceProxy.HandleTimsRefreshMessage<OrdersRefreshedMessage, Order>(refreshMessage);
         }
 
         /// <summary>
@@ -683,7 +682,7 @@ namespace IxreVio.Tims.Managers
                     }
                 }
                 //delete location result if for some reason server throws an exception
-                ApplicationDataAccess.Delete(ApplicationDataAccessKeyType.LocationResult);
+                ApplicationDataAccess.Delete(ApplicationDataAccessKeyType.CylinderCoordinates);
             }
         }
 

@@ -1,5 +1,4 @@
 using IxreVio.MobileCore.Core;
-using IxreVio.MobileCore.Exceptions;
 using IxreVio.MobileCore.IocService;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Models.Extensions;

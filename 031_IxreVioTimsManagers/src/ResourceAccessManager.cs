@@ -1,5 +1,3 @@
-using IxreVio.MobileCore.Exceptions;
-using IxreVio.MobileCore.Interfaces.Logging;
 using IxreVio.MobileCore.Interfaces.Settings;
 using IxreVio.MobileCore.IocService;
 using IxreVio.MobileCore.Models;
@@ -299,6 +297,16 @@ namespace IxreVio.Tims.Managers
 		/// </summary>
 		public void TruncateCustomerData()
 		{
+			// Customers and what is kept per customer go; reference data such as salespersons
+			// stays, so customers can be downloaded again for the chosen salespersons.
+			CustomerDataAccess.DeleteAll();
+			CustomerArDocumentDataAccess.DeleteAll();
+			CustomerAutoPayDataAccess.DeleteAll();
+			CustomerContractsDataAccess.DeleteAll();
+			CylinderBalanceSummaryDataAccess.DeleteAll();
+			CylinderDataAccess.DeleteAll();
+			OrderDataAccess.DeleteAll();
+			OrderHistoryDataAccess.DeleteAll();
 		}
 
 		/// <summary>
@@ -332,11 +340,11 @@ namespace IxreVio.Tims.Managers
 				var configs = ApplicationDataAccess.SelectAllEntities().Where(entity => entity.Id.Contains("_config!"));
 
 				// This is called before the table deletes so any customer-specific cleanup runs as
-				// part of the same clear. The method body is currently empty.
+				// part of the same clear.
 				TruncateCustomerData();
 
-				// Only these six tables are emptied. Customers, orders, cylinders, inventory and
-				// the other stores held by this class keep their rows on a selective clear.
+				// Besides the customer data, only these six tables are emptied. Inventory and the
+				// other stores held by this class keep their rows on a selective clear.
 				BranchDataAccess.DeleteAll();
 				LocationDataAccess.DeleteAll();
 				// The application table is emptied completely, including configuration rows. The

@@ -1,19 +1,16 @@
 namespace IxreVio.Tims.Managers
 {
 	using IxreVio.MobileCore.Core;
-	using IxreVio.MobileCore.Interfaces.MessengerService;
 	using IxreVio.MobileCore.Interfaces.RefreshData;
 	using IxreVio.MobileCore.Interfaces.Sqlite;
 	using IxreVio.MobileCore.IocService;
 	using IxreVio.MobileCore.Models.Extensions;
 	using IxreVio.MobileCore.Models.RefreshData;
-	using IxreVio.MobileCore.Services.MessengerService;
 	using IxreVio.Tims.DataAccess.Contracts;
 	using IxreVio.Tims.Managers.Contracts;
 	using IxreVio.Tims.Models;
 	using IxreVio.Tims.ServiceProxies;
 	using IxreVio.Tims.ServiceProxies.Contracts;
-	using IxreVio.Tims.Settings.Contracts.ServerSettings;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
@@ -45,8 +42,8 @@ namespace IxreVio.Tims.Managers
 		public void ClearLastRefreshTimes(Truck truck)
 		{
 			// clear orders and inventory last refresh datetimes
-			truck.LastRefreshDates[RefreshType.TruckOrders] = new DateTime();
-			truck.LastRefreshDates[RefreshType.TruckInventory] = new DateTime();
+			truck.LastRefreshDates[RefreshType.RefreshTypeOrders] = new DateTime();
+			truck.LastRefreshDates[RefreshType.RefreshInventory] = new DateTime();
 			truck.Orders = new List<TruckOrder>();
 			truck.Inventory = new List<Inventory>();
 
@@ -121,11 +118,11 @@ namespace IxreVio.Tims.Managers
 			{
 				// The pending-refresh flag is cleared even when the server call fails. The refresh
 				// date is only updated on success.
-				truck.RefreshTypes[RefreshType.TruckInventory] = false;
+				truck.RefreshTypes[RefreshType.RefreshInventory] = false;
 
 				if (RetrieveTruckInventoryResult.Success)
 				{
-					truck.LastRefreshDates[RefreshType.TruckInventory] = DateTime.Now;
+					truck.LastRefreshDates[RefreshType.RefreshInventory] = DateTime.Now;
 
 					var inventory = RetrieveTruckInventoryResult.Value.TruckInventoryItems.HasData() ? RetrieveTruckInventoryResult.Value.TruckInventoryItems.ToList() : new List<Inventory>();
 					var mergedInventory = new List<Inventory>();
@@ -175,20 +172,20 @@ namespace IxreVio.Tims.Managers
 
 			if (refreshOrders)
 			{
-				truck.RefreshTypes[RefreshType.TruckOrders] = false;
+				truck.RefreshTypes[RefreshType.RefreshTypeOrders] = false;
 
 				if (RetrieveTruckOrdersResult.Success)
 				{
 					// A missing or empty order list from the server is stored as an empty list
 					// rather than null.
 					truck.Orders = RetrieveTruckOrdersResult.Value.TruckOrders.HasData() ? RetrieveTruckOrdersResult.Value.TruckOrders.ToList() : new List<TruckOrder>();
-					truck.LastRefreshDates[RefreshType.TruckOrders] = DateTime.Now;
+					truck.LastRefreshDates[RefreshType.RefreshTypeOrders] = DateTime.Now;
 				}
 			}
 
 			if (refreshBaseStock)
 			{
-				truck.RefreshTypes[RefreshType.TruckBaseStock] = false;
+				truck.RefreshTypes[RefreshType.RefreshTypeTruckBaseStock] = false;
 
 				if (RetrieveTruckBaseStockResult.Success)
 				{
@@ -212,7 +209,7 @@ namespace IxreVio.Tims.Managers
 					// The stored base stock is the server list as received, independent of the
 					// additions made to inventory above.
 					truck.BaseStock = RetrieveTruckBaseStockResult.Value.TruckBaseStockItems.HasData() ? RetrieveTruckBaseStockResult.Value.TruckBaseStockItems.ToList() : new List<TruckBaseStockInventoryItem>();
-					truck.LastRefreshDates[RefreshType.TruckBaseStock] = DateTime.Now;
+					truck.LastRefreshDates[RefreshType.RefreshTypeTruckBaseStock] = DateTime.Now;
 				}
 			}	
 
@@ -282,13 +279,13 @@ namespace IxreVio.Tims.Managers
 				truck.Longitude = loc.Longitude;
 				truck.LocationDateTime = loc.LocationDateTime;
 				refreshMessage.Value = new List<TruckLocation>() { loc };
-				truck.LastRefreshDates[RefreshType.TruckLocation] = DateTime.Now;
+				truck.LastRefreshDates[RefreshType.RefreshLocation] = DateTime.Now;
 				refreshMessage.IsSuccess = true;
 			}
 
 			// The location flag is cleared and the truck is saved whether or not a location came
 			// back.
-			truck.RefreshTypes[RefreshType.TruckLocation] = false;
+			truck.RefreshTypes[RefreshType.RefreshLocation] = false;
 			refreshMessage.Message = result.Message;
 			refreshMessage.IsAuthorizationFailure = result.ErrorCode == MobileCore.Models.Enums.ErrorCode.AuthorizationFailure;
 
@@ -310,25 +307,10 @@ namespace IxreVio.Tims.Managers
 		{			
 			var refreshMessage = new TruckLocationRefreshedMessage() { IsSuccess = false };
 
-			// The location list is built in code here rather than fetched from the server. Each
-			// stored truck is matched against it by TruckId.
+			// Each stored truck is matched against the returned locations by TruckId.
 			var trucks = TruckDataAccess.SelectAll();
 
-			var response = new Result<TruckLocationResponse>()
-			{
-				Success = true,
-				Value = new TruckLocationResponse()
-				{
-					Locations = new List<TruckLocation>()
-					{
-						new TruckLocation() { TruckId = new Guid("2E07C876-1C65-E911-812D-00155D1F160B"), Latitude = 45.78335m, Longitude = -108.50122m},
-						new TruckLocation() { TruckId = new Guid("6298F140-C0D8-E411-80E9-00155D1C2083"), Latitude = 45.7888m, Longitude = -108.49494m},
-						new TruckLocation() { TruckId = new Guid("F1F41172-D574-E911-812E-00155D1F160B"), Latitude = 45.79496m, Longitude = -108.51605m},
-                        new TruckLocation() { TruckId = new Guid("6198F140-C0D8-E411-80E9-00155D1C2083"), Latitude = 45.78436m, Longitude = -108.56654m},
-					}
-				}
-			};
-
+			var response = await TrucksServiceProxy.RetrieveTruckLocation(new TruckLocationRequest() { TruckIds = truckIds }).ConfigureAwait(false);
 
 			if (response.Success && response.Value != null && response.Value.Locations.HasData())
 			{
@@ -343,8 +325,8 @@ namespace IxreVio.Tims.Managers
 						truck.Latitude = loc.Latitude;
 						truck.Longitude = loc.Longitude;
 						truck.LocationDateTime = loc.LocationDateTime;						
-						truck.LastRefreshDates[RefreshType.TruckLocation] = DateTime.Now;
-						truck.RefreshTypes[RefreshType.TruckLocation] = false;
+						truck.LastRefreshDates[RefreshType.RefreshLocation] = DateTime.Now;
+						truck.RefreshTypes[RefreshType.RefreshLocation] = false;
 
 						// update current truck if refreshing current truck from main ui page
 						if (CurrentTruck.Instance != null && CurrentTruck.Instance.TruckId == truck.TruckId)

@@ -40,6 +40,20 @@ namespace IxreVio.Tims.Models
         /// <summary>
         /// None is fixed at 999 so adding modes never changes its value.
         /// </summary>
-        None = 999
+        None = 999,
+        OrderHistory,
+        Administration,
+        OrderMaintenanceLocateByContact,
+        OrderMaintenanceLocateByItem,
+        OrderMaintenanceLocateOrder,
+        AddCustomer,
+        AddProspect,
+        BulkTransfer,
+        Cascade,
+        Recertify,
+        RetireCylinder,
+        Utility,
+        EvaluateDot493Regulations,
+        Shortcut
     }
 }

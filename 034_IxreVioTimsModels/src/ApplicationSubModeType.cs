@@ -27,6 +27,36 @@ namespace IxreVio.Tims.Models
         [DescriptionAttribute("Tagged")]
         FillCylindersTagged,
         [DescriptionAttribute("Untagged")]
-        FillCylindersUntagged
+        FillCylindersUntagged,
+        [DescriptionAttribute("Associate Tag ID")]
+        AssociateTagId,
+        [DescriptionAttribute("Swap Tag ID")]
+        SwapTagId,
+        [DescriptionAttribute("Historical Fill")]
+        EnterHistoricalFill,
+        [DescriptionAttribute("Attach Tag")]
+        AttachTagToExistingCylinder,
+        [DescriptionAttribute("Attach Tag")]
+        AttachTagToReceivedExternalCylinder,
+        [DescriptionAttribute("New Cylinder")]
+        TempCreateNewCylinder,
+        [DescriptionAttribute("Attach Tags")]
+        AttachTags,
+        [DescriptionAttribute("Attach Tags")]
+        AttachTagsToCylinders,
+        [DescriptionAttribute("Scan Switch")]
+        ScanSwitch,
+        [DescriptionAttribute("Mark Attached")]
+        MarkAttached,
+        [DescriptionAttribute("Attach Tag")]
+        NewCylinderAttachTag,
+        [DescriptionAttribute("Associate Tag")]
+        NewCylinderAssociateTag,
+        [DescriptionAttribute("Check In")]
+        CheckIn,
+        [DescriptionAttribute("Check Out")]
+        CheckOut,
+        [DescriptionAttribute("Change Status")]
+        ChangeStatus
     }
 }

@@ -18,6 +18,13 @@ namespace IxreVio.Tims.Models
         RequalifyCylinders,
         ReceiveFromVendor,
         ShipToVendor,
-        PhysicalInventory
+        PhysicalInventory,
+        CylinderMaintenance,
+        CylinderRepairAssembly,
+        CylinderSalesOrders,
+        CylinderShipping,
+        CylindersRMA,
+        CylindersSalesReceipts,
+        CylindersSellLocal
     }
 }

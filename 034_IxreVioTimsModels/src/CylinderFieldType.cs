@@ -28,6 +28,9 @@ namespace IxreVio.Tims.Models
         Truck,
         Vendor, 
         Volume,
-        WorkFlowState 
+        WorkFlowState,
+        OriginalManufactureDate,
+        PurchaseOrderNumber,
+        Notes
     }
 }

@@ -4,6 +4,14 @@ namespace IxreVio.Tims.Models
     {
         Order,
         Delivery,
-        QuickOrder
+        QuickOrder,
+        Cylinder,
+        Transfer,
+        NewOrder,
+        ReadOnly,
+        Quote,
+        PickupSerial,
+        PhysicalInventory,
+        StagingCounting
     }
 }

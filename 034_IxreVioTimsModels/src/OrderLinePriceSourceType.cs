@@ -13,6 +13,12 @@ namespace IxreVio.Tims.Models
         [DescriptionAttribute("Per Cubic Feet")]
         PerCf,
         [DescriptionAttribute("Gross Margin")]
-        GrossMargin
+        GrossMargin,
+        [DescriptionAttribute("Discount")]
+        Discount,
+        [DescriptionAttribute("Specific")]
+        Specific,
+        [DescriptionAttribute("Scan")]
+        Scan
     }
 }

@@ -17,6 +17,11 @@ namespace IxreVio.Tims.Models
         RefreshCylinders,
         RefreshLocation,
         RefreshInventory,
-        RefreshTypeTruckBaseStock
+        RefreshTypeTruckBaseStock,
+        Prospect,
+        WarehouseCustomer,
+        // The ones below only choose a refresh strategy in DataSynchronizationManager.
+        App, PriceGroup, LookupsGeneral, PriceReason, ImageConfiguration, EisReasonsAppliesTo, RouteControl, InvoiceReason,
+        Customer, Promo, PromoFutures, PromoHistory
     }
 }

@@ -18,6 +18,9 @@ namespace IxreVio.Tims.Models
         HardgoodSerialNumber = 1 << 5,
         RentalSerialNumber = 1 << 6,
         RentalNumber = 1 << 7,
-        LotNumber = 1 << 8
+        LotNumber = 1 << 8,
+        AssociatedItems = 1 << 9,
+        SerialBarcodeFormattedMatch = 1 << 10,
+        MultipleMatch = SupplierPart | ManufacturersNumber | UniversalProductCode
     }
 }

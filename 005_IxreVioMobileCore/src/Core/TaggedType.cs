@@ -10,6 +10,11 @@ namespace IxreVio.MobileCore.Core
         TaggedNotInCylmas,
         TagglessInCylmas,
         TaglessNotInCylmas,
-        Unknown = 999
+        Unknown = 999,
+        Concurrently = 5,
+        ExchangeQty = 6,
+        Outlet = 7,
+        Overridden = 8,
+        PartialOverride = 9
     }
 }

@@ -10,6 +10,7 @@ namespace IxreVio.MobileCore.Core
         CouldNotObtainLock,
         AlreadyOnFile,
         LocationNotOnFile,
-        RecordUpdatedByAnotherSource
+        RecordUpdatedByAnotherSource,
+        MultipleItemsFound
     }
 }

@@ -8,6 +8,7 @@ namespace IxreVio.MobileCore.Models.Enums
         /// </summary>
         Shipping = 1,
         Billing = 2,
-        Both = 3
+        Both = 3,
+        ContactAddress = 4
     }
 }

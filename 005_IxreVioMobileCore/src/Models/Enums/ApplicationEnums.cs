@@ -178,7 +178,8 @@ namespace IxreVio.MobileCore.Models.Enums
 		TruckUnloadInventoryItemPage,
 		VendorListPage,
 		WorkFlowDefinitionStatesListPage,
-		WorkflowStatesPage
+		WorkflowStatesPage,
+		CreateCreditCardFromMyAccount
 	}
 	public enum DeviceOrientationType
 	{
@@ -204,7 +205,8 @@ namespace IxreVio.MobileCore.Models.Enums
 		CheckBox,
 		Percent,
 		Currency,
-		FileAttachment
+		FileAttachment,
+		Barcode
 	}
 	/// <summary>
 	/// Unknown is zero, so an uninitialised error code reads as Unknown.
@@ -271,7 +273,19 @@ namespace IxreVio.MobileCore.Models.Enums
 		/// Undefined is 99, not zero, so default(ItemType) is 0, which matches no member.
 		/// </summary>
 		[Attributes.Description("Undefined")]
-		Undefined = 99
+		Undefined = 99,
+		[Attributes.Description("Consignment")]
+		Consignment = 100,
+		[Attributes.Description("Empty Cylinder")]
+		EmptyCylinder = 101,
+		[Attributes.Description("Fuel")]
+		FuelItem = 102,
+		[Attributes.Description("Fuel Charge")]
+		FuelChargeOut = 103,
+		[Attributes.Description("Inventory Item")]
+		InventoryItem = 104,
+		[Attributes.Description("Non-Inventory")]
+		NonInventory = 105
 	}
 	public enum LockActionType
 	{
@@ -351,7 +365,9 @@ namespace IxreVio.MobileCore.Models.Enums
 		Existing,
 		New,
 		Deleted,
-		ExistingTagDoNotUpdate = 99
+		Modified,
+		ExistingTagDoNotUpdate = 99,
+		Unreleased = 100
 	}
 	public enum OrderCommentState
 	{
@@ -523,13 +539,16 @@ namespace IxreVio.MobileCore.Models.Enums
 		NotNeeded,
 		Optional,
 		Needed,
-		CouldBeNeededOrOptional
+		CouldBeNeededOrOptional,
+		Removed
 	}
 	public enum PickupReasonConfig
 	{
 		NotApplicable,
 		Stop,
-		Required
+		Required,
+		Optional,
+		Warning
 	}
 	public enum PopupType
 	{
@@ -591,7 +610,9 @@ namespace IxreVio.MobileCore.Models.Enums
 		/// member names.
 		/// </summary>
 		[Attributes.Description("Shipped")]
-		Backorder = 8 // 0000 1000
+		Backorder = 8, // 0000 1000
+		[Attributes.Description("Shipped and returned")]
+		ShipAndReturn = Ship | Return
 	}
 	public enum TagFormat
 	{
@@ -666,7 +687,13 @@ namespace IxreVio.MobileCore.Models.Enums
 		Default,
 		IsValid,
 		Invalid,
-		InvalidQuantity
+		InvalidQuantity,
+		SecondaryKeyInvalid,
+		Required,
+		RequiredDeliveryPickup,
+		WarningWithPrimaryIdentifier,
+		WarningWithSecondaryIdentifier,
+		WarningWithAllIdentifiers
     }
 	public enum TransferPurchaseOrderCreationTime
 	{

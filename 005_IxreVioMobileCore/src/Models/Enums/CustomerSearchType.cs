@@ -12,6 +12,8 @@ namespace IxreVio.MobileCore.Models.Enums
         [Description("Ship-To")]
         ShipToName = 1,
         [Description("Both")]
-        Both = 2
+        Both = 2,
+        [Description("Customer code")]
+        CustomerCode = 3
     }
 }

@@ -8,6 +8,8 @@ namespace IxreVio.MobileCore.Models.Enums
         DistributorOwned = 0,
         CustomerOwned = 1,
         VendorOwned = 2,
-        ExchangeOwned = 3
+        ExchangeOwned = 3,
+        Loaner = 4,
+        Suspect = 5
     }
 }

@@ -32,6 +32,18 @@ namespace IxreVio.MobileCore.Models.Enums
         [Description("Retired")]
         Retired = 9,
         [Description("In service")]
-        InService = 10
+        InService = 10,
+        [Description("QC")]
+        Qc = 11,
+        [Description("Appraiser")]
+        Appraiser = 12,
+        [Description("Bill of lading import")]
+        BillOfLadingImport = 13,
+        [Description("Hold")]
+        Hold = 14,
+        [Description("In transit")]
+        InTransit = 15,
+        [Description("Other")]
+        Other = 16
     }
 }

@@ -8,6 +8,7 @@ namespace IxreVio.MobileCore.Models.Enums
         SerialNumber = 1,
         BalanceForward = 2,
         Barz = 3,
-        AdvancedCylinderTracking = 4
+        AdvancedCylinderTracking = 4,
+        CustomerInventory = 5
     }
 }
