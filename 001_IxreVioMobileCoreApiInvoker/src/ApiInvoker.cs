@@ -87,7 +87,8 @@ namespace IxreVio.MobileCore.ApiInvoker
 				// ErrorCode.Unknown, dropping status and content.
 				return Result<TResultType>.Fail(ErrorCode.Unknown, failureMessage);
 			}
-			catch (WebException)
+			// A network failure or timeout: a WebException on Android, an ApiRequestException from Refit on .NET.
+			catch (Exception exception) when (exception is WebException || exception is ApiRequestException)
 			{
 				return Result<TResultType>.Fail(ErrorCode.OtherConnectivityIssue, failureMessage);
 			}
@@ -145,7 +146,7 @@ namespace IxreVio.MobileCore.ApiInvoker
 
 				return Result<TResultType>.Fail(ErrorCode.Unknown, failureMessage);
 			}
-			catch (WebException)
+			catch (Exception exception) when (exception is WebException || exception is ApiRequestException)
 			{
 				return Result<TResultType>.Fail(ErrorCode.OtherConnectivityIssue, failureMessage);
 			}
@@ -199,7 +200,7 @@ namespace IxreVio.MobileCore.ApiInvoker
 
 				return Result.Fail(ErrorCode.Unknown, failureMessage);
 			}
-			catch (WebException)
+			catch (Exception exception) when (exception is WebException || exception is ApiRequestException)
 			{
 				return Result.Fail(ErrorCode.OtherConnectivityIssue, failureMessage);
 			}
@@ -271,7 +272,7 @@ namespace IxreVio.MobileCore.ApiInvoker
 
 				return Result<TResultType>.Fail(ErrorCode.Unknown, failureMessage);
 			}
-			catch (WebException)
+			catch (Exception exception) when (exception is WebException || exception is ApiRequestException)
 			{
 				return Result<TResultType>.Fail(ErrorCode.OtherConnectivityIssue, failureMessage);
 			}
