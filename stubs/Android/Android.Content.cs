@@ -1,10 +1,13 @@
-// Stands in for Android.Content (Context, Intent, dialog buttons), Android.Content.PM (screen orientation) and
-// Android.Content.Res (resources, display metrics, assets). A context starts activities and services through the
-// stand-in host in Android.App.Application, the way Android does.
+// Stands in for Android.Content (Context, Intent, dialog buttons), Android.Content.PM (screen orientation, the package
+// manager) and Android.Content.Res (resources, display metrics, assets). The installed app's package is what the
+// AndroidManifest.xml beside the program (as the app's package carries it) declares. A context starts activities and
+// services through the stand-in host in Android.App.Application, the way Android does.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Xml.Linq;
 using Android.App;
+using Android.Content.PM;
 using Android.Content.Res;
 using Android.Util;
 
@@ -14,6 +17,12 @@ namespace Android.Content
 	{
 		public const string AudioService = "audio";
 		public const string NotificationService = "notification";
+		public const string PowerService = "power";
+		public const string TelephonyService = "phone";
+
+		public virtual string PackageName => PackageManager.Manifest.Attribute("package")?.Value;
+
+		public virtual PackageManager PackageManager => PackageManager.Default;
 
 		public virtual Resources Resources => Resources.System;
 
@@ -25,6 +34,8 @@ namespace Android.Content
 			{
 				case AudioService: return new Android.Media.AudioManager();
 				case NotificationService: return NotificationManager.Default;
+				case PowerService: return new Android.OS.PowerManager();
+				case TelephonyService: return new Android.Telephony.TelephonyManager();
 				default: return null;
 			}
 		}
@@ -91,6 +102,48 @@ namespace Android.Content.PM
 		Unspecified = -1,
 		Landscape = 0,
 		Portrait = 1
+	}
+
+	public enum PackageInfoFlags
+	{
+	}
+
+	public class PackageManager : Java.Lang.Object
+	{
+		static readonly XNamespace sAndroid = "http://schemas.android.com/apk/res/android";
+		static XElement sManifest;
+
+		public static PackageManager Default { get; } = new PackageManager();
+
+		internal static XElement Manifest => sManifest ??= XDocument.Load(Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml")).Root;
+
+		public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
+		{
+			if (Manifest.Attribute("package")?.Value != packageName)
+				throw new NameNotFoundException(packageName);
+			return new PackageInfo
+			{
+				PackageName = packageName,
+				VersionName = Manifest.Attribute(sAndroid + "versionName")?.Value,
+				LongVersionCode = (long?)Manifest.Attribute(sAndroid + "versionCode") ?? 0
+			};
+		}
+
+		public class NameNotFoundException : Exception
+		{
+			public NameNotFoundException(string name) : base(name)
+			{
+			}
+		}
+	}
+
+	public class PackageInfo : Java.Lang.Object
+	{
+		public string PackageName { get; set; }
+
+		public string VersionName { get; set; }
+
+		public long LongVersionCode { get; set; }
 	}
 }
 

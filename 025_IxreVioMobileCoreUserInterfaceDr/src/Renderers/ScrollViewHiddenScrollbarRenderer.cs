@@ -5,7 +5,7 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
-[assembly: ExportRenderer(typeof(ScrollViewEx), typeof(ScrollViewHiddenScrollbarRenderer))]
+[assembly: ExportRenderer(typeof(ScrollViewHiddenScrollbar), typeof(ScrollViewHiddenScrollbarRenderer))]
 namespace IxreVio.MobileCore.UserInterface.Droid.Renderers
 {
 	/// <summary>

@@ -10,6 +10,7 @@ using IxreVio.MobileCore.UserInterface.Views;
 using Xamarin.Controls;
 using Xamarin.Forms.Platform.Android;
 using Environment = System.Environment;
+using SignaturePadView = Xamarin.Controls.SignaturePadView;
 
 namespace IxreVio.MobileCore.UserInterface.Droid.Renderers
 {

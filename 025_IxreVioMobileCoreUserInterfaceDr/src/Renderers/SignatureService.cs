@@ -26,7 +26,7 @@ namespace IxreVio.MobileCore.UserInterface.Droid.Renderers
 			mTcs = new TaskCompletionSource<SignatureResult>();
 			cancelToken.Register(Cancel);
 
-			Application.Context.StartActivity(typeof(SignaturePadActivity));
+			Android.App.Application.Context.StartActivity(typeof(SignaturePadActivity));
 			return mTcs.Task;
 		}
 

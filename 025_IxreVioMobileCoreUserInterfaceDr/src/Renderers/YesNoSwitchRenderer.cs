@@ -4,7 +4,7 @@ using IxreVio.MobileCore.UserInterface.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
-[assembly: ExportRenderer(typeof(SwitchEx), typeof(YesNoSwitchRenderer))]
+[assembly: ExportRenderer(typeof(YesNoSwitch), typeof(YesNoSwitchRenderer))]
 namespace IxreVio.MobileCore.UserInterface.Droid.Renderers
 {
 	public class YesNoSwitchRenderer : SwitchRenderer
