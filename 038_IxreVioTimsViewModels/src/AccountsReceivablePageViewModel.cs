@@ -45,7 +45,7 @@ namespace IxreVio.Tims.ViewModels
         /// <summary>
         /// The indexer expects an ArDocuments entry to exist in LastRefreshDates.
         /// </summary>
-        public override string RefreshText => DataFormatter.FormatRefreshText(IsRefreshing, CurrentCustomer.Instance.LastRefreshDates[RefreshType.ArDocuments]);
+        public override string RefreshText => DataFormatter.FormatRefreshText(IsRefreshing, CurrentCustomer.Instance.LastRefreshDates[RefreshType.RefreshTypeArDocuments]);
 
         public override string SearchBarPlaceholderText => "Filter documents";
 
@@ -56,7 +56,7 @@ namespace IxreVio.Tims.ViewModels
 
             // The refreshing state is read from the shared per-customer flag, so other screens can
             // also see an ArDocuments refresh in progress.
-            CheckRefreshingProperty = () => CurrentCustomer.Instance.RefreshTypes[RefreshType.ArDocuments];
+            CheckRefreshingProperty = () => CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeArDocuments];
 
             InitializePageCache();
         }
@@ -80,9 +80,9 @@ namespace IxreVio.Tims.ViewModels
         {
             // The flag acts as a guard so overlapping refresh requests start only one refresh. It
             // is set before the base refresh begins.
-            if (!CurrentCustomer.Instance.RefreshTypes[RefreshType.ArDocuments])
+            if (!CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeArDocuments])
             {
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.ArDocuments] = true;
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeArDocuments] = true;
 
                 // The base refresh is not awaited, so this method returns before the refresh
                 // finishes.

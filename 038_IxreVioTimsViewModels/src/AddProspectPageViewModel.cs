@@ -470,7 +470,7 @@ namespace IxreVio.Tims.ViewModels
                     {
                         if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mSelectBranchCommand.Name)))
                         {
-                            NavigateForward(DestinationMappings.SelectBranchPage, SelectedBranchViewModel);
+                            NavigateForward(DestinationMappings.BranchesListPage, SelectedBranchViewModel);
                         }
                     }));
             }
@@ -595,7 +595,7 @@ namespace IxreVio.Tims.ViewModels
                     {
                         if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mSelectSalespersonCommand.Name)))
                         {
-                            NavigateForward(DestinationMappings.SelectSalespersonPage, SelectedSalespersonViewModel);
+                            NavigateForward(DestinationMappings.SalespersonsListPage, SelectedSalespersonViewModel);
                         }
                     }));
             }
@@ -613,7 +613,7 @@ namespace IxreVio.Tims.ViewModels
                     {
                         if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mSelectStateCommand.Name)))
                         {
-                            NavigateForward(DestinationMappings.SelectStatePage, SelectedStateViewModel);
+                            NavigateForward(DestinationMappings.StatesListPage, SelectedStateViewModel);
                         }
                     }));
             }
@@ -633,14 +633,14 @@ namespace IxreVio.Tims.ViewModels
                         {
                             if (IsEditMode)
                             {
-                                NavigateForward(DestinationMappings.SelectTaxCodePage, SelectedTaxCodeViewModel);
+                                NavigateForward(DestinationMappings.TaxCodesListPage, SelectedTaxCodeViewModel);
                             }
                             else 
                             {
                                 // In add mode with no tax code chosen yet, a boxed false is passed
                                 // instead of null. Edit mode passes the current selection as it
                                 // stands.
-                                NavigateForward(DestinationMappings.SelectTaxCodePage, SelectedTaxCodeViewModel ?? (object)false);
+                                NavigateForward(DestinationMappings.TaxCodesListPage, SelectedTaxCodeViewModel ?? (object)false);
                             }
                         }
                     }));
@@ -659,7 +659,7 @@ namespace IxreVio.Tims.ViewModels
                     {
                         if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mSelectTerritoryCommand.Name)))
                         {
-                            NavigateForward(DestinationMappings.SelectTerritoryPage, SelectedTerritoryViewModel);
+                            NavigateForward(DestinationMappings.TerritoriesListPage, SelectedTerritoryViewModel);
                         }
                     }));
             }
@@ -677,7 +677,7 @@ namespace IxreVio.Tims.ViewModels
                     {
                         if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mSelectWorkFlowDefinitionStateCommand.Name)))
                         {
-                            NavigateForward(DestinationMappings.SelectWorkFlowDefinitionStatePage, SelectedWorkFlowDefinitionStateViewModel);
+                            NavigateForward(DestinationMappings.WorkFlowDefinitionStatesListPage, SelectedWorkFlowDefinitionStateViewModel);
                         }
                     }));
             }
@@ -714,7 +714,7 @@ namespace IxreVio.Tims.ViewModels
 
             // The position in this list is cast to CategoryColorType by CategoryColorSelectedItem,
             // so the list order must match the enum order.
-            CategoryColorsList = EnumExtensions.ToStringList<CategoryColorType>();
+            CategoryColorsList = MobileCore.Models.Extensions.EnumExtensions.ToStringList<CategoryColorType>(null);
 
             if (existingProspect != null)
             {
@@ -840,7 +840,7 @@ namespace IxreVio.Tims.ViewModels
                 mNextCallDate = DateTime.Now.AddDays(3);
             }
             // The priority list is built in both modes, because PriorityCommand reads it.
-            mPriorityList = EnumExtensions.ToStringList<PriorityType>();
+            mPriorityList = MobileCore.Models.Extensions.EnumExtensions.ToStringList<PriorityType>(null);
         }
 
         /// <summary>

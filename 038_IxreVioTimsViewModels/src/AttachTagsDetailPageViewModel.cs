@@ -59,10 +59,10 @@ namespace IxreVio.Tims.ViewModels
 
         public string GenericInformation => $"Tag ID: {CylinderViewModel.Barcode}";
 
-        public bool IsCustomerMode => ViewModelHelper.LocalSettings.ApplicationModeType == ApplicationModeType.AttachTagsDetail &&
-                    ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.Customer;
+        public bool IsCustomerMode => ViewModelHelper.LocalSettings.ApplicationModeType == ApplicationModeType.AttachTagsDetailPage &&
+                    ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.AttachTagsCustomer;
 
-        public bool IsDistributorMode => ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.TsrCylinder;
+        public bool IsDistributorMode => ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.AttachTagsDistributor;
 
         public override bool IsManufacturerCodeRequired => StaticConfiguration.Cylinder.IsManufacturerCodeRequired;
 
@@ -70,8 +70,8 @@ namespace IxreVio.Tims.ViewModels
 
         public bool IsTagIdVerified { get; set; }
 
-        public bool IsVendorMode => ViewModelHelper.LocalSettings.ApplicationModeType == ApplicationModeType.AttachTagsDetail &&
-            ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.Vendor;
+        public bool IsVendorMode => ViewModelHelper.LocalSettings.ApplicationModeType == ApplicationModeType.AttachTagsDetailPage &&
+            ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.AttachTagsVendor;
 
         public string NewTagId
         {
@@ -86,7 +86,7 @@ namespace IxreVio.Tims.ViewModels
                 // A tag ID error applies only while the cylinder is in the Read tagging state. It
                 // is flagged when the value is blank or does not match the view model's NewTagId.
                 // In any other state the error is cleared by passing null.
-                HandleError(CylinderFieldType.NewTagId, TaggingState == CylinderState.Read && (string.IsNullOrWhiteSpace(mNewTagId) || CylinderViewModel?.NewTagId.Matches(mNewTagId) == false) ? ErrorInfo.ToInvalidTagId(mNewTagId) : null);
+                HandleError(CylinderFieldType.TagId, TaggingState == CylinderState.Read && (string.IsNullOrWhiteSpace(mNewTagId) || CylinderViewModel?.NewTagId.Matches(mNewTagId) == false) ? ErrorInfo.ToInvalidTagId(mNewTagId) : null);
             }
         }
 
@@ -128,7 +128,7 @@ namespace IxreVio.Tims.ViewModels
         {
             switch (fieldType)
             {
-                case CylinderFieldType.NewTagId:
+                case CylinderFieldType.TagId:
                     BarcodeScanType = BarcodeScanType.NewTagId;
                     ScanningPageModel scanModel = new ScanningPageModel
                     {
@@ -155,11 +155,11 @@ namespace IxreVio.Tims.ViewModels
             // The screen can be opened from another mode. In that case the caller's mode is
             // remembered so Back can restore it. The mode is then forced to AttachTagsDetail,
             // because IsCustomerMode, IsVendorMode and the owner-name logic all test for it.
-            IsNonAttachTagMode = !(ViewModelHelper.LocalSettings.ApplicationModeType == ApplicationModeType.AttachTagsDetail);
+            IsNonAttachTagMode = !(ViewModelHelper.LocalSettings.ApplicationModeType == ApplicationModeType.AttachTagsDetailPage);
             mSavedAppMode = ViewModelHelper.LocalSettings.ApplicationModeType;
             if (IsNonAttachTagMode)
             {
-                ViewModelHelper.LocalSettings.ApplicationModeType = ApplicationModeType.AttachTagsDetail;
+                ViewModelHelper.LocalSettings.ApplicationModeType = ApplicationModeType.AttachTagsDetailPage;
             }
 
             // The menu icon is hidden when the screen was pushed from another mode, since Back
@@ -191,7 +191,7 @@ namespace IxreVio.Tims.ViewModels
             VendorNumber = cylinder.OwningVendorNumber;
             // Run the required-owner checks after both codes are set, so an empty customer or
             // vendor shows its error right away.
-            _Validate(CylinderFieldType.CustomerCode, CylinderFieldType.VendorNumber);
+            _Validate(CylinderFieldType.Customer, CylinderFieldType.Vendor);
         }
 
         public override void LoadScanResult(ScanResult scanResult)
@@ -302,8 +302,8 @@ namespace IxreVio.Tims.ViewModels
             // A cylinder that is full or empty and available is finished, so nothing is kept as
             // the last tagged cylinder. Any other status, including null from Back, is stored as
             // is.
-            if (!(cylinder is null) && (cylinder.CylinderStatus == CylinderStatusType.FullAvailable ||
-                    cylinder.CylinderStatus == CylinderStatusType.EmptyAvailable))
+            if (!(cylinder is null) && (cylinder.CylinderStatus == CylinderStatusType.FilledInventory ||
+                    cylinder.CylinderStatus == CylinderStatusType.EmptyInventory))
             {
                 ViewModelHelper.LocalSettings.LastTaggedCylinder = null;
             }
@@ -314,11 +314,11 @@ namespace IxreVio.Tims.ViewModels
 
             // Return to the tagging list and ask for the detail page to be reset for the next
             // cylinder.
-            ViewModelHelper.LocalSettings.ApplicationModeType = ApplicationModeType.AttachTagsList;
+            ViewModelHelper.LocalSettings.ApplicationModeType = ApplicationModeType.AttachTags;
 
             base.SendMessageOnUiThread(new ChangeModeMessage
             {
-                Mode = ApplicationModeType.AttachTagsList,
+                Mode = ApplicationModeType.AttachTags,
                 ResetDetailPage = true
             });
 
@@ -356,7 +356,7 @@ namespace IxreVio.Tims.ViewModels
 
                     RaisePropertyChanged(() => ShippingName);
 
-                    HandleError(CylinderFieldType.CustomerCode, ErrorInfo.ToInvalidCustomer(CustomerCode));
+                    HandleError(CylinderFieldType.Customer, ErrorInfo.ToInvalidCustomer(CustomerCode));
                     base.DialogManager.Show(new DialogMessage
                     {
                         ButtonAcceptText = "OK",
@@ -413,7 +413,7 @@ namespace IxreVio.Tims.ViewModels
 
                     RaisePropertyChanged(() => ShippingName);
 
-                    HandleError(CylinderFieldType.VendorNumber, ErrorInfo.ToInvalidVendor(VendorNumber));
+                    HandleError(CylinderFieldType.Vendor, ErrorInfo.ToInvalidVendor(VendorNumber));
                     base.DialogManager.Show(new DialogMessage
                     {
                         ButtonAcceptText = "OK",
@@ -428,7 +428,7 @@ namespace IxreVio.Tims.ViewModels
         {
             CustomerCode = DataFormatter.FormatCustomerCode(customer.CustomerCode);
             CylinderViewModel.CustomerCode = CustomerCode;
-            if (ViewModelHelper.LocalSettings.ApplicationModeType == ApplicationModeType.AttachTagsDetail)
+            if (ViewModelHelper.LocalSettings.ApplicationModeType == ApplicationModeType.AttachTagsDetailPage)
             {
                 CylinderViewModel.SetOwnerName(customer.ShippingFirstName, customer.ShippingLastName);
             }
@@ -438,14 +438,14 @@ namespace IxreVio.Tims.ViewModels
             }
 
             RaisePropertyChanged(() => ShippingName);
-            _Validate(CylinderFieldType.CustomerCode);
+            _Validate(CylinderFieldType.Customer);
         }
 
         private void _LoadVendor(Vendor vendor)
         {
             VendorNumber = DataFormatter.FormatVendor(vendor.VendorNumber);
             CylinderViewModel.Cylinder.OwningVendorNumber = VendorNumber;
-            if (ViewModelHelper.LocalSettings.ApplicationModeType == ApplicationModeType.AttachTagsDetail)
+            if (ViewModelHelper.LocalSettings.ApplicationModeType == ApplicationModeType.AttachTagsDetailPage)
             {
                 CylinderViewModel.SetOwnerName(string.Empty, vendor.VendorName);
             }
@@ -455,7 +455,7 @@ namespace IxreVio.Tims.ViewModels
             }
 
             RaisePropertyChanged(() => ShippingName);
-            _Validate(CylinderFieldType.VendorNumber);
+            _Validate(CylinderFieldType.Vendor);
         }
 
         private async Task _Save()
@@ -464,10 +464,10 @@ namespace IxreVio.Tims.ViewModels
             // Work on a copy so the view model's cylinder is unchanged if the save fails.
             Cylinder cylinder = ModelCopier.Copy(CylinderViewModel.Cylinder);
 
-            cylinder.CylinderSourceType = CylinderSourceType.Scanned;
+            cylinder.CylinderSourceType = CylinderSourceType.TimsPlantAttachTags;
             // A cylinder in the None state is new. An empty ID lets the server treat it as a new
             // record.
-            if (CylinderViewModel.Cylinder.CylinderState == CylinderState.None)
+            if (CylinderViewModel.Cylinder.CylinderState == CylinderState.NotOnFile)
             {
                 cylinder.CylinderId = Guid.Empty;
             }
@@ -479,17 +479,17 @@ namespace IxreVio.Tims.ViewModels
 
             // Customer submode uses customer-owned hardware and TsrCylinder uses the company's
             // hardware. Every other submode falls through to vendor hardware.
-            cylinder.BarcodeEnumerationMethod = ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.Customer ?
+            cylinder.BarcodeEnumerationMethod = ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.AttachTagsCustomer ?
                 StaticConfiguration.Cylinder.CustomerOwnedTrackingHardware :
-                ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.TsrCylinder ? StaticConfiguration.Cylinder.TrackingHardware :
+                ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.AttachTagsDistributor ? StaticConfiguration.Cylinder.TrackingHardware :
                     StaticConfiguration.Cylinder.VendorTrackingHardware;
 
             // In TsrCylinder submode, an exchange cylinder is owned by the company and otherwise
             // by TSR. Submodes other than Customer and TsrCylinder are saved as vendor-owned.
-            cylinder.OwnershipType = ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.Customer ? CylinderOwnershipTypes.Customer :
-                ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.TsrCylinder ?
-                    IsExchange ? CylinderOwnershipTypes.Company : CylinderOwnershipTypes.TSR :
-                CylinderOwnershipTypes.Vendor;
+            cylinder.OwnershipType = ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.AttachTagsCustomer ? CylinderOwnershipTypes.CustomerOwned :
+                ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.AttachTagsDistributor ?
+                    IsExchange ? CylinderOwnershipTypes.ExchangeOwned : CylinderOwnershipTypes.DistributorOwned :
+                CylinderOwnershipTypes.VendorOwned;
 
             Result<Cylinder> saveResult = await CylinderManager.AttachTag(cylinder);
 
@@ -527,6 +527,15 @@ namespace IxreVio.Tims.ViewModels
             }
         }
 
+        private async Task<Result<Cylinder>> _SearchCylindersByTagId(string tagId)
+        {
+            UserDialogs.ShowLoading("Searching for cylinder...");
+            Result<Cylinder> searchResult = await CylinderManager.TrySearchForCylinderUsingTagId(tagId);
+
+            UserDialogs.HideLoading();
+            return searchResult;
+        }
+
         private async Task<Result<System.Collections.Generic.List<Vendor>>> _SearchVendors()
         {
             UserDialogs.ShowLoading("Searching for vendor...");
@@ -562,14 +571,14 @@ namespace IxreVio.Tims.ViewModels
 
                 switch (cylinderFieldType)
                 {
-                    case CylinderFieldType.CustomerCode:
+                    case CylinderFieldType.Customer:
                         // A customer code is required only in Customer submode. Whitespace-only
                         // input counts as empty.
-                        if (this.ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.Customer && string.IsNullOrEmpty(CustomerCode.NullTrim()))
+                        if (this.ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.AttachTagsCustomer && string.IsNullOrEmpty(CustomerCode.NullTrim()))
                         {
                             // The detail mode shows the owner name, and other modes show the
                             // shipping name. Whichever one is in use is cleared.
-                            if (this.ViewModelHelper.LocalSettings.ApplicationModeType == ApplicationModeType.AttachTagsDetail)
+                            if (this.ViewModelHelper.LocalSettings.ApplicationModeType == ApplicationModeType.AttachTagsDetailPage)
                             {
                                 CylinderViewModel.ClearOwnerName();
                             }
@@ -579,16 +588,16 @@ namespace IxreVio.Tims.ViewModels
                             }
                             error = ErrorInfo.ToInvalidCustomer(CustomerCode);
                         }
-                        HandleError(CylinderFieldType.CustomerCode, error);
+                        HandleError(CylinderFieldType.Customer, error);
                         RaisePropertyChanged(() => ShippingName);
                         break;
 
-                    case CylinderFieldType.VendorNumber:
+                    case CylinderFieldType.Vendor:
                         // A vendor number is required only in Vendor submode, with the same owner
                         // and shipping name handling as the customer check.
-                        if (this.ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.Vendor && string.IsNullOrEmpty(VendorNumber.NullTrim()))
+                        if (this.ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.AttachTagsVendor && string.IsNullOrEmpty(VendorNumber.NullTrim()))
                         {
-                            if (this.ViewModelHelper.LocalSettings.ApplicationModeType == ApplicationModeType.AttachTagsDetail)
+                            if (this.ViewModelHelper.LocalSettings.ApplicationModeType == ApplicationModeType.AttachTagsDetailPage)
                             {
                                 CylinderViewModel.ClearOwnerName();
                             }
@@ -599,7 +608,7 @@ namespace IxreVio.Tims.ViewModels
                             error = ErrorInfo.ToInvalidVendor(VendorNumber);
                         }
 
-                        HandleError(CylinderFieldType.VendorNumber, error);
+                        HandleError(CylinderFieldType.Vendor, error);
                         RaisePropertyChanged(() => ShippingName);
                         break;
                 }
@@ -644,11 +653,11 @@ namespace IxreVio.Tims.ViewModels
         {
             switch (fieldType)
             {
-                case CylinderFieldType.CustomerCode:
+                case CylinderFieldType.Customer:
                     NavigateForward(DestinationMappings.CustomerListPage, new CustomerListPageModel { FilterText = CustomerCode });
                     break;
 
-                case CylinderFieldType.VendorNumber:
+                case CylinderFieldType.Vendor:
                     NavigateForward(DestinationMappings.VendorListPage, new VendorListPageModel { FilterText = VendorNumber });
                     break;
 
@@ -678,7 +687,7 @@ namespace IxreVio.Tims.ViewModels
 
             switch (fieldType)
             {
-                case CylinderFieldType.CustomerCode:
+                case CylinderFieldType.Customer:
                     if (!string.IsNullOrEmpty(CustomerCode))
                     {
                         // Normalize the code before searching, so the lookup and the field use the
@@ -688,18 +697,18 @@ namespace IxreVio.Tims.ViewModels
                     }
                     else
                     {
-                        _Validate(CylinderFieldType.CustomerCode);
+                        _Validate(CylinderFieldType.Customer);
                     }
 
                     break;
 
-                case CylinderFieldType.NewTagId:
+                case CylinderFieldType.TagId:
                     // The tag is trimmed, upper-cased and shaped to the configured format. The
                     // assignment is queued to the UI thread because it raises binding changes.
                     ThreadCoordinator.BeginInvokeOnMainThread(() => NewTagId = NewTagId.NullTrim().ToUpper().ApplyTagIdFormat(StaticConfiguration.Cylinder.TagFormatType));
 
                     // The format check also receives the current barcode.
-                    ValidationViolation invalidTagId = CylinderValidationEngine.ValidateNewTagId(NewTagId, CylinderViewModel.Barcode, StaticConfiguration.Cylinder.TagFormatType);
+                    ValidationViolation invalidTagId = MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.ValidateNewTagId(NewTagId, CylinderViewModel.Barcode, StaticConfiguration.Cylinder.TagFormatType);
 
                     if (invalidTagId is null)
                     {
@@ -719,7 +728,7 @@ namespace IxreVio.Tims.ViewModels
 
                     break;
 
-                case CylinderFieldType.VendorNumber:
+                case CylinderFieldType.Vendor:
                     // The formatted vendor number is written back on the UI thread. The search
                     // formats it again, so it does not depend on that assignment.
                     ThreadCoordinator.BeginInvokeOnMainThread(() => VendorNumber = DataFormatter.FormatVendor(VendorNumber));

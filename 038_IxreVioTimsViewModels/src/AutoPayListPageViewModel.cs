@@ -26,7 +26,7 @@ namespace IxreVio.Tims.ViewModels
         public override string RefreshText {
             get {
                 return DataFormatter.FormatRefreshText(
-                    IsRefreshing, CurrentCustomer.Instance.LastRefreshDates[RefreshType.AutoPay]);
+                    IsRefreshing, CurrentCustomer.Instance.LastRefreshDates[RefreshType.RefreshTypeAutoPays]);
             }
         }
 
@@ -45,7 +45,7 @@ namespace IxreVio.Tims.ViewModels
                                              branch => branch.BranchCode.StringsNullTrimMatchIgnoreCase(preAuthBranch));
             mCredentialId = preAuthLocation?.Merchant?.CredentialId ?? Guid.Empty;
 
-            CheckRefreshingProperty = () => CurrentCustomer.Instance.RefreshTypes[RefreshType.AutoPay];
+            CheckRefreshingProperty = () => CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeAutoPays];
 
             // An empty message has no Value, so the initial load reads cards from local data.
             _LoadRefreshedData(new AutoPayRefreshMessage());
@@ -80,9 +80,9 @@ namespace IxreVio.Tims.ViewModels
         {
             // The flag set here guards against starting a second download while one is running; it
             // is also what CheckRefreshingProperty reports.
-            if (!CurrentCustomer.Instance.RefreshTypes[RefreshType.AutoPay])
+            if (!CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeAutoPays])
             {
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.AutoPay] = true;
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeAutoPays] = true;
                 await AccountsManager.RetrieveAutoPays(CurrentCustomer.Instance)
                                      .ConfigureAwait(continueOnCapturedContext: false);
             }
@@ -129,7 +129,7 @@ namespace IxreVio.Tims.ViewModels
 
         protected override void ItemSelectedAction()
         {
-            if (!IsRefreshing &&  ActionLockCoordinator.CanActionExecute(BuildActionUri(), ignoreActionLocks: true))
+            if (!IsRefreshing &&  ActionLockCoordinator.CanActionExecute(BuildActionUri(), false))
             {
                 // Returns the chosen card to the previous page.
                 Back(SelectedViewModel);

@@ -143,10 +143,10 @@ namespace IxreVio.Tims.ViewModels
         public Dictionary<CylinderFieldType, ErrorInfo> Errors { get; set; }
         public bool IsCylinderAtCustomerSite => CylinderViewModel.IsCylinderAtCustomerSite;
         public bool IsCylinderAtVendorSite => CylinderViewModel.IsCylinderAtVendorSite;
-        public bool IsCylinderCustomerOwned => CylinderViewModel.OwnershipType == CylinderOwnershipTypes.Customer;
-        public bool IsCylinderDistributorOwned => CylinderViewModel.OwnershipType == CylinderOwnershipTypes.Distributor;
-        public bool IsCylinderExchangeOwned => CylinderViewModel.OwnershipType == CylinderOwnershipTypes.Exchange;
-        public bool IsCylinderVendorOwned => CylinderViewModel.OwnershipType == CylinderOwnershipTypes.Vendor;
+        public bool IsCylinderCustomerOwned => CylinderViewModel.OwnershipType == CylinderOwnershipTypes.CustomerOwned;
+        public bool IsCylinderDistributorOwned => CylinderViewModel.OwnershipType == CylinderOwnershipTypes.DistributorOwned;
+        public bool IsCylinderExchangeOwned => CylinderViewModel.OwnershipType == CylinderOwnershipTypes.ExchangeOwned;
+        public bool IsCylinderVendorOwned => CylinderViewModel.OwnershipType == CylinderOwnershipTypes.VendorOwned;
 
         public bool IsExchange
         {
@@ -273,7 +273,7 @@ namespace IxreVio.Tims.ViewModels
                 // Flags a code differing from the cylinder's, or a blank code when subclasses make
                 // it required. The "!x == true" form treats a null CylinderViewModel as no
                 // mismatch.
-                HandleError(CylinderFieldType.ManufacturerCode,
+                HandleError(CylinderFieldType.ManufacturersCode,
                             !CylinderViewModel?.ManufacturerCode.Matches(mManufacturerCode) == true ||
                             (IsManufacturerCodeRequired && string.IsNullOrWhiteSpace(mManufacturerCode))
                                 ? ErrorInfo.ToInvalidMfgCode(mManufacturerCode)
@@ -298,7 +298,7 @@ namespace IxreVio.Tims.ViewModels
                 // one differing from the cylinder's is flagged; a null CylinderViewModel compares
                 // as "no mismatch".
                 if(!SerialNumberNeedsVerification && (string.IsNullOrWhiteSpace(mManufacturerSerialNumber) || !CylinderViewModel?.ManufacturerSerialNumber.Matches(mManufacturerSerialNumber) == true)) error = ErrorInfo.ToInvalidMfgSerialNumber(mManufacturerSerialNumber);
-                HandleError(CylinderFieldType.ManufacturerSerialNumber, error);
+                HandleError(CylinderFieldType.ManufacturersSerialNumber, error);
             }
         }
 
@@ -385,7 +385,7 @@ namespace IxreVio.Tims.ViewModels
                 Set(ref mVerifiedSerialNumber, value);
                 // Setting the verification value always records an error on the serial field. It
                 // is cleared or replaced by the following verify pass.
-                HandleError(CylinderFieldType.ManufacturerSerialNumber,
+                HandleError(CylinderFieldType.ManufacturersSerialNumber,
                             ErrorInfo.ToInvalidMfgSerialNumber(VerifiedSerialNumber, true));
             }
         }
@@ -413,7 +413,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 // Text that fails the length/decimal check is dropped and a change is raised
                 // anyway, so the bound entry reverts to the last accepted value.
-                if (CylinderValidationEngine.ValidateVolumeLength(value, CylinderViewModel.DecimalsInVolume) == null)
+                if (MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.ValidateVolumeLength(value, CylinderViewModel.DecimalsInVolume) == null)
                 {
                     Set(ref mVolume, value);
                 }
@@ -439,14 +439,14 @@ namespace IxreVio.Tims.ViewModels
         {
             switch (DateType)
             {
-                case CylinderFieldType.ShelfLifeExpirationDate:
+                case CylinderFieldType.ShelfLifeDate:
                     // Sets the field directly so the DateTime setter does not write the picker
                     // value back into a date field.
                     mDateTime = CylinderManager.CalculateDatePickerInitialValue(DateType,
                                                                                 ShelfLifeDate.Value,
                                                                                 CylinderViewModel.IsShelfLifeRequired);
                     break;
-                case CylinderFieldType.LotExpirationDate:
+                case CylinderFieldType.LotNumberExpirationDate:
                     mDateTime = CylinderManager.CalculateDatePickerInitialValue(DateType, LotExpirationDate);
                     break;
                 case CylinderFieldType.ManufacturersDate:
@@ -468,7 +468,7 @@ namespace IxreVio.Tims.ViewModels
             CylinderViewModel.IsVolumeRequired = IsVolumeRequired;
             if (IsVolumeRequired)
             {
-                var validationViolation = CylinderValidationEngine.ValidateVolume(mVolume);
+                var validationViolation = MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.ValidateVolume(mVolume);
                 if (validationViolation == null)
                 {
                     // The accepted text is parsed to the configured decimals and then written back
@@ -491,7 +491,7 @@ namespace IxreVio.Tims.ViewModels
             var success = true;
             switch (fieldType)
             {
-                case CylinderFieldType.Location:
+                case CylinderFieldType.SupplierPart:
                     if (mLocation == null)
                     {
                         DialogManager.Show(new DialogMessage
@@ -505,7 +505,7 @@ namespace IxreVio.Tims.ViewModels
                     else
                     {
                         BarcodeScanType = BarcodeScanType.Item;
-                        NavigateForward(DestinationMappings.Scanning,
+                        NavigateForward(DestinationMappings.ScanningPage,
                                         new ScanningPageModel
                                         {
                                             BarcodeScanType = BarcodeScanType.Item,
@@ -517,7 +517,7 @@ namespace IxreVio.Tims.ViewModels
                     break;
                 case CylinderFieldType.LotNumber:
                     BarcodeScanType = BarcodeScanType.GasLotNumber;
-                    NavigateForward(DestinationMappings.Scanning,
+                    NavigateForward(DestinationMappings.ScanningPage,
                                     new ScanningPageModel
                                     {
                                         BarcodeScanType = BarcodeScanType.GasLotNumber,
@@ -526,11 +526,11 @@ namespace IxreVio.Tims.ViewModels
                                         Part = CylinderViewModel.Part
                                     });
                     break;
-                case CylinderFieldType.ManufacturerCode:
-                case CylinderFieldType.ManufacturerSerialNumber:
-                case CylinderFieldType.VerifiedSerialNumber:
+                case CylinderFieldType.ManufacturersCode:
+                case CylinderFieldType.ManufacturersSerialNumber:
+                case CylinderFieldType.ManufacturersSerialNumberVerify:
                     BarcodeScanType = BarcodeScanType.MfgSerialNumber;
-                    NavigateForward(DestinationMappings.Scanning,
+                    NavigateForward(DestinationMappings.ScanningPage,
                                     new ScanningPageModel
                                     {
                                         BarcodeScanType = BarcodeScanType.MfgSerialNumber,
@@ -634,7 +634,7 @@ namespace IxreVio.Tims.ViewModels
             // Exchange is kept from the cylinder only when configuration retains it, or when
             // exchange owned.
             IsExchange = (cylinder.IsExchange && StaticConfiguration.Cylinder.DoRetainRfExchangeOwnership) ||
-                         cylinder.OwnershipType == CylinderOwnershipTypes.Exchange;
+                         cylinder.OwnershipType == CylinderOwnershipTypes.ExchangeOwned;
             ShelfLifeDate.Value = cylinder.ShelfLifeExpirationDate != null &&
                                   cylinder.ShelfLifeExpirationDate != DateTime.MinValue &&
                                   cylinder.ShelfLifeExpirationDate != default(DateTime)
@@ -657,7 +657,7 @@ namespace IxreVio.Tims.ViewModels
                     ValidWorkflowStates = ConfigurationManager.ResolveCylinderDefaultWorkflowStates();
                     WorkFlowState = string.Empty;
                 }
-                else if(cylinder.CylinderState == CylinderState.NotTagged && cylinder.WorkflowState != null)
+                else if(cylinder.CylinderState == CylinderState.NotOnFile && cylinder.WorkflowState != null)
                 {
                     ValidWorkflowStates = ConfigurationManager.ResolveCylinderDefaultWorkflowStates();
                     WorkFlowState = StringExtensions.NullTrim(cylinder.WorkflowState.State) + " - " +
@@ -675,7 +675,7 @@ namespace IxreVio.Tims.ViewModels
                         ValidWorkflowStates = cylinderWorkflowStates.Item2
                                                   .Where(
                                                       state =>
-                                                          state.StatusType != CylinderStatusType.Delivered &&
+                                                          state.StatusType != CylinderStatusType.CustomerSite &&
                                                           state.StatusType != CylinderStatusType.BillOfLadingImport)
                                                   .ToList();
                         WorkFlowState = StringExtensions.NullTrim(cylinderWorkflowStates.Item1.State) + " - " +
@@ -789,8 +789,8 @@ namespace IxreVio.Tims.ViewModels
                 // A lot without expiration opens the picker when a date is required.
                 if(IsLotExpirationDateRequired)
                 {
-                    DatePickerCommand.Execute(CylinderFieldType.LotExpirationDate);
-                    SendMessageOnUiThread(new FocusMessage {FieldType = (int) CylinderFieldType.LotExpirationDate});
+                    DatePickerCommand.Execute(CylinderFieldType.LotNumberExpirationDate);
+                    SendMessageOnUiThread(new FocusMessage {FieldType = (int) CylinderFieldType.LotNumberExpirationDate});
                 }
             }
 
@@ -817,7 +817,7 @@ namespace IxreVio.Tims.ViewModels
             }
             // Scanning triggers the same verify flow as the command, for both primary and
             // verification fields.
-            VerifyCommand.Execute(CylinderFieldType.ManufacturerSerialNumber);
+            VerifyCommand.Execute(CylinderFieldType.ManufacturersSerialNumber);
         }
 
         public virtual void LoadScanResult(ScanResult scanResult)
@@ -855,7 +855,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 switch (DateType)
                 {
-                    case CylinderFieldType.LotExpirationDate:
+                    case CylinderFieldType.LotNumberExpirationDate:
                         LotExpirationDate = DateTime.ToString("d");
                         ValidateAndFormatLotExpirationDate();
                         break;
@@ -869,7 +869,7 @@ namespace IxreVio.Tims.ViewModels
                         RetestDate.Value = DateTime.ToString("d");
                         ValidateAndFormatRetestDate();
                         break;
-                    case CylinderFieldType.ShelfLifeExpirationDate:
+                    case CylinderFieldType.ShelfLifeDate:
                         ShelfLifeDate.Value = DateTime.ToString("d");
                         ValidateAndFormatShelfLifeDate();
                         break;
@@ -882,7 +882,7 @@ namespace IxreVio.Tims.ViewModels
             ErrorInfo error = null;
             DateTime date;
             var validationViolation =
-                CylinderValidationEngine.ValidateLotExpirationDate(StringExtensions.NullTrim(LotExpirationDate), out date);
+                MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.ValidateLotExpirationDate(StringExtensions.NullTrim(LotExpirationDate), out date);
             if(validationViolation != null)
             {
                 error = new ErrorInfo("Lot Expiration Date Validation", validationViolation.ViolationMessage);
@@ -911,7 +911,7 @@ namespace IxreVio.Tims.ViewModels
                 }
             }
 
-            HandleError(CylinderFieldType.LotExpirationDate, error);
+            HandleError(CylinderFieldType.LotNumberExpirationDate, error);
         }
 
         public void ValidateAndFormatManufacturerDate()
@@ -925,7 +925,7 @@ namespace IxreVio.Tims.ViewModels
                 CylinderViewModel.SetManufacturersDate(null);
             }
             DateTime date;
-            if(enteredText.TryParseDate(CylinderValidationEngine.ManufacturerDateFormats, out date))
+            if(enteredText.TryParseDate(MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.ManufacturerDateFormats, out date))
             {
                 // The field is normalised to month/year without padding. For example 032019
                 // becomes "3/2019".
@@ -947,7 +947,7 @@ namespace IxreVio.Tims.ViewModels
             // if the text as entered passed the rules.
             var isValid = RetestDate.IsValid;
             DateTime date;
-            if(enteredText.TryParseDate(CylinderValidationEngine.RetestDateFormats, out date))
+            if(enteredText.TryParseDate(MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.RetestDateFormats, out date))
             {
                 // A typed date is snapped to the first of its month when RetestDay is 0, otherwise
                 // to the last day. For example 3/14/2024 becomes 3/1/2024 or 3/31/2024. A date
@@ -976,7 +976,7 @@ namespace IxreVio.Tims.ViewModels
             ShelfLifeDate.Validate();
             var enteredText = StringExtensions.NullTrim(ShelfLifeDate.Value);
             // The "None" shelf life is stored as DateTime.MaxValue.
-            if(CylinderValidationEngine.IsShelfLifeDateNone(enteredText))
+            if(MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.IsShelfLifeDateNone(enteredText))
             {
                 ShelfLifeDate.Value = "None";
                 CylinderViewModel.SetShelfLifeDate(DateTime.MaxValue);
@@ -984,7 +984,7 @@ namespace IxreVio.Tims.ViewModels
             else
             {
                 DateTime date;
-                if(enteredText.TryParseDate(CylinderValidationEngine.ShelfLifeDateFormats, out date))
+                if(enteredText.TryParseDate(MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.ShelfLifeDateFormats, out date))
                 {
                     ShelfLifeDate.Value = date.ToString("d");
                     if(ShelfLifeDate.IsValid)
@@ -1036,7 +1036,7 @@ namespace IxreVio.Tims.ViewModels
             // A missing value or NotFound means the lot is not on file, so the user is asked
             // whether to add it.
             if(retrieveResult.Value == null ||
-               retrieveResult.ValidationFailureType == ValidationFailureType.NotFound)
+               retrieveResult.ValidationFailureType == ValidationFailureType.NotOnFile)
             {
                 LotExpirationDate = string.Empty;
                 ValidateAndFormatLotExpirationDate();
@@ -1073,13 +1073,13 @@ namespace IxreVio.Tims.ViewModels
                                                           {
                                                               DatePickerCommand.Execute(
                                                                                         CylinderFieldType
-                                                                                            .LotExpirationDate);
+                                                                                            .LotNumberExpirationDate);
                                                               SendMessageOnUiThread(
                                                                                     new FocusMessage
                                                                                     {
                                                                                         FieldType =
                                                                                             (int) CylinderFieldType
-                                                                                                .LotExpirationDate
+                                                                                                .LotNumberExpirationDate
                                                                                     });
                                                           }
                                                       }
@@ -1153,7 +1153,7 @@ namespace IxreVio.Tims.ViewModels
                 return;
             }
 
-            if(searchResult.Success || (searchResult.ValidationFailureType == ValidationFailureType.NotFound))
+            if(searchResult.Success || (searchResult.ValidationFailureType == ValidationFailureType.NotOnFile))
             {
                 // No match means a new untagged cylinder. Its ids are cleared and the entered code
                 // and serial become the cylinder's own.
@@ -1162,12 +1162,12 @@ namespace IxreVio.Tims.ViewModels
                     IsMfgVerified = true;
                     CylinderViewModel.Cylinder.CylinderIdGuid = Guid.Empty;
                     CylinderViewModel.Cylinder.CylinderIdInt = 0;
-                    CylinderViewModel.CylinderTaggingState = CylinderState.NotTagged;
+                    CylinderViewModel.CylinderTaggingState = CylinderState.NotOnFile;
                     CylinderViewModel.ManufacturerSerialNumber = ManufacturerSerialNumber;
                     CylinderViewModel.ManufacturerCode = ManufacturerCode;
                     ManufacturerSerialNumber = CylinderViewModel.ManufacturerSerialNumber;
                     ManufacturerCode = CylinderViewModel.ManufacturerCode;
-                    SendMessageOnUiThread(new FocusMessage { FieldType = (int) CylinderFieldType.Location });
+                    SendMessageOnUiThread(new FocusMessage { FieldType = (int) CylinderFieldType.SupplierPart });
                 }
                 else
                 {
@@ -1175,13 +1175,13 @@ namespace IxreVio.Tims.ViewModels
                     // candidate first.
                     if(searchResult.Value.Count > 1)
                     {
-                        HandleError(CylinderFieldType.ManufacturerSerialNumber, ErrorInfo.ToInvalidMfgSerialNumber(ManufacturerSerialNumber));
+                        HandleError(CylinderFieldType.ManufacturersSerialNumber, ErrorInfo.ToInvalidMfgSerialNumber(ManufacturerSerialNumber));
                         foreach(var item in searchResult.Value)
                         {
                             item.GasLotNumber = string.Empty;
                             item.LotExpirationDate = null;
                         }
-                        NavigateForward(DestinationMappings.SerialNumberSelection, searchResult.Value);
+                        NavigateForward(DestinationMappings.CylinderListPage, searchResult.Value);
                     }
                     else
                     {
@@ -1190,14 +1190,14 @@ namespace IxreVio.Tims.ViewModels
                         var cylinder = searchResult.Value.First();
                         cylinder.GasLotNumber = string.Empty;
                         cylinder.LotExpirationDate = null;
-                        cylinder.CylinderState = CylinderState.Tagged;
+                        cylinder.CylinderState = CylinderState.ManufacturerCombinationOnFile;
                         var isTagIdValid = CylinderValidationEngine.ValidateTagId(
                                                                                   ViewModelHelper.LocalSettings
                                                                                                  .ApplicationSubModeType,
                                                                                   cylinder.OwnershipType);
                         if(!isTagIdValid.Item1)
                         {
-                            HandleError(CylinderFieldType.ManufacturerSerialNumber,
+                            HandleError(CylinderFieldType.ManufacturersSerialNumber,
                                         ErrorInfo.ToInvalidMfgSerialNumber(ManufacturerSerialNumber));
                             // A cylinder rejected for this sub mode has its resource lock released
                             // without waiting for the result.
@@ -1299,7 +1299,7 @@ namespace IxreVio.Tims.ViewModels
                                                                                              {
                                                                                                  FieldType =
                                                                                                      (int) CylinderFieldType
-                                                                                                         .Location
+                                                                                                         .SupplierPart
                                                                                              });
                                                                    },
                                                    IsYesNoAlert = true,
@@ -1318,7 +1318,7 @@ namespace IxreVio.Tims.ViewModels
                     }
                 }
             }
-            else if(searchResult.ValidationFailureType == ValidationFailureType.BusyWithOtherTransaction)
+            else if(searchResult.ValidationFailureType == ValidationFailureType.CouldNotObtainLock)
             {
                 DialogManager.Show(new DialogMessage
                                    {
@@ -1359,7 +1359,7 @@ namespace IxreVio.Tims.ViewModels
             }
             // The listed all-zero texts are accepted by this rule as given.
             ManufacturersDate.ValidationRules.Add(new IsDateValidRule<string>(new[] { "00/0000", "000000" },
-                CylinderValidationEngine.ManufacturerDateFormats));
+                MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.ManufacturerDateFormats));
         }
 
         private void _InitializeRetestDate()
@@ -1371,7 +1371,7 @@ namespace IxreVio.Tims.ViewModels
             }
             // Retest text needs at least three characters.
             RetestDate.ValidationRules.Add(new IsLengthValidRule<string>(3, null));
-            RetestDate.ValidationRules.Add(new IsDateValidRule<string>(CylinderValidationEngine.RetestDateFormats));
+            RetestDate.ValidationRules.Add(new IsDateValidRule<string>(MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.RetestDateFormats));
         }
 
         private void _InitializeShelfLifeDate()
@@ -1381,7 +1381,7 @@ namespace IxreVio.Tims.ViewModels
             ShelfLifeDate.ValidationRules.Add(new IsDateNonBlankValidRule<string>{ValidationMessage = "Non-zero value required. Enter 12/31/9999 if unknown or not applicable."});
             // These texts stand for no shelf life limit. Other dates must be today or later.
             ShelfLifeDate.ValidationRules.Add(new IsDateValidRule<string>(new[] { "12/31/9999", "12319999", "None" },
-                CylinderValidationEngine.ShelfLifeDateFormats) { RequireFutureDateOrToday = true });
+                MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.ShelfLifeDateFormats) { RequireFutureDateOrToday = true });
         }
 
         private async Task<Result<List<Cylinder>>> _SearchCylindersByManufacturer()
@@ -1430,7 +1430,7 @@ namespace IxreVio.Tims.ViewModels
                                                                                       RetrieveMatchingInventoryType
                                                                                           =
                                                                                           RetrieveMatchingInventoryType
-                                                                                          .SupplierPartCylinder
+                                                                                          .SupplierPart
                                                                                   }),
                                         "Searching for item...");
         }
@@ -1454,7 +1454,7 @@ namespace IxreVio.Tims.ViewModels
                 error = ErrorInfo.ToInvalidItem(mSearchText, mLocation?.LocationCode);
                 ItemDescription = string.Empty;
             }
-            HandleError(CylinderFieldType.Location, error);
+            HandleError(CylinderFieldType.SupplierPart, error);
         }
 
         protected IConfigurationManager ConfigurationManager
@@ -1495,7 +1495,7 @@ namespace IxreVio.Tims.ViewModels
 
             switch (fieldType)
             {
-                case CylinderFieldType.Location:
+                case CylinderFieldType.SupplierPart:
                     if(mLocation == null)
                     {
                         DialogManager.Show(new DialogMessage
@@ -1508,7 +1508,7 @@ namespace IxreVio.Tims.ViewModels
                     else
                     {
                         success = true;
-                        NavigateForward(DestinationMappings.Location,
+                        NavigateForward(DestinationMappings.InventoryListPage,
                                         new LocationModel
                                         {
                                             Location = mLocation.LocationCode,
@@ -1523,13 +1523,13 @@ namespace IxreVio.Tims.ViewModels
                     {
                         success = true;
                         // The picker gets the allowed states and the current state code.
-                        NavigateForward(DestinationMappings.CylinderWorkFlowState, new Tuple<List<CylinderWorkflowState>, string>(ValidWorkflowStates, CylinderViewModel?.WorkflowState?.State));
+                        NavigateForward(DestinationMappings.WorkflowStatesPage, new Tuple<List<CylinderWorkflowState>, string>(ValidWorkflowStates, CylinderViewModel?.WorkflowState?.State));
                     }
                     break;
-                case CylinderFieldType.LocationCode:
+                case CylinderFieldType.Location:
                     // Opening the serial number selection leaves success false, so the lock is
                     // released too.
-                    NavigateForward(DestinationMappings.CylinderMfgSerialNumberSelection, mLocation);
+                    NavigateForward(DestinationMappings.LocationFavoritesListPage, mLocation);
                     break;
             }
 
@@ -1566,7 +1566,7 @@ namespace IxreVio.Tims.ViewModels
             ErrorInfo error = null;
             // The lot expiration error is dropped outright here. It is rebuilt below only if the
             // date is still required.
-            Errors.Remove(CylinderFieldType.LotExpirationDate);
+            Errors.Remove(CylinderFieldType.LotNumberExpirationDate);
             IsLotNumberVisible = WorkFlowAllowsLot();
             IsLotNumberRequired = IsLotEntryRequired();
             // The expiration date is required only when the workflow permits a lot, expanded lot
@@ -1606,16 +1606,16 @@ namespace IxreVio.Tims.ViewModels
             // changed.
             _UpdateItemFields(mSearchText);
             RaisePropertyChanged(() => Location);
-            if(doVerify) Verify(CylinderFieldType.Location);
+            if(doVerify) Verify(CylinderFieldType.SupplierPart);
         }
 
         protected virtual async Task<Result> Verify(CylinderFieldType fieldType)
         {
             switch (fieldType)
             {
-                case CylinderFieldType.ManufacturerCode:
-                case CylinderFieldType.ManufacturerSerialNumber:
-                case CylinderFieldType.VerifiedSerialNumber:
+                case CylinderFieldType.ManufacturersCode:
+                case CylinderFieldType.ManufacturersSerialNumber:
+                case CylinderFieldType.ManufacturersSerialNumberVerify:
                     if(_CanVerifyMfg())
                     {
                         // With double entry on, a serial that differs from the one already held by
@@ -1628,9 +1628,9 @@ namespace IxreVio.Tims.ViewModels
                             // move focus there. No search happens yet.
                             if(mVerifyCount == 1)
                             {
-                                HandleError(CylinderFieldType.ManufacturerSerialNumber, ErrorInfo.ToInvalidMfgSerialNumber(VerifiedSerialNumber, true));
+                                HandleError(CylinderFieldType.ManufacturersSerialNumber, ErrorInfo.ToInvalidMfgSerialNumber(VerifiedSerialNumber, true));
                                 SerialNumberNeedsVerification = true;
-                                SendMessageOnUiThread(new FocusMessage { FieldType = (int) CylinderFieldType.VerifiedSerialNumber });
+                                SendMessageOnUiThread(new FocusMessage { FieldType = (int) CylinderFieldType.ManufacturersSerialNumberVerify });
                             }
                             else if(mVerifyCount == 2)
                             {
@@ -1658,7 +1658,7 @@ namespace IxreVio.Tims.ViewModels
                                                                                                     {
                                                                                                         FieldType =
                                                                                                             (int) CylinderFieldType
-                                                                                                                .ManufacturerSerialNumber
+                                                                                                                .ManufacturersSerialNumber
                                                                                                     });
                                                                           }
                                                        });
@@ -1679,7 +1679,7 @@ namespace IxreVio.Tims.ViewModels
                         }
                     }
                     break;
-                case CylinderFieldType.Location:
+                case CylinderFieldType.SupplierPart:
                     // The item lookup runs only once the search text reaches the minimum item
                     // length and a location exists.
                     if(StringExtensions.NullTrim(mSearchText).Length >= CoreConstants.MIN_ITEM_LENGTH && mLocation != null)
@@ -1687,7 +1687,7 @@ namespace IxreVio.Tims.ViewModels
                         _HandleRetrieveInventoryResult(await _TryRetrieveItem());
                     }
                     break;
-                case CylinderFieldType.LotExpirationDate:
+                case CylinderFieldType.LotNumberExpirationDate:
                     ValidateAndFormatLotExpirationDate();
                     break;
                 case CylinderFieldType.ManufacturersDate:
@@ -1696,7 +1696,7 @@ namespace IxreVio.Tims.ViewModels
                 case CylinderFieldType.RetestDate:
                     ValidateAndFormatRetestDate();
                     break;
-                case CylinderFieldType.ShelfLifeExpirationDate:
+                case CylinderFieldType.ShelfLifeDate:
                     ValidateAndFormatShelfLifeDate();
                     break;
                 case CylinderFieldType.Volume:

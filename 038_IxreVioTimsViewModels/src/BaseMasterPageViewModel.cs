@@ -49,7 +49,7 @@ namespace IxreVio.Tims.ViewModels
                         if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mSettingsCommand.Name)))
                         {
                             ShowMenu();
-                            NavigateForward(DestinationMappings.SettingsDestination);
+                            NavigateForward(DestinationMappings.SettingsPage);
                         }
                     }));
             }

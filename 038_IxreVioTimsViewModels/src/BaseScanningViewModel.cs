@@ -50,8 +50,8 @@ namespace IxreVio.Tims.ViewModels
                     Title = "Search Mode",
                     Prompts = new System.Collections.Generic.List<string>
                     {
-                        CylinderSearchModeType.AtCylinderJob.ToDescription(),
-                        CylinderSearchModeType.Repository.ToDescription()
+                        CylinderSearchModeType.TagId.ToDescription(),
+                        CylinderSearchModeType.MfgSerialNumber.ToDescription()
                     },
                     SelectedAction = selectedAction =>
                     {
@@ -144,7 +144,7 @@ namespace IxreVio.Tims.ViewModels
                         {
                             // The applied filter array is replaced, not appended, so this sheet
                             // always leaves exactly one filter applied.
-                            mFilterTypesApplied = selectedAction == 0 ? new[] { ListPageFilterType.ShowAllScans } : new[] { ListPageFilterType.ShowErrorScans };
+                            mFilterTypesApplied = selectedAction == 0 ? new[] { ListPageFilterType.AllScans } : new[] { ListPageFilterType.ErrorScans };
                                 
                             var selectedAllScans = selectedAction == 0;
                             ShowAllScans = selectedAllScans;
@@ -196,8 +196,8 @@ namespace IxreVio.Tims.ViewModels
 
                 ChangeCylinderSearchMode(
                     ToggleGridSelectedIndex == 0
-                        ? CylinderSearchModeType.AtCylinderJob
-                        : CylinderSearchModeType.Repository);
+                        ? CylinderSearchModeType.TagId
+                        : CylinderSearchModeType.MfgSerialNumber);
             }
         }
 

@@ -141,7 +141,7 @@ namespace IxreVio.Tims.ViewModels
 							               };
 							LoadScanData (cylinder);
 
-							NavigateForward (DestinationMappings.PNSScanner, cylinder);
+							NavigateForward (DestinationMappings.TagScanningMasterPage, cylinder);
 						}
 					}
 				}));
@@ -161,19 +161,19 @@ namespace IxreVio.Tims.ViewModels
 						{
 							case CylinderFieldType.Location:
 							{
-								NavigateForward (DestinationMappings.SearchLocation, mLocation);
+								NavigateForward (DestinationMappings.LocationFavoritesListPage, mLocation);
 								break;
 							}
 							case CylinderFieldType.Truck:
 							{
-								NavigateForward (DestinationMappings.SearchProjectTask, Truck);
+								NavigateForward (DestinationMappings.TruckListPage, Truck);
 								break;
 							}
-							case CylinderFieldType.WorkflowState:
+							case CylinderFieldType.WorkFlowState:
 							{
 								// The picker receives the subclass-filtered states together with
 								// the current state name, which is null when no state is chosen.
-								NavigateForward (DestinationMappings.SearchCylinderWorkFlow, new Tuple<List<CylinderWorkflowState>, string> (FilterValidWorkflowStates(mCylinderWorkflowStates), mWorkflowState?.State));
+								NavigateForward (DestinationMappings.WorkflowStatesPage, new Tuple<List<CylinderWorkflowState>, string> (FilterValidWorkflowStates(mCylinderWorkflowStates), mWorkflowState?.State));
 								break;
 							}
 						}

@@ -67,7 +67,7 @@ namespace IxreVio.Tims.ViewModels
             Cylinder = cylinder;
             mScanIndexCount = 0;
             // The list opens with the ErrorsShown filter applied.
-            mFilterTypesApplied = new[] { ListPageFilterType.ErrorsShown };
+            mFilterTypesApplied = new[] { ListPageFilterType.ErrorScans };
             TrySetGeoCoordinates();
         }
 
@@ -366,13 +366,13 @@ namespace IxreVio.Tims.ViewModels
             {
                 if (inventoryResult.Success)
                 {
-                    if (inventoryResult.ValidationFailureType == ValidationFailureType.NotFound)
+                    if (inventoryResult.ValidationFailureType == ValidationFailureType.NotOnFile)
                     {
                         viewModel.ErrorType = FillCylinderScanErrorType.ItemNotOnFile;
                         viewModel.ErrorTypeToString = viewModel.ErrorTypeToString.Replace("[sup part]", DataFormatter.FormatSupplierPart(viewModel.Cylinder.Supplier, viewModel.Cylinder.Part));
                         viewModel.State = FillCylinderScanState.Error;
                     }
-                    else if (inventoryResult.ValidationFailureType == ValidationFailureType.InvalidWorkflowState)
+                    else if (inventoryResult.ValidationFailureType == ValidationFailureType.LocationNotOnFile)
                     {
                         viewModel.ErrorType = FillCylinderScanErrorType.InvalidLocationForItem;
                         viewModel.ErrorTypeToString = viewModel.ErrorTypeToString.Replace("[sup part]", DataFormatter.FormatSupplierPart(viewModel.Cylinder.Supplier, viewModel.Cylinder.Part));
@@ -457,7 +457,7 @@ namespace IxreVio.Tims.ViewModels
              
                 // Tag IDs are checked against the configured tag format; serial numbers only for
                 // length. A null result means the input passed.
-                var violation = mSearchMode == CylinderSearchModeType.TagId ? CylinderValidationEngine.ValidateTagIdToSearch(tagId, StaticConfiguration.Cylinder.TagFormatType) : CylinderStagingValidator.IsMfgSerialNumberValidLength(tagId);
+                var violation = mSearchMode == CylinderSearchModeType.TagId ? MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.ValidateTagIdToSearch(tagId, StaticConfiguration.Cylinder.TagFormatType) : CylinderStagingValidator.IsMfgSerialNumberValidLength(tagId);
 
                 if (violation == null)
                 {
@@ -505,9 +505,9 @@ namespace IxreVio.Tims.ViewModels
                 }
                 else
                 {
-                    if (searchResult.ValidationFailureType == ValidationFailureType.NotFound)
+                    if (searchResult.ValidationFailureType == ValidationFailureType.NotOnFile)
                     {
-                        viewModel.ErrorType = isMfgSearch ? FillCylinderScanErrorType.MfgSerialNumberNotFound : FillCylinderScanErrorType.TagIdNotFound;
+                        viewModel.ErrorType = isMfgSearch ? FillCylinderScanErrorType.MfgNotOnFile : FillCylinderScanErrorType.TagIDNotOnFile;
                         viewModel.State = FillCylinderScanState.Error;
                         await Sound.PlaySoundAsync("AnnoyingAlarmClock.mp3");
                     }

@@ -41,7 +41,7 @@ namespace IxreVio.Tims.ViewModels
                                                                   AccountsManager.HandleCustomerForNavigation(mCustomer);
                                                                   // Prospects open the prospect page and customers
                                                                   // open the customer page.
-                                                                  NavigateForward(mCustomer.IsProspect ? DestinationMappings.ProspectDetailsPage : DestinationMappings.CustomerDetailsPage, false);
+                                                                  NavigateForward(mCustomer.IsProspect ? DestinationMappings.ProspectDetailPage : DestinationMappings.CustomerDetailPage, false);
                                                               }
                                                           });
 
@@ -65,7 +65,7 @@ namespace IxreVio.Tims.ViewModels
                                                 {
                                                     if (MobileCore.Core.ActionLockCoordinator.CanActionExecute(BuildActionUri(mEditCommand.Name)))
                                                     {
-                                                        NavigateForward(DestinationMappings.EditContactPage, mContact);
+                                                        NavigateForward(DestinationMappings.ContactEditPage, mContact);
                                                     }
                                                 });
 

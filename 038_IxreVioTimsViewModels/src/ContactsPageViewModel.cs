@@ -61,7 +61,7 @@ namespace IxreVio.Tims.ViewModels
 						                                        newContact.Title = mDefaultContact.Title;
 					                                        }
 
-					                                        NavigateForward(DestinationMappings.ContactCreatePage, newContact);
+					                                        NavigateForward(DestinationMappings.ContactEditPage, newContact);
 				                                        }
 			                                        }));
 		public override string RefreshText => DataFormatter.FormatRefreshText(IsRefreshing, ViewModelHelper.LocalSettings.LastCustomerRefreshTime);
@@ -119,7 +119,7 @@ namespace IxreVio.Tims.ViewModels
 		{
 			// The refresh searches by the current customer's number. The results come back through
 			// LoadRefreshedData as a CustomersRefreshedMessage.
-			await AccountsManager.SearchCustomers(CurrentCustomer.Instance.CustomerCode, String.Empty, CustomerSearchType.Number).ConfigureAwait(false);
+			await AccountsManager.SearchCustomers(CurrentCustomer.Instance.CustomerCode, String.Empty, CustomerSearchType.CustomerCode).ConfigureAwait(false);
 		}
 
 		private readonly LazyDependency<IAccountsManager> mAccountsManager = new LazyDependency<IAccountsManager>();
@@ -177,7 +177,7 @@ namespace IxreVio.Tims.ViewModels
 			{
 				var customer = CustomerDataAccess.Select(SelectedViewModel.Contact.CustomerId);
 				AccountsManager.HandleCustomerForNavigation(customer);
-				NavigateForward(DestinationMappings.CustomerEditPage, false);
+				NavigateForward(DestinationMappings.CustomerDetailPage, false);
 								
 			}
 			else

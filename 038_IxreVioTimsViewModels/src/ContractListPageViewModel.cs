@@ -27,7 +27,7 @@ namespace IxreVio.Tims.ViewModels
 			{
 				return DataFormatter.FormatRefreshText(
 					IsRefreshing,
-					CurrentCustomer.Instance.LastRefreshDates[RefreshType.CustomerContracts]);
+					CurrentCustomer.Instance.LastRefreshDates[RefreshType.RetrieveCustomerContracts]);
 			}
 		}
 
@@ -47,7 +47,7 @@ namespace IxreVio.Tims.ViewModels
 		{
 			ExecuteTapToRefresh = true;
 			PageTitle = "Contracts";
-			CheckRefreshingProperty = () => CurrentCustomer.Instance.RefreshTypes[RefreshType.CustomerContracts];
+			CheckRefreshingProperty = () => CurrentCustomer.Instance.RefreshTypes[RefreshType.RetrieveCustomerContracts];
 			_LoadRefreshedData(new CustomerContractsRefreshedMessage());
 		}
 
@@ -110,9 +110,9 @@ namespace IxreVio.Tims.ViewModels
 		{
 			// The flag is set before the server call, so a second refresh request made while the
 			// first is still running does nothing.
-			if (!CurrentCustomer.Instance.RefreshTypes[RefreshType.CustomerContracts])
+			if (!CurrentCustomer.Instance.RefreshTypes[RefreshType.RetrieveCustomerContracts])
 			{
-				CurrentCustomer.Instance.RefreshTypes[RefreshType.CustomerContracts] = true;
+				CurrentCustomer.Instance.RefreshTypes[RefreshType.RetrieveCustomerContracts] = true;
 				await AccountsManager
 					.RetrieveCustomerContracts(CurrentCustomer.Instance)
 					.ConfigureAwait(false);
@@ -151,7 +151,7 @@ namespace IxreVio.Tims.ViewModels
 
 			// Navigation happens before the pricing check, so the flag is already set by the time
 			// this page's OnPageDisappearing runs.
-			NavigateForward(DestinationMappings.ContractDetailPage, SelectedViewModel);
+			NavigateForward(DestinationMappings.ContractDetailsPage, SelectedViewModel);
 			if (SelectedViewModel.ContractType == ContractType.Price ||
 			    SelectedViewModel.ContractType == ContractType.Future)
 			{
@@ -340,6 +340,23 @@ namespace IxreVio.Tims.ViewModels
 			}
 
 			FinalizeListItems();
+		}
+
+		/// <summary>
+		/// Prices the opened contract's item at its location for a quantity of one; the manager
+		/// stores the price and tells the detail page.
+		/// </summary>
+		private async Task _PriceContract()
+		{
+			if (SelectedViewModel is PriceContractViewModel contractViewModel)
+			{
+				PriceContract contract = contractViewModel.Contract;
+				await AccountsManager.PriceContract(new PriceRequest
+				{
+					CustomerId = CurrentCustomer.Instance.CustomerId,
+					Criterias = new List<PriceCriteria> { new PriceCriteria { Location = contract.Location, Part = contract.Part, Supplier = contract.Supplier, Quantity = 1 } }
+				}, contract.PriceContractId, CurrentCustomer.Instance.CustomerId).ConfigureAwait(false);
+			}
 		}
 
 		private readonly LazyDependency<IAccountsManager> mAccountsManager = new LazyDependency<IAccountsManager>();

@@ -164,10 +164,10 @@ namespace IxreVio.Tims.ViewModels
 			get
 			{
 				return string.IsNullOrWhiteSpace(Contract.Supplier) ? 
-					ContractHierarchyType.DiscountMarketSegment :
+					ContractHierarchyType.DiscountOnly :
 					string.IsNullOrWhiteSpace(Contract.DiscountCode) ?
-						ContractHierarchyType.DiscountSupplierMarketSegment :
-						ContractHierarchyType.DiscountSpecifiedCode;
+						ContractHierarchyType.SupplierOnly :
+						ContractHierarchyType.SupplierDiscount;
 			}
 		}
 

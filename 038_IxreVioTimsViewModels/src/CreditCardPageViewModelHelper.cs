@@ -38,7 +38,7 @@ namespace IxreVio.Tims.ViewModels
 
         public void ExecuteChooseAutoPayCommand(Action<DestinationMappings, object> forwardNavigationAction)
         {
-            forwardNavigationAction(DestinationMappings.TimsMobileV2ChooseAutoPayPage, CreditCardProcessingInformation);
+            forwardNavigationAction(DestinationMappings.AutoPayListPage, CreditCardProcessingInformation);
         }
 
         public async Task<Result<CreditCardPreAuthorizationResponse>> ExecutePreAuthorization(BaseCreditCardPageViewModel baseCreditCardPageViewModel, PreAuthorization preAuthorizationRequest)
@@ -120,7 +120,7 @@ namespace IxreVio.Tims.ViewModels
         {
             // Phones get a full signature page and other idioms, such as tablets, get the modal
             // version.
-            var destination = (Device.Idiom == TargetIdiom.Phone) ? DestinationMappings.TimsMobileV2SignaturePage : DestinationMappings.TimsMobileV2SignatureModalPage;
+            var destination = (Device.Idiom == TargetIdiom.Phone) ? DestinationMappings.SignaturePagePhone : DestinationMappings.SignaturePage;
 
             forwardNavigationAction(destination, signatureAcknowledgement);
         }

@@ -184,7 +184,7 @@ namespace IxreVio.Tims.ViewModels
                 {
                     if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mEisCommand.Name)))
                     {
-                        NavigateForward(DestinationMappings.EisFilter);
+                        NavigateForward(DestinationMappings.EisListPage);
                     }
                 }, "DefaultTimsRelayCommandName"));
             }
@@ -227,7 +227,7 @@ namespace IxreVio.Tims.ViewModels
                     if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mInventoryCommand.Name)))
                     {
                         // The extra true argument is passed on with the inventory navigation.
-                        NavigateForward(DestinationMappings.InventoryList, true);
+                        NavigateForward(DestinationMappings.CustomerInventoryPage, true);
                     }
                 }, "DefaultTimsRelayCommandName"));
             }
@@ -279,7 +279,7 @@ namespace IxreVio.Tims.ViewModels
                             var customersText = isSameCustomer ? $"this {customerType}" : $"{customerType} {savedOrder.CustomerCode}";
                             // A saved order is resumable here only if it is a primary mode order,
                             // not a quote, and belongs to this customer.
-                            var canResumeSavedOrder = savedOrder.MobileOrderMode == MobileOrderMode.Primary && !savedOrder.IsQuote && isSameCustomer;
+                            var canResumeSavedOrder = savedOrder.MobileOrderMode == MobileOrderMode.Order && !savedOrder.IsQuote && isSameCustomer;
                             var message = canResumeSavedOrder
                                               ? $"There is a saved {orderTypeLower} for {customersText}. Would you like to resume creating the saved {orderTypeLower}?"
                                               : $"There is a saved {orderTypeLower} for {customersText}. Would you like to delete the saved {orderTypeLower} and start creating a new order for this customer?";
@@ -360,7 +360,7 @@ namespace IxreVio.Tims.ViewModels
                             var isSameCustomer = savedOrder.CustomerCode.StringsNullTrimMatchIgnoreCase(CustomerViewModel.CustomerCode);
                             var customersText = isSameCustomer ? $"this {customerType}" : $"{customerType} {savedOrder.CustomerCode}";
                             // The same rule as for orders, except the saved order must be a quote.
-                            var canResumeSavedOrder = savedOrder.MobileOrderMode == MobileOrderMode.Primary && savedOrder.IsQuote && isSameCustomer;
+                            var canResumeSavedOrder = savedOrder.MobileOrderMode == MobileOrderMode.Order && savedOrder.IsQuote && isSameCustomer;
                             var message = canResumeSavedOrder
                                               ? $"There is a saved {orderTypeLower} for {customersText}. Would you like to resume creating the saved {orderTypeLower}?"
                                               : $"There is a saved {orderTypeLower} for {customersText}. Would you like to delete the saved {orderTypeLower} and start creating a new quote for this customer?";
@@ -404,7 +404,7 @@ namespace IxreVio.Tims.ViewModels
                 {
                     if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mRecordInteractionCommand.Name)))
                     {
-                        NavigateForward(DestinationMappings.RecordInteraction);
+                        NavigateForward(DestinationMappings.RecordCustomerInteractionPage);
                     }
                 }, "DefaultTimsRelayCommandName"));
             }
@@ -591,8 +591,8 @@ namespace IxreVio.Tims.ViewModels
 
             // Only cylinder exchange data and auto pays are checked here; other customer data is
             // not refreshed when an order starts.
-            var isCylinderExchangeRefreshRequired = DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.CylinderExchangeProcess);
-            var isCylinderExchangeAutoPayRefreshRequired = DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.AccountsReceivableAutoPay);
+            var isCylinderExchangeRefreshRequired = DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.RefreshTypeCylinderBalanceSummaries);
+            var isCylinderExchangeAutoPayRefreshRequired = DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.RefreshTypeAutoPays);
 
             //If needed retrieve cylinder summaries or auto pays.
             if (isCylinderExchangeRefreshRequired || isCylinderExchangeAutoPayRefreshRequired)
@@ -600,8 +600,8 @@ namespace IxreVio.Tims.ViewModels
                 // Both flags are written, not just the true one, so a false entry clears any stale
                 // request left on the customer; the order page reads these to know which data is
                 // still on its way.
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.CylinderExchangeProcess] = isCylinderExchangeRefreshRequired;
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.AccountsReceivableAutoPay] = isCylinderExchangeAutoPayRefreshRequired;
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeCylinderBalanceSummaries] = isCylinderExchangeRefreshRequired;
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeAutoPays] = isCylinderExchangeAutoPayRefreshRequired;
 
                 // Navigation happens before the fetches, so the order page opens at once and the
                 // retrievals finish in the background; the flags set above are written before
@@ -641,7 +641,7 @@ namespace IxreVio.Tims.ViewModels
 
             // Open orders are fetched only when the quote system is switched on and the stored
             // list is stale. This runs after the order page is already shown.
-            if (StaticConfiguration.Order.IsQuoteSystemActivated && DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.OpenOrders))
+            if (StaticConfiguration.Order.IsQuoteSystemActivated && DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.RefreshTypeOrders))
             {
                 // Page index 0 with the open orders page size requests only the first page, the
                 // same request the open orders list makes.
@@ -656,13 +656,13 @@ namespace IxreVio.Tims.ViewModels
         private async Task _GetArDocuments()
         {
             //Check if the customer details object has the ardocuments field populated and is recent enough to use
-            if (DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.AccountsReceivableDocuments))
+            if (DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.RefreshTypeArDocuments))
             {
                 // Marks the documents as being refreshed so the list can tell that new data is
                 // coming.
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.AccountsReceivableDocuments] = true;
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeArDocuments] = true;
 
-                NavigateForward(DestinationMappings.AccountsReceivableList);
+                NavigateForward(DestinationMappings.AccountsReceivablePage);
 
                 // The customer code for the request is resolved by the accounts manager rather
                 // than taken directly from the customer.
@@ -674,7 +674,7 @@ namespace IxreVio.Tims.ViewModels
             }
             else
             {
-                NavigateForward(DestinationMappings.AccountsReceivableList);
+                NavigateForward(DestinationMappings.AccountsReceivablePage);
             }
         }
 
@@ -684,17 +684,17 @@ namespace IxreVio.Tims.ViewModels
         /// </summary>
         private async Task _InteractionHistory()
         {
-            if (DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.Activity))
+            if (DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.RefreshCustomerInteractionHistory))
             {
                 // Marks activity as being refreshed before the list opens.
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.Activity] = true;
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshCustomerInteractionHistory] = true;
 
-                NavigateForward(DestinationMappings.InteractionHistory);
+                NavigateForward(DestinationMappings.InteractionHistoryPage);
                 await AccountsManager.RetrieveFullCustomers(new List<Guid> { CurrentCustomer.Instance.CustomerId }).ConfigureAwait(false);
             }
             else
             {
-                NavigateForward(DestinationMappings.InteractionHistory);
+                NavigateForward(DestinationMappings.InteractionHistoryPage);
             }
         }
 
@@ -703,7 +703,7 @@ namespace IxreVio.Tims.ViewModels
         /// </summary>
         private void _ProcessContacts()
         {
-            NavigateForward(DestinationMappings.CustomerContactsList);
+            NavigateForward(DestinationMappings.ContactsPage);
         }
 
         /// <summary>
@@ -712,43 +712,43 @@ namespace IxreVio.Tims.ViewModels
         private async Task _RetrieveCustomerContracts()
         {
             //Check if we can use the stored contracts on the current customer to save bandwidth
-            if (DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.CustomerContracts))
+            if (DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.RetrieveCustomerContracts))
             {
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.CustomerContracts] = true;
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RetrieveCustomerContracts] = true;
 
-                NavigateForward(DestinationMappings.ContractList);
+                NavigateForward(DestinationMappings.ContractsListPage);
                 await AccountsManager.RetrieveCustomerContracts(CurrentCustomer.Instance).ConfigureAwait(false);
             }
             else
             {
-                NavigateForward(DestinationMappings.ContractList);
+                NavigateForward(DestinationMappings.ContractsListPage);
             }
         }
 
         private async Task _RetrieveCustomerCylindersummaries()
         {
-            var isBalanceRefreshRequired = DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.CylinderExchangeProcess);
+            var isBalanceRefreshRequired = DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.RefreshTypeCylinderBalanceSummaries);
             // Inventory is only considered for customers tracked by customer inventory; for any
             // other tracking method this stays false whatever the refresh state.
             var isInventoryRefreshRequired = CurrentCustomer.Instance.CylinderTrackingMethod == CylinderTrackingMethod.CustomerInventory &&
-                                             DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.CylinderInventory);
+                                             DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.RefreshCylinders);
 
             //Check if we can use the stored cylinder summaries on the current customer to save bandwidth
             if (isInventoryRefreshRequired || isBalanceRefreshRequired)
             {
                 // Both flags are written so a type that does not need refreshing is marked false
                 // rather than keeping an earlier true.
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.CylinderExchangeProcess] = isBalanceRefreshRequired;
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.CylinderInventory] = isInventoryRefreshRequired;
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeCylinderBalanceSummaries] = isBalanceRefreshRequired;
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshCylinders] = isInventoryRefreshRequired;
 
-                NavigateForward(DestinationMappings.CylinderBalances);
+                NavigateForward(DestinationMappings.CylinderSummaryPage);
                 // One cylinder summary call covers both cases; which of the two flags is true
                 // tells the next page what to expect.
                 await AccountsManager.RetrieveCylinderSummaries(mCustomerId).ConfigureAwait(false);
             }
             else
             {
-                NavigateForward(DestinationMappings.CylinderBalances);
+                NavigateForward(DestinationMappings.CylinderSummaryPage);
             }
         }
 
@@ -757,33 +757,33 @@ namespace IxreVio.Tims.ViewModels
         /// </summary>
         private async Task _RetrieveNotes()
         {
-            if (DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.Notes))
+            if (DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.RefreshTypeNotes))
             {
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.Notes] = true;
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeNotes] = true;
 
-                NavigateForward(DestinationMappings.NotesList);
+                NavigateForward(DestinationMappings.NotePage);
                 await AccountsManager.RetrieveNotes(CurrentCustomer.Instance).ConfigureAwait(false);
             }
             else
             {
-                NavigateForward(DestinationMappings.NotesList);
+                NavigateForward(DestinationMappings.NotePage);
             }
         }
 
         private async Task _RetrieveOpenOrders()
         {
-            var isAutoPayRefreshRequired = DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.AccountsReceivableAutoPay);
-            var isOpenOrderListRefreshRequired = DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.OpenOrders);
+            var isAutoPayRefreshRequired = DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.RefreshTypeAutoPays);
+            var isOpenOrderListRefreshRequired = DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.RefreshTypeOrders);
 
             //Check if the customer details object has the openorder list populated and is recent enough to use
             if (isAutoPayRefreshRequired || isOpenOrderListRefreshRequired)
             {
                 // Each flag is stored as computed, so a fresh open order list with stale auto pays
                 // records OpenOrders as false.
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.OpenOrders] = isOpenOrderListRefreshRequired;
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.AccountsReceivableAutoPay] = isAutoPayRefreshRequired;
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeOrders] = isOpenOrderListRefreshRequired;
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeAutoPays] = isAutoPayRefreshRequired;
 
-                NavigateForward(DestinationMappings.OpenOrderList);
+                NavigateForward(DestinationMappings.OpenOrdersPage);
 
                 // Open orders are fetched before auto pays when both are stale; each call runs
                 // only for its own flag.
@@ -799,7 +799,7 @@ namespace IxreVio.Tims.ViewModels
             }
             else
             {
-                NavigateForward(DestinationMappings.OpenOrderList);
+                NavigateForward(DestinationMappings.OpenOrdersPage);
             }
         }
 
@@ -808,31 +808,31 @@ namespace IxreVio.Tims.ViewModels
         /// </summary>
         private async Task _RetrieveOrderHistory()
         {
-            if (DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.OrderHistory))
+            if (DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.RefreshTypeOrderHistory))
             {
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.OrderHistory] = true;
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeOrderHistory] = true;
                 
-                NavigateForward(DestinationMappings.OrderHistory);
+                NavigateForward(DestinationMappings.OrderHistoryPage);
                 await OrdersManager.RetrieveOrderHistory(mCustomerId).ConfigureAwait(false);
             }
             else
             {
-                NavigateForward(DestinationMappings.OrderHistory);
+                NavigateForward(DestinationMappings.OrderHistoryPage);
             }
         }
 
         private async Task _RetrieveTasks()
         {
-            if (DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.ToDos))
+            if (DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.RefreshTypeTasks))
             {
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.ToDos] = true;
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeTasks] = true;
 
-                NavigateForward(DestinationMappings.TaskList);
+                NavigateForward(DestinationMappings.TaskPage);
                 await AccountsManager.RetrieveTasks(CurrentCustomer.Instance).ConfigureAwait(false);
             }
             else
             {
-                NavigateForward(DestinationMappings.TaskList);
+                NavigateForward(DestinationMappings.TaskPage);
             }
         }
     }

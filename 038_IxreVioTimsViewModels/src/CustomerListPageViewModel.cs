@@ -43,12 +43,12 @@ namespace IxreVio.Tims.ViewModels
         {
             // FilterText must not be null here; terms shorter than the minimum for customer
             // searches are rejected before any server call.
-            if (FilterText.Length >= CoreConstants.AllowedSearchLength(SearchType.Customers))
+            if (FilterText.Length >= CoreConstants.AllowedSearchLength(SearchType.Customer))
             {
                 ListItems.Clear();
                 UserDialogs.ShowLoading("Searching customers...");
                 var result =
-                    await AccountsManager.SearchCustomers(string.Empty, FilterText, CustomerSearchType.Customers);
+                    await AccountsManager.SearchCustomers(string.Empty, FilterText, CustomerSearchType.Both);
 
                 // Loading is hidden before the authorization check, so it does not stay on screen
                 // when that check navigates away.
@@ -84,7 +84,7 @@ namespace IxreVio.Tims.ViewModels
             }
             else
             {
-                DialogManager.Show(DialogMessageBuilder.BuildSearchQueryTooShortMessage(SearchType.Customers));
+                DialogManager.Show(DialogMessageBuilder.BuildSearchQueryTooShortMessage(SearchType.Customer));
             }
         }
 

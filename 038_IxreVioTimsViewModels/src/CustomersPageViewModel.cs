@@ -81,14 +81,14 @@ namespace IxreVio.Tims.ViewModels
                                 CurrentCustomer.Instance = mSavedOrder.Customer;
                                 CurrentOrder.Instance    = mSavedOrder;
 
-                                NavigateForward(DestinationMappings.OrderEntryInformation, new OrderPageModel { IsEditMode = false });
+                                NavigateForward(DestinationMappings.OrderPage, new OrderPageModel { IsEditMode = false });
                             },
                             DeclineAction = () =>
                             {
                                 SavedOrderExists = false;
                                 // Declining discards the pending order for good and hides the
                                 // prompt. The same saved order cannot be resumed afterwards.
-                                ApplicationDataAccess.Delete(ApplicationDataAccessKeyType.PendingOrder);
+                                ApplicationDataAccess.Delete(ApplicationDataAccessKeyType.Order);
                                 ActionLockCoordinator.UnlockAction(BuildActionUri(mSavedOrderCommand.Name));
                             },
                             NeutralAction = () => ActionLockCoordinator.UnlockAction(BuildActionUri(mSavedOrderCommand.Name)),
@@ -150,9 +150,9 @@ namespace IxreVio.Tims.ViewModels
                             Title = "Search/Filter Mode",
                             Prompts = new List<string>
                             {
-                                CustomerSearchType.BillTo.ToDescription(),
-                                CustomerSearchType.ShipTo.ToDescription(),
-                                CustomerSearchType.BillAndShipTo.ToDescription()
+                                CustomerSearchType.BillToName.ToDescription(),
+                                CustomerSearchType.ShipToName.ToDescription(),
+                                CustomerSearchType.Both.ToDescription()
                             },
                             SelectedAction = selectedAction =>
                             {
@@ -168,14 +168,14 @@ namespace IxreVio.Tims.ViewModels
 
                                     switch (ViewModelHelper.LocalSettings.CustomerSearchType)
                                     {
-                                        case CustomerSearchType.BillTo:
+                                        case CustomerSearchType.BillToName:
                                             mAddressType = AddressType.Billing;
                                             break;
-                                        case CustomerSearchType.ShipTo:
+                                        case CustomerSearchType.ShipToName:
                                             mAddressType = AddressType.Shipping;
                                             break;
-                                        case CustomerSearchType.BillAndShipTo:
-                                            mAddressType = AddressType.BillAndShip;
+                                        case CustomerSearchType.Both:
+                                            mAddressType = AddressType.Both;
                                             break;
                                     }
 
@@ -442,7 +442,7 @@ namespace IxreVio.Tims.ViewModels
         {
             // When both addresses can be mapped, the user chooses one. The lock is released first
             // with a delay because the sheet has no cancel handler that would release it.
-            if (customerViewModel.AddressToMapType == AddressToMapType.Both)
+            if (customerViewModel.AddressToMapType == AddressToMapType.Indeterminate)
             {
                 ActionLockCoordinator.UnlockActionWithDelay(BuildActionUri(nameof(ViewCustomerAddressMessage)));
 
@@ -517,7 +517,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 AccountsManager.HandleCustomerForNavigation(SelectedViewModel.Customer);
 
-                NavigateForward(DestinationMappings.DetailedCustomerInformation, true);
+                NavigateForward(DestinationMappings.CustomerDetailPage, true);
 
                 // Cleared after navigation so the same row can be tapped again on return.
                 SelectedViewModel.IsSelected = false;

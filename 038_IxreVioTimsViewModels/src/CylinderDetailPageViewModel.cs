@@ -18,7 +18,7 @@ namespace IxreVio.Tims.ViewModels
         {
             get
             {
-                return CurrentCustomer.Instance.CylinderTrackingMethod == CylinderTrackingMethod.AuthorizationControlMethod;
+                return CurrentCustomer.Instance.CylinderTrackingMethod == CylinderTrackingMethod.AdvancedCylinderTracking;
             }
         }
         public override string SearchBarPlaceholderText { get { return "Filter details"; } }

@@ -36,10 +36,10 @@ namespace IxreVio.Tims.ViewModels
         {
             get
             {
-                return CurrentCustomer.Instance.CylinderTrackingMethod == CylinderTrackingMethod.AuthorizationControlMethod;
+                return CurrentCustomer.Instance.CylinderTrackingMethod == CylinderTrackingMethod.AdvancedCylinderTracking;
             }
         }
-        public override string RefreshText { get { return DataFormatter.FormatRefreshText(IsRefreshing, CurrentCustomer.Instance.LastRefreshDates[RefreshType.CylinderStatus]); } }
+        public override string RefreshText { get { return DataFormatter.FormatRefreshText(IsRefreshing, CurrentCustomer.Instance.LastRefreshDates[RefreshType.RefreshTypeCylinderBalanceSummaries]); } }
         public override string SearchBarPlaceholderText { get { return "Filter items"; } }
 
         #endregion
@@ -51,7 +51,7 @@ namespace IxreVio.Tims.ViewModels
             PageTitle = "Cylinder Group";
 
             ExecuteTapToRefresh = true;
-            CheckRefreshingProperty = () => CurrentCustomer.Instance.RefreshTypes[RefreshType.CylinderStatus];
+            CheckRefreshingProperty = () => CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeCylinderBalanceSummaries];
 
             mCylinderBalanceSummary = cylinderBalanceSummary;
 
@@ -94,9 +94,9 @@ namespace IxreVio.Tims.ViewModels
         {
             // The shared refresh flag keeps a second retrieval from starting while one is in
             // progress; it is set before the await so overlapping calls see it.
-            if (!CurrentCustomer.Instance.RefreshTypes[RefreshType.CylinderStatus])
+            if (!CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeCylinderBalanceSummaries])
             {
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.CylinderStatus] = true;
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeCylinderBalanceSummaries] = true;
                 await AccountsManager.RetrieveCylinderSummaries(CurrentCustomer.Instance.CustomerId).ConfigureAwait(false);
             }
         }
@@ -147,7 +147,7 @@ namespace IxreVio.Tims.ViewModels
             // only one detail page.
             if (!IsRefreshing && ActionLockCoordinator.CanActionExecute(BuildActionUri(), true))
             {
-                NavigateForward(DestinationMappings.CylinderDetail, SelectedViewModel.CylinderCurrent);
+                NavigateForward(DestinationMappings.CylinderDetailPage, SelectedViewModel.CylinderCurrent);
                 // Selection is cleared after navigating so the same row can be tapped again on
                 // return.
                 SelectedViewModel.IsSelected = false;

@@ -50,7 +50,7 @@ namespace IxreVio.Tims.ViewModels
                     /* This transition should prevent the user from returning to this VM,
                      * since we do not want the user to have access to historical cylinder
                      * data in DOT493 mode. */
-                    NavigateForwardRemoveFromStack(DestinationMappings.CylinderInspectionPage, SelectedViewModel.Cylinder);
+                    NavigateForwardRemoveFromStack(DestinationMappings.CylinderInquiryPage, SelectedViewModel.Cylinder);
                 }
                 else
                 {

@@ -9,7 +9,6 @@ namespace IxreVio.Tims.ViewModels
     using IxreVio.MobileCore.Core;
     using IxreVio.MobileCore.Core.Validation.Cylinder;
     using IxreVio.MobileCore.IocService;
-    using IxreVio.MobileCore.Messaging.Models;
     using IxreVio.MobileCore.Models;
     using IxreVio.MobileCore.Models.Enums;
     using IxreVio.MobileCore.Models.Extensions;
@@ -154,7 +153,7 @@ namespace IxreVio.Tims.ViewModels
                         // Volume is validated only when it can be edited.
                         bool isVolumeValid = !CanEditVolume ||
                                              (CanEditVolume &&
-                                              CylinderValidationEngine.ValidateVolume(mVolume) == null);
+                                              MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.ValidateVolume(mVolume) == null);
 
                         // A lot number is required only when editable. A value made only of
                         // whitespace trims to empty and fails.
@@ -300,7 +299,7 @@ namespace IxreVio.Tims.ViewModels
                                                                  Supplier = mSavedViewModel.Supplier,
                                                                  Part = mSavedViewModel.Part
                                                              };
-                        NavigateForward(DestinationMappings.GeneralScanning, scanningModel);
+                        NavigateForward(DestinationMappings.GeneralScanningPage, scanningModel);
                     },
                     "DefaultTimsRelayCommandName"));
             }
@@ -531,15 +530,15 @@ namespace IxreVio.Tims.ViewModels
                 // The status is the opposite of the direction: a returned cylinder is set Full and
                 // a shipped one Empty.
                 mSavedViewModel.Cylinder.CylinderStatus = mSavedViewModel.ShipOrReturn == ShipOrReturn.Return
-                                                              ? CylinderStatusType.Full
-                                                              : CylinderStatusType.Empty;
+                                                              ? CylinderStatusType.FilledInventory
+                                                              : CylinderStatusType.EmptyInventory;
 
                 item.TranslateInventoryItemToCylinder(mSavedViewModel.Cylinder);
 
                 mSavedViewModel.Cylinder.OverrideItem = mSavedViewModel.Cylinder.TaggedType == TaggedType.Overridden ||
                                                         mSavedViewModel.Cylinder.TaggedType == TaggedType.PartialOverride;
 
-                if (mSavedViewModel.StateType == StagedCylinderScanStateType.Default)
+                if (mSavedViewModel.StateType == StagedCylinderScanStateType.NotFound)
                 {
                     mSavedViewModel.Cylinder.Barcode = mSavedViewModel.Barcode;
                 }
@@ -649,7 +648,7 @@ namespace IxreVio.Tims.ViewModels
                        ShipOrReturnItem = stagedCylinderScanViewModel.ShipOrReturn,
                        OverrideItem = stagedCylinderScanViewModel.Cylinder.OverrideItem,
 
-                       StateType = stagedCylinderScanViewModel.Scan.TagIdAddedOutsideOfApp ? ObjectStateType.New : ObjectStateType.Unchanged,
+                       StateType = stagedCylinderScanViewModel.Scan.TagIdAddedOutsideOfApp ? ObjectStateType.New : ObjectStateType.Existing,
                        TaggedType = stagedCylinderScanViewModel.Cylinder.TaggedType
                    };
                    
@@ -947,6 +946,30 @@ namespace IxreVio.Tims.ViewModels
             return
                 ((shipOrReturn == ShipOrReturn.Ship) && StaticConfiguration.Cylinder.DoRequireTagForShips) ||
                 ((shipOrReturn == ShipOrReturn.Return) && StaticConfiguration.Cylinder.DoRequireTagForReturns);
+        }
+
+        /// <summary>
+        /// Looks up the cylinder's item at the gas location only, keeping exact supplier and part
+        /// matches.
+        /// </summary>
+        protected override async Task<Result<List<InventoryItemBase>>> TimsExactInventorySearch(Cylinder matchingCylinder)
+        {
+            Result<List<Inventory>> result = await InventoryManager.SearchInventoryLocations(new Inventory
+            {
+                SearchText = matchingCylinder.Supplier + matchingCylinder.Part,
+                Locations = new List<InventoryLocation> { new InventoryLocation { Location = mGasLocation } },
+                RetrieveMatchingInventoryType = RetrieveMatchingInventoryType.SupplierPart
+            });
+
+            return new Result<List<InventoryItemBase>>
+            {
+                Success = result.Success,
+                ErrorCode = result.ErrorCode,
+                Message = result.Message,
+                ValidationFailureType = result.ValidationFailureType,
+                Value = result.Value?.Where(item => item.Supplier.Matches(matchingCylinder.Supplier) && item.Part.Matches(matchingCylinder.Part))
+                    .Select(ModelTranslator.TranslateInventoryItemToInventoryItemBase).ToList()
+            };
         }
     }
 }

@@ -109,8 +109,8 @@ namespace IxreVio.Tims.ViewModels
             var passed = true;
 
             if (modeType == ApplicationSubModeType.CheckIn &&
-                cylinderOwnershipType != CylinderOwnershipTypes.SupplierOwned &&
-                cylinderOwnershipType != CylinderOwnershipTypes.Rental)
+                cylinderOwnershipType != CylinderOwnershipTypes.VendorOwned &&
+                cylinderOwnershipType != CylinderOwnershipTypes.DistributorOwned)
             {
                 passed = false;
             }
@@ -126,6 +126,20 @@ namespace IxreVio.Tims.ViewModels
             // The message uses the mode's description in lower case, not the ownership, e.g.
             // "...other than check in not allowed" if the description is "Check In".
             return new Tuple<bool, string>(passed, passed ? string.Empty : "Cylinder with ownership other than " + modeType.ToDescription().ToLower() + " not allowed");
+        }
+
+        /// <summary>
+        /// A workflow state passes only when its state code is one of the configured cylinder
+        /// workflow states.
+        /// </summary>
+        public static Tuple<bool, string> ValidateWorkFlowState(MobileCore.Models.CylinderWorkflowState workflowState)
+        {
+            if (workflowState == null || !StaticConfiguration.Cylinder.CylinderWorkflowStates.Any(state => state.State.StringsNullTrimMatchIgnoreCase(workflowState.State)))
+            {
+                return new Tuple<bool, string>(false, $"Work flow state {workflowState?.State.NullTrim()} is not on file");
+            }
+
+            return new Tuple<bool, string>(true, string.Empty);
         }
 
         /// <summary>

@@ -101,9 +101,9 @@ namespace IxreVio.Tims.ViewModels
             }
         }
 
-        public bool IsCylinderAtCustomerSite => Cylinder.CylinderStatus == CylinderStatusType.CustomerInventory;
+        public bool IsCylinderAtCustomerSite => Cylinder.CylinderStatus == CylinderStatusType.CustomerSite;
 
-        public bool IsCylinderAtVendorSite => Cylinder.CylinderStatus == CylinderStatusType.VendorInventory;
+        public bool IsCylinderAtVendorSite => Cylinder.CylinderStatus == CylinderStatusType.AtVendor;
 
         public bool IsExchange
         {
@@ -277,18 +277,18 @@ namespace IxreVio.Tims.ViewModels
                 {
                     // Dot ownership is displayed as "Exchange"; any type not listed here gives an
                     // empty string.
-                    case CylinderOwnershipTypes.Dot:
+                    case CylinderOwnershipTypes.ExchangeOwned:
                         ownership = "Exchange";
                         break;
-                    case CylinderOwnershipTypes.Distributor:
+                    case CylinderOwnershipTypes.DistributorOwned:
                         ownership = "Distributor";
                         break;
-                    case CylinderOwnershipTypes.WarehouseCustomer:
+                    case CylinderOwnershipTypes.CustomerOwned:
                         // Multi-line text: the type, then the owning code, then the owner name,
                         // each on its own line.
                         ownership = "Customer" + Environment.NewLine + Cylinder.OwningCustomerCode.NullTrim() + Environment.NewLine + DataFormatter.FormatName(Cylinder.OwnerFirstName.NullTrim(), Cylinder.OwnerLastName.NullTrim());
                         break;
-                    case CylinderOwnershipTypes.WarehouseVendor:
+                    case CylinderOwnershipTypes.VendorOwned:
                         // A blank owning vendor number falls back to the cylinder's vendor number.
                         var vendorNumber = (String.IsNullOrWhiteSpace(Cylinder.OwningVendorNumber) == false) ? Cylinder.OwningVendorNumber.NullTrim() : Cylinder.VendorNumber.NullTrim();
 

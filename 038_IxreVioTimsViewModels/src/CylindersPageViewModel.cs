@@ -113,11 +113,11 @@ namespace IxreVio.Tims.ViewModels
                 // which receives the whole list.
                 if (retrieveCylinderResult.Value.Count == 1)
                 {
-                    NavigateForward(DestinationMappings.CylinderInspectionPage, retrieveCylinderResult.Value[0]);
+                    NavigateForward(DestinationMappings.CylinderInquiryPage, retrieveCylinderResult.Value[0]);
                 }
                 else
                 {
-                    NavigateForward(DestinationMappings.CylindersListPage, retrieveCylinderResult.Value);
+                    NavigateForward(DestinationMappings.CylinderListPage, retrieveCylinderResult.Value);
                 }
             }
             else
@@ -144,7 +144,7 @@ namespace IxreVio.Tims.ViewModels
             // the failure branch of the result handler.
             if (barcode.Length > CoreConstants.MAX_TAG_ID_LENGTH)
             {
-                var description = SearchMode == CylinderSearchModeType.Barcode ? "Tag ID" : "MFG Serial #";
+                var description = SearchMode == CylinderSearchModeType.TagId ? "Tag ID" : "MFG Serial #";
                 DialogManager.Show(new DialogMessage
                 {
                     Title = description,
@@ -164,9 +164,9 @@ namespace IxreVio.Tims.ViewModels
                 var retrieveCylinderResult = await InventoryManager.RetrieveCylinder(
                     new Cylinder
                     {
-                        Barcode = SearchMode == CylinderSearchModeType.Barcode ? scannedBarcode : null,
+                        Barcode = SearchMode == CylinderSearchModeType.TagId ? scannedBarcode : null,
                         ManufacturerSerialNumber =
-                            SearchMode == CylinderSearchModeType.Manufacturer ? scannedBarcode : null,
+                            SearchMode == CylinderSearchModeType.MfgSerialNumber ? scannedBarcode : null,
                         DoIncludeHistory = true // Load cyl data for caching
                     }
                 );

@@ -208,13 +208,13 @@ namespace IxreVio.Tims.ViewModels
                                        // The list view receives the live static configuration
                                        // object, so edits made there change it in place; Refresh
                                        // then saves that same object when the page comes back.
-                                       NavigateForward(DestinationMappings.HardgoodListView,
+                                       NavigateForward(DestinationMappings.RawDataPage,
                                            new Tuple<object, bool>(StaticConfiguration.Application,
                                                ViewModelHelper.LocalSettings.IsDeveloperMode));
                                    }
                                    else if (DataSetSelected.DataSetType == DataSetType.CylinderConfiguration)
                                    {
-                                       NavigateForward(DestinationMappings.HardgoodListView,
+                                       NavigateForward(DestinationMappings.RawDataPage,
                                            new Tuple<object, bool>(StaticConfiguration.Cylinder,
                                                ViewModelHelper.LocalSettings.IsDeveloperMode));
                                    }
@@ -227,7 +227,7 @@ namespace IxreVio.Tims.ViewModels
                                        // result from SelectAll becomes an empty list so the list
                                        // view always gets a collection.
                                        NavigateForward(
-                                           DestinationMappings.HardgoodListView,
+                                           DestinationMappings.RawDataPage,
                                            DataSetSelected.DataSetType == DataSetType.Locations
                                                ? (object) (LocationDataAccess.SelectAll() ?? new List<Location>())
                                                : (TruckDataAccess.SelectAll() ?? new List<Truck>()));
@@ -489,7 +489,7 @@ namespace IxreVio.Tims.ViewModels
 
             // A retrieved configuration shows only its state; any other state is shown lower-cased
             // with the last retrieval error appended, which may be empty.
-            if (StaticConfiguration.Application.ConfigurationState == ConfigurationState.Retrieved)
+            if (StaticConfiguration.Application.ConfigurationState == ConfigurationState.SuccessfullyDownloaded)
                 appConfig.State = StaticConfiguration.Application.ConfigurationState.ToDescription();
             else
                 appConfig.State =
@@ -504,7 +504,7 @@ namespace IxreVio.Tims.ViewModels
         {
             DataSetViewModel appConfig = DataSets.First(@set => @set.DataSetType == DataSetType.CylinderConfiguration);
 
-            if (StaticConfiguration.Cylinder.ConfigurationState == ConfigurationState.Retrieved)
+            if (StaticConfiguration.Cylinder.ConfigurationState == ConfigurationState.SuccessfullyDownloaded)
                 appConfig.State = StaticConfiguration.Cylinder.ConfigurationState.ToDescription();
             else
                 appConfig.State =
@@ -521,8 +521,8 @@ namespace IxreVio.Tims.ViewModels
             // The loaded configuration is dereferenced without a null check, so a Locations record
             // is expected to exist in application data. The location count is shown only once the
             // state is Retrieved.
-            var loaded = ApplicationDataAccess.Select<LocationsConfiguration>(ApplicationDataAccessKeyType.Locations);
-            if (loaded.ConfigurationState == ConfigurationState.Retrieved)
+            var loaded = ApplicationDataAccess.Select<LocationsConfiguration>(ApplicationDataAccessKeyType.LocationsConfiguration);
+            if (loaded.ConfigurationState == ConfigurationState.SuccessfullyDownloaded)
                 locationList.State =
                     $"{LocationDataAccess.SelectAll().Count} locations {loaded.ConfigurationState.ToDescription().ToLower()}";
             else
@@ -576,8 +576,8 @@ namespace IxreVio.Tims.ViewModels
             DataSetViewModel booleans = DataSets.First(@set => @set.DataSetType == DataSetType.Trucks);
             // The loaded configuration must exist, as with locations; the truck count is shown
             // only once the state is Retrieved.
-            var loaded = ApplicationDataAccess.Select<TrucksConfiguration>(ApplicationDataAccessKeyType.Trucks);
-            if (loaded.ConfigurationState == ConfigurationState.Retrieved)
+            var loaded = ApplicationDataAccess.Select<TrucksConfiguration>(ApplicationDataAccessKeyType.TrucksConfiguration);
+            if (loaded.ConfigurationState == ConfigurationState.SuccessfullyDownloaded)
                 booleans.State =
                     $"{TruckDataAccess.SelectAll().Count} trucks {loaded.ConfigurationState.ToDescription().ToLower()}";
             else

@@ -32,7 +32,7 @@ namespace IxreVio.Tims.ViewModels
                 ? bool.FalseString
                 : (eisField.FieldType == EisFieldType.Date && eisField.FieldDefault == null
                     ? System.DateTime.Now.ToString()
-                    : ((eisField.FieldType == EisFieldType.SelectionBox) && (eisField.FieldDefault != null)
+                    : ((eisField.FieldType == EisFieldType.SingleSelectionBox) && (eisField.FieldDefault != null)
                         ? _GetDefaultSingleSelectionBoxValue(eisField)
                         : eisField.FieldDefault));
 
@@ -121,7 +121,7 @@ namespace IxreVio.Tims.ViewModels
             get
             {
                 IEnumerable<EisFieldConstraintValueListItem> listItems = Enumerable.Empty<EisFieldConstraintValueListItem>();
-                if (FieldType == EisFieldType.SelectionBox && FieldDefinition.SelectionItems != null
+                if (FieldType == EisFieldType.SingleSelectionBox && FieldDefinition.SelectionItems != null
                     && FieldDefinition.SelectionItems.Any())
                 {
                     // Hidden items are left out, and the rest are sorted by Rank. This order can

@@ -10,9 +10,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using IxreVio.MobileCore;
-using IxreVio.MobileCore.Messenger.Messages;
 using IxreVio.MobileCore.Models.Extensions;
-using IxreVio.MobileCore.Utilities;
 
 namespace IxreVio.Tims.ViewModels
 {
@@ -134,7 +132,7 @@ namespace IxreVio.Tims.ViewModels
         {
             get
             {
-                return ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.TaggedFillMenu;
+                return ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.FillCylindersTagged;
             }
         }
 
@@ -147,7 +145,7 @@ namespace IxreVio.Tims.ViewModels
             get
             {
                 return ViewModelHelper.LocalSettings.ApplicationSubModeType ==
-                       ApplicationSubModeType.UntaggedFillMenu;
+                       ApplicationSubModeType.FillCylindersUntagged;
             }
         }
 
@@ -307,7 +305,7 @@ namespace IxreVio.Tims.ViewModels
                                         CylinderViewModel.Cylinder.CylinderVolume = decimal.Zero;
                                     }
 
-                                    NavigateForward(DestinationMappings.ScanCylinderToDetailPage, CylinderViewModel.Cylinder);
+                                    NavigateForward(DestinationMappings.TagScanningMasterPage, CylinderViewModel.Cylinder);
                                 }
                             }
                         }));
@@ -356,10 +354,10 @@ namespace IxreVio.Tims.ViewModels
 
             // The item error is set on start, so saving stays disabled until a valid item is
             // loaded.
-            HandleError(CylinderFieldType.Item, ErrorInfo.ToInvalidItem(SearchText, Location));
+            HandleError(CylinderFieldType.SupplierPart, ErrorInfo.ToInvalidItem(SearchText, Location));
 
             // Only workflow states with Full status are offered when filling.
-            ValidWorkflowStates = ValidWorkflowStates.Where(state => state.StatusType == CylinderStatusType.Full).ToList();
+            ValidWorkflowStates = ValidWorkflowStates.Where(state => state.StatusType == CylinderStatusType.FilledInventory).ToList();
 
             CylinderWorkflowState defaultState = StaticConfiguration.Cylinder.DefaultRfFillState;
             if (defaultState != null)
@@ -426,7 +424,7 @@ namespace IxreVio.Tims.ViewModels
                 mItem = item;
 
                 // The base load rebuilds the valid states, so the Full filter is applied again.
-                ValidWorkflowStates = ValidWorkflowStates.Where(state => state.StatusType == CylinderStatusType.Full).ToList();
+                ValidWorkflowStates = ValidWorkflowStates.Where(state => state.StatusType == CylinderStatusType.FilledInventory).ToList();
                 // A state counts as valid only when both its code and its description match.
                 bool anyValidState = currentState != null && ValidWorkflowStates.Any(state => state.State.Matches(currentState.State) &&
                                                                                               state.Description.Matches(currentState.Description));
@@ -493,7 +491,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 // returns me to the same place
                 SearchText = DataFormatter.FormatSupplierPart(item.Supplier, item.Part);
-                HandleError(CylinderFieldType.Item, null);
+                HandleError(CylinderFieldType.SupplierPart, null);
             }
         }
 
@@ -647,7 +645,7 @@ namespace IxreVio.Tims.ViewModels
                                                                                         Volume              = CylinderViewModel.CylinderVolume
                                                                                     }
                                                                                 },
-                                                                                InventoryAuditTransactionType.CylinderFill);
+                                                                                InventoryAuditTransactionType.TePFill);
                 UserDialogs.HideLoading();
                 if (replenishResult.Success)
                 {

@@ -1,8 +1,6 @@
 using IxreVio.MobileCore.Core;
-using IxreVio.MobileCore.Interfaces.Messaging;
 using IxreVio.MobileCore.Interfaces.Settings;
 using IxreVio.MobileCore.Interfaces.Sound;
-using IxreVio.MobileCore.Interfaces.Utilities;
 using IxreVio.MobileCore.IocService;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Models.BarcodeScanner;
@@ -69,7 +67,7 @@ namespace IxreVio.Tims.ViewModels
         }
 
         public bool CanSavePopupExecute =>
-            CylinderValidationEngine.ValidateVolume(mVolume) == null;
+            MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.ValidateVolume(mVolume) == null;
 
         public string FillCount =>
             $"Filled: {mFillCount}";
@@ -162,7 +160,7 @@ namespace IxreVio.Tims.ViewModels
                 return mSearchCommand ?? (mSearchCommand = new TimsRelayCommand<object>(
                     barcode =>
                     {
-                        if (!ActionLockCoordinator.CanActionExecute(BuildActionUri(mSearchCommand.Name), checkInitializingState: false))
+                        if (!ActionLockCoordinator.CanActionExecute(BuildActionUri(mSearchCommand.Name), false))
                             return;
 
                         // A hardware scan supplies a barcode; a typed search leaves it null and
@@ -200,7 +198,7 @@ namespace IxreVio.Tims.ViewModels
                         });
 
                         var validationResult = mSearchMode == CylinderSearchModeType.TagId ?
-                                                CylinderValidationEngine.ValidateTagIdToSearch(localTagId, StaticConfiguration.Cylinder.TagFormatType) :
+                                                MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.ValidateTagIdToSearch(localTagId, StaticConfiguration.Cylinder.TagFormatType) :
                                                 CylinderStagingValidator.IsMfgSerialNumberValidLength(localTagId);
 
                         if (validationResult == null)
@@ -287,7 +285,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 // Input that breaks the length rule is rejected, and the old value is raised again
                 // so the entry reverts on screen.
-                if (CylinderValidationEngine.ValidateVolumeLength(value, mCylinder.DecimalsInVolume) == null)
+                if (MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.ValidateVolumeLength(value, mCylinder.DecimalsInVolume) == null)
                 {
                     Set(ref mVolume, value);
                 }
@@ -337,7 +335,7 @@ namespace IxreVio.Tims.ViewModels
 
                         var result = await CylinderManager.ReplenishQuantities(
                                                     new List<ReplenishQuantity> { mReplenishCylinderQuantitiesRequest },
-                                                    InventoryAuditTransactionType.Filling);
+                                                    InventoryAuditTransactionType.TePFill);
 
                         UserDialogs.HideLoading();
 
@@ -450,7 +448,7 @@ namespace IxreVio.Tims.ViewModels
                 {
                     viewModel.ErrorType = isMfgSearch
                         ? FillCylinderScanErrorType.MultipleCylinders
-                        : FillCylinderScanErrorType.MultipleManufacturers;
+                        : FillCylinderScanErrorType.MultipleCylinders;
 
                   viewModel.State = FillCylinderScanState.Error;
                   await Sound.PlaySoundAsync("AnnoyingAlarmClock.mp3");
@@ -612,7 +610,7 @@ namespace IxreVio.Tims.ViewModels
                                AcceptAction = async () =>
                                               {
                                                   mSavedViewModel = fillCylinderScanViewModel;
-                                                  NavigateForward(DestinationMappings.CylinderScan, fillCylinderScanViewModel.Cylinders.ToList());
+                                                  NavigateForward(DestinationMappings.CylinderListPage, fillCylinderScanViewModel.Cylinders.ToList());
                                               }
 
                            });
@@ -666,7 +664,7 @@ namespace IxreVio.Tims.ViewModels
                                                         {
                                                             // Marked empty so the cylinder passes validation
                                                             // again and is filled.
-                                                            fillCylinderScanViewModel.Cylinder.CylinderStatus = CylinderStatusType.Empty;
+                                                            fillCylinderScanViewModel.Cylinder.CylinderStatus = CylinderStatusType.EmptyInventory;
                                                             await fillCylinderAction();
                                                         }
                                     });
@@ -703,7 +701,7 @@ namespace IxreVio.Tims.ViewModels
                                         NeutralAction = () => discardAction(),
                                         AcceptAction = async () =>
                                                         {
-                                                            fillCylinderScanViewModel.Cylinder.CylinderStatus = CylinderStatusType.Empty;
+                                                            fillCylinderScanViewModel.Cylinder.CylinderStatus = CylinderStatusType.EmptyInventory;
                                                             await fillCylinderAction();
                                                         }
                                     });
@@ -713,7 +711,7 @@ namespace IxreVio.Tims.ViewModels
 
                     if (ViewModelHelper.IsAuthorizedForAttachTags)
                     {
-                        var actionSheetItems = TextLibrary.GetAttachTagActionSheetItems(supportRfidAttach: false);
+                        var actionSheetItems = TextLibrary.GetAttachTagActionSheetItems(false);
 
                         DialogManager.Show(new DialogActionSheet
                                            {
@@ -736,7 +734,7 @@ namespace IxreVio.Tims.ViewModels
                                                                                    // Used by _LoadCylinder to find and replace this row
                                                                                    // when the new-cylinder page returns.
                                                                                    SavedViewModelId = fillCylinderScanViewModel.Id;
-                                                                                   NavigateForward(DestinationMappings.AddNewCylinder, fillCylinderScanViewModel.Cylinder);
+                                                                                   NavigateForward(DestinationMappings.AttachTagsDetailPage, fillCylinderScanViewModel.Cylinder);
 
                                                                                    break;
                                                                                case 3:
@@ -897,7 +895,7 @@ namespace IxreVio.Tims.ViewModels
                 mPopupOriginalVolume = Volume;
             }
 
-            ThreadCoordinator.BeginInvokeOnMainThread(() => TogglePopup(PopupType.CylinderProperties, showPopup));
+            ThreadCoordinator.BeginInvokeOnMainThread(() => TogglePopup(PopupType.CylinderVolume, showPopup));
         }
 
         private void _UpdateReplenishRequest(Cylinder cylinder)
@@ -970,7 +968,7 @@ namespace IxreVio.Tims.ViewModels
                 viewModel.ErrorType = FillCylinderScanErrorType.InvalidWorkflowStateTransition;
                 viewModel.State = FillCylinderScanState.Error;
             } 
-            else if (viewModel.Cylinder.CylinderStatus == CylinderStatusType.AtCustomerSite)
+            else if (viewModel.Cylinder.CylinderStatus == CylinderStatusType.CustomerSite)
             {
                 viewModel.ErrorType = FillCylinderScanErrorType.AtCustomerSite;
                 viewModel.State = FillCylinderScanState.Error;
@@ -987,7 +985,7 @@ namespace IxreVio.Tims.ViewModels
                 viewModel.ErrorType = FillCylinderScanErrorType.NeedsToBeRetested;
                 viewModel.State = FillCylinderScanState.Error;
             }
-            else if (viewModel.Cylinder.CylinderStatus == CylinderStatusType.Filled &&
+            else if (viewModel.Cylinder.CylinderStatus == CylinderStatusType.FilledInventory &&
                      viewModel.Cylinder.FillDate.HasValue &&
                      viewModel.Cylinder.FillDate.Value.Date == DateTime.Today.Date)
             {

@@ -1,7 +1,6 @@
 using IxreVio.MobileCore.ViewModels;
 using GalaSoft.MvvmLight.Command;
 using IxreVio.MobileCore.Core;
-using IxreVio.MobileCore.Models.Interfaces;
 using IxreVio.Tims.Models;
 using IxreVio.MobileCore.IocService;
 using IxreVio.Tims.Managers.Contracts;

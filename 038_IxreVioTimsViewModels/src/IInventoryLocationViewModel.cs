@@ -3,7 +3,6 @@ using IxreVio.MobileCore.Core;
 using GalaSoft.MvvmLight.Command;
 using IxreVio.Tims.Models;
 using IxreVio.Tims.Managers.Contracts;
-using IxreVio.MobileCore.Services;
 using IxreVio.MobileCore.IocService;
 using IxreVio.Tims.Managers;
 using IxreVio.MobileCore.ViewModels.Contracts;

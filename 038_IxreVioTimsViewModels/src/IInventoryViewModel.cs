@@ -4,7 +4,6 @@ using IxreVio.MobileCore.ViewModels;
 using GalaSoft.MvvmLight.Command;
 using IxreVio.Tims.Managers.Contracts;
 using IxreVio.MobileCore.IocService;
-using IxreVio.MobileCore.Services;
 using System.Collections.Generic;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.ViewModels.Contracts;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Threading.Tasks;
-using IxreVio.MobileCore.Managers;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Models.Enums;
 using IxreVio.MobileCore.ViewModels;
@@ -11,12 +10,9 @@ using IxreVio.Tims.Models;
 using GalaSoft.MvvmLight.Command;
 using IxreVio.MobileCore.Core;
 using IxreVio.MobileCore.IocService;
-using IxreVio.MobileCore.Services;
-using IxreVio.Tims.Core;
 using IxreVio.Tims.Managers.Contracts;
 using IxreVio.Tims.MobileService.Contracts;
 using IxreVio.MobileCore.ViewModels.Contracts;
-using IxreVio.Tims.Core.Factories;
 
 namespace IxreVio.Tims.ViewModels
 {

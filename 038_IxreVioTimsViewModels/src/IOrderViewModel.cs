@@ -1,15 +1,11 @@
 using IxreVio.MobileCore.ViewModels;
 using IxreVio.Tims.Models;
 using GalaSoft.MvvmLight.Command;
-using IxreVio.MobileCore.Services;
-using IxreVio.MobileCore.Managers;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.IocService;
 using IxreVio.Tims.Managers;
-using IxreVio.Tims.Core;
 using System.Collections.Generic;
 using IxreVio.MobileCore.ViewModels.Contracts;
-using IxreVio.Tims.Core.Factories;
 
 namespace IxreVio.Tims.ViewModels
 {

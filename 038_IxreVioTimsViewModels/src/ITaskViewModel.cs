@@ -1,10 +1,8 @@
 using System.Threading.Tasks;
 using IxreVio.MobileCore.ViewModels;
 using GalaSoft.MvvmLight.Command;
-using IxreVio.MobileCore.Services;
 using IxreVio.MobileCore.IocService;
 using IxreVio.Tims.Managers.Contracts;
-using IxreVio.MobileCore.Utilities;
 using Xamarin.Forms;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.ViewModels.Contracts;

@@ -1,8 +1,5 @@
-using IxreVio.MobileCore.Managers;
 using IxreVio.MobileCore.Models;
-using IxreVio.MobileCore.Models.Constants;
 using IxreVio.MobileCore.Models.Enums;
-using IxreVio.MobileCore.Utilities;
 using IxreVio.MobileCore.ViewModels;
 using IxreVio.Tims.Models;
 using GalaSoft.MvvmLight.Command;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using IxreVio.MobileCore.Managers;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Models.Enums;
-using IxreVio.MobileCore.Utilities;
 using IxreVio.MobileCore.ViewModels;
 using IxreVio.Tims.Models;
 using GalaSoft.MvvmLight.Command;

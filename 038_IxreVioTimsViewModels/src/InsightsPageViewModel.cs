@@ -3,7 +3,6 @@ using IxreVio.MobileCore.Interfaces.CrashTracker;
 using IxreVio.MobileCore.IocService;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Models.Extensions;
-using IxreVio.MobileCore.Services;
 using IxreVio.MobileCore.ViewModels;
 using System;
 using System.Linq.Expressions;

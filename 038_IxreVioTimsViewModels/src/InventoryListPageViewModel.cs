@@ -100,7 +100,7 @@ namespace IxreVio.Tims.ViewModels
 					foreach (var item in
 						from item in result.Value
 						let tagIdValid = !mRequireTagIdItems || item.Locations[0].IsTagIdRequired
-						let gasValid = item.ItemType == ItemType.Inventory
+						let gasValid = item.ItemType == ItemType.Gas
 						let qtyControlValid = !mRequireQuantityControlledItems || item.Locations[0].IsQuantityControlled
 						where tagIdValid && gasValid && qtyControlValid
 						select item)

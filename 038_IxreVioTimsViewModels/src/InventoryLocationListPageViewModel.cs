@@ -90,7 +90,7 @@ namespace IxreVio.Tims.ViewModels
 					inventoryLocation,
 					mItem.PriceFactor,
 					mItem.DecimalsInQuantity,
-					StaticConfiguration.Order.CanViewCost);
+					StaticConfiguration.Order.CanViewCost, false);
 				ListItems.Add(locationViewModel);
 			}
 

@@ -76,7 +76,7 @@ namespace IxreVio.Tims.ViewModels
 				// the final loading hide below run.
 				if (!TryHandleAuthorizationFailure(result.ErrorCode, NavigateForward))
 				{
-					if (result == false)
+					if (!result.Success)
 					{
 						UserDialogs.HideLoading();
 

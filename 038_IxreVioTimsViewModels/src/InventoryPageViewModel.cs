@@ -37,7 +37,7 @@ namespace IxreVio.Tims.ViewModels
                                        return;
                                    }
 
-                                   NavigateForward(DestinationMappings.InventoryScanPage);
+                                   NavigateForward(DestinationMappings.InventoryScanningPage);
                                }));
             }
         }
@@ -149,7 +149,7 @@ namespace IxreVio.Tims.ViewModels
                 // error dialog and no filter reset.
                 if (!TryHandleAuthorizationFailure(result.ErrorCode, NavigateForward))
                 {
-                    if (result)
+                    if (result.Success)
                     {
                         foreach (Inventory inventory in result.Value.OrderBy(item => item.Supplier).ThenBy(item => item.Part))
                         {

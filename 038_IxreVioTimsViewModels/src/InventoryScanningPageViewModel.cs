@@ -67,7 +67,7 @@ namespace IxreVio.Tims.ViewModels
                     }
                     // The current code is wrapped as a Location with an empty description. The
                     // chosen location comes back through Refresh.
-                    NavigateForward(DestinationMappings.LocationScanningPage, new Tuple<Location, Location>(mDefaultLocation, new Location { LocationCode = mLocation, Description = string.Empty }));
+                    NavigateForward(DestinationMappings.LocationListPage, new Tuple<Location, Location>(mDefaultLocation, new Location { LocationCode = mLocation, Description = string.Empty }));
                 }));
             }
         }
@@ -159,7 +159,7 @@ namespace IxreVio.Tims.ViewModels
                                             var existingLine = mOrder.TryGetOrderLine(inventoryItem.Supplier, inventoryItem.Part, inventoryItem.Locations[0].Location);
                                             if (existingLine != null)
                                             {
-                                                if (matchedViewModel.InventoryMatchType == InventoryMatchType.SerialNumber)
+                                                if (matchedViewModel.InventoryMatchType == InventoryMatchType.HardgoodSerialNumber)
                                                 {
                                                     if (existingLine.HardgoodSerialNumbers == null)
                                                     {
@@ -231,7 +231,7 @@ namespace IxreVio.Tims.ViewModels
                                             }
 
                                             bool inventoryItemIsTracked = false;
-                                            InventoryManager.UpdateQuantityControlled(ref inventoryItemIsTracked, inventoryItem, mOrder, CurrentCustomer.Instance.CylinderTrackingMethod);
+                                            InventoryManager.UpdateQuantityControlled(out inventoryItemIsTracked, inventoryItem, mOrder, CurrentCustomer.Instance.CylinderTrackingMethod);
 
                                             var orderLine = _TranslateItemToLine(inventoryItem);
 
@@ -304,7 +304,7 @@ namespace IxreVio.Tims.ViewModels
                 return mSearchCommand ?? (mSearchCommand = new TimsRelayCommand<object>(barcode =>
                   {
                       // No cooldown is applied, so rapid consecutive scans are all accepted.
-                      if (!ActionLockCoordinator.CanActionExecute(BuildActionUri(mSearchCommand.Name), hasCooldown: false))
+                      if (!ActionLockCoordinator.CanActionExecute(BuildActionUri(mSearchCommand.Name), false))
                       {
                           return;
                       }
@@ -326,7 +326,7 @@ namespace IxreVio.Tims.ViewModels
                           FilterText = string.Empty;
                           SendMessageOnUiThread(new FocusMessage
                           {
-                              FieldName = nameof(SearchBar)
+                              FieldName = TextLibrary.SearchBarField
                           });
                       }
 
@@ -442,7 +442,7 @@ namespace IxreVio.Tims.ViewModels
         {
             if (IsScanningForOrder)
             {
-                NavigateForwardRemoveFromStack(DestinationMappings.OrderDetailPage, mOrder);
+                NavigateForwardRemoveFromStack(DestinationMappings.OpenOrderDetailsPage, mOrder);
                 return;
             }
 
@@ -456,9 +456,9 @@ namespace IxreVio.Tims.ViewModels
             if (ActionLockCoordinator.CanActionExecute(BuildActionUri(DEFAULT_COMMAND_NAME)))
             {
                 // Tapping a network-error scan goes to login instead of offering to discard it.
-                if (SelectedViewModel.Type == BaseScanType.NetworkError)
+                if (SelectedViewModel.Type == (int)UnmatchedScanType.NoConnectivity)
                 {
-                    NavigateForward(DestinationMappings.LoginPage, LoginReasonType.Lookup);
+                    NavigateForward(DestinationMappings.LoginPage, LoginReasonType.NotAuthorized);
                 }
                 else
                 {
@@ -536,15 +536,15 @@ namespace IxreVio.Tims.ViewModels
 
             if (!result.Success || result.Value == null || result.Value.Count == 0)
             {
-                inventoryScan.Type = BaseScanType.UnMatched;
+                inventoryScan.Type = (int)UnmatchedScanType.NotFound;
 
-                if (result.ErrorCode == ErrorCode.NetworkIsNotAvailable)
+                if (result.ErrorCode == ErrorCode.NoConnectivity)
                 {
-                    inventoryScan.Type = BaseScanType.NetworkError;
+                    inventoryScan.Type = (int)UnmatchedScanType.NoConnectivity;
                 }
-                else if (result.ErrorCode == ErrorCode.CommunicationError)
+                else if (result.ErrorCode == ErrorCode.OtherConnectivityIssue)
                 {
-                    inventoryScan.Type = BaseScanType.CommunicationError;
+                    inventoryScan.Type = (int)UnmatchedScanType.Error;
                 }
 
                 _AddUpdateScanViewModel(inventoryScan);
@@ -585,11 +585,11 @@ namespace IxreVio.Tims.ViewModels
                 }
                 else
                 {
-                    inventoryScan.Type = BaseScanType.UnMatched;
+                    inventoryScan.Type = (int)UnmatchedScanType.NotFound;
 
-                    if (result.ErrorCode == ErrorCode.NetworkIsNotAvailable)
+                    if (result.ErrorCode == ErrorCode.NoConnectivity)
                     {
-                        inventoryScan.Type = BaseScanType.NetworkError;
+                        inventoryScan.Type = (int)UnmatchedScanType.NoConnectivity;
                     }
 
                     _AddUpdateScanViewModel(inventoryScan);
@@ -607,7 +607,7 @@ namespace IxreVio.Tims.ViewModels
         {
             UnMatchedScan newScan = new UnMatchedScan(barcode)
             {
-                Type = BaseScanType.Barcode
+                Type = (int)UnmatchedScanType.InProgress
             };
 
             UnMatchedScan scan = newScan;
@@ -623,7 +623,7 @@ namespace IxreVio.Tims.ViewModels
 
         private void _HandleItemExistsOnOrder(IInventoryScan inventoryScan, Inventory matchingInventoryItem)
         {
-            inventoryScan.Type = BaseScanType.ItemExistsOnOrder;
+            inventoryScan.Type = (int)UnmatchedScanType.ItemExistsOnOrder;
             // The match text reads as trimmed "supplier part" on the first line, then the
             // description on the second.
             inventoryScan.MatchType = matchingInventoryItem.Supplier.NullTrim() + " " + matchingInventoryItem.Part.NullTrim() + "\n" + UnmatchedScanType.ItemExistsOnOrder.ToDescription();

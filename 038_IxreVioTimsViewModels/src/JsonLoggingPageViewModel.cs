@@ -114,7 +114,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 var pageModel = new JsonLogViewModel(entity)
                 {
-                    InquireAction = data => { NavigateForward(DestinationMappings.JsonLoggingDetailPage, data); }
+                    InquireAction = data => { NavigateForward(DestinationMappings.RawDataPage, data); }
                 };
                 mJsonLogs.Add(pageModel);
             }
@@ -138,7 +138,7 @@ namespace IxreVio.Tims.ViewModels
                     {
                         InquireAction = data =>
                         {
-                            NavigateForward(DestinationMappings.JsonLoggingDetailPage, data);
+                            NavigateForward(DestinationMappings.RawDataPage, data);
                         }
                     };
                     mJsonLogs.Add(pageModel);

@@ -169,7 +169,7 @@ namespace IxreVio.Tims.ViewModels
         /// </summary>
         public override bool CanBackCommandExecute()
         {
-            return mLoginReasonType != LoginReasonType.InvalidToken;
+            return mLoginReasonType != LoginReasonType.NotAuthorized;
         }
 
         /// <summary>
@@ -182,7 +182,7 @@ namespace IxreVio.Tims.ViewModels
             LocalSettings.HardReset();
             TimsMobileServiceFactory.DestroyAdapter();
             AuthenticationAdapter.Reset();
-            NavigateForwardAndMakeRoot(DestinationMappings.RegisterPage);
+            NavigateForwardAndMakeRoot(DestinationMappings.RegistrationPage);
         }
 
         protected ILocalSettings LocalSettings => mLocalSettings.Value;
@@ -193,7 +193,7 @@ namespace IxreVio.Tims.ViewModels
 
         protected IConfigurationManager ConfigurationManager => mConfigurationManager.Value;
         protected IDeviceInfo DeviceInfo => mDeviceInfo.Value;
-        protected override bool IsStandardWorkflow => mLoginReasonType == LoginReasonType.StandardLogin;
+        protected override bool IsStandardWorkflow => mLoginReasonType == LoginReasonType.StandardWorkflow;
         /// <summary>
         /// Re-login for any reason other than a standard login returns to the previous page instead
         /// of resetting navigation.
@@ -227,7 +227,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 // The session version is recorded only after configuration succeeds.
                 LocalSettings.CurrentSessionAppVersion = DeviceInfo.AppVersion;
-                NavigateForwardAndMakeRoot(DestinationMappings.TrucksPage);
+                NavigateForwardAndMakeRoot(DestinationMappings.MasterDetailPage);
             }
             else
             {
@@ -253,7 +253,7 @@ namespace IxreVio.Tims.ViewModels
                 // On an invalid-token re-login, a username different from the stored one
                 // (case-insensitive, current culture) needs confirmation before a new session
                 // starts.
-                if (mLoginReasonType == LoginReasonType.InvalidToken && !string.Equals(LocalSettings.UserName, Username, StringComparison.CurrentCultureIgnoreCase))
+                if (mLoginReasonType == LoginReasonType.NotAuthorized && !string.Equals(LocalSettings.UserName, Username, StringComparison.CurrentCultureIgnoreCase))
                 {
                     DialogManager.Show(new DialogQuestion
                     {
@@ -267,7 +267,7 @@ namespace IxreVio.Tims.ViewModels
                             // configuration.
                             ResourceAccessManager.TruncateDatabase(false);
                             LocalSettings.SoftReset();
-                            mLoginReasonType = LoginReasonType.StandardLogin;
+                            mLoginReasonType = LoginReasonType.StandardWorkflow;
                             base.Login();
                         },
                         DeclineAction = UnlockLoginCommandAction

@@ -116,12 +116,12 @@ namespace IxreVio.Tims.ViewModels
         /// <summary>
         /// True if something other than the default (home) mode is active
         /// </summary>
-        public bool DisplayMenuOptions => AppMode != ApplicationModeType.Home;
+        public bool DisplayMenuOptions => AppMode != ApplicationModeType.Menu;
 
         /// <summary>
         /// True if the quick order search mode is active and something other than the default (home) mode is active
         /// </summary>
-        public bool DisplayQuickOrderSearch => AppMode == ApplicationModeType.QuickOrderShowRetrieve && DisplayMenuOptions;
+        public bool DisplayQuickOrderSearch => AppMode == ApplicationModeType.QuickOrder && DisplayMenuOptions;
 
         public TimsRelayCommand HomeCommand
         {
@@ -134,7 +134,7 @@ namespace IxreVio.Tims.ViewModels
                             // navigating to Home as the new root replaces this page.
                             if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mHomeCommand.Name)))
                             {
-                                NavigateForwardAndMakeRoot(DestinationMappings.Home);
+                                NavigateForwardAndMakeRoot(DestinationMappings.MasterDetailPage);
                             }
                         }));
             }

@@ -94,9 +94,9 @@ namespace IxreVio.Tims.ViewModels
                             IsAllGroupsMode = !IsAllGroupsMode;
                         }
 
-                        // Exactly one of these flags follows the group; Logistics is the group
+                        // Exactly one of these flags follows the group; None is the group
                         // treated as home.
-                        IsHomeMode = MobileModeType == ApplicationModeGroupType.Logistics;
+                        IsHomeMode = MobileModeType == ApplicationModeGroupType.None;
                         IsFavoritesMode = MobileModeType == ApplicationModeGroupType.Favorites;
                         IsSettingsMode = MobileModeType == ApplicationModeGroupType.Settings;
 
@@ -128,7 +128,7 @@ namespace IxreVio.Tims.ViewModels
 
                                 // The master-detail page becomes the new navigation root, so the
                                 // back button cannot return to the menu.
-                                NavigateForwardAndMakeRoot(DestinationMappings.MasterDetail, new MasterDetailPageModel
+                                NavigateForwardAndMakeRoot(DestinationMappings.MasterDetailPage, new MasterDetailPageModel
                                 {
                                     ApplicationModeType = changeModeModel.ApplicationModeType,
                                 });
@@ -169,7 +169,7 @@ namespace IxreVio.Tims.ViewModels
                         {
                             // The lock stays held after this forward navigation; it is not
                             // released in this handler.
-                            NavigateForward(DestinationMappings.Configuration, null);
+                            NavigateForward(DestinationMappings.DataSetsPage, null);
                         }
                     }));
             }
@@ -203,7 +203,7 @@ namespace IxreVio.Tims.ViewModels
                 {
                     if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mInsightsCommand.Name)))
                     {
-                        NavigateForward(DestinationMappings.Insights, null);
+                        NavigateForward(DestinationMappings.InsightsPage, null);
                     }
                 }));
             }
@@ -224,11 +224,11 @@ namespace IxreVio.Tims.ViewModels
             set
             {
                 ViewModelHelper.LocalSettings.IsDeveloperMode = value;
-                // Turning developer mode off deletes every stored user configuration record and
+                // Turning developer mode off deletes every stored JSON log record and
                 // restarts the tap count.
                 if (!value)
                 {
-                    ApplicationDataAccess.DeleteAllBySecondaryId(ApplicationDataAccessKeyType.UserConfig.ToString());
+                    ApplicationDataAccess.DeleteAllBySecondaryId(ApplicationDataAccessKeyType.JsonLog.ToString());
                     SettingsTapCount = 0;
                 }
 
@@ -273,7 +273,7 @@ namespace IxreVio.Tims.ViewModels
                 {
                     if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mLoggingCommand.Name)))
                     {
-                        NavigateForward(DestinationMappings.Logging, null);
+                        NavigateForward(DestinationMappings.JsonLoggingPage, null);
                     }
                 }));
             }
@@ -304,7 +304,7 @@ namespace IxreVio.Tims.ViewModels
                 {
                     if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mPermissionsCommand.Name)))
                     {
-                        NavigateForward(DestinationMappings.Permissions, null);
+                        NavigateForward(DestinationMappings.PermissionsPage, null);
                     }
                 }));
             }
@@ -418,7 +418,7 @@ namespace IxreVio.Tims.ViewModels
             ShowBackIcon = false;
 
             IsAllGroupsMode = true;
-            MobileModeType = ApplicationModeGroupType.Logistics;
+            MobileModeType = ApplicationModeGroupType.None;
 
             mApplicationModes = new List<ApplicationModeViewModel>();
 
@@ -440,7 +440,7 @@ namespace IxreVio.Tims.ViewModels
             // FinalizeListItems runs after ListItems is assigned, so it sees the authorised list.
             FinalizeListItems();
 
-            // The favourites preference overrides the Logistics/all-groups default set above.
+            // The favourites preference overrides the None/all-groups default set above.
             if (StaticConfiguration.UserConfiguration.UseFavoritesAsDefault)
             {
                 IsAllGroupsMode = false;
@@ -483,7 +483,7 @@ namespace IxreVio.Tims.ViewModels
                 {
                     ApplicationModeType = selectedMode.ApplicationModeType,
                     ApplicationSubModeType = MenuModels.ApplicationModes[selectedMode.ApplicationModeType].ApplicationSubModeTypes.HasData() ?
-                        MenuModels.ApplicationModes[selectedMode.ApplicationModeType].ApplicationSubModeTypes[0] : ApplicationSubModeType.Unknown
+                        MenuModels.ApplicationModes[selectedMode.ApplicationModeType].ApplicationSubModeTypes[0] : ApplicationSubModeType.None
                 });
 
                 // Clearing the selection lets the same item be tapped again.
@@ -505,7 +505,7 @@ namespace IxreVio.Tims.ViewModels
                 ResourceAccessManager.TruncateDatabase(false);
                 ViewModelHelper.LocalSettings.SoftReset();
                 LocationManager.Reset();
-                NavigateForwardAndMakeRoot(DestinationMappings.Login, LoginReasonType.Logoff);
+                NavigateForwardAndMakeRoot(DestinationMappings.LoginPage, LoginReasonType.StandardWorkflow);
             }, () => ActionLockCoordinator.UnlockAction(BuildActionUri(mLogoffCommand.Name))));
         }
 

@@ -174,7 +174,7 @@ namespace IxreVio.Tims.ViewModels
         protected override void ItemSelectedAction()
         {
             if (IsRefreshing ||
-                !ActionLockCoordinator.CanActionExecute(BuildActionUri(), ignoreActionLocks: true))
+                !ActionLockCoordinator.CanActionExecute(BuildActionUri(), false))
             {
                 return;
             }
@@ -188,12 +188,12 @@ namespace IxreVio.Tims.ViewModels
                 AccountsManager.HandleCustomerForNavigation(customer);
 
                 NavigateForward(SelectedViewModel.IsProspect
-                    ? DestinationMappings.ErrorProspectCantOrder
-                    : DestinationMappings.ExistingAccounts, false);
+                    ? DestinationMappings.ProspectDetailPage
+                    : DestinationMappings.CustomerDetailPage, false);
             }
             else
             {
-                NavigateForward(DestinationMappings.AddEditCustomerContact, SelectedViewModel.Contact);
+                NavigateForward(DestinationMappings.ContactEditPage, SelectedViewModel.Contact);
             }
 
             // Deselected so tapping the same row again fires selection.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using IxreVio.MobileCore.Contracts;
 using IxreVio.MobileCore.Core;
 using IxreVio.MobileCore.IocService;
 using IxreVio.MobileCore.Models;
@@ -160,8 +159,8 @@ namespace IxreVio.Tims.ViewModels
                 // Open tasks go to the editable details page; any other state goes to the closed
                 // details page.
                 NavigateForward(SelectedViewModel.Task.TaskStateType == TaskStateTypes.Open
-                                    ? DestinationMappings.TaskDetailsPageViewModel
-                                    : DestinationMappings.ClosedTaskDetailsPageViewModel,
+                                    ? DestinationMappings.TaskEditPage
+                                    : DestinationMappings.TaskInquiryPage,
                                 SelectedViewModel.Task);
                 // Selection is cleared so the same item can be tapped again after returning.
                 SelectedViewModel.IsSelected = false;

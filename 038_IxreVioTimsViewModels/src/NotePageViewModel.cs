@@ -25,7 +25,7 @@ namespace IxreVio.Tims.ViewModels
             // Lock down this action from executing until done
             if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mAddNoteCommand.Name)))
             {
-                NavigateForward(DestinationMappings.AddEditNoteView);
+                NavigateForward(DestinationMappings.NoteTemplatePage);
             }
         }));
 
@@ -60,7 +60,7 @@ namespace IxreVio.Tims.ViewModels
             }
         }));
 
-        public override string RefreshText => DataFormatter.FormatRefreshText(IsRefreshing, CurrentCustomer.Instance.LastRefreshDates[RefreshType.Notes]);
+        public override string RefreshText => DataFormatter.FormatRefreshText(IsRefreshing, CurrentCustomer.Instance.LastRefreshDates[RefreshType.RefreshTypeNotes]);
 
         public override string SearchBarPlaceholderText => "Filter notes";
 
@@ -68,7 +68,7 @@ namespace IxreVio.Tims.ViewModels
         {
             PageTitle = "Notes";
             ExecuteTapToRefresh = true;
-            CheckRefreshingProperty = () => CurrentCustomer.Instance.RefreshTypes[RefreshType.Notes];
+            CheckRefreshingProperty = () => CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeNotes];
             // An empty message has no Value, so the list is built from the notes already stored
             // for the current customer.
             _LoadRefreshedData(new NotesRefreshedMessage());
@@ -116,9 +116,9 @@ namespace IxreVio.Tims.ViewModels
         {
             // The flag prevents overlapping refreshes. The manager reports completion through
             // NotesRefreshedMessage, which LoadRefreshedData handles.
-            if (!CurrentCustomer.Instance.RefreshTypes[RefreshType.Notes])
+            if (!CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeNotes])
             {
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.Notes] = true;
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeNotes] = true;
 
                 // This will fire a message when done refreshing
                 await AccountsManager.RetrieveNotes(CurrentCustomer.Instance).ConfigureAwait(false);
@@ -174,7 +174,7 @@ namespace IxreVio.Tims.ViewModels
             // Also, lock down this action from executing until done
             if (!IsRefreshing && ActionLockCoordinator.CanActionExecute(BuildActionUri()))
             {
-                NavigateForward(DestinationMappings.NoteEntryView, SelectedViewModel.Note);
+                NavigateForward(DestinationMappings.NoteEntryPage, SelectedViewModel.Note);
             }
 
             SelectedViewModel.IsSelected = false;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using IxreVio.MobileCore.Core;
 using IxreVio.MobileCore.IocService;
-using IxreVio.MobileCore.Managers;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Models.Enums;
 using IxreVio.MobileCore.Models.Extensions;
@@ -106,12 +105,12 @@ namespace IxreVio.Tims.ViewModels
                        // uses the server's current state rather than the cached order. If the
                        // refresh fails, neither branch runs and only the action lock is released
                        // below.
-                       if (orderRefreshed && OrderViewModel.Order.HandheldStatus < HandheldOrderStatus.Locked)
+                       if (orderRefreshed && OrderViewModel.Order.HandheldStatus < HandheldOrderStatus.InProcess)
                        {
                            UserDialogs.ShowLoading($"Locking {OrderViewModel.Type.ToLower()}...");
                            var lockResult = await OrdersManager.UpdateOrderHeaderStatus(new OrderHandheldStatusUpdateRequest
                            {
-                               HandheldStatus = HandheldOrderStatus.LockedByHandheld,
+                               HandheldStatus = HandheldOrderStatus.InProcess,
                                OrderIds = new[] { OrderViewModel.OrderId }
                            });
                            UserDialogs.HideLoading();
@@ -137,7 +136,7 @@ namespace IxreVio.Tims.ViewModels
                                    // the new OrderViewModel and the saved copy both carry
                                    // LockedByHandheld. Rebuilding also drives
                                    // _SetCanDeliverEdit-dependent bindings from the locked state.
-                                   OrderViewModel.Order.HandheldStatus = HandheldOrderStatus.LockedByHandheld;
+                                   OrderViewModel.Order.HandheldStatus = HandheldOrderStatus.InProcess;
                                    OrderViewModel = new OrderViewModel(OrderViewModel.Order, true);
                                    RaisePropertyChanged(() => OrderViewModel);
                                    OrderDataAccess.Save(OrderViewModel.Order);
@@ -147,7 +146,7 @@ namespace IxreVio.Tims.ViewModels
                                }
                            }
                        }
-                       else if (orderRefreshed && OrderViewModel.Order.HandheldStatus >= HandheldOrderStatus.Locked)
+                       else if (orderRefreshed && OrderViewModel.Order.HandheldStatus >= HandheldOrderStatus.InProcess)
                        {
                            DialogManager.Show(new DialogMessage
                            {
@@ -195,11 +194,11 @@ namespace IxreVio.Tims.ViewModels
                         // Editing is allowed only while the refreshed status is below Locked. The
                         // action lock for Edit is not released on that path, only on the locked
                         // and failed paths.
-                        if (orderRefreshed && OrderViewModel.Order.HandheldStatus < HandheldOrderStatus.Locked)
+                        if (orderRefreshed && OrderViewModel.Order.HandheldStatus < HandheldOrderStatus.InProcess)
                         {
                             _EditOrder(false);
                         }
-                        else if (orderRefreshed && OrderViewModel.Order.HandheldStatus >= HandheldOrderStatus.Locked)
+                        else if (orderRefreshed && OrderViewModel.Order.HandheldStatus >= HandheldOrderStatus.InProcess)
                         {
                             ActionLockCoordinator.UnlockActionWithDelay(BuildActionUri(mEditOrderCommand.Name));
                             DialogManager.Show(new DialogMessage
@@ -332,7 +331,7 @@ namespace IxreVio.Tims.ViewModels
             var order = ModelCopier.Copy(OrderViewModel.Order);
 
             if (isDelivery)
-                order.MobileOrderMode = MobileOrderMode.Edit;
+                order.MobileOrderMode = MobileOrderMode.Delivery;
 
             foreach (var line in order.OrderLines)
             {
@@ -370,14 +369,14 @@ namespace IxreVio.Tims.ViewModels
                     // type. Each line is then passed through its line view model before being
                     // saved.
                     orderLine.OverrideQuantity = true;
-                    orderLine.BackorderType = BackorderType.Full;
+                    orderLine.BackorderType = BackorderType.BackorderAll;
 
                     var orderLineVM = OrderLineViewModelFactory.CreateOrderLineViewModel(orderLine);
                     CurrentOrder.SaveLineToOrder(orderLineVM.OrderLine);
                 });
             }
 
-            NavigateForward(DestinationMappings.OrderLineDetail, new OrderPageModel { IsEditMode = true });
+            NavigateForward(DestinationMappings.OrderPage, new OrderPageModel { IsEditMode = true });
 
             // Credit card transactions are fetched only when the order refers to one (non-zero)
             // but none are loaded. This happens after navigation has already been requested.
@@ -449,15 +448,15 @@ namespace IxreVio.Tims.ViewModels
                             OrderViewModel.OrderLines != null &&
                             OrderViewModel.OrderLines.All(line =>
                                                           line.ItemType == ItemType.FuelItem ||
-                                                          line.ItemType == ItemType.GeneralMerchItem ||
+                                                          line.ItemType == ItemType.Hardgood ||
                                                           line.ItemType == ItemType.Fee ||
                                                           line.ItemType == ItemType.FuelChargeOut ||
-                                                          line.ItemType == ItemType.Cylinder && !line.IsSerialTracked);
+                                                          line.ItemType == ItemType.Gas && !line.IsSerialTracked);
 
             CanDeliverOrder = CanEditOrder && !OrderViewModel.IsQuote;
             // Any status past Unlocked or a suspension stop disables both actions regardless of
             // the checks above.
-            if (OrderViewModel.Order.HandheldStatus > HandheldOrderStatus.Unlocked || disallowSaleDueToSuspendedCustomer)
+            if (OrderViewModel.Order.HandheldStatus > HandheldOrderStatus.Pending || disallowSaleDueToSuspendedCustomer)
             {
                 CanDeliverOrder = false;
                 CanEditOrder = false;

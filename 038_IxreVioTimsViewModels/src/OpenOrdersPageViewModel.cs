@@ -59,13 +59,13 @@ namespace IxreVio.Tims.ViewModels
         }
 
         public override string RefreshText => DataFormatter.FormatRefreshText(IsRefreshing,
-            CurrentCustomer.Instance.LastRefreshDates[RefreshType.TiaOpenOrders]);
+            CurrentCustomer.Instance.LastRefreshDates[RefreshType.RefreshTypeOrders]);
 
         public override string SearchBarPlaceholderText
         {
             get
             {
-                if (PageMode != OpenOrdersPageMode.OnlyOrders)
+                if (PageMode != OpenOrdersPageMode.AllOrders)
                 {
                     return "Filter quotes";
                 }
@@ -114,12 +114,12 @@ namespace IxreVio.Tims.ViewModels
 
             // Prospects only see quotes; every other customer starts in orders mode, which covers
             // transfers too.
-            mPageMode = QuoteModeOnly ? OpenOrdersPageMode.OnlyQuotes : OpenOrdersPageMode.OnlyOrders;
+            mPageMode = QuoteModeOnly ? OpenOrdersPageMode.OnlyQuotes : OpenOrdersPageMode.AllOrders;
             ExecuteTapToRefresh = true;
 
             // Ties the base's refreshing state to the customer-wide open orders flag, so a refresh
             // started elsewhere also shows here.
-            CheckRefreshingProperty = () => CurrentCustomer.Instance.RefreshTypes[RefreshType.TiaOpenOrders];
+            CheckRefreshingProperty = () => CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeOrders];
             InitializePageCache();
         }
 
@@ -138,9 +138,9 @@ namespace IxreVio.Tims.ViewModels
         {
             // The customer-wide flag stops a second refresh from starting while one is running; it
             // is set here before the old values are cleared.
-            if (!CurrentCustomer.Instance.RefreshTypes[RefreshType.TiaOpenOrders])
+            if (!CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeOrders])
             {
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.TiaOpenOrders] = true;
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeOrders] = true;
                 mAllPageOrders.Clear();
                 base.RefreshData();
             }
@@ -164,7 +164,7 @@ namespace IxreVio.Tims.ViewModels
 
         protected override OrderViewModel ConvertToListItem(Order value)
         {
-            return new OrderViewModel(value);
+            return new OrderViewModel(value, false);
         }
 
         protected override List<Order> FilterRefreshMessageValues(List<Order> refreshMessageValues)
@@ -265,7 +265,7 @@ namespace IxreVio.Tims.ViewModels
                 && !TryHandleFailure(result, "Order Refresh Failure"))
                 {
                     CurrentOrder.Instance = result.Value;
-                    NavigateForward(DestinationMappings.TiaOrderDetails, result.Value);
+                    NavigateForward(DestinationMappings.OpenOrderDetailsPage, result.Value);
                 }
                 else
                 {
@@ -276,7 +276,7 @@ namespace IxreVio.Tims.ViewModels
             else
             {
                 CurrentOrder.Instance = SelectedViewModel.Order;
-                NavigateForward(DestinationMappings.TiaOrderDetails, SelectedViewModel.Order);
+                NavigateForward(DestinationMappings.OpenOrderDetailsPage, SelectedViewModel.Order);
             }
 
             // Clears the selection so the same row can be tapped again after coming back.

@@ -152,7 +152,7 @@ namespace IxreVio.Tims.ViewModels
             PageTitle = "Edit Comment";
             RightNavBarImageSource = "TrashCanWhite.svg";
 
-            mCommentTypePickerValues = EnumExtensions.ToDescriptionStringList<OrderCommentType>(type => type.IsForTia());
+            mCommentTypePickerValues = MobileCore.Models.Extensions.EnumExtensions.ToDescriptionStringList<OrderCommentType>(type => type.IsForTia());
 
             mOrderComment = data.Item2;
             mComments = data.Item1;
@@ -165,7 +165,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 IsNewComment = true;
                 // A new comment is marked changed at once so it is taken as an edit once saved.
-                mOrderComment.OrderCommentState = OrderCommentState.HasChanged;
+                mOrderComment.OrderCommentState = OrderCommentState.New;
             }
 
             PageTitle = string.IsNullOrEmpty(mOrderComment.Comment) ? "Add Comment" : "Edit Comment";

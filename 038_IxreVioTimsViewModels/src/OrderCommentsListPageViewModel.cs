@@ -32,9 +32,9 @@ namespace IxreVio.Tims.ViewModels
                     }
 
                     //creating structure to hold comments and passing that to new page
-                    var listInformation = new Tuple<List<OrderComment>, OrderComment>(ListItems.Select(viewModel => viewModel.OrderComment).ToList(), new OrderComment() { OrderTieLine = mTieLine, CommentType = OrderCommentType.CommentAdded });
+                    var listInformation = new Tuple<List<OrderComment>, OrderComment>(ListItems.Select(viewModel => viewModel.OrderComment).ToList(), new OrderComment() { OrderTieLine = mTieLine, CommentType = OrderCommentType.General });
 
-                    NavigateForward(DestinationMappings.Default, listInformation);
+                    NavigateForward(DestinationMappings.OrderCommentEditPage, listInformation);
                 }));
             }
         }
@@ -168,7 +168,7 @@ namespace IxreVio.Tims.ViewModels
 
             var data = new Tuple<List<OrderComment>, OrderComment>(ListItems.Select(viewModel => viewModel.OrderComment).ToList(), SelectedViewModel.OrderComment);
 
-            NavigateForward(DestinationMappings.Default, data);
+            NavigateForward(DestinationMappings.OrderCommentEditPage, data);
 
             // Clearing the selection lets the same comment be opened again later.
             SelectedViewModel.IsSelected = false;

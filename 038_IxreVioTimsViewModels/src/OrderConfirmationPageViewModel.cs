@@ -161,7 +161,7 @@ namespace IxreVio.Tims.ViewModels
                 {
                     if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mChangeShipViaCommand.Name)))
                     {
-                        NavigateForward(DestinationMappings.ShipViaPage, new Tuple<ShipVia[], ShipVia>(mShipVias.ToArray(), SelectedShipVia));
+                        NavigateForward(DestinationMappings.ShipViaListPage, new Tuple<ShipVia[], ShipVia>(mShipVias.ToArray(), SelectedShipVia));
                     }
                 }));
             }
@@ -191,7 +191,7 @@ namespace IxreVio.Tims.ViewModels
                             }
                         }
 
-                        NavigateForward(DestinationMappings.AutoSelectOverridePage, autoSelectOverrides.ToList());
+                        NavigateForward(DestinationMappings.AutoSelectOverridesPage, autoSelectOverrides.ToList());
                     }
                 }));
 
@@ -208,7 +208,7 @@ namespace IxreVio.Tims.ViewModels
                     if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mChoosePrinterCommand.Name)))
                     {
                         NavigateForward(
-                            DestinationMappings.PrinterPage,
+                            DestinationMappings.PrinterListPage,
                             new PickingTicketPrinterInfo { Printers = ApplicationDataAccess.SelectTimsPrinters().ToArray(), SelectedPrinter = PrinterViewModel?.Printer });
                     }
                 }));
@@ -407,7 +407,7 @@ namespace IxreVio.Tims.ViewModels
                         if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mGetSignatureCommand.Name)))
                         {
                             var signatureAcknowledgement = new SignatureAcknowledgement();
-                            NavigateForward(Device.Idiom == TargetIdiom.Phone ? DestinationMappings.SignaturePagePortrait : DestinationMappings.SignaturePage, signatureAcknowledgement);
+                            NavigateForward(Device.Idiom == TargetIdiom.Phone ? DestinationMappings.SignaturePagePhone : DestinationMappings.SignaturePage, signatureAcknowledgement);
                         }
                     }
                 }));
@@ -424,7 +424,7 @@ namespace IxreVio.Tims.ViewModels
             get
             {
                 return CanSelectOrder &&
-                       mOrder.MobileOrderMode == MobileOrderMode.Handheld &&
+                       mOrder.MobileOrderMode == MobileOrderMode.Delivery &&
                        ((mOrder.OrderState == ObjectStateType.New && StaticConfiguration.Order.DoDefaultSelectFlagInFrontMode && !IsOrderSelected) ||
                         (mOrder.OrderState != ObjectStateType.New && StaticConfiguration.Order.DoDefaultSelectFlagInChangeMode && !IsOrderSelected));
             }
@@ -450,7 +450,7 @@ namespace IxreVio.Tims.ViewModels
             set
             {
                 Set(() => IsOrderSelected, ref mIsOrderSelected, value);
-                mOrder.OrderSelectionProcessingType = mIsOrderSelected ? OrderSelectionProcessingType.SelectOrder : OrderSelectionProcessingType.NoAction;
+                mOrder.OrderSelectionProcessingType = mIsOrderSelected ? OrderSelectionProcessingType.AttemptSelection : OrderSelectionProcessingType.DoNotSelect;
                 mOrder.UserInitials = mIsOrderSelected ? ViewModelHelper.LocalSettings.Initials : null;
                 _RaiseCanExecuteChanged();
             }
@@ -817,7 +817,7 @@ namespace IxreVio.Tims.ViewModels
         {
             get
             {
-                if (mOrder.MobileOrderMode == MobileOrderMode.Handheld || IsPrintReceiptDesired || IsSignatureSet)
+                if (mOrder.MobileOrderMode == MobileOrderMode.Delivery || IsPrintReceiptDesired || IsSignatureSet)
                 {
                     return "Enter full name";
                 }
@@ -871,9 +871,9 @@ namespace IxreVio.Tims.ViewModels
             // setup.
             mAllowCancel = mOrder.OrderState == ObjectStateType.New && mOrder.OrderLines.All(line => line.GasSerialNumbers == null || !line.GasSerialNumbers.Any());
 
-            IsPrintPickingTicketDesired = mOrder.MobileOrderMode != MobileOrderMode.Handheld && StaticConfiguration.Order.DefaultPickingTicket == OrderConfigurationDefaultTicket.Print;
+            IsPrintPickingTicketDesired = mOrder.MobileOrderMode != MobileOrderMode.Delivery && StaticConfiguration.Order.DefaultPickingTicket == OrderConfigurationDefaultTicket.Ticket;
             // Handheld orders default to printing a receipt instead of a picking ticket.
-            IsPrintReceiptDesired = mOrder.MobileOrderMode == MobileOrderMode.Handheld;
+            IsPrintReceiptDesired = mOrder.MobileOrderMode == MobileOrderMode.Delivery;
             // A placeholder printer with no name keeps Save disabled while a picking ticket is
             // wanted, until a real printer is chosen or a branch default is found.
             PrinterViewModel = new PrinterViewModel(new Printer());
@@ -993,13 +993,13 @@ namespace IxreVio.Tims.ViewModels
 
                     // _GetOrderBranch can return null, or a branch with no merchant.
                     // _InitializePaymentTypes only offers Credit Card when a merchant exists.
-                    if (_GetOrderBranch().Merchant.MerchantType == MerchantType.Hosted)
+                    if (_GetOrderBranch().Merchant.MerchantType == MerchantType.ElementPs)
                     {
-                        NavigateForward(DestinationMappings.HostedManualInfoPage, creditCardProcessingInformation);
+                        NavigateForward(DestinationMappings.CreditCardPage, creditCardProcessingInformation);
                     }
                     else
                     {
-                        NavigateForward(DestinationMappings.CardInfoPage, creditCardProcessingInformation);
+                        NavigateForward(DestinationMappings.CreditCardPage, creditCardProcessingInformation);
                     }
                 };
 
@@ -1056,7 +1056,7 @@ namespace IxreVio.Tims.ViewModels
                 new CancelOrderRequest
                 {
                     OrderId = mOrder.OrderId,
-                    SuppressEmails = mOrder.MobileOrderMode == MobileOrderMode.Handheld
+                    SuppressEmails = mOrder.MobileOrderMode == MobileOrderMode.Delivery
                 });
 
             UserDialogs.HideLoading();
@@ -1072,7 +1072,7 @@ namespace IxreVio.Tims.ViewModels
                         AcceptAction = _NavigateToMasterDetailPage
                     });
             }
-            else if (response.ErrorCode == ErrorCode.TokenNotValid)
+            else if (response.ErrorCode == ErrorCode.AuthorizationFailure)
             {
                 // On a token failure the cancel lock is not released here.
                 HandleAuthorizationFailure(NavigateForward);
@@ -1101,7 +1101,7 @@ namespace IxreVio.Tims.ViewModels
             // Non-handheld orders with no receipt and no signature skip the signature check.
             // Otherwise a signee name and signature are needed, but only if IsSignatureRequired is
             // set.
-            return ((mOrder.MobileOrderMode != MobileOrderMode.Handheld && !IsPrintReceiptDesired && !IsSignatureSet) || _IsSignatureSectionComplete()) &&
+            return ((mOrder.MobileOrderMode != MobileOrderMode.Delivery && !IsPrintReceiptDesired && !IsSignatureSet) || _IsSignatureSectionComplete()) &&
                    (!IsPrintPickingTicketDesired || PrinterViewModel.Printer.PrinterName != null) &&
                    (!IsEmailReceiptDesired || ReceiptEmailWarningImageOpacity == 0) &&
                    (!EmailOrderConfirmation || _IsInvalidConfirmationEmailWarningImageHidden()) &&
@@ -1150,7 +1150,7 @@ namespace IxreVio.Tims.ViewModels
             // has accepted the order, a restart must not reopen it for confirmation.
             Action deleteOrderCacheAndNavigateAction = () =>
             {
-                ApplicationDataAccess.Delete(ApplicationDataAccessKeyType.PendingOrder);
+                ApplicationDataAccess.Delete(ApplicationDataAccessKeyType.Order);
 
                 if (IsPrintReceiptDesired)
                 {
@@ -1187,7 +1187,7 @@ namespace IxreVio.Tims.ViewModels
             // was selected.
             if (CurrentOrder.Instance.HasDeletedLines && _CanSelectOrder(false))
             {
-                mOrder.OrderSelectionProcessingType = OrderSelectionProcessingType.SelectOrder;
+                mOrder.OrderSelectionProcessingType = OrderSelectionProcessingType.AttemptSelection;
                 mOrder.AutoSelectOverride = $"Order {DataFormatter.FormatOrderNumber(CurrentOrder.Instance.OrderNumber, CurrentOrder.Instance.SequenceNumber)} contains undelivered or deleted line(s)";
             }
 
@@ -1195,11 +1195,11 @@ namespace IxreVio.Tims.ViewModels
             // non-handheld order whose payment type, price type and reference number are
             // unchanged, that is not being selected, and that needs no override reason. In every
             // other case UpdateOrder is called before the cache is cleared.
-            if (mOrder.MobileOrderMode != MobileOrderMode.Handheld &&
+            if (mOrder.MobileOrderMode != MobileOrderMode.Delivery &&
                 mOrder.PaymentType == existingPaymentType &&
                 existingPriceType == mOrder.TicketPriceType &&
                 (!IsPaymentReferenceAvailable || mOrder.PaymentCheckNumber == existingPaymentCheckNumber) &&
-                mOrder.OrderSelectionProcessingType != OrderSelectionProcessingType.SelectOrder &&
+                mOrder.OrderSelectionProcessingType != OrderSelectionProcessingType.AttemptSelection &&
                 !IsAutoSelectOverrideReasonRequired)
             {
                 deleteOrderCacheAndNavigateAction();
@@ -1211,9 +1211,9 @@ namespace IxreVio.Tims.ViewModels
                     mOrder.AutoSelectOverride = AutoSelectOverrideViewModel?.AutoSelectOverride.Description ?? string.Empty;
                 }
 
-                if (mOrder.MobileOrderMode == MobileOrderMode.Handheld)
+                if (mOrder.MobileOrderMode == MobileOrderMode.Delivery)
                 {
-                    mOrder.HandheldStatus = HandheldOrderStatus.SentToBackOfficeSynced;
+                    mOrder.HandheldStatus = HandheldOrderStatus.Delivered;
                 }
 
                 UserDialogs.ShowLoading($"Confirming {OrderViewModel.Type.ToLower()}...");
@@ -1229,7 +1229,7 @@ namespace IxreVio.Tims.ViewModels
                     _HandleUpdatedOrder(updateResult.Value);
                     deleteOrderCacheAndNavigateAction();
                 }
-                else if (updateResult.ErrorCode == ErrorCode.TokenNotValid)
+                else if (updateResult.ErrorCode == ErrorCode.AuthorizationFailure)
                 {
                     HandleAuthorizationFailure(NavigateForward);
                 }
@@ -1327,7 +1327,7 @@ namespace IxreVio.Tims.ViewModels
                 Header = "Item",
             };
 
-            foreach (var orderLine in mOrder.OrderLines.GetDisplaySortedOrderLines())
+            foreach (var orderLine in MobileCore.Models.Extensions.OrderExtensions.GetDisplaySortedOrderLines(mOrder.OrderLines))
             {
                 var decimalsInQuantity = orderLine.DecimalsInQuantity;
                 orderLinePaymentDetailsGroup.OrderLinePaymentDetailsItems.Add(new OrderLinePaymentDetailsItem
@@ -1510,14 +1510,14 @@ namespace IxreVio.Tims.ViewModels
             mPaymentTypes = new List<string>();
             var hostedPaymentIsSupported = false;
 
-            if (!OrderViewModel.IsQuote && StaticConfiguration.Order.CreditCardSystem != CreditCardSystemType.Off)
+            if (!OrderViewModel.IsQuote && StaticConfiguration.Order.CreditCardSystem != CreditCardSystemType.None)
             {
                 var orderBranch = _GetOrderBranch();
 
                 hostedPaymentIsSupported = orderBranch?.Merchant != null &&
-                                           ((orderBranch.Merchant.MerchantType == MerchantType.Hosted
+                                           ((orderBranch.Merchant.MerchantType == MerchantType.ElementPs
                                              && (orderBranch.Merchant.IsDefaultUser || orderBranch.Merchant.UserId.StringsNullTrimMatchIgnoreCase(ViewModelHelper.LocalSettings.UserName))) ||
-                                            orderBranch.Merchant.MerchantType == MerchantType.Application);
+                                            orderBranch.Merchant.MerchantType == MerchantType.Verifone);
             }
 
             if (!CurrentCustomer.Instance.IsGenericCashCustomer())
@@ -1646,7 +1646,7 @@ namespace IxreVio.Tims.ViewModels
             // do-not-send.
             AllowEmailFax = ((mOrder.IsQuote && StaticConfiguration.Order.IsOrderConfirmationForQuotesActivated) || !mOrder.IsQuote) &&
                             !CurrentCustomer.Instance.ElectronicCustomerForm.DoNotSend &&
-                            mOrder.MobileOrderMode != MobileOrderMode.Handheld;
+                            mOrder.MobileOrderMode != MobileOrderMode.Delivery;
 
             _InitializeReceiptEmails();
             _InitializeConfirmationEmails();
@@ -1674,7 +1674,7 @@ namespace IxreVio.Tims.ViewModels
         /// </summary>
         private void _NavigateToMasterDetailPage()
         {
-            ApplicationDataAccess.Delete(ApplicationDataAccessKeyType.PendingOrder);
+            ApplicationDataAccess.Delete(ApplicationDataAccessKeyType.Order);
 
             ViewModelHelper.LocalSettings.IsNewOrderMode = false;
             NavigateForwardAndMakeRoot(DestinationMappings.MasterDetailPage, new MasterDetailPageModel { ApplicationModeType = ViewModelHelper.LocalSettings.ApplicationModeType });
@@ -1836,11 +1836,10 @@ namespace IxreVio.Tims.ViewModels
 
             switch (saveReceiptMarkupResult)
             {
-                // The Result is cast to bool to test success.
-                case Result result when (bool)result:
+                case Result result when result.Success:
                     _NavigateToMasterDetailPage();
                     break;
-                case Result result when result.ErrorCode == ErrorCode.TokenNotValid:
+                case Result result when result.ErrorCode == ErrorCode.AuthorizationFailure:
                     HandleAuthorizationFailure(NavigateForward);
                     break;
                 default:
@@ -1952,13 +1951,13 @@ namespace IxreVio.Tims.ViewModels
             var existingDeliveryCharge = mOrder.DeliveryCharge;
             mOrder.DeliveryCharge = deliveryCharge;
 
-            mOrder.OrderSelectionProcessingType = OrderSelectionProcessingType.None;
+            mOrder.OrderSelectionProcessingType = OrderSelectionProcessingType.DoNotProcessSelection;
             UserDialogs.ShowLoading("Updating delivery charge...");
             mOrder.IgnoreExistingTagIds = true;
             var updateDeliveryChargeResult = await OrdersManager.UpdateOrder(mOrder, true);
             // Restored from IsOrderSelected, matching the setter's mapping: SelectOrder when
             // selected, NoAction otherwise.
-            mOrder.OrderSelectionProcessingType = IsOrderSelected ? OrderSelectionProcessingType.SelectOrder : OrderSelectionProcessingType.NoAction;
+            mOrder.OrderSelectionProcessingType = IsOrderSelected ? OrderSelectionProcessingType.AttemptSelection : OrderSelectionProcessingType.DoNotSelect;
             UserDialogs.HideLoading();
 
             if (updateDeliveryChargeResult.Success)
@@ -1966,7 +1965,7 @@ namespace IxreVio.Tims.ViewModels
                 _HandleUpdatedOrder(updateDeliveryChargeResult.Value);
                 _UpdatePaymentAmounts();
             }
-            else if (updateDeliveryChargeResult.ErrorCode == ErrorCode.TokenNotValid)
+            else if (updateDeliveryChargeResult.ErrorCode == ErrorCode.AuthorizationFailure)
             {
                 // On failure the old charge is restored on the same order instance. The entry
                 // field is then refilled from OrderViewModel below.
@@ -2016,14 +2015,14 @@ namespace IxreVio.Tims.ViewModels
             var savedShipVia = mShipVias.First(via => via.Key.Matches(mOrder.ShipVia.Key));
             mOrder.DoResetDeliveryCharge = true;
             mOrder.ShipVia = ModelCopier.Copy(mSelectedShipVia);
-            mOrder.OrderSelectionProcessingType = OrderSelectionProcessingType.None;
+            mOrder.OrderSelectionProcessingType = OrderSelectionProcessingType.DoNotProcessSelection;
             UserDialogs.ShowLoading("Updating ship via...");
             var updateOrderResult = await OrdersManager.UpdateOrder(mOrder, true);
             UserDialogs.HideLoading();
             // Both flags are restored whatever the result, because mOrder stays the same object on
             // failure.
             mOrder.DoResetDeliveryCharge = false;
-            mOrder.OrderSelectionProcessingType = IsOrderSelected ? OrderSelectionProcessingType.SelectOrder : OrderSelectionProcessingType.NoAction;
+            mOrder.OrderSelectionProcessingType = IsOrderSelected ? OrderSelectionProcessingType.AttemptSelection : OrderSelectionProcessingType.DoNotSelect;
 
             // A successful result whose ship via key still equals the old one is treated as a
             // failure, and the change is rolled back.
@@ -2051,7 +2050,7 @@ namespace IxreVio.Tims.ViewModels
 
                 // For a token failure no dialog is shown here. This path does not call
                 // HandleAuthorizationFailure.
-                if (updateOrderResult.ErrorCode != ErrorCode.TokenNotValid)
+                if (updateOrderResult.ErrorCode != ErrorCode.AuthorizationFailure)
                 {
                     DialogManager.Show(
                         new DialogMessage

@@ -23,7 +23,7 @@ namespace IxreVio.Tims.ViewModels
 
             // The base class reads this shared flag to know whether an order history refresh is in
             // progress; RefreshData sets it.
-            CheckRefreshingProperty = () => CurrentCustomer.Instance.RefreshTypes[RefreshType.OrderHistory];
+            CheckRefreshingProperty = () => CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeOrderHistory];
 
             // A new message carries no Value, so the first fill comes from local storage.
             _LoadRefreshedData(new OrderHistoryRefreshedMessage());
@@ -31,7 +31,7 @@ namespace IxreVio.Tims.ViewModels
 
         public override string RefreshText
         {
-            get { return DataFormatter.FormatRefreshText(IsRefreshing, CurrentCustomer.Instance.LastRefreshDates[RefreshType.OrderHistory]); }
+            get { return DataFormatter.FormatRefreshText(IsRefreshing, CurrentCustomer.Instance.LastRefreshDates[RefreshType.RefreshTypeOrderHistory]); }
         }
 
         public override string SearchBarPlaceholderText
@@ -73,9 +73,9 @@ namespace IxreVio.Tims.ViewModels
         {
             // The shared flag stops a second server retrieval from starting while one is marked as
             // running. This method never clears it.
-            if (!CurrentCustomer.Instance.RefreshTypes[RefreshType.OrderHistory])
+            if (!CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeOrderHistory])
             {
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.OrderHistory] = true;
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeOrderHistory] = true;
 
                 await OrdersManager.RetrieveOrderHistory(CurrentCustomer.Instance.CustomerId).ConfigureAwait(false);
             }

@@ -52,7 +52,7 @@ namespace IxreVio.Tims.ViewModels
 
         public string RefreshText
         {
-            get { return DataFormatter.FormatRefreshText(IsRefreshing, CurrentCustomer.Instance.LastRefreshDates[RefreshType.OrderHistory]); }
+            get { return DataFormatter.FormatRefreshText(IsRefreshing, CurrentCustomer.Instance.LastRefreshDates[RefreshType.RefreshTypeOrderHistory]); }
         }
 
         private TimsRelayCommand mRightNavBarIconCommand;
@@ -83,7 +83,7 @@ namespace IxreVio.Tims.ViewModels
             // A refresh may have started or finished elsewhere while the page was hidden. The flag
             // is re-synced each time the page appears, on the main thread because the change
             // drives the UI.
-            ThreadCoordinator.BeginInvokeOnMainThread(() => IsRefreshing = CurrentCustomer.Instance.RefreshTypes[RefreshType.OrderHistory]);
+            ThreadCoordinator.BeginInvokeOnMainThread(() => IsRefreshing = CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeOrderHistory]);
         }
         #endregion
 
@@ -126,7 +126,7 @@ namespace IxreVio.Tims.ViewModels
             // is raised here.
             RaisePropertyChanged(() => SummaryViewModel);
 
-            ThreadCoordinator.BeginInvokeOnMainThread(() => IsRefreshing = CurrentCustomer.Instance.RefreshTypes[RefreshType.OrderHistory]);
+            ThreadCoordinator.BeginInvokeOnMainThread(() => IsRefreshing = CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeOrderHistory]);
         }
 
         #endregion

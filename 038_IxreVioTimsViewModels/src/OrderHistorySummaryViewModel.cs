@@ -27,16 +27,16 @@ namespace IxreVio.Tims.ViewModels
                 <OrderHistorySummaryType, Dictionary<int, OrderHistoryYearlyData>>
                 {
                     {
-                        _ToOrderHistorySummaryType(ItemType.GasCylinder), CreateNewYearGroup()
+                        _ToOrderHistorySummaryType(ItemType.Gas), CreateNewYearGroup()
                     },
                     {
-                        _ToOrderHistorySummaryType(ItemType.Paint), CreateNewYearGroup()
+                        _ToOrderHistorySummaryType(ItemType.Hardgood), CreateNewYearGroup()
                     },
                     {
-                        _ToOrderHistorySummaryType(ItemType.TankRental), CreateNewYearGroup()
+                        _ToOrderHistorySummaryType(ItemType.Rental), CreateNewYearGroup()
                     },
                     {
-                        OrderHistorySummaryType.All, CreateNewYearGroup()
+                        OrderHistorySummaryType.Total, CreateNewYearGroup()
                     }
                 };
 
@@ -75,21 +75,21 @@ namespace IxreVio.Tims.ViewModels
         /// </summary>
         private OrderHistorySummaryType _ToOrderHistorySummaryType(ItemType type)
         {
-            OrderHistorySummaryType orderHistorySummaryType = OrderHistorySummaryType.All;
+            OrderHistorySummaryType orderHistorySummaryType = OrderHistorySummaryType.Total;
 
             switch (type)
             {
-                case ItemType.GasCylinder:
-                    orderHistorySummaryType = OrderHistorySummaryType.GasCylinder;
+                case ItemType.Gas:
+                    orderHistorySummaryType = OrderHistorySummaryType.Gas;
                     break;
-                case ItemType.Paint:
-                    orderHistorySummaryType = OrderHistorySummaryType.Paint;
+                case ItemType.Hardgood:
+                    orderHistorySummaryType = OrderHistorySummaryType.Hardgood;
                     break;
-                case ItemType.TankRental:
-                    orderHistorySummaryType = OrderHistorySummaryType.TankRental;
+                case ItemType.Rental:
+                    orderHistorySummaryType = OrderHistorySummaryType.Rental;
                     break;
                 default:
-                    orderHistorySummaryType = OrderHistorySummaryType.All;
+                    orderHistorySummaryType = OrderHistorySummaryType.Total;
                     break;
             }
 
@@ -131,7 +131,7 @@ namespace IxreVio.Tims.ViewModels
                     
                     // Cylinder counts and volume are kept only for gas cylinders and never rolled
                     // into All.
-                    if (type == OrderHistorySummaryType.GasCylinder)
+                    if (type == OrderHistorySummaryType.Gas)
                     {
                         orderHistoryYearlyData.CylinderReturnsYoY +=
                             orderLineHistory.CylinderReturns;
@@ -145,7 +145,7 @@ namespace IxreVio.Tims.ViewModels
                     Dictionary<int, OrderHistoryYearlyData> orderHistoryAllYearlyDatalDictionary;
                     OrderHistoryYearlyData orderHistoryAllYearlyData;
 
-                    if (OrderHistoryYearlyDatas.TryGetValue(OrderHistorySummaryType.All,
+                    if (OrderHistoryYearlyDatas.TryGetValue(OrderHistorySummaryType.Total,
                             out orderHistoryAllYearlyDatalDictionary) &&
                         orderHistoryAllYearlyDatalDictionary.TryGetValue(invoiceDate.Year,
                             out orderHistoryAllYearlyData))
@@ -179,7 +179,7 @@ namespace IxreVio.Tims.ViewModels
                 Dictionary<int, OrderHistoryYearlyData> allYearlyDataDictionary;
                 OrderHistoryYearlyData allYearlyData;
 
-                if (OrderHistoryYearlyDatas.TryGetValue(OrderHistorySummaryType.All,
+                if (OrderHistoryYearlyDatas.TryGetValue(OrderHistorySummaryType.Total,
                     out allYearlyDataDictionary) &&
                     allYearlyDataDictionary.TryGetValue(invoiceDate.Year,
                     out allYearlyData))
@@ -196,7 +196,7 @@ namespace IxreVio.Tims.ViewModels
                         }
                     }
 
-                if (type == OrderHistorySummaryType.GasCylinder)
+                if (type == OrderHistorySummaryType.Gas)
                 {
                     orderHistoryYearlyData.CylinderReturns += orderLineHistory.CylinderReturns;
                     orderHistoryYearlyData.CylinderShips += orderLineHistory.CylinderShips;

@@ -81,7 +81,7 @@ namespace IxreVio.Tims.ViewModels
         public string Description => string.Format("{0} {1}", OrderHistory.Description1.NullTrim(),
             OrderHistory.Description2.NullTrim()).NullTrim();
 
-        public bool IsGasItem => ItemType == ItemType.GasCylinder;
+        public bool IsGasItem => ItemType == ItemType.Gas;
         public ItemType ItemType => OrderHistory.ItemType;
         public string Location => OrderHistory.Location.NullTrim();
 

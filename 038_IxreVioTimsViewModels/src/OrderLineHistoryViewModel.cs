@@ -78,7 +78,7 @@ namespace IxreVio.Tims.ViewModels
 
         public string InvoiceNumber => OrderLineHistory.InvoiceNumber;
         public bool IsCreditMemo => OrderLineHistory.IsCreditMemoLine();
-        public bool IsGasItem => ItemType == ItemType.GasCylinder;
+        public bool IsGasItem => ItemType == ItemType.Gas;
 
         public ItemType ItemType { get; set; }
 

@@ -7,9 +7,8 @@ namespace IxreVio.Tims.ViewModels
     using System.Linq;
     using System.Threading.Tasks;
     using GalaSoft.MvvmLight.Command;
-    using IocService;
+    using MobileCore.IocService;
     using MobileCore.Interfaces.Connectivity;
-    using MobileCore.Interfaces.Threading;
     using MobileCore.Models;
     using MobileCore.Models.Enums;
     using Models;
@@ -110,7 +109,7 @@ namespace IxreVio.Tims.ViewModels
                                                          {
                                                              if (!ActionLockCoordinator.CanActionExecute(BuildActionUri(mChangeLocationCommand.Name))) return;
 
-                                                             NavigateForward(DestinationMappings.OrderLinePage_To_InventoryListPage,
+                                                             NavigateForward(DestinationMappings.InventoryLocationListPage,
                                                                  new InventoryLocationListPageData
                                                                  {
                                                                      OrderLine = mOrderLineViewModel.OrderLine,
@@ -124,7 +123,7 @@ namespace IxreVio.Tims.ViewModels
                                                   {
                                                       if (!ActionLockCoordinator.CanActionExecute(BuildActionUri(mCommentCommand.Name))) return;
 
-                                                      NavigateForward(DestinationMappings.OrderLinePage_To_OrderLineCommentListPage,
+                                                      NavigateForward(DestinationMappings.OrderCommentListPage,
                                                           new Tuple<string, List<OrderComment>>(OrderLineViewModel.LineNumber, Comments));
                                                   }));
 
@@ -229,7 +228,7 @@ namespace IxreVio.Tims.ViewModels
             set => Set(() => OrderLineViewModel, ref mOrderLineViewModel, value);
         }
 
-        public bool PickupReasonIsVisible => mOrderLineViewModel.OrderLine.PickupReasonType != PickupReasonType.None;
+        public bool PickupReasonIsVisible => mOrderLineViewModel.OrderLine.PickupReasonType != PickupReasonConfig.NotApplicable;
 
         public TimsRelayCommand PickupReasonsCommand => mPickupReasonsCommand ??
                                                         (mPickupReasonsCommand = new TimsRelayCommand(() =>
@@ -257,7 +256,7 @@ namespace IxreVio.Tims.ViewModels
                                                                         isReasonOptional)
                                                                 : isReasonOptional ? PickupReasonViewModel.DefaultOptional : PickupReasonViewModel.DefaultRequired;
 
-                                                            NavigateForward(DestinationMappings.OrderLinePage_To_PickupReasonListPage,
+                                                            NavigateForward(DestinationMappings.PickupReasonListPage,
                                                                 new PickupReasonListPageModel
                                                                 {
                                                                     PickupReasonViewModel = pickupReasonViewModel,
@@ -334,7 +333,7 @@ namespace IxreVio.Tims.ViewModels
                                                    {
                                                        OrderLineViewModel.Save();
 
-                                                       NavigateForward(DestinationMappings.OrderLinePage_To_AcmPage, OrderLineViewModel);
+                                                       NavigateForward(DestinationMappings.CylinderStagingPage, OrderLineViewModel);
 
                                                        return;
                                                    }
@@ -344,25 +343,25 @@ namespace IxreVio.Tims.ViewModels
                                                    // still missing is scanned, and Ship takes priority.
                                                    // If neither is missing, Returned is used.
                                                    if (OrderLineViewModel.IsMissingTrackingInformation(ShipOrReturn.Ship) &&
-                                                       OrderLineViewModel.IsMissingTrackingInformation(ShipOrReturn.Returned))
+                                                       OrderLineViewModel.IsMissingTrackingInformation(ShipOrReturn.Return))
                                                    {
                                                        DialogManager.Show(new DialogActionSheet
                                                        {
                                                            Prompts = new List<string> { "Ship", "Return" },
                                                            Title = "Choose Ship/Return",
                                                            CancelledAction = () => ActionLockCoordinator.UnlockAction(BuildActionUri(mScanCommand.Name)),
-                                                           SelectedActionString = selection => NavigateForward(DestinationMappings.OrderLinePage_To_ScanTagsPage,
+                                                           SelectedActionString = selection => NavigateForward(DestinationMappings.OrderLineScanningPage,
                                                                new Tuple<IOrderLineViewModel, ShipOrReturn>(OrderLineViewModel,
-                                                                   selection.Matches("Ship") ? ShipOrReturn.Ship : ShipOrReturn.Returned))
+                                                                   selection.Matches("Ship") ? ShipOrReturn.Ship : ShipOrReturn.Return))
                                                        });
 
                                                        return;
                                                    }
 
                                                    var navData = new Tuple<IOrderLineViewModel, ShipOrReturn>(OrderLineViewModel,
-                                                       OrderLineViewModel.IsMissingTrackingInformation(ShipOrReturn.Ship) ? ShipOrReturn.Ship : ShipOrReturn.Returned);
+                                                       OrderLineViewModel.IsMissingTrackingInformation(ShipOrReturn.Ship) ? ShipOrReturn.Ship : ShipOrReturn.Return);
 
-                                                   NavigateForward(DestinationMappings.OrderLinePage_To_ScanTagsPage, navData);
+                                                   NavigateForward(DestinationMappings.OrderLineScanningPage, navData);
                                                },
                                                                                                "DefaultTimsRelayCommandName"));
 

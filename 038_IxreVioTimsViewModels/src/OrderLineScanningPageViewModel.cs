@@ -1,13 +1,10 @@
 using IxreVio.MobileCore.Core;
-using IxreVio.MobileCore.Interfaces.Messages;
 using IxreVio.MobileCore.IocService;
 using IxreVio.MobileCore.MessengerService.Contracts;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Models.BarcodeScanner;
 using IxreVio.MobileCore.Models.Enums;
-using IxreVio.MobileCore.Models.Exchange;
 using IxreVio.MobileCore.Models.Extensions;
-using IxreVio.MobileCore.Models.Interfaces;
 using IxreVio.MobileCore.Models.Messages;
 using IxreVio.MobileCore.ViewModels;
 using IxreVio.Tims.Models;
@@ -77,7 +74,7 @@ namespace IxreVio.Tims.ViewModels
                                                                                         .TrackingInformationViewModels
                                                                                         .Where(
                                                                                             info =>
-                                                                                               info.ValidityState == TrackingInfoValidityState.Valid &&
+                                                                                               info.ValidityState == TrackingInfoValidityState.IsValid &&
                                                                                                info.ShipOrReturn == mShipOrReturn)
                                                                                         .Where(
                                                                                             trackingInformationViewModel =>
@@ -116,7 +113,7 @@ namespace IxreVio.Tims.ViewModels
                 // Return directions show the direction in upper case before the supplier part so
                 // the user can tell them from shipping.
                 if (mShipOrReturn == ShipOrReturn.Return
-                    || mShipOrReturn == ShipOrReturn.OnLocRtn)
+                    || mShipOrReturn == ShipOrReturn.Return)
                 {
                     return mShipOrReturn.ToString().ToUpper() + " | " + mOrderLineViewModel.SupplierPart;
                 }
@@ -392,7 +389,7 @@ namespace IxreVio.Tims.ViewModels
             var index = int.MinValue;
             mExistingTrackingInfoIds = new List<Guid>();
             foreach (var viewModel in mOrderLineViewModel.TrackingInformationViewModels.Where(
-                vm => vm.ValidityState == TrackingInfoValidityState.Valid &&
+                vm => vm.ValidityState == TrackingInfoValidityState.IsValid &&
                       vm.ShipOrReturn == mShipOrReturn))
             {
                 // Scans already on the line count toward the scanned total from the start.
@@ -457,7 +454,7 @@ namespace IxreVio.Tims.ViewModels
         {
             // ScanFailed is checked before Success, so that code is always shown as an
             // authorization failure whatever Success says.
-            if (retrieveResult.ErrorCode == ErrorCode.ScanFailed)
+            if (retrieveResult.ErrorCode == ErrorCode.AuthorizationFailure)
             {
                 viewModel.ErrorType = OrderLineScanErrorType.AuthorizationFailure;
                 viewModel.State = OrderLineScanState.Error;

@@ -54,7 +54,7 @@ namespace IxreVio.Tims.ViewModels
             if (orderline.GrossMargin == null)
             { SetGrossMargin(); }
 
-            if (orderline.OrderLineState == ObjectStateType.Added)
+            if (orderline.OrderLineState == ObjectStateType.New)
             {
                 // Set only once for a newly added line. The backorder was just zeroed, so this is
                 // QuantityOrdered × the UOM count. Example: 5 cases of 12 commits 60 base units.
@@ -68,7 +68,7 @@ namespace IxreVio.Tims.ViewModels
             this.TrackingInformationViewModels = new ObservableCollection<ITrackingInfoViewModel>();
 
             // Handle backorders
-            this.CanHaveBackorderQuantity = OrderLine.QuantityBackordered > decimal.Zero || orderline.BackorderType != BackorderType.None;
+            this.CanHaveBackorderQuantity = OrderLine.QuantityBackordered > decimal.Zero || orderline.BackorderType != BackorderType.BackorderBalance;
 
             this.PricingOptions = new List<OrderLinePriceSourceType>();
             this.AllowPriceOverride = false;
@@ -500,7 +500,7 @@ namespace IxreVio.Tims.ViewModels
         {
             get
             {
-                var result = PickupReasonCodeRequirement.NotRequired;
+                var result = PickupReasonCodeRequirement.NotNeeded;
 
                 // Pickup reason code is required if the item is rented or being returned.
                 if (OrderLine.ItemType == IxreVio.MobileCore.Models.Enums.ItemType.Rental || this.ShipOrReturn.HasFlag(ShipOrReturn.Return))
@@ -508,13 +508,13 @@ namespace IxreVio.Tims.ViewModels
                     switch(OrderLine.PickupReasonType)
                     {
                         default:
-                        case PickupReasonConfig.None:
+                        case PickupReasonConfig.NotApplicable:
                             break;
-                        case PickupReasonConfig.Password:
-                            result = PickupReasonCodeRequirement.Password;
+                        case PickupReasonConfig.Stop:
+                            result = PickupReasonCodeRequirement.Needed;
                             break;
                         case PickupReasonConfig.Warning:
-                            result = PickupReasonCodeRequirement.Warning;
+                            result = PickupReasonCodeRequirement.Optional;
                             break;
                     }
                 }
@@ -541,7 +541,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 //CN-70802 is Discount not getting changed to "Price" when Price Source is changed
                 bool isOverrideChanged =
-                    this.OrderLine.PriceSourceType != OrderLinePriceSourceType.Price && value == OrderLinePriceSourceType.Price;
+                    this.OrderLine.PriceSourceType != OrderLinePriceSourceType.Manual && value == OrderLinePriceSourceType.Manual;
 
                 OrderLine.PriceSourceType = value;
 
@@ -754,7 +754,7 @@ namespace IxreVio.Tims.ViewModels
                     return 0;
                 }
 
-                return this.TrackingInformationViewModels.Count(vm => vm.ValidityState == TrackingInfoValidityState.Valid);
+                return this.TrackingInformationViewModels.Count(vm => vm.ValidityState == TrackingInfoValidityState.IsValid);
             }
         }
 
@@ -919,7 +919,7 @@ namespace IxreVio.Tims.ViewModels
         public bool IsInquiryOnly()
         {
             return OrderLine.IsWarehouseTransfer && 
-                StaticConfiguration.Order.TransferPurchaseOrderCreationTime == TransferPurchaseOrderCreationTime.OnComplete &&
+                StaticConfiguration.Order.TransferPurchaseOrderCreationTime == TransferPurchaseOrderCreationTime.OrdersCreated &&
                 !this.LocalSettings.IsNewOrderMode;
         }
 
@@ -1020,11 +1020,11 @@ namespace IxreVio.Tims.ViewModels
                     this.CanHaveBackorderQuantity = true;
                     this.OrderLine.QuantityBackordered = quantityOrdered - quantityAvailable;
 
-                    if (this.BackorderType == BackorderType.Set)
+                    if (this.BackorderType == BackorderType.Override)
                     {
                         this.OrderLine.QuantityBackordered = Decimal.Zero;
                     }
-                    else if (BackorderType == BackorderType.Remainder)
+                    else if (BackorderType == BackorderType.BackorderAll)
                     {
                         this.OrderLine.QuantityBackordered = this.OrderLine.QuantityOrdered;
                     }
@@ -1034,7 +1034,7 @@ namespace IxreVio.Tims.ViewModels
                     // When stock covers the order, any earlier backorder choice is dropped, so
                     // BackorderType goes back to None.
                     this.OrderLine.QuantityBackordered = Decimal.Zero;
-                    this.OrderLine.BackorderType = BackorderType.None;
+                    this.OrderLine.BackorderType = BackorderType.BackorderBalance;
                 }
                 this.OrderLine.QuantityShipped = this.OrderLine.QuantityOrdered - this.OrderLine.QuantityBackordered;
 
@@ -1090,14 +1090,14 @@ namespace IxreVio.Tims.ViewModels
                     case OrderLinePriceSourceType.Specific:
                         this.SetGrossMargin();
                         break;
-                    case OrderLinePriceSourceType.Price:
+                    case OrderLinePriceSourceType.Manual:
                         this.SetGrossMargin();
                         break;
                     // Gross-profit pricing derives the price from cost and margin: price = cost /
                     // (1 − margin). Example: cost 75 with margin 0.25 gives 100.00. A missing
                     // margin, or one of 1 or more, uses a divisor of 1, so the price equals the
                     // cost.
-                    case OrderLinePriceSourceType.GrossProfit:
+                    case OrderLinePriceSourceType.GrossMargin:
                         {
                             decimal defaultGrossMarginPercent = OrderLine.GrossMargin ?? 1m;
 
@@ -1230,7 +1230,7 @@ namespace IxreVio.Tims.ViewModels
         {
             if (this.OrderLine.IsQuote)
             {
-                this.TrackingInfoValidationLevel = TrackingInfoValidationLevel.None;
+                this.TrackingInfoValidationLevel = TrackingInfoValidationLevel.CollectionNotRequiredOrVerified;
                 return;
             }
 
@@ -1238,21 +1238,21 @@ namespace IxreVio.Tims.ViewModels
             {
                 if (this.OrderLine.IsWarehouseTransfer && !StaticConfiguration.Order.IsExpandedLotTrackingEnabled)
                 {
-                    this.TrackingInfoValidationLevel = TrackingInfoValidationLevel.None;
+                    this.TrackingInfoValidationLevel = TrackingInfoValidationLevel.CollectionNotRequiredOrVerified;
                     return;
                 }
 
                 if (this.OrderLine.MobileOrderMode == MobileOrderMode.Quote)
                 {
                     this.TrackingInfoValidationLevel = StaticConfiguration.Order.IsExpandedLotTrackingEnabled
-                        ? TrackingInfoValidationLevel.AllowedAndValidated
-                        : TrackingInfoValidationLevel.Allowed;
+                        ? TrackingInfoValidationLevel.CollectionOptionalAndVerified
+                        : TrackingInfoValidationLevel.CollectionOptionalButNotVerified;
                     return;
                 }
 
                 this.TrackingInfoValidationLevel = StaticConfiguration.Order.IsExpandedLotTrackingEnabled
-                    ? TrackingInfoValidationLevel.RequiredAndValidated
-                    : TrackingInfoValidationLevel.Required;
+                    ? TrackingInfoValidationLevel.CollectionRequiredAndVerified
+                    : TrackingInfoValidationLevel.CollectionRequiredButNotVerified;
                 return;
             }
 
@@ -1261,14 +1261,14 @@ namespace IxreVio.Tims.ViewModels
                 if (this.OrderLine.MobileOrderMode == MobileOrderMode.Quote)
                 {
                     this.TrackingInfoValidationLevel = StaticConfiguration.Order.DoTrackSerialNumbers
-                        ? TrackingInfoValidationLevel.AllowedAndValidated
-                        : TrackingInfoValidationLevel.Allowed;
+                        ? TrackingInfoValidationLevel.CollectionOptionalAndVerified
+                        : TrackingInfoValidationLevel.CollectionOptionalButNotVerified;
                 }
                 else
                 {
                     this.TrackingInfoValidationLevel = StaticConfiguration.Order.DoTrackSerialNumbers
-                        ? TrackingInfoValidationLevel.RequiredAndValidated
-                        : TrackingInfoValidationLevel.Required;
+                        ? TrackingInfoValidationLevel.CollectionRequiredAndVerified
+                        : TrackingInfoValidationLevel.CollectionRequiredButNotVerified;
                 }
             }
         }

@@ -34,7 +34,7 @@ namespace IxreVio.Tims.ViewModels
 
         public override ShipOrReturn CylinderShipReturn
         {
-            get { return (OrderLine.PrintShipsReturns && base.OrderLine.PrintShipsReturns ? ShipOrReturn.ShipReturn : ShipOrReturn.None); }
+            get { return (OrderLine.PrintShipsReturns && base.OrderLine.PrintShipsReturns ? ShipOrReturn.ShipAndReturn : ShipOrReturn.NotApplicable); }
         }
 
         //Placing content in region Custom Code  will prevent
@@ -61,7 +61,7 @@ namespace IxreVio.Tims.ViewModels
         {
             get
             {
-                var requirements = PickupReasonCodeRequirement.None;
+                var requirements = PickupReasonCodeRequirement.NotNeeded;
 
                 if (CylinderShipReturn.HasFlag(ShipOrReturn.Return))
                 {
@@ -71,13 +71,13 @@ namespace IxreVio.Tims.ViewModels
                             requirements = PickupReasonCodeRequirement.Optional;
                             break;
                         case PickupReasonConfig.Required:
-                            requirements = PickupReasonCodeRequirement.Required;
+                            requirements = PickupReasonCodeRequirement.Needed;
                             break;
                     }
 
                     // With no cylinders returned the reason code is not asked for, and Removed
                     // lets the view drop any code already entered.
-                    if (OrderLine.CylindersReturned == 0 && requirements != PickupReasonCodeRequirement.None)
+                    if (OrderLine.CylindersReturned == 0 && requirements != PickupReasonCodeRequirement.NotNeeded)
                     {
                         requirements = PickupReasonCodeRequirement.Removed;
                     }
@@ -210,7 +210,7 @@ namespace IxreVio.Tims.ViewModels
                 }
                 else
                 {
-                    result = (StaticConfiguration.Order.CylinderPurgeMethod == CylinderPurgeMethod.COD) //no searching required!
+                    result = (StaticConfiguration.Order.CylinderPurgeMethod == CylinderPurgeMethod.Item) //no searching required!
                                  ? AccountsManager.CalculateCylinderBalanceBySupplier(CurrentCustomer.Instance, OrderLine.Supplier)
                                  : AccountsManager.CalculateCylinderBalanceByGroup(CurrentCustomer.Instance, OrderLine.CylinderRentalGroup);
                 }
@@ -271,7 +271,7 @@ namespace IxreVio.Tims.ViewModels
 
         public override void UpdateOverridePrice()
         {
-            if (PriceSourceType == OrderLinePriceSourceType.PriceOverride)
+            if (PriceSourceType == OrderLinePriceSourceType.PerCf)
             {
                 decimal? lineTypeSpecificPrice = OrderLine.GetLineTypeSpecificPrice();
 
@@ -372,7 +372,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 // A missing required code blocks the line, while a missing optional one only marks
                 // it as a warning and adds no message.
-                if (PickupReasonCodeRequirement == PickupReasonCodeRequirement.Required)
+                if (PickupReasonCodeRequirement == PickupReasonCodeRequirement.Needed)
                 {
                     kill = true;
 

@@ -23,7 +23,7 @@ namespace IxreVio.Tims.ViewModels
             // The validation level must be set before HasTrackingInformation is computed from it
             // and before any rows are added, because each added row copies the level.
             SetValidationLevel(false);
-            HasTrackingInformation = TrackingInfoValidationLevel != TrackingInfoValidationLevel.None;
+            HasTrackingInformation = TrackingInfoValidationLevel != TrackingInfoValidationLevel.CollectionNotRequiredOrVerified;
             mUseMfgLotTracking = StaticConfiguration.Order.UseMfgLotNumberTracking;
             if (orderline.Lots.HasData())
             {
@@ -38,7 +38,7 @@ namespace IxreVio.Tims.ViewModels
                     });
                     // Lots loaded from the saved order line are treated as already verified and
                     // are not looked up again.
-                    viewModel.ValidityState = TrackingInfoValidityState.Verified;
+                    viewModel.ValidityState = TrackingInfoValidityState.IsValid;
                     _AddTrackingInfoViewModel(viewModel);
                 }
             }
@@ -92,7 +92,7 @@ namespace IxreVio.Tims.ViewModels
                 // and an empty list replaces the original.
                 IEnumerable<Inventory> inventories = inventoryResult.Value.Where(item => item.Supplier.StringsNullTrimMatchIgnoreCase(OrderLine.Supplier)
                                                                                   && item.Part.StringsNullTrimMatchIgnoreCase(OrderLine.Part)
-                                                                                  && item.ItemType == ItemType.Cylinder);
+                                                                                  && item.ItemType == MobileCore.Models.Enums.ItemType.Gas);
                 inventoryResult.Value = new List<Inventory>();
                 if (inventories.HasData())
                 {
@@ -110,7 +110,7 @@ namespace IxreVio.Tims.ViewModels
 
         public override bool IsTrackingInfoOptional(ShipOrReturn shipOrReturn)
         {
-            bool isVerified = TrackingInfoValidationLevel == TrackingInfoValidationLevel.OptionalVerified || TrackingInfoValidationLevel == TrackingInfoValidationLevel.OptionalRange;
+            bool isVerified = TrackingInfoValidationLevel == TrackingInfoValidationLevel.CollectionOptionalAndVerified || TrackingInfoValidationLevel == TrackingInfoValidationLevel.CollectionOptionalAndVerified;
             if (shipOrReturn == ShipOrReturn.Return)
             {
                 // Return rows take part in lot tracking only when expanded lot tracking is on and
@@ -124,7 +124,7 @@ namespace IxreVio.Tims.ViewModels
 
         public override bool IsTrackingInfoRequired(ShipOrReturn shipOrReturn)
         {
-            bool isVerified = TrackingInfoValidationLevel == TrackingInfoValidationLevel.RequiredVerified || TrackingInfoValidationLevel == TrackingInfoValidationLevel.RequiredRange;
+            bool isVerified = TrackingInfoValidationLevel == TrackingInfoValidationLevel.CollectionRequiredAndVerified || TrackingInfoValidationLevel == TrackingInfoValidationLevel.CollectionRequiredAndVerified;
             if (shipOrReturn == ShipOrReturn.Return)
             {
                 isVerified = isVerified && StaticConfiguration.Order.IsExpandedLotTrackingEnabled && !StaticConfiguration.Order.DoNotCollectLotsOnCylinderReturns;
@@ -140,7 +140,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 // Only verified rows with a non-blank quantity count toward the total. Unknown,
                 // invalid and reverting rows are ignored.
-                foreach (var viewModel in TrackingInformationViewModels.Where(vm => !string.IsNullOrEmpty(vm.Quantity.NullTrim()) && vm.ShipOrReturn == shipOrReturn && vm.ValidityState == TrackingInfoValidityState.Verified))
+                foreach (var viewModel in TrackingInformationViewModels.Where(vm => !string.IsNullOrEmpty(vm.Quantity.NullTrim()) && vm.ShipOrReturn == shipOrReturn && vm.ValidityState == TrackingInfoValidityState.IsValid))
                 {
                     currentMemoryQuantity = viewModel.Quantity.ToDecimal() + currentMemoryQuantity;
                 }
@@ -170,9 +170,9 @@ namespace IxreVio.Tims.ViewModels
 
             if (IsTrackingInfoOptional(shipOrReturn) || IsTrackingInfoRequired(shipOrReturn))
             {
-                decimal totalLineQuantity = TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.Verified && shipOrReturn == info.ShipOrReturn)
+                decimal totalLineQuantity = TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.IsValid && shipOrReturn == info.ShipOrReturn)
                     .Aggregate(0m, (current, info) => current + Convert.ToDecimal(info.Quantity));
-                decimal totalRevertQuantity = TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.RevertToLastSavedValue && shipOrReturn == info.ShipOrReturn)
+                decimal totalRevertQuantity = TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.InvalidQuantity && shipOrReturn == info.ShipOrReturn)
                     .Aggregate(0m, (current, info) => current + Convert.ToDecimal(info.Quantity));
                 // With PrintShipsReturns set, the ship and return counts on the line are the
                 // targets for lot totals; otherwise both directions are measured against the
@@ -188,9 +188,9 @@ namespace IxreVio.Tims.ViewModels
                     // corrected.
                     if (totalLineQuantity > calculatedQuantity)
                     {
-                        foreach (var viewModel in TrackingInformationViewModels.Where(vm => vm.ValidityState == TrackingInfoValidityState.Verified && shipOrReturn == vm.ShipOrReturn))
+                        foreach (var viewModel in TrackingInformationViewModels.Where(vm => vm.ValidityState == TrackingInfoValidityState.IsValid && shipOrReturn == vm.ShipOrReturn))
                         {
-                            viewModel.ValidityState = TrackingInfoValidityState.RevertToLastSavedValue;
+                            viewModel.ValidityState = TrackingInfoValidityState.InvalidQuantity;
                         }
                     }
                     else if (totalRevertQuantity > 0 && totalRevertQuantity <= calculatedQuantity)
@@ -198,9 +198,9 @@ namespace IxreVio.Tims.ViewModels
                         // Rows flagged for revert become Verified again only when their combined
                         // quantity fits the target and each row still has a non-zero quantity.
                         // Empty or "0" rows stay flagged.
-                        foreach (var viewModel in TrackingInformationViewModels.Where(vm => vm.ValidityState == TrackingInfoValidityState.RevertToLastSavedValue && !string.IsNullOrEmpty(vm.Quantity) && !vm.Quantity.Matches("0") && shipOrReturn == vm.ShipOrReturn))
+                        foreach (var viewModel in TrackingInformationViewModels.Where(vm => vm.ValidityState == TrackingInfoValidityState.InvalidQuantity && !string.IsNullOrEmpty(vm.Quantity) && !vm.Quantity.Matches("0") && shipOrReturn == vm.ShipOrReturn))
                         {
-                            viewModel.ValidityState = TrackingInfoValidityState.Verified;
+                            viewModel.ValidityState = TrackingInfoValidityState.IsValid;
                         }
                     }
                     Validate();
@@ -223,7 +223,7 @@ namespace IxreVio.Tims.ViewModels
             // Lots are rebuilt from scratch on every save, so only rows that are Verified at this
             // moment are written. Rows in any other state are dropped from the order line.
             OrderLine.Lots = new List<OrderLot>();
-            foreach (var trackingInformationViewModel in TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.Verified))
+            foreach (var trackingInformationViewModel in TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.IsValid))
             {
                 // Lots are merged by direction and lot number, and each extra match adds exactly 1
                 // to the first lot's quantity. The second row's own quantity is not added. For
@@ -266,7 +266,7 @@ namespace IxreVio.Tims.ViewModels
                 isInvalid = true;
                 validationResult.Message.Add("Missing required lot number(s) or lot number quantities are invalid");
             }
-            else if (TrackingInformationViewModels.Any(vm => vm.ValidityState == TrackingInfoValidityState.Invalid || vm.ValidityState == TrackingInfoValidityState.RevertToLastSavedValue))
+            else if (TrackingInformationViewModels.Any(vm => vm.ValidityState == TrackingInfoValidityState.Invalid || vm.ValidityState == TrackingInfoValidityState.InvalidQuantity))
             {
                 isInvalid = true;
                 validationResult.Message.Add("Lot number(s) or lot number quantities are invalid");
@@ -326,9 +326,9 @@ namespace IxreVio.Tims.ViewModels
             {
                 // Only rows not yet accepted are checked against verified rows in the same
                 // direction. A verified row is never reported as a duplicate of itself.
-                if (trackingInfoViewModel.ValidityState == TrackingInfoValidityState.Unknown || trackingInfoViewModel.ValidityState == TrackingInfoValidityState.Invalid)
+                if (trackingInfoViewModel.ValidityState == TrackingInfoValidityState.Default || trackingInfoViewModel.ValidityState == TrackingInfoValidityState.Invalid)
                 {
-                    if (TrackingInformationViewModels.Any(info => info.ValidityState == TrackingInfoValidityState.Verified && info.ShipOrReturn == trackingInfoViewModel.ShipOrReturn && info.PrimaryIdentifier.Matches(trackingInfoViewModel.PrimaryIdentifier)))
+                    if (TrackingInformationViewModels.Any(info => info.ValidityState == TrackingInfoValidityState.IsValid && info.ShipOrReturn == trackingInfoViewModel.ShipOrReturn && info.PrimaryIdentifier.Matches(trackingInfoViewModel.PrimaryIdentifier)))
                     {
                         isDuplicate = true;
                         DialogManager.Show(new DialogMessage()
@@ -338,7 +338,7 @@ namespace IxreVio.Tims.ViewModels
                             Title = "Lot Number Validation"
                         });
                         // An Invalid row stays Invalid. Only an Unknown row changes state here.
-                        if (trackingInfoViewModel.ValidityState == TrackingInfoValidityState.Unknown)
+                        if (trackingInfoViewModel.ValidityState == TrackingInfoValidityState.Default)
                         {
                             trackingInfoViewModel.ValidityState = TrackingInfoValidityState.Invalid;
                         }
@@ -351,7 +351,7 @@ namespace IxreVio.Tims.ViewModels
         private bool _IsTrackingInfoVerified(ShipOrReturn shipOrReturn)
         {
             //Range validation level does not have a verification step (lot number does not have to exist yet).
-            bool isVerified = TrackingInfoValidationLevel == TrackingInfoValidationLevel.OptionalVerified || TrackingInfoValidationLevel == TrackingInfoValidationLevel.RequiredVerified;
+            bool isVerified = TrackingInfoValidationLevel == TrackingInfoValidationLevel.CollectionOptionalAndVerified || TrackingInfoValidationLevel == TrackingInfoValidationLevel.CollectionRequiredAndVerified;
             if (shipOrReturn == ShipOrReturn.Return)
             {
                 isVerified = isVerified && !StaticConfiguration.Order.DoNotCollectLotsOnCylinderReturns;
@@ -373,10 +373,10 @@ namespace IxreVio.Tims.ViewModels
                 // checked. This lets an edit to an existing lot be measured without counting its
                 // own old quantity. For example, a target of 10 and other lots of 4 and 3 leaves 3
                 // available, so entering 4 fails.
-                decimal existingLineQuanity = TrackingInformationViewModels.Any(info => info.ValidityState == TrackingInfoValidityState.Verified
+                decimal existingLineQuanity = TrackingInformationViewModels.Any(info => info.ValidityState == TrackingInfoValidityState.IsValid
                 && info.ShipOrReturn == trackingInfoViewModel.ShipOrReturn
                 && !info.PrimaryIdentifier.StringsNullTrimMatchIgnoreCase(trackingInfoViewModel.PrimaryIdentifier))
-                    ? TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.Verified
+                    ? TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.IsValid
                     && info.ShipOrReturn == trackingInfoViewModel.ShipOrReturn
                     && !info.PrimaryIdentifier.StringsNullTrimMatchIgnoreCase(trackingInfoViewModel.PrimaryIdentifier)).Sum(info => Convert.ToDecimal(info.Quantity)) : 0;
                 decimal compareValue;
@@ -406,11 +406,11 @@ namespace IxreVio.Tims.ViewModels
                     // A new row that fails is marked Invalid. A row that was already verified gets
                     // its last saved quantity back instead, so it does not lose its verified
                     // state.
-                    if (trackingInfoViewModel.ValidityState == TrackingInfoValidityState.Unknown)
+                    if (trackingInfoViewModel.ValidityState == TrackingInfoValidityState.Default)
                     {
                         trackingInfoViewModel.ValidityState = TrackingInfoValidityState.Invalid;
                     }
-                    else if (trackingInfoViewModel.ValidityState == TrackingInfoValidityState.Verified)
+                    else if (trackingInfoViewModel.ValidityState == TrackingInfoValidityState.IsValid)
                     {
                         trackingInfoViewModel.RevertQuantity();
                     }
@@ -424,12 +424,12 @@ namespace IxreVio.Tims.ViewModels
             viewModel.QuantityAvailable = availableQuantity;
             // The row is Verified only if its quantity passes validation. Otherwise it reverts,
             // and the callback is told to refresh instead of accept.
-            viewModel.ValidityState = orderLineViewModel.ValidateTrackingInfoQuantity(viewModel) ? TrackingInfoValidityState.Verified : TrackingInfoValidityState.RevertToLastSavedValue;
-            if (viewModel.ValidityState == TrackingInfoValidityState.Verified)
+            viewModel.ValidityState = orderLineViewModel.ValidateTrackingInfoQuantity(viewModel) ? TrackingInfoValidityState.IsValid : TrackingInfoValidityState.InvalidQuantity;
+            if (viewModel.ValidityState == TrackingInfoValidityState.IsValid)
             {
                 updateAction.Invoke(viewModel, TrackingInfoUpdateType.Verified);
             }
-            else if (viewModel.ValidityState == TrackingInfoValidityState.RevertToLastSavedValue)
+            else if (viewModel.ValidityState == TrackingInfoValidityState.InvalidQuantity)
             {
                 updateAction.Invoke(viewModel, TrackingInfoUpdateType.Refresh);
             }
@@ -443,7 +443,7 @@ namespace IxreVio.Tims.ViewModels
                 // Rows that were verified before, or are waiting to revert, skip the lookup and
                 // are only checked for quantity. With no known availability, 999 is used as the
                 // ceiling.
-                if (viewModel.ValidityState == TrackingInfoValidityState.RevertToLastSavedValue || viewModel.ValidityState == TrackingInfoValidityState.Verified)
+                if (viewModel.ValidityState == TrackingInfoValidityState.InvalidQuantity || viewModel.ValidityState == TrackingInfoValidityState.IsValid)
                 {
                     _SetValidityState(viewModel, viewModel.QuantityAvailable ?? 999, TrackingInfoUpdatedAction, this);
                 }

@@ -50,7 +50,7 @@ namespace IxreVio.Tims.ViewModels
 
                     // Serials already saved on the line are taken as valid without another
                     // verification pass.
-                    viewModel.ValidityState = TrackingInfoValidityState.Valid;
+                    viewModel.ValidityState = TrackingInfoValidityState.IsValid;
                     _AddTrackingInfoViewModel(viewModel);
                 }
             }
@@ -63,7 +63,7 @@ namespace IxreVio.Tims.ViewModels
         {
             // Volume can be typed only for customer-owned cylinders or while no valid tag exists;
             // once a tag is valid, volume is summed from the tags.
-            get { return OrderLine.IsCustomerOwned || !TrackingInformationViewModels.Any(vm => vm.ValidityState == TrackingInfoValidityState.Valid); }
+            get { return OrderLine.IsCustomerOwned || !TrackingInformationViewModels.Any(vm => vm.ValidityState == TrackingInfoValidityState.IsValid); }
         }
 
         public override string BarcodeScanningImage
@@ -80,7 +80,7 @@ namespace IxreVio.Tims.ViewModels
             { 
                 // Tags are not collected on quotes, new warehouse transfers, or lines with no
                 // mobile order mode.
-                return OrderLine.MobileOrderMode != MobileOrderMode.None && !OrderLine.IsQuote &&
+                return OrderLine.MobileOrderMode != MobileOrderMode.Order && !OrderLine.IsQuote &&
                        !CurrentOrder.Instance.IsNewWarehouseTransfer();
             }
         }
@@ -92,7 +92,7 @@ namespace IxreVio.Tims.ViewModels
 
         public override ShipOrReturn CylinderShipReturn
         {
-            get { return ShipOrReturn.Both; }
+            get { return ShipOrReturn.ShipAndReturn; }
         }
 
         /// <summary>
@@ -137,7 +137,7 @@ namespace IxreVio.Tims.ViewModels
         public override string Returns
         {
             // Returns are the count of valid return tags, so the setter ignores typed values.
-            get { return TrackingInformationViewModels.Count(trackingInfo => trackingInfo.ShipOrReturn == ShipOrReturn.Return && trackingInfo.ValidityState == TrackingInfoValidityState.Valid).ToString(); }
+            get { return TrackingInformationViewModels.Count(trackingInfo => trackingInfo.ShipOrReturn == ShipOrReturn.Return && trackingInfo.ValidityState == TrackingInfoValidityState.IsValid).ToString(); }
             set {}
         }
 
@@ -153,7 +153,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 // Ships are the count of valid ship tags; as with Returns, typed values are
                 // ignored.
-                return TrackingInformationViewModels.Count(trackingInfo => trackingInfo.ShipOrReturn == ShipOrReturn.Ship && trackingInfo.ValidityState == TrackingInfoValidityState.Valid)
+                return TrackingInformationViewModels.Count(trackingInfo => trackingInfo.ShipOrReturn == ShipOrReturn.Ship && trackingInfo.ValidityState == TrackingInfoValidityState.IsValid)
                     .ToString();
             }
             set {}
@@ -167,7 +167,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 // With no valid tag, the line's own volume is shown; otherwise the tag volumes are
                 // summed, for example 3 tags of 50 give 150.
-                if (!TrackingInformationViewModels.Any(vm => vm.ValidityState == TrackingInfoValidityState.Valid))
+                if (!TrackingInformationViewModels.Any(vm => vm.ValidityState == TrackingInfoValidityState.IsValid))
                 {
                     return OrderLine.Volume.ToStringUsingDecimalPlaces(DecimalsInVolume);
                 }
@@ -206,7 +206,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 // Deleting a ship tag makes the ordered and shipped quantities equal to the valid
                 // ship tags left; for example 4 tags minus 1 gives 3.
-                int count = TrackingInformationViewModels.Count(vm => vm.ShipOrReturn == ShipOrReturn.Ship && vm.ValidityState == TrackingInfoValidityState.Valid);
+                int count = TrackingInformationViewModels.Count(vm => vm.ShipOrReturn == ShipOrReturn.Ship && vm.ValidityState == TrackingInfoValidityState.IsValid);
 
                 OrderLine.QuantityOrdered = count;
                 OrderLine.QuantityShipped = OrderLine.QuantityOrdered;
@@ -237,8 +237,8 @@ namespace IxreVio.Tims.ViewModels
             if (IsTrackingInfoOptional(shipOrReturn) || IsTrackingInfoRequired(shipOrReturn))
             {
                 // Despite the name, this counts valid tags in the other direction.
-                int invalidScans = TrackingInformationViewModels.Count(vm => vm.ValidityState == TrackingInfoValidityState.Valid && vm.ShipOrReturn != shipOrReturn);
-                int validScans = TrackingInformationViewModels.Count(vm => vm.ValidityState == TrackingInfoValidityState.Valid &&  vm.ShipOrReturn == shipOrReturn);
+                int invalidScans = TrackingInformationViewModels.Count(vm => vm.ValidityState == TrackingInfoValidityState.IsValid && vm.ShipOrReturn != shipOrReturn);
+                int validScans = TrackingInformationViewModels.Count(vm => vm.ValidityState == TrackingInfoValidityState.IsValid &&  vm.ShipOrReturn == shipOrReturn);
 
                 if (OrderLine.IsVolumeInQuantity)
                 {
@@ -263,7 +263,7 @@ namespace IxreVio.Tims.ViewModels
         /// <returns></returns>
         public bool IsTooManyTrackingInformation(ShipOrReturn shipOrReturn)
         {
-            return TrackingInformationViewModels.Count(vm => vm.ValidityState == TrackingInfoValidityState.Valid && vm.ShipOrReturn == shipOrReturn) > OrderLine.QuantityOrdered;
+            return TrackingInformationViewModels.Count(vm => vm.ValidityState == TrackingInfoValidityState.IsValid && vm.ShipOrReturn == shipOrReturn) > OrderLine.QuantityOrdered;
         }
 
         /// <summary>
@@ -274,8 +274,8 @@ namespace IxreVio.Tims.ViewModels
         public override bool IsTrackingInfoOptional(ShipOrReturn shipOrReturn)
         {
             // Only ships are ever checked, and either optional level counts for ships.
-            return shipOrReturn == ShipOrReturn.Ship && (TrackingInfoValidationLevel == TrackingInfoValidationLevel.ShippedOptionally ||
-                    TrackingInfoValidationLevel == TrackingInfoValidationLevel.ReturnedOptionally);
+            return shipOrReturn == ShipOrReturn.Ship && (TrackingInfoValidationLevel == TrackingInfoValidationLevel.CollectionOptionalButNotVerified ||
+                    TrackingInfoValidationLevel == TrackingInfoValidationLevel.CollectionOptionalAndVerified);
         }
 
         /// <summary>
@@ -286,8 +286,8 @@ namespace IxreVio.Tims.ViewModels
         public override bool IsTrackingInfoRequired(ShipOrReturn shipOrReturn)
         {
             // Either required level makes ship tags required; returns are never required here.
-            return shipOrReturn == ShipOrReturn.Ship && (TrackingInfoValidationLevel == TrackingInfoValidationLevel.ReturnedRequired ||
-                    TrackingInfoValidationLevel == TrackingInfoValidationLevel.ShippedRequired);
+            return shipOrReturn == ShipOrReturn.Ship && (TrackingInfoValidationLevel == TrackingInfoValidationLevel.CollectionRequiredAndVerified ||
+                    TrackingInfoValidationLevel == TrackingInfoValidationLevel.CollectionRequiredButNotVerified);
         }
 
         /// <summary>
@@ -300,7 +300,7 @@ namespace IxreVio.Tims.ViewModels
             // Only valid entries of the serial type are saved; everything else is dropped from the
             // line.
             foreach (ITrackingInfoViewModel info in TrackingInformationViewModels
-                .Where(info => info.ValidityState == TrackingInfoValidityState.Valid))
+                .Where(info => info.ValidityState == TrackingInfoValidityState.IsValid))
             {
                 TrackingInfoViewModelCylinderSerial infoItem = info as TrackingInfoViewModelCylinderSerial;
                 if (infoItem != null)
@@ -341,7 +341,7 @@ namespace IxreVio.Tims.ViewModels
                 invalidState = true;
                 result.Message.Add("Missing required tag IDs");
             }
-            else if (OrderLine.MobileOrderMode != MobileOrderMode.None)
+            else if (OrderLine.MobileOrderMode != MobileOrderMode.Order)
             {
                 if (OrderLine.GasSerialNumbers.Any(serial => serial.RequiresAcknowledgement))
                 {
@@ -355,12 +355,12 @@ namespace IxreVio.Tims.ViewModels
             // Make sure there is a pickup reason code
             if (string.IsNullOrEmpty(OrderLine.PickupReasonCode.NullTrim()))
             {
-                if (PickupReasonCodeRequirement == PickupReasonCodeRequirement.ReasonRequired)
+                if (PickupReasonCodeRequirement == PickupReasonCodeRequirement.Needed)
                 {
                     invalidState = true;
                     result.Message.Add("Missing pickup reason code");
                 }
-                else if (PickupReasonCodeRequirement == PickupReasonCodeRequirement.ReasonRecommended)
+                else if (PickupReasonCodeRequirement == PickupReasonCodeRequirement.Optional)
                 {
                     warningState = true;
                 }

@@ -2,7 +2,6 @@ using IxreVio.MobileCore.IocService;
 using IxreVio.MobileCore.Models.Enums;
 using IxreVio.Tims.Models;
 using IxreVio.Tims.Settings.Contracts;
-using StaticOrder = IxreVio.Tims.Models.StaticConfiguration.Order;
 
 namespace IxreVio.Tims.ViewModels
 {
@@ -25,12 +24,12 @@ namespace IxreVio.Tims.ViewModels
             else
 			switch (orderLine.ItemType)
 			{
-				case ItemType.CylinderGas:
+				case ItemType.Gas:
 					if (orderLine.IsCylinderAcmTracked)
 					{
 						// Serial-tracked cylinders that may be customer owned, when that display
 						// setting is on, get the extended editor.
-						if (orderLine.CanAcmLineBeCustomerOwned(StaticOrder.DoDisplayCustomerOwnedCylinder))
+						if (orderLine.CanAcmLineBeCustomerOwned(StaticConfiguration.Order.DoDisplayCustomerOwnedCylinder))
 							orderLineViewModel = new OrderLineViewModelCylinderSerialTrackedExtended(orderLine);
 						else
 							orderLineViewModel = new OrderLineViewModelCylinderSerialTracked(orderLine);
@@ -75,7 +74,7 @@ namespace IxreVio.Tims.ViewModels
 		    ITrackingInfoViewModel trackingInfoViewModel = null;
 		    switch (orderline.ItemType)
 		    {
-				case ItemType.CylinderGas:
+				case ItemType.Gas:
 					if (orderline.IsCylinderAcmTracked)
 						trackingInfoViewModel = new TrackingInfoViewModelCylinderSerial(trackingInformation) { BackingObject = trackingInformation.BackingObject };
 					else if (orderline.IsLotTracked)

@@ -58,12 +58,12 @@ namespace IxreVio.Tims.ViewModels
 		    // A blank or whitespace-only code counts as missing.
 		    if (string.IsNullOrEmpty(OrderLine.PickupReasonCode.NullTrim()))
 		    {
-			    if (PickupReasonCodeRequirement == PickupReasonCodeRequirement.Required)
+			    if (PickupReasonCodeRequirement == PickupReasonCodeRequirement.Needed)
 			    {
 				    foundInvalidity = true;
 				    validationResult.Message.Add("Missing pickup reason code");
 			    }
-			    else if (PickupReasonCodeRequirement == PickupReasonCodeRequirement.Advisory)
+			    else if (PickupReasonCodeRequirement == PickupReasonCodeRequirement.Optional)
 			    {
 				    foundAdvisory = true;
 			    }

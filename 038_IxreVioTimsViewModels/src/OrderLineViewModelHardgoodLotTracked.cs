@@ -28,7 +28,7 @@ namespace IxreVio.Tims.ViewModels
     public OrderLineViewModelHardgoodLotTracked(OrderLine orderline) : base(orderline)
     {
       SetValidationLevel(false);
-      HasTrackingInformation = TrackingInfoValidationLevel != TrackingInfoValidationLevel.None;
+      HasTrackingInformation = TrackingInfoValidationLevel != TrackingInfoValidationLevel.CollectionNotRequiredOrVerified;
       mUseMfgLotTracking = StaticConfiguration.Order.UseMfgLotNumberTracking;
 
       if (orderline.Lots.HasData())
@@ -43,7 +43,7 @@ namespace IxreVio.Tims.ViewModels
             ShipOrReturn = ShipOrReturn.Ship
           };
           var trackingInfoViewModel = OrderLineViewModelFactory.CreateTrackingInformationViewModel(orderline, trackingInformation);
-          trackingInfoViewModel.ValidityState = TrackingInfoValidityState.Verified;
+          trackingInfoViewModel.ValidityState = TrackingInfoValidityState.IsValid;
           _AddTrackingInfoViewModel(trackingInfoViewModel);
         }
       }
@@ -118,7 +118,7 @@ namespace IxreVio.Tims.ViewModels
 
       if (results.Success && results.Value.HasData())
       {
-        var inventoryLots = results.Value.Where(item => ((item.Supplier.StringsNullTrimMatchIgnoreCase(((BaseOrderLine)OrderLine).Supplier)) && (item.Part.StringsNullTrimMatchIgnoreCase(OrderLine.Part) && item.ItemType == ItemType.LotTrack)));
+        var inventoryLots = results.Value.Where(item => ((item.Supplier.StringsNullTrimMatchIgnoreCase(((BaseOrderLine)OrderLine).Supplier)) && (item.Part.StringsNullTrimMatchIgnoreCase(OrderLine.Part) && item.ItemType == MobileCore.Models.Enums.ItemType.Hardgood)));
 
         results.Value = new List<Inventory>();
 
@@ -138,15 +138,15 @@ namespace IxreVio.Tims.ViewModels
     public override bool IsTrackingInfoOptional(ShipOrReturn shipOrReturn)
     {
       return shipOrReturn == ShipOrReturn.Ship &&
-        ((TrackingInfoValidationLevel == TrackingInfoValidationLevel.VerifyIfEntered) ||
-         (TrackingInfoValidationLevel == TrackingInfoValidationLevel.InformationOptional));
+        ((TrackingInfoValidationLevel == TrackingInfoValidationLevel.CollectionOptionalAndVerified) ||
+         (TrackingInfoValidationLevel == TrackingInfoValidationLevel.CollectionOptionalButNotVerified));
     }
 
     public override bool IsTrackingInfoRequired(ShipOrReturn shipOrReturn)
     {
       return shipOrReturn == ShipOrReturn.Ship &&
-        ((TrackingInfoValidationLevel == TrackingInfoValidationLevel.VerifyRequired) ||
-         (TrackingInfoValidationLevel == TrackingInfoValidationLevel.InformationRequired));
+        ((TrackingInfoValidationLevel == TrackingInfoValidationLevel.CollectionRequiredAndVerified) ||
+         (TrackingInfoValidationLevel == TrackingInfoValidationLevel.CollectionRequiredButNotVerified));
     }
 
     /// <summary>
@@ -160,7 +160,7 @@ namespace IxreVio.Tims.ViewModels
       if (IsTrackingInfoOptional(shipOrReturn) || IsTrackingInfoRequired(shipOrReturn))
       {
         var validLotQuantity = 0m;
-        foreach (var item in TrackingInformationViewModels.Where(vm => !string.IsNullOrEmpty(vm.Quantity.NullTrim()) && vm.ValidityState == TrackingInfoValidityState.Verified))
+        foreach (var item in TrackingInformationViewModels.Where(vm => !string.IsNullOrEmpty(vm.Quantity.NullTrim()) && vm.ValidityState == TrackingInfoValidityState.IsValid))
         {
           validLotQuantity = Convert.ToDecimal(item.Quantity) + validLotQuantity;
         }
@@ -175,13 +175,13 @@ namespace IxreVio.Tims.ViewModels
     /// </summary>
     public override void QuantityChanged(ShipOrReturn shipOrReturn, string bindingName)
     {
-      var totalVerifiedQuantity = TrackingInformationViewModels.Any(info => info.ValidityState == TrackingInfoValidityState.Verified)
-                 ? TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.Verified)
+      var totalVerifiedQuantity = TrackingInformationViewModels.Any(info => info.ValidityState == TrackingInfoValidityState.IsValid)
+                 ? TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.IsValid)
                                                     .Sum(info => Convert.ToDecimal(info.Quantity))
                  : 0;
 
-      var totalInvalidQuantity = TrackingInformationViewModels.Any(info => info.ValidityState == TrackingInfoValidityState.AvailableQuantityInvalid)
-                 ? TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.AvailableQuantityInvalid)
+      var totalInvalidQuantity = TrackingInformationViewModels.Any(info => info.ValidityState == TrackingInfoValidityState.InvalidQuantity)
+                 ? TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.InvalidQuantity)
                                                     .Sum(info => Convert.ToDecimal(info.Quantity))
                  : 0;
 
@@ -193,17 +193,17 @@ namespace IxreVio.Tims.ViewModels
         // not only the ones over the limit.
         if (totalVerifiedQuantity > calculatedQuantity)
         {
-          foreach (var viewModel in TrackingInformationViewModels.Where(vm => vm.ValidityState == TrackingInfoValidityState.Verified))
+          foreach (var viewModel in TrackingInformationViewModels.Where(vm => vm.ValidityState == TrackingInfoValidityState.IsValid))
           {
-            viewModel.ValidityState = TrackingInfoValidityState.AvailableQuantityInvalid;
+            viewModel.ValidityState = TrackingInfoValidityState.InvalidQuantity;
           }
         }
         else if (totalInvalidQuantity > 0 && (totalInvalidQuantity <= (calculatedQuantity - totalVerifiedQuantity)))
         {
-          foreach (var viewModel in TrackingInformationViewModels.Where(vm => vm.ValidityState == TrackingInfoValidityState.AvailableQuantityInvalid && (!String.IsNullOrEmpty(vm.Quantity))
+          foreach (var viewModel in TrackingInformationViewModels.Where(vm => vm.ValidityState == TrackingInfoValidityState.InvalidQuantity && (!String.IsNullOrEmpty(vm.Quantity))
             && (!vm.Quantity.Matches("0"))))
           {
-            viewModel.ValidityState = TrackingInfoValidityState.Verified;
+            viewModel.ValidityState = TrackingInfoValidityState.IsValid;
           }
         }
 
@@ -225,7 +225,7 @@ namespace IxreVio.Tims.ViewModels
       // are left off the order line.
       OrderLine.Lots = new List<OrderLot>();
 
-      foreach (var trackingInformationViewModel in TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.Verified))
+      foreach (var trackingInformationViewModel in TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.IsValid))
       {
         var existingLot = OrderLine.Lots.FirstOrDefault(lot => lot.ShipOrReturn == trackingInformationViewModel.ShipOrReturn && lot.LotNumber.Matches(trackingInformationViewModel.PrimaryIdentifier));
         if (existingLot != null)
@@ -267,7 +267,7 @@ namespace IxreVio.Tims.ViewModels
       }
       else if (isMissingLotInfo)
       {
-        if (TrackingInformationViewModels.Any(vm => vm.ValidityState == TrackingInfoValidityState.Invalid || vm.ValidityState == TrackingInfoValidityState.AvailableQuantityInvalid))
+        if (TrackingInformationViewModels.Any(vm => vm.ValidityState == TrackingInfoValidityState.Invalid || vm.ValidityState == TrackingInfoValidityState.InvalidQuantity))
         {
           isInvalid = true;
           result.Message.Add("Lot number(s) or lot number quantities are invalid");
@@ -329,9 +329,9 @@ namespace IxreVio.Tims.ViewModels
       var isDuplicate = false;
       if (useMfgLotTracking == false)
       {
-        if (trackingInfoViewModel.ValidityState == TrackingInfoValidityState.Unverified || trackingInfoViewModel.ValidityState == TrackingInfoValidityState.Invalid)
+        if (trackingInfoViewModel.ValidityState == TrackingInfoValidityState.Default || trackingInfoViewModel.ValidityState == TrackingInfoValidityState.Invalid)
         {
-          if (TrackingInformationViewModels.Any(info => info.ValidityState == TrackingInfoValidityState.Verified && info.PrimaryIdentifier.Matches(trackingInfoViewModel.PrimaryIdentifier)))
+          if (TrackingInformationViewModels.Any(info => info.ValidityState == TrackingInfoValidityState.IsValid && info.PrimaryIdentifier.Matches(trackingInfoViewModel.PrimaryIdentifier)))
           {
             isDuplicate = true;
             DialogManager.Show(new DialogMessage
@@ -340,7 +340,7 @@ namespace IxreVio.Tims.ViewModels
               Message = "Lot number already added on this line",
               Title = "Lot Number Validation"
             });
-            if (trackingInfoViewModel.ValidityState == TrackingInfoValidityState.Unverified)
+            if (trackingInfoViewModel.ValidityState == TrackingInfoValidityState.Default)
             {
               trackingInfoViewModel.ValidityState = TrackingInfoValidityState.Invalid;
             }
@@ -353,8 +353,8 @@ namespace IxreVio.Tims.ViewModels
     private bool _IsTrackingInfoVerified(ShipOrReturn shipOrReturn)
     {
       return shipOrReturn == ShipOrReturn.Ship &&
-        ((TrackingInfoValidationLevel == TrackingInfoValidationLevel.VerifyRequired) ||
-         (TrackingInfoValidationLevel == TrackingInfoValidationLevel.VerifyIfEntered));
+        ((TrackingInfoValidationLevel == TrackingInfoValidationLevel.CollectionRequiredAndVerified) ||
+         (TrackingInfoValidationLevel == TrackingInfoValidationLevel.CollectionOptionalAndVerified));
     }
 
     private bool _PassesLocalTrackingInfoVerification(ITrackingInfoViewModel trackingInfoViewModel)
@@ -369,9 +369,9 @@ namespace IxreVio.Tims.ViewModels
       {
         // Lots with the same number as the one being checked are left out of the total, so editing
         // that lot's quantity does not count its old value too.
-        var totalVerifiedQuantity = TrackingInformationViewModels.Any(info => info.ValidityState == TrackingInfoValidityState.Verified && 
+        var totalVerifiedQuantity = TrackingInformationViewModels.Any(info => info.ValidityState == TrackingInfoValidityState.IsValid && 
                                                                       !info.PrimaryIdentifier.StringsNullTrimMatchIgnoreCase(trackingInfoViewModel.PrimaryIdentifier))
-                                      ? TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.Verified &&
+                                      ? TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.IsValid &&
                                                                      !info.PrimaryIdentifier.StringsNullTrimMatchIgnoreCase(trackingInfoViewModel.PrimaryIdentifier))
                                                                    .Sum(info => Convert.ToDecimal(info.Quantity))
                                       : 0;
@@ -391,11 +391,11 @@ namespace IxreVio.Tims.ViewModels
                       $"which is greater than the total order quantity of {calculatedQuantity}.",
                     Title = "Lot Number Validation"
           });
-          if (trackingInfoViewModel.ValidityState == TrackingInfoValidityState.Unverified)
+          if (trackingInfoViewModel.ValidityState == TrackingInfoValidityState.Default)
           {
             trackingInfoViewModel.ValidityState = TrackingInfoValidityState.Invalid;
           }
-          else if (trackingInfoViewModel.ValidityState == TrackingInfoValidityState.Verified)
+          else if (trackingInfoViewModel.ValidityState == TrackingInfoValidityState.IsValid)
           {
             // A lot that was verified keeps its verified state, but its quantity goes back to the
             // previous value instead of the rejected entry.
@@ -412,12 +412,12 @@ namespace IxreVio.Tims.ViewModels
     {
       viewModel.QuantityAvailable = availableQuantity;
       // A failed quantity check flags the lot and refreshes it instead of rejecting it.
-      viewModel.ValidityState = orderLineViewModel.ValidateTrackingInfoQuantity(viewModel) ? TrackingInfoValidityState.Verified : TrackingInfoValidityState.AvailableQuantityInvalid;
-      if (viewModel.ValidityState == TrackingInfoValidityState.Verified)
+      viewModel.ValidityState = orderLineViewModel.ValidateTrackingInfoQuantity(viewModel) ? TrackingInfoValidityState.IsValid : TrackingInfoValidityState.InvalidQuantity;
+      if (viewModel.ValidityState == TrackingInfoValidityState.IsValid)
       {
         updateAction(viewModel, TrackingInfoUpdateType.Verified);
       }
-      else if (viewModel.ValidityState == TrackingInfoValidityState.AvailableQuantityInvalid)
+      else if (viewModel.ValidityState == TrackingInfoValidityState.InvalidQuantity)
       {
         updateAction(viewModel, TrackingInfoUpdateType.Refresh);
       }
@@ -432,7 +432,7 @@ namespace IxreVio.Tims.ViewModels
         // available-quantity limit.
         decimal availableQuantity = decimal.MaxValue;
         // If the validity state is AvailableQuantityInvalid, this is just a quantity that has changed, not the primary lot number
-        if (viewModel.ValidityState == TrackingInfoValidityState.AvailableQuantityInvalid || viewModel.ValidityState == TrackingInfoValidityState.Verified)
+        if (viewModel.ValidityState == TrackingInfoValidityState.InvalidQuantity || viewModel.ValidityState == TrackingInfoValidityState.IsValid)
         {
           // A quantity edit on a lot that was already looked up reuses its stored available
           // quantity, with 999 as the cap when none was stored, instead of searching again.

@@ -26,7 +26,7 @@ namespace IxreVio.Tims.ViewModels
 				{
 					var viewModel = _CreateTrackingInformationViewModel(serialNumber.SerialNumber);
 					// Serials already stored on the line are trusted as valid without a search.
-					viewModel.ValidityState = TrackingInfoValidityState.Valid;
+					viewModel.ValidityState = TrackingInfoValidityState.IsValid;
 
 					_AddTrackingInfoViewModel(viewModel);
 				}
@@ -110,7 +110,7 @@ namespace IxreVio.Tims.ViewModels
 				var filteredItem = result.Value.FirstOrDefault(
 					item => item.Supplier.StringsNullTrimMatchIgnoreCase(OrderLine.Supplier) &&
 				            item.Part.StringsNullTrimMatchIgnoreCase(OrderLine.Part) &&
-				            item.ItemType == ItemType.Asset);
+				            item.ItemType == MobileCore.Models.Enums.ItemType.Hardgood);
 
 				if (filteredItem != null)
 				{
@@ -130,17 +130,17 @@ namespace IxreVio.Tims.ViewModels
 		{
 			// Only valid serials count, so invalid entries left on the line never push the count
 			// over the quantity ordered.
-			return TrackingInformationViewModels.Count(vm => vm.ValidityState == TrackingInfoValidityState.Valid && vm.ShipOrReturn == shipOrReturn) > OrderLine.QuantityOrdered;
+			return TrackingInformationViewModels.Count(vm => vm.ValidityState == TrackingInfoValidityState.IsValid && vm.ShipOrReturn == shipOrReturn) > OrderLine.QuantityOrdered;
 		}
 
 		public override bool IsTrackingInfoOptional(ShipOrReturn shipOrReturn)
 		{
-			return shipOrReturn == ShipOrReturn.Ship && (TrackingInfoValidationLevel == TrackingInfoValidationLevel.Optional || TrackingInfoValidationLevel == TrackingInfoValidationLevel.Complete);
+			return shipOrReturn == ShipOrReturn.Ship && (TrackingInfoValidationLevel == TrackingInfoValidationLevel.CollectionOptionalButNotVerified || TrackingInfoValidationLevel == TrackingInfoValidationLevel.CollectionOptionalAndVerified);
 		}
 
 		public override bool IsTrackingInfoRequired(ShipOrReturn shipOrReturn)
 		{
-			return shipOrReturn == ShipOrReturn.Ship && (TrackingInfoValidationLevel == TrackingInfoValidationLevel.Required || TrackingInfoValidationLevel == TrackingInfoValidationLevel.RequiredComplete);
+			return shipOrReturn == ShipOrReturn.Ship && (TrackingInfoValidationLevel == TrackingInfoValidationLevel.CollectionRequiredButNotVerified || TrackingInfoValidationLevel == TrackingInfoValidationLevel.CollectionRequiredAndVerified);
 		}
 
 		public override decimal MissingTrackingInformationCount(ShipOrReturn shipOrReturn)
@@ -151,7 +151,7 @@ namespace IxreVio.Tims.ViewModels
 				// Counts valid serials regardless of ship or return, and can go negative when
 				// there are more valid serials than the ordered quantity, which still reads as not
 				// missing.
-				missingCount = CalculatedQuantityOrdered() - TrackingInformationViewModels.Count(vm => vm.ValidityState == TrackingInfoValidityState.Valid);
+				missingCount = CalculatedQuantityOrdered() - TrackingInformationViewModels.Count(vm => vm.ValidityState == TrackingInfoValidityState.IsValid);
 			}
 
 			return missingCount;
@@ -165,7 +165,7 @@ namespace IxreVio.Tims.ViewModels
 			// the line; only valid ones are written back.
 			OrderLine.HardgoodSerialNumbers = new List<OrderLineHardgoodSerialNumber>();
 
-			foreach (var viewModel in TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.Valid))
+			foreach (var viewModel in TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.IsValid))
 			{
 				OrderLine.HardgoodSerialNumbers.Add(new OrderLineHardgoodSerialNumber { SerialNumber = viewModel.PrimaryIdentifier });
 			}
@@ -273,7 +273,7 @@ namespace IxreVio.Tims.ViewModels
 		private bool _IsTrackingInfoVerified(ShipOrReturn shipOrReturn)
 		{
 			return shipOrReturn == ShipOrReturn.Ship &&
-				   (TrackingInfoValidationLevel == TrackingInfoValidationLevel.Optional || TrackingInfoValidationLevel == TrackingInfoValidationLevel.Required);
+				   (TrackingInfoValidationLevel == TrackingInfoValidationLevel.CollectionOptionalButNotVerified || TrackingInfoValidationLevel == TrackingInfoValidationLevel.CollectionRequiredButNotVerified);
 		}
 
 		private bool _PassesLocalTrackingInfoVerification(ITrackingInfoViewModel trackingInfoViewModel)
@@ -281,7 +281,7 @@ namespace IxreVio.Tims.ViewModels
 			var localVerificationPass = true;
 			// Checked before the order-wide list so a duplicate on this line gets the
 			// line-specific message; the comparison trims and ignores case.
-			if (TrackingInformationViewModels.Any(info => info.ValidityState == TrackingInfoValidityState.Valid && info.PrimaryIdentifier.StringsNullTrimMatchIgnoreCase(trackingInfoViewModel.PrimaryIdentifier)))
+			if (TrackingInformationViewModels.Any(info => info.ValidityState == TrackingInfoValidityState.IsValid && info.PrimaryIdentifier.StringsNullTrimMatchIgnoreCase(trackingInfoViewModel.PrimaryIdentifier)))
 			{
 				localVerificationPass = false;
 				DialogManager.Show(new DialogMessage
@@ -346,7 +346,7 @@ namespace IxreVio.Tims.ViewModels
 
 				if (isVerified)
 				{
-					viewModel.ValidityState = TrackingInfoValidityState.Valid;
+					viewModel.ValidityState = TrackingInfoValidityState.IsValid;
 					TrackingInfoUpdatedAction(viewModel, TrackingInfoUpdateType.Verified);
 
 					Validate();

@@ -52,7 +52,7 @@ namespace IxreVio.Tims.ViewModels
 
                     // The current location is passed as both tuple items for the location page to
                     // use.
-                    NavigateForward(DestinationMappings.ChangeOrderLocationPage,
+                    NavigateForward(DestinationMappings.LocationListPage,
                         new Tuple<Location, Location>(mDefaultLocation, mDefaultLocation));
                 }, "DefaultTimsRelayCommandName"));
             }

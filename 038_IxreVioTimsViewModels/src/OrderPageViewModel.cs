@@ -83,7 +83,7 @@ namespace IxreVio.Tims.ViewModels
                 ViewModelHelper.LocalSettings.IsNewOrderMode = true;
                 PageTitle = $"New {OrderViewModel.Type}";
 
-                CurrentOrder.Instance.OrderState = ObjectStateType.Active;
+                CurrentOrder.Instance.OrderState = ObjectStateType.New;
             }
 
             // ShipDate.Value throws if the order has no ship date. This constructor requires one
@@ -145,17 +145,17 @@ namespace IxreVio.Tims.ViewModels
                         // taps from running it twice.
                         if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mAddLineCommand.Name)))
                         {
-                            NavigateForward(DestinationMappings.AddEditFolder, OrderViewModel.Order);
+                            NavigateForward(DestinationMappings.OrderLineItemSearchPage, OrderViewModel.Order);
 
                             // Navigation starts first. Order history is then loaded in the
                             // background for real customers whose history is stale. Generic cash
                             // customers have no history to load.
                             if (!CurrentCustomer.Instance.IsGenericCashCustomer() &&
                                 DataSynchronizationManager.IsRefreshRequired(
-                                    CurrentCustomer.Instance, RefreshType.OrderHistory))
+                                    CurrentCustomer.Instance, RefreshType.RefreshTypeOrderHistory))
                             {
                                 // The history refresh is flagged before the call is made.
-                                CurrentCustomer.Instance.RefreshTypes[RefreshType.OrderHistory] = true;
+                                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeOrderHistory] = true;
 
                                 await OrdersManager.RetrieveOrderHistory(
                                                         CurrentCustomer.Instance.CustomerId).ConfigureAwait(false);
@@ -173,9 +173,9 @@ namespace IxreVio.Tims.ViewModels
                 // warehouse transfer. A suspended customer is allowed only if their suspension is
                 // handled without a warning.
                 return OrderViewModel.Customer.CylinderTrackingMethod ==
-                                                    CylinderTrackingMethod.Radio &&
+                                                    CylinderTrackingMethod.AdvancedCylinderTracking &&
                        StaticConfiguration.Application.IsAcmConfigured &&
-                       OrderViewModel.Order.MobileOrderMode != MobileOrderMode.None && 
+                       OrderViewModel.Order.MobileOrderMode != MobileOrderMode.Order && 
                        !OrderViewModel.Order.IsNewWarehouseTransfer() &&
                        (!CurrentCustomer.Instance.IsCustomerSuspended || 
                          CurrentCustomer.Instance.IsCustomerSuspended &&
@@ -218,7 +218,7 @@ namespace IxreVio.Tims.ViewModels
                         var orderComments = new Tuple<string, List<OrderComment>>("000",
                             OrderViewModel.Order.GetAllComments().ToList());
 
-                        NavigateForward(DestinationMappings.AddEditOrderComment, orderComments);
+                        NavigateForward(DestinationMappings.OrderCommentListPage, orderComments);
                     }
                 }));
             }
@@ -314,7 +314,7 @@ namespace IxreVio.Tims.ViewModels
 
         public bool IsTaxCodeChangingEnabled
         {
-            get { return OrderViewModel.Order.OrderState == ObjectStateType.Active; }
+            get { return OrderViewModel.Order.OrderState == ObjectStateType.New; }
         }
 
         public TimsRelayCommand NoteCommand
@@ -326,7 +326,7 @@ namespace IxreVio.Tims.ViewModels
                 {
                     if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mNoteCommand.Name)))
                     {
-                        NavigateForward(DestinationMappings.NoteList);
+                        NavigateForward(DestinationMappings.NotePage);
                     }
                 }));
             }
@@ -355,7 +355,7 @@ namespace IxreVio.Tims.ViewModels
                 {
                     if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mPickupReasonsCommand.Name)))
                     {
-                        NavigateForward(DestinationMappings.PickupReasonList, new PickupReasonListPageModel
+                        NavigateForward(DestinationMappings.PickupReasonListPage, new PickupReasonListPageModel
                         {
                             PickupReasons = _GetPickupReasonsForOrder()
                         });
@@ -579,7 +579,7 @@ namespace IxreVio.Tims.ViewModels
                         context.Add("CurrentTaxCode", mCurrentlySelectedTaxCode);
                     }
 
-                    NavigateForward(DestinationMappings.TaxCodeListPage, context.Any() ? context : null);
+                    NavigateForward(DestinationMappings.TaxCodesListPage, context.Any() ? context : null);
                 }));
             }
         }
@@ -628,7 +628,7 @@ namespace IxreVio.Tims.ViewModels
                 {
                     if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mStageCylindersCommand.Name)))
                     {
-                        NavigateForward(DestinationMappings.StageCylindersPage);
+                        NavigateForward(DestinationMappings.CylinderStagingPage);
                     }
                 }));
             }
@@ -694,7 +694,7 @@ namespace IxreVio.Tims.ViewModels
 
             if (mShowNotes)
             {
-                ActionLockCoordinator.LockAction(BuildActionUri(DefaultCommandName));
+                ActionLockCoordinator.LockAction(BuildActionUri(CoreConstants.DEFAULT_TIMS_RELAY_COMMAND_NAME));
             }
 
             // The tap handler is attached to every line each time the page appears, so lines added
@@ -714,11 +714,11 @@ namespace IxreVio.Tims.ViewModels
         {
             if (mShowNotes && NoteCount > 0)
             {
-                NavigateForward(DestinationMappings.NoteList);
+                NavigateForward(DestinationMappings.NotePage);
             }
             else
             {
-                ActionLockCoordinator.UnlockActionWithDelay(BuildActionUri(DefaultCommandName));
+                ActionLockCoordinator.UnlockActionWithDelay(BuildActionUri(CoreConstants.DEFAULT_TIMS_RELAY_COMMAND_NAME));
             }
             mShowNotes = false;
         }
@@ -781,7 +781,7 @@ namespace IxreVio.Tims.ViewModels
         public void Save()
         {
             if (!CurrentOrder.Instance.IsWarehouseTransfer &&
-                CurrentOrder.Instance.OrderState == ObjectStateType.Active)
+                CurrentOrder.Instance.OrderState == ObjectStateType.New)
             {
                 if (CurrentOrder.Instance.OrderLines.Any() ||
                     CurrentOrder.Instance.OrderComments.Any())
@@ -818,7 +818,7 @@ namespace IxreVio.Tims.ViewModels
 
             // On not-authenticated the loading indicator is hidden first, because
             // TryHandleAuthorizationFailure may navigate away.
-            if (result.ErrorCode == ErrorCode.NotAuthenticated)
+            if (result.ErrorCode == ErrorCode.AuthorizationFailure)
             {
                 UserDialogs.HideLoading();
             }
@@ -850,7 +850,7 @@ namespace IxreVio.Tims.ViewModels
             var isSuccess = await _PriceItem(line).ConfigureAwait(false);
             if (isSuccess)
             {
-                NavigateForward(DestinationMappings.EditOrderLine, ModelCopier.Copy(line));
+                NavigateForward(DestinationMappings.OrderLinePage, ModelCopier.Copy(line));
             }
 
             return isSuccess;
@@ -1021,7 +1021,7 @@ namespace IxreVio.Tims.ViewModels
                 return;
             }
 
-            NavigateForward(DestinationMappings.EditOrderLine, ModelCopier.Copy(orderLine));
+            NavigateForward(DestinationMappings.OrderLinePage, ModelCopier.Copy(orderLine));
         }
 
         /// <summary>
@@ -1089,12 +1089,12 @@ namespace IxreVio.Tims.ViewModels
                             }
                             else
                             {
-                                NavigateForward(DestinationMappings.EditOrderLine, line);
+                                NavigateForward(DestinationMappings.OrderLinePage, line);
                             }
 
                             break;
                         case 1:
-                            NavigateForward(DestinationMappings.ItemSearch, getOrderLine(false));
+                            NavigateForward(DestinationMappings.AddComponentPage, getOrderLine(false));
                             break;
                     }
                 }
@@ -1107,12 +1107,12 @@ namespace IxreVio.Tims.ViewModels
             // unchanged.
             switch (blanketPo.PurchaseOrderType)
             {
-                case PurchaseOrderType.GasPo:
+                case PurchaseOrderType.Gas:
                     GasPurchaseOrder = blanketPo.PoNumber;
                     _SetGasPurchaseOrderWarningImageOpacity();
                     break;
 
-                case PurchaseOrderType.Normal:
+                case PurchaseOrderType.Hardgood:
                     PurchaseOrder = blanketPo.PoNumber;
                     _SetPurchaseOrderWarningImageOpacity();
                     break;
@@ -1152,23 +1152,23 @@ namespace IxreVio.Tims.ViewModels
             // fails and the user tries again.
             var order = ModelCopier.Copy(OrderViewModel.Order);
 
-            if (order.MobileOrderMode == MobileOrderMode.ChangeHistory)
+            if (order.MobileOrderMode == MobileOrderMode.Delivery)
             {
                 // A change-history submission marks the order Complete. The same mode flag is
                 // passed to CreateOrder/UpdateOrder below.
-                order.HandheldStatus = HandheldOrderStatus.Complete;
+                order.HandheldStatus = HandheldOrderStatus.Completed;
             }
 
             // Prices on active lines are cleared so the back office prices them. Only the estimate
             // on screen uses the local price, which is why the total disclaimer says "estimated".
-            foreach (var line in order.OrderLines.Where(line => line.OrderLineState == ObjectStateType.Active))
+            foreach (var line in order.OrderLines.Where(line => line.OrderLineState == ObjectStateType.New))
             {
                 line.Price = null;
             }
 
             // Active state means a new order. Only new orders get defaults, cash payment for COD
             // customers, and a cleared delivery charge. Existing orders keep their stored values.
-            if (order.OrderState == ObjectStateType.Active)
+            if (order.OrderState == ObjectStateType.New)
             {
                 order.SetDefaultValues();
 
@@ -1190,13 +1190,13 @@ namespace IxreVio.Tims.ViewModels
             Result<Order> result;
             // Active means the order does not exist on the server yet, so it is created. Any other
             // state updates an existing order.
-            if (order.OrderState == ObjectStateType.Active)
+            if (order.OrderState == ObjectStateType.New)
             {
-                result = await OrdersManager.CreateOrder(order, order.MobileOrderMode == MobileOrderMode.ChangeHistory).ConfigureAwait(false);
+                result = await OrdersManager.CreateOrder(order, order.MobileOrderMode == MobileOrderMode.Delivery).ConfigureAwait(false);
             }
             else
             {
-                result = await OrdersManager.UpdateOrder(order, order.MobileOrderMode == MobileOrderMode.ChangeHistory).ConfigureAwait(false);
+                result = await OrdersManager.UpdateOrder(order, order.MobileOrderMode == MobileOrderMode.Delivery).ConfigureAwait(false);
             }
 
             if (result.Success)
@@ -1216,7 +1216,7 @@ namespace IxreVio.Tims.ViewModels
 
                 // Open orders and truck data are now out of date, so their last refresh times are
                 // cleared to force a reload next time.
-                AccountsManager.ClearLastRefreshTime(CurrentCustomer.Instance, RefreshType.OpenOrders);
+                AccountsManager.ClearLastRefreshTime(CurrentCustomer.Instance, RefreshType.RefreshTypeOrders);
                 if (CurrentTruck.Instance != null)
                 {
                     TrucksManager.ClearLastRefreshTimes(CurrentTruck.Instance);
@@ -1225,10 +1225,10 @@ namespace IxreVio.Tims.ViewModels
                 // The server's order replaces the current order before navigating, so later pages
                 // see the submitted version.
                 CurrentOrder.Instance = orderResult;
-                NavigateForward(DestinationMappings.OrderResult, orderResult);
+                NavigateForward(DestinationMappings.OrderConfirmationPage, orderResult);
 
             }
-            else if (result.ErrorCode == ErrorCode.NotAuthenticated)
+            else if (result.ErrorCode == ErrorCode.AuthorizationFailure)
             {
                 UserDialogs.HideLoading();
                 HandleAuthorizationFailure(NavigateForward);
@@ -1287,16 +1287,16 @@ namespace IxreVio.Tims.ViewModels
 
             // Only a change-history order that is not new holds a lock on the back office. New
             // orders (Active state) were never locked, so they skip the unlock call.
-            if (OrderViewModel.Order.MobileOrderMode == MobileOrderMode.ChangeHistory &&
-                OrderViewModel.Order.OrderState != ObjectStateType.Active)
+            if (OrderViewModel.Order.MobileOrderMode == MobileOrderMode.Delivery &&
+                OrderViewModel.Order.OrderState != ObjectStateType.New)
             {
                 //this is in read only mode and we need to unlock the order
-                UserDialogs.ShowLoading($"Unlocking {OrderViewModel.Type.ToLower()}...", null);
+                UserDialogs.ShowLoading($"Unlocking {OrderViewModel.Type.ToLower()}...");
                 // The unlock result is not checked. The local order is reset and navigation
                 // continues even if the request fails.
                 await OrdersManager.UpdateOrderHeaderStatus(new OrderHandheldStatusUpdateRequest
                 {
-                    HandheldStatus = HandheldOrderStatus.Unlock,
+                    HandheldStatus = HandheldOrderStatus.Pending,
                     OrderIds = new Guid[] { OrderViewModel.OrderId }
                 });
                 UserDialogs.HideLoading();
@@ -1304,8 +1304,8 @@ namespace IxreVio.Tims.ViewModels
                 // After unlocking, the order goes back to no mobile mode and New handheld status
                 // and is saved locally. The caller then receives it through base.Back and can show
                 // it as a plain order.
-                OrderViewModel.Order.MobileOrderMode = MobileOrderMode.None;
-                OrderViewModel.Order.HandheldStatus = HandheldOrderStatus.New;
+                OrderViewModel.Order.MobileOrderMode = MobileOrderMode.Order;
+                OrderViewModel.Order.HandheldStatus = HandheldOrderStatus.Pending;
                 OrderDataAccess.Save(OrderViewModel.Order);
 
                 base.Back(OrderViewModel.Order);

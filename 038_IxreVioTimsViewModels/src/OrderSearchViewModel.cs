@@ -4,6 +4,7 @@ using System.Linq;
 using IxreVio.MobileCore.Core;
 using IxreVio.MobileCore.Interfaces.Sqlite;
 using IxreVio.MobileCore.IocService;
+using IxreVio.MobileCore.Models.Enums;
 using IxreVio.MobileCore.Models.Extensions;
 using IxreVio.MobileCore.Models.Order;
 using IxreVio.MobileCore.ViewModels;
@@ -54,7 +55,7 @@ namespace IxreVio.Tims.ViewModels
         public int CanBeTappedState =>
             Customer.IsCustomerSuspended && AccountsManager.IsCustomerSuspendedHandlingStop(Customer)
                 ? (int)HandheldCanByTappedState.SuspendedCustomerStopEntry
-                : (Order == null || (Order.HandheldStatus <= HandheldOrderStatus.PickTicket &&
+                : (Order == null || (Order.HandheldStatus <= HandheldOrderStatus.Pending &&
                                      !Order.IsQuote && !Order.IsCreditMemo && !Order.ContainsExceptions)
                     ? (int)HandheldCanByTappedState.Yes
                     : (int)HandheldCanByTappedState.No);
@@ -84,9 +85,9 @@ namespace IxreVio.Tims.ViewModels
         /// be non-null.
         /// </summary>
         public string GroupHeading =>
-            SortMatchType == FrontCounterSortMatchType.ByCustomer
+            SortMatchType == FrontCounterSortMatchType.TagId
                 ? "TAG ID: " + Cylinder.Barcode
-                : SortMatchType == FrontCounterSortMatchType.ByWarehouse
+                : SortMatchType == FrontCounterSortMatchType.Customer
                     ? TransferLocation == null
                         ? "CUSTOMER: " + Customer.CustomerCode
                         : "LOCATION: " + TransferLocation.LocationCode.NullTrim()
@@ -126,7 +127,7 @@ namespace IxreVio.Tims.ViewModels
                         status = "Order has exceptions (no changes allowed)";
                     else
                         status = "Mobile status: " + Order.HandheldStatus.ToDescription() +
-                                 (Order.HandheldStatus > HandheldOrderStatus.PickTicket ? " (no changes allowed)" : "");
+                                 (Order.HandheldStatus > HandheldOrderStatus.Pending ? " (no changes allowed)" : "");
                 }
 
                 return status;

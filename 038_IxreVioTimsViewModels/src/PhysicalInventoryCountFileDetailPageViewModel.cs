@@ -102,7 +102,7 @@ namespace IxreVio.Tims.ViewModels
                         BuildActionUri(mInventoryInquiryCommand.Name)))
                     {
                         NavigateForward(
-                            DestinationMappings.PhysicalInventoryHardgoodInquiry,
+                            DestinationMappings.PhysicalInventoryHardgoodDetailListPage,
                             PhysicalInventoryViewModel.PhysicalInventoryHardgood);
                     }
                 }
@@ -289,7 +289,7 @@ namespace IxreVio.Tims.ViewModels
             // An authorization failure in the last refresh message is mapped to S103, and anything
             // else to UnknownError. When that handler reports the failure as handled, nothing
             // below runs.
-            if (TryHandleAuthorizationFailure(mPhysicalInventoryHardgoodRefreshMessage.IsAuthorizationFailure ? ErrorCode.S103 : ErrorCode.UnknownError, NavigateForward) == false)
+            if (TryHandleAuthorizationFailure(mPhysicalInventoryHardgoodRefreshMessage.IsAuthorizationFailure ? ErrorCode.AuthorizationFailure : ErrorCode.Unknown, NavigateForward) == false)
             {
                 var doFail = false;
 
@@ -397,7 +397,7 @@ namespace IxreVio.Tims.ViewModels
                                 }
 
                                 NavigateForward(
-                                    DestinationMappings.PhysicalInventoryHardgoodDetailInput,
+                                    DestinationMappings.PhysicalInventoryEntryPage,
                                     PhysicalInventoryViewModel.PhysicalInventoryHardgood);
                             }
                         }

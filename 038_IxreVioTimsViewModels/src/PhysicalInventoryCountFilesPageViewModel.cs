@@ -11,9 +11,9 @@ using IxreVio.Tims.DataAccess.Contracts;
 using IxreVio.Tims.Managers.Contracts;
 using IxreVio.MobileCore.Core.Models.Enums;
 using IxreVio.MobileCore.Models;
-using IxreVio.MobileCore.Models.Extensions.Linq;
+using IxreVio.MobileCore.Models.Enums;
+using IxreVio.MobileCore.Models.Extensions;
 using System.Threading.Tasks;
-using IxreVio.MobileCore.Models.Extensions.String;
 using IxreVio.MobileCore.ViewModels;
 
 #endregion
@@ -34,7 +34,7 @@ namespace IxreVio.Tims.ViewModels
                 // for example "Location: A12". Zero or several filters fall back to the base text.
                 if (mFilterTypesApplied.Any() && mFilterTypesApplied.Length == 1)
                 {
-                    if (!mFilterTypesApplied.Contains(ListPageFilterType.BucketFilterApplied))
+                    if (!mFilterTypesApplied.Contains(ListPageFilterType.Location))
                     {
                         return mFilterTypesApplied[0].ToDescription();
                     }
@@ -65,7 +65,7 @@ namespace IxreVio.Tims.ViewModels
                     // The action lock stops a double tap from opening the location page twice.
                     if (!ActionLockCoordinator.CanActionExecute(BuildActionUri(mPresentFilterTypesCommand.Name))) return;
 
-                    NavigateForward(DestinationMappings.InventoryAdjustmentLocation, mFilterLocation);
+                    NavigateForward(DestinationMappings.PhysicalInventoryLocationListPage, mFilterLocation);
                 }));
             }
         }
@@ -175,7 +175,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 // Passes an empty Location so the picker starts with no selection. The return
                 // keeps the default command locked until a location comes back through Refresh.
-                NavigateForward(DestinationMappings.InventoryAdjustmentLocation, new Location());
+                NavigateForward(DestinationMappings.PhysicalInventoryLocationListPage, new Location());
 
                 return;
             }
@@ -198,7 +198,7 @@ namespace IxreVio.Tims.ViewModels
 
                 if (refetchData)
                 {
-                    mFilterTypesApplied = new[] { ListPageFilterType.BucketFilterApplied };
+                    mFilterTypesApplied = new[] { ListPageFilterType.Location };
 
                     RaisePropertyChanged(() => FilterTypesAppliedCount);
                     RaisePropertyChanged(() => FilterTypesApplied);
@@ -291,7 +291,7 @@ namespace IxreVio.Tims.ViewModels
             // Guards against repeated taps opening the same count file more than once.
             if (!ActionLockCoordinator.CanActionExecute(BuildActionUri("ItemSelectedAction"))) return;
 
-            NavigateForward(DestinationMappings.InventoryCount,
+            NavigateForward(DestinationMappings.PhysicalInventoryCountFileDetailPage,
                 SelectedViewModel.PhysicalInventoryHardgood);
         }
 
@@ -299,13 +299,13 @@ namespace IxreVio.Tims.ViewModels
         {
             switch (mSortTypeApplied)
             {
-                case ListPageSortType.AtoZ:
+                case ListPageSortType.CountSheetName:
                 {
                     base.SortFinalizedListItems();
                     return;
                 }
 
-                case ListPageSortType.OldestToNewest:
+                case ListPageSortType.DateAscending:
                 {
                     // Sorts by creation time, oldest first. Equal times fall back to a
                     // culture-aware name comparison, so the order stays stable for files created
@@ -322,7 +322,7 @@ namespace IxreVio.Tims.ViewModels
                     break;
                 }
 
-                case ListPageSortType.NewestToOldest:
+                case ListPageSortType.DateDescending:
                 {
                     FinalizedListItems.Sort(
                         (thisObj, objToCompareTo) =>
@@ -355,27 +355,27 @@ namespace IxreVio.Tims.ViewModels
                 LocationCode = StaticConfiguration.UserConfiguration.PhysicalInventoryCountFileLocation
             };
 
-            mFilterTypesApplied = new[] { ListPageFilterType.BucketFilterApplied };
+            mFilterTypesApplied = new[] { ListPageFilterType.Location };
         }
 
         private void _InitializeSort()
         {
-            mSortTypeApplied = ListPageSortType.AtoZ;
+            mSortTypeApplied = ListPageSortType.CountSheetName;
 
             // A to Z uses the default description. The date sorts add suffixes that follow that
             // label.
-            SortDrawerViewModel.AddSortTypes(new[] { ListPageSortType.AtoZ });
+            SortDrawerViewModel.AddSortTypes(new[] { ListPageSortType.CountSheetName });
 
             SortDrawerViewModel.AddSortTypes(new[]
             {
                 new ListPageSortTypeModel
                 {
-                    ListPageSortType = ListPageSortType.OldestToNewest,
+                    ListPageSortType = ListPageSortType.DateAscending,
                     Description = " - oldest to newest"
                 },
                 new ListPageSortTypeModel
                 {
-                    ListPageSortType = ListPageSortType.NewestToOldest,
+                    ListPageSortType = ListPageSortType.DateDescending,
                     Description = " - newest to oldest"
                 }
             });

@@ -514,7 +514,7 @@ namespace IxreVio.Tims.ViewModels
                 {
                     if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mSearchBinLocationCommand.Name)))
                     {
-                        NavigateForward(DestinationMappings.PhysicalInventoryHardgoodBinLocationSearchPage, new Tuple<List<string>, string>(mBinLocations, BinLocation.Value));
+                        NavigateForward(DestinationMappings.BinLocationListPage, new Tuple<List<string>, string>(mBinLocations, BinLocation.Value));
                     }
                 }));
             }
@@ -529,7 +529,7 @@ namespace IxreVio.Tims.ViewModels
                            if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mSearchItemCommand.Name)))
                            {
                                // The current bin is passed only when bins are prompted.
-                               NavigateForward(DestinationMappings.PhysicalInventoryHardgoodSearchPage, new Tuple<string, List<PhysicalInventoryHardgoodDetail>>(DoPromptForBinLocations ? BinLocation.Value : string.Empty, mPhysicalInventoryHardgoodDetails));
+                               NavigateForward(DestinationMappings.PhysicalInventoryInventorySearchListPage, new Tuple<string, List<PhysicalInventoryHardgoodDetail>>(DoPromptForBinLocations ? BinLocation.Value : string.Empty, mPhysicalInventoryHardgoodDetails));
                            }
                        }));
             }
@@ -880,7 +880,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 Item = new ValidatableObject<string>();
                 Item.ValidationRules.Add(new IsNonBlankValidRule<string>());
-                Item.ValidationRules.Add(new IsLengthValidRule<string>(3));
+                Item.ValidationRules.Add(new IsLengthValidRule<string>(3, null));
                 Item.RequiresExternalValidation = true;
                 Item.Value = string.Empty;
                 Item.OnValidate = () =>
@@ -1269,13 +1269,13 @@ namespace IxreVio.Tims.ViewModels
                         switch (action.Key)
                         {
                             case 1:
-                                mPhysicalInventoryHardgoodDetail.CountAction = UpdateCountAction.Addition;
+                                mPhysicalInventoryHardgoodDetail.CountAction = UpdateCountAction.AddCount;
                                 CurrentCount = "Current count: " + Count.Value;
                                 Count.Value = string.Empty;
                                 CountTypeText = "ADDITIONAL COUNT";
                                 break;
                             case 2:
-                                mPhysicalInventoryHardgoodDetail.CountAction = UpdateCountAction.Replace;
+                                mPhysicalInventoryHardgoodDetail.CountAction = UpdateCountAction.NewCount;
                                 CurrentCount = "Current count: " + Count.Value;
                                 Count.Value = string.Empty;
                                 CountTypeText = "NEW COUNT";
@@ -1346,7 +1346,7 @@ namespace IxreVio.Tims.ViewModels
                             showMessage = true;
                             message = "Item doesn't exist at location " + DataFormatter.FormatLocation(mPhysicalInventoryHardgood.Location).Trim() + " or the standard location of " + DataFormatter.FormatLocation(StaticConfiguration.Application.StandardLocation).Trim() + ".";
                         }
-                        else if (foundInventory.RetrieveMatchingInventoryType == RetrieveMatchingInventoryType.SerialNumbers && foundInventory.Locations.FirstOrDefault(loc => loc.HardgoodSerialNumbers.HasData() && loc.Location.Matches(mPhysicalInventoryHardgood.Location)) == null)
+                        else if (foundInventory.RetrieveMatchingInventoryType == RetrieveMatchingInventoryType.HardgoodSerialNumber && foundInventory.Locations.FirstOrDefault(loc => loc.HardgoodSerialNumbers.HasData() && loc.Location.Matches(mPhysicalInventoryHardgood.Location)) == null)
                         {
                             // Scanned a serial number, but inventory doesn't match counted location
                             showMessage = true;
@@ -1357,7 +1357,7 @@ namespace IxreVio.Tims.ViewModels
                     // A UPC match always takes the add-to-count path. Otherwise the count-sheet
                     // lookup runs inside this condition. When it finds the item, it has already
                     // loaded it, so nothing more happens here.
-                    if (!showMessage && (foundInventory.RetrieveMatchingInventoryType == RetrieveMatchingInventoryType.UpcNumber || !_TryLoadSupplierPartFromCountFile(foundInventory.Supplier, foundInventory.Part)))
+                    if (!showMessage && (foundInventory.RetrieveMatchingInventoryType == RetrieveMatchingInventoryType.UniversalProductCode || !_TryLoadSupplierPartFromCountFile(foundInventory.Supplier, foundInventory.Part)))
                     {
                         // Guided tours accept only rows already on the sheet.
                         if (IsGuidedTour)
@@ -1467,7 +1467,7 @@ namespace IxreVio.Tims.ViewModels
                         mPhysicalInventoryHardgoodDetail.PrimaryBin = 0;
                         mPhysicalInventoryHardgoodDetail.CountedQuantity = new decimal?();
                         mPhysicalInventoryHardgoodDetail.BinLocation = BinLocation.Value;
-                        mPhysicalInventoryHardgoodDetail.CountAction = UpdateCountAction.Addition;
+                        mPhysicalInventoryHardgoodDetail.CountAction = UpdateCountAction.AddCount;
 
                         // The item is loaded directly rather than through
                         // _FinalizeLoadingFromCountFile, so no duplicate-entry prompt appears for
@@ -1651,9 +1651,9 @@ namespace IxreVio.Tims.ViewModels
                 mPhysicalInventoryHardgood.CountedQuantity = mPhysicalInventoryHardgoodDetails.Count(detail => detail.CountedQuantity.HasValue);
                 RaisePropertyChanged(() => CountedItemsCounter);
                 RaisePropertyChanged(() => IsCountFileFullyCounted);
-                // This is not awaited. The local store of the detail, and below it of the sheet,
-                // runs in the background, and its outcome does not affect this flow.
-                _ = PhysicalInventoryHardgoodDetailDataAccess.Save(result.Value);
+                // The detail, and below it the sheet, is stored locally before going on; the
+                // store's outcome does not affect this flow.
+                PhysicalInventoryHardgoodDetailDataAccess.Save(result.Value);
 
                 // Every outcome clears the form, or navigates back in single count mode, except a
                 // recount prompt or a finished tour.
@@ -1714,7 +1714,7 @@ namespace IxreVio.Tims.ViewModels
                     }
                 }
 
-                _ = PhysicalInventoryHardgoodDataAccess.Save(mPhysicalInventoryHardgood);
+                PhysicalInventoryHardgoodDataAccess.Save(mPhysicalInventoryHardgood);
 
                 if (shouldCancelForm)
                 {
@@ -1729,7 +1729,7 @@ namespace IxreVio.Tims.ViewModels
                 // error dialog. The question dialog takes its place.
                 switch (result.ValidationFailureType)
                 {
-                    case ValidationFailureType.InventoryNotOnFile:
+                    case ValidationFailureType.NotOnFile:
                         result.Success = true;
 
                         DialogManager.Show(new DialogQuestion
@@ -1751,7 +1751,7 @@ namespace IxreVio.Tims.ViewModels
                             }
                         });
                         break;
-                    case ValidationFailureType.InventoryAlreadyOnFile:
+                    case ValidationFailureType.AlreadyOnFile:
                         result.Success = true;
 
                         // The server's record is added as a new local row before the user decides
@@ -1775,7 +1775,7 @@ namespace IxreVio.Tims.ViewModels
                             }
                         });
                         break;
-                    case ValidationFailureType.ConcurrentAccessConflict:
+                    case ValidationFailureType.RecordUpdatedByAnotherSource:
                         result.Success = true;
 
                         // The local row is replaced by the server's current version. MODIFY then

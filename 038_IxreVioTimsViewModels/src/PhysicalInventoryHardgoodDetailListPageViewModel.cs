@@ -3,18 +3,12 @@ using System.Collections.Generic;
 using IxreVio.MobileCore.Core;
 using IxreVio.MobileCore.Core.Models.Enums;
 using IxreVio.MobileCore.IocService;
-using IxreVio.MobileCore.Models.Constants;
 using IxreVio.MobileCore.Models.Enums;
 using IxreVio.MobileCore.Models.Extensions;
-using IxreVio.MobileCore.Core.Models.Executions;
 using IxreVio.MobileCore.ViewModels;
 using IxreVio.Tims.DataAccess.Contracts;
 using IxreVio.Tims.Models;
-using IxreVio.Tims.Models.Constants;
-using IxreVio.Tims.ViewModels.Constants.ListPage;
-using IxreVio.MobileCore.Models.Contracts.Translators;
 using System.Linq;
-using IxreVio.Tims.ViewModels.Constants;
 
 namespace IxreVio.Tims.ViewModels
 {
@@ -44,14 +38,14 @@ namespace IxreVio.Tims.ViewModels
 
       // A sheet SortOrder of 1 opens in bin/part order; any other value opens in the standard
       // order.
-      mSortTypeApplied = physicalInventoryHardgood.SortOrder == 1 ? ListPageSortType.Custom : ListPageSortType.Standard;
+      mSortTypeApplied = physicalInventoryHardgood.SortOrder == 1 ? ListPageSortType.BinLocation : ListPageSortType.SupplierPart;
 
       foreach (PhysicalInventoryHardgoodDetail detail in PhysicalInventoryHardgoodDetailDataAccess.SelectByIndex(physicalInventoryHardgood.CountId))
       {
         ListItems.Add(new PhysicalInventoryHardgoodDetailViewModel(detail, physicalInventoryHardgood));
       }
 
-      SortDrawerViewModel.AddSortTypes(new ListPageSortType[] { ListPageSortType.Standard, ListPageSortType.Custom, ListPageSortType.PresentationIndex });
+      SortDrawerViewModel.AddSortTypes(new ListPageSortType[] { ListPageSortType.SupplierPart, ListPageSortType.BinLocation, ListPageSortType.PresentationIndex });
       // Each drawer action closes its drawer, stores the choice, raises the bound properties, then
       // rebuilds the finalized list so the new choice shows at once.
       SortDrawerViewModel.ApplySort = new Action<ListPageSortType>((newType) =>
@@ -62,7 +56,7 @@ namespace IxreVio.Tims.ViewModels
         FinalizeListItems();
       });
 
-      FilterDrawerViewModel.AddFilterTypes(new ListPageFilterType[] { ListPageFilterType.Counted, ListPageFilterType.Uncounted });
+      FilterDrawerViewModel.AddFilterTypes(new ListPageFilterType[] { ListPageFilterType.Counted, ListPageFilterType.NotCounted });
       FilterDrawerViewModel.ApplyFilter = new Action<ListPageFilterType[]>((newTypes) =>
       {
         ShowHideDrawer(FilterDrawerIndex);
@@ -126,7 +120,7 @@ namespace IxreVio.Tims.ViewModels
         // The sheet goes forward holding only the selected line, which replaces any detail list it
         // carried before.
         mPhysicalInventoryHardgood.PhysicalInventoryHardgoodDetails = new List<PhysicalInventoryHardgoodDetail>() { SelectedViewModel.PhysicalInventoryHardgoodDetail };
-        NavigateForward(DestinationMappings.PhysicalInventoryPartsCount, mPhysicalInventoryHardgood);
+        NavigateForward(DestinationMappings.PhysicalInventoryEntryPage, mPhysicalInventoryHardgood);
       }
     }
 
@@ -134,11 +128,11 @@ namespace IxreVio.Tims.ViewModels
     {
       switch (mSortTypeApplied)
       {
-        case ListPageSortType.Standard:
+        case ListPageSortType.SupplierPart:
           base.SortFinalizedListItems();
           break;
 
-        case ListPageSortType.Custom:
+        case ListPageSortType.BinLocation:
           FinalizedListItems.Sort(delegate (PhysicalInventoryHardgoodDetailViewModel thisObj, PhysicalInventoryHardgoodDetailViewModel objToCompareTo)
           {
             // Custom order is by bin location, then supplier part when bins are equal, both by
@@ -176,7 +170,7 @@ namespace IxreVio.Tims.ViewModels
       var include = true;
       // With both Counted and Uncounted applied, every line fails one of the two checks and the
       // list is empty.
-      if (mFilterTypesApplied.Contains(ListPageFilterType.Uncounted))
+      if (mFilterTypesApplied.Contains(ListPageFilterType.NotCounted))
       {
         if (viewModel.HasBeenCounted == true)
         {

@@ -60,7 +60,7 @@ namespace IxreVio.Tims.ViewModels
     {
       // Text shorter than the minimum length for an inventory or part search is never sent; a
       // too-short message shows instead.
-      if (FilterText.Length >= CoreConstants.AllowedSearchLength(SearchType.InventoryOrPart))
+      if (FilterText.Length >= CoreConstants.AllowedSearchLength(SearchType.Inventory))
       {
         Result<List<Inventory>> result;
 
@@ -141,7 +141,7 @@ namespace IxreVio.Tims.ViewModels
       }
       else
       {
-        DialogManager.Show(DialogMessageBuilder.BuildSearchQueryTooShortMessage(SearchType.InventoryOrPart));
+        DialogManager.Show(DialogMessageBuilder.BuildSearchQueryTooShortMessage(SearchType.Inventory));
       }
     }
 

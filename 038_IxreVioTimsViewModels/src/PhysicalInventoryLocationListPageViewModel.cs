@@ -3,12 +3,9 @@ using System.Linq;
 using IxreVio.MobileCore.Core.Models.Enums;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.IocService;
-using IxreVio.MobileCore.Models.Constants;
 using IxreVio.MobileCore.Models.Extensions;
 using IxreVio.Tims.DataAccess.Contracts;
 using IxreVio.Tims.Models;
-using IxreVio.Tims.Models.Constants;
-using IxreVio.MobileCore.Core.Models.Executions;
 using IxreVio.MobileCore.Core;
 
 namespace IxreVio.Tims.ViewModels
@@ -44,7 +41,7 @@ namespace IxreVio.Tims.ViewModels
       {
         // With no location saved, the default command stays locked until the prompt has shown; the
         // unlock below releases it after a delay.
-        ActionLockCoordinator.LockAction(BuildActionUri(nameof(DefaultTimsRelayCommandName)));
+        ActionLockCoordinator.LockAction(BuildActionUri(CoreConstants.DEFAULT_TIMS_RELAY_COMMAND_NAME));
       }
     }
 
@@ -59,7 +56,7 @@ namespace IxreVio.Tims.ViewModels
          ButtonAcceptText = "OK"
         });
       }
-      ActionLockCoordinator.UnlockActionWithDelay(BuildActionUri(nameof(DefaultTimsRelayCommandName)));
+      ActionLockCoordinator.UnlockActionWithDelay(BuildActionUri(CoreConstants.DEFAULT_TIMS_RELAY_COMMAND_NAME));
     }
 
     #endregion Public Methods

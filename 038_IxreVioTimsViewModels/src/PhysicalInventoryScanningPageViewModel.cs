@@ -213,11 +213,11 @@ namespace IxreVio.Tims.ViewModels
                 // A serialized item found by location is accepted only if a location matching
                 // Location holds serial numbers for it. Otherwise the scan is rejected and no
                 // result is reported.
-                if (inventoryItem.RetrieveMatchingInventoryType == RetrieveMatchingInventoryType.SerializedHardgoodsByLocation &&
+                if (inventoryItem.RetrieveMatchingInventoryType == RetrieveMatchingInventoryType.HardgoodSerialNumber &&
                     inventoryItem.Locations.FirstOrDefault(loc => loc.HardgoodSerialNumbers.HasData() && loc.Location.Matches(Location)) == null)
                 {
                     isValidItem = false;
-                    DialogManager.Show(new DialogMessage { ButtonAcceptText = "OK", Message = $"Serial number doesn't exist at location {Location.FormatLocation().Trim()}", Title = "Item" });
+                    DialogManager.Show(new DialogMessage { ButtonAcceptText = "OK", Message = $"Serial number doesn't exist at location {DataFormatter.FormatLocation(Location).Trim()}", Title = "Item" });
                 }
 
                 if (isValidItem)

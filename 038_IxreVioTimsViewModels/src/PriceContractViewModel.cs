@@ -37,7 +37,7 @@ namespace IxreVio.Tims.ViewModels
         /// Any model contract type other than Price is shown as a future contract.
         /// </summary>
         public override ContractType ContractType =>
-            Contract.ContractType == Models.ContractType.Price ?
+            Contract.ContractType == Models.ContractType.Regular ?
                 ViewModels.ContractType.Price : ViewModels.ContractType.Future;
 
         public string Cost => string.Format("{0:C}", Contract.Cost);
@@ -72,11 +72,11 @@ namespace IxreVio.Tims.ViewModels
         /// without location.
         /// </summary>
         public override ContractHierarchyType? Hierarchy =>
-            Contract.ContractType == Models.ContractType.Customer ?
-                string.IsNullOrWhiteSpace(Contract.Location) ? ContractHierarchyType.Customer 
-                    : ContractHierarchyType.CustomerLocation :
-                String.IsNullOrWhiteSpace(Contract.Location) ? ContractHierarchyType.CustomerGroup 
-                    : ContractHierarchyType.CustomerGroupLocation;
+            Contract.ContractType == Models.ContractType.Regular ?
+                string.IsNullOrWhiteSpace(Contract.Location) ? ContractHierarchyType.RegularAllLocations 
+                    : ContractHierarchyType.RegularSingleLocation :
+                String.IsNullOrWhiteSpace(Contract.Location) ? ContractHierarchyType.FutureAllLocations 
+                    : ContractHierarchyType.FutureSingleLocation;
 
         public string Item => DataFormatter.FormatSupplierPart(Contract.Supplier, Contract.Part);
 

@@ -1,11 +1,9 @@
 using IxreVio.MobileCore.Interfaces.Connectivity;
 using IxreVio.MobileCore.IocService;
-using IxreVio.MobileCore.Models.Contracts;
 using IxreVio.MobileCore.Models.Enums;
 using IxreVio.MobileCore.Core;
 using IxreVio.MobileCore.ViewModels;
 using IxreVio.MobileCore.ViewModels.Contracts;
-using IxreVio.MobileCore.ViewModels.Support;
 using IxreVio.Tims.DataAccess.Contracts;
 using IxreVio.Tims.Managers.Contracts;
 using IxreVio.Tims.Models;
@@ -18,7 +16,6 @@ using System.Threading.Tasks;
 using System.Linq;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Models.Extensions;
-using IxreVio.Tims.Models.TimsWebsite;
 using IxreVio.Tims.Settings.Contracts;
 
 namespace IxreVio.Tims.ViewModels
@@ -101,7 +98,7 @@ namespace IxreVio.Tims.ViewModels
                         // dialog instead of the editor.
                         if (result != null && result.Success)
                         {
-                            NavigateForward(DestinationMappings.ProspectEditor, CurrentCustomer.Instance);
+                            NavigateForward(DestinationMappings.AddProspectPage, CurrentCustomer.Instance);
                         }
                         else
                         {
@@ -158,7 +155,7 @@ namespace IxreVio.Tims.ViewModels
                             // Only a tab-mode quote for this same customer can be resumed. Any
                             // other saved order (another customer, a non-quote, or another mode)
                             // can only be replaced by a new quote.
-                            var canResumeSavedOrder = savedOrder.MobileOrderMode == MobileOrderMode.Tab && savedOrder.IsQuote && sameCustomer;
+                            var canResumeSavedOrder = savedOrder.MobileOrderMode == MobileOrderMode.Order && savedOrder.IsQuote && sameCustomer;
                             var dialogMessage = canResumeSavedOrder
                                 ? $"There is a saved {orderTypeLower} for {customerTypeAndCode}. Would you like to resume creating the saved {orderTypeLower}?"
                                 : $"There is a saved {orderTypeLower} for {customerTypeAndCode}. Would you like to delete the saved {orderTypeLower} and start creating a new quote for this prospect?";
@@ -180,7 +177,7 @@ namespace IxreVio.Tims.ViewModels
                                         // KeepExistingOrder tells the order page to keep the
                                         // resumed order set in CurrentOrder instead of building a
                                         // new one.
-                                        NavigateForward(DestinationMappings.Order, new OrderPageModel()
+                                        NavigateForward(DestinationMappings.OrderPage, new OrderPageModel()
                                         {
                                             IsEditMode = false,
                                             KeepExistingOrder = true
@@ -206,7 +203,7 @@ namespace IxreVio.Tims.ViewModels
 
         public TimsRelayCommand RecordInteractionCommand
         {
-            get { return mRecordInteractionCommand ?? (mRecordInteractionCommand = new TimsRelayCommand(() => { if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mRecordInteractionCommand.Name))) { NavigateForward(DestinationMappings.NewInteraction); } })); }
+            get { return mRecordInteractionCommand ?? (mRecordInteractionCommand = new TimsRelayCommand(() => { if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mRecordInteractionCommand.Name))) { NavigateForward(DestinationMappings.RecordCustomerInteractionPage); } })); }
         }
 
         public RelayCommand ShowHideProspectDetailsCommand
@@ -338,7 +335,7 @@ namespace IxreVio.Tims.ViewModels
 
             CurrentOrder.Instance = order;
 
-            NavigateForward(DestinationMappings.Order, new OrderPageModel()
+            NavigateForward(DestinationMappings.OrderPage, new OrderPageModel()
             {
                 IsEditMode = false
             });
@@ -349,7 +346,7 @@ namespace IxreVio.Tims.ViewModels
             _SetRetrieveFullProspectTaskType(true);
             if (mRetrieveFullProspectTaskType == RetrieveFullProspectTaskType.NotNeeded)
             {
-                NavigateForward(DestinationMappings.InteractionHistory);
+                NavigateForward(DestinationMappings.InteractionHistoryPage);
             }
             else if (mRetrieveFullProspectTaskType == RetrieveFullProspectTaskType.NotConnected)
             {
@@ -360,8 +357,8 @@ namespace IxreVio.Tims.ViewModels
                 // Flags history as refreshing before navigating, so the history page opens in its
                 // refreshing state. The fetch runs after navigation, and its result reaches that
                 // page through RefreshDataServiceProxy, not through this method.
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.InteractionHistory] = true;
-                NavigateForward(DestinationMappings.InteractionHistory);
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshCustomerInteractionHistory] = true;
+                NavigateForward(DestinationMappings.InteractionHistoryPage);
 
                 await _RetrieveFullProspectTask(true).ConfigureAwait(false);
             }
@@ -369,22 +366,22 @@ namespace IxreVio.Tims.ViewModels
 
         private void _ProcessContacts()
         {
-            NavigateForward(DestinationMappings.ContactList);
+            NavigateForward(DestinationMappings.ContactsPage);
         }
 
         private async Task _RetrieveCustomerContracts()
         {
             // When stale, the refresh flag is set before navigating, so the contracts page opens
             // refreshing. The fetch then runs after the page is shown.
-            if (DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.CustomerContracts))
+            if (DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.RetrieveCustomerContracts))
             {
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.CustomerContracts] = true;
-                NavigateForward(DestinationMappings.CustomerContractsList);
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RetrieveCustomerContracts] = true;
+                NavigateForward(DestinationMappings.ContractsListPage);
                 await AccountsManager.RetrieveCustomerContracts(CurrentCustomer.Instance).ConfigureAwait(false);
             }
             else
             {
-                NavigateForward(DestinationMappings.CustomerContractsList);
+                NavigateForward(DestinationMappings.ContractsListPage);
             }
         }
 
@@ -403,7 +400,7 @@ namespace IxreVio.Tims.ViewModels
                     result = new Result() { Success = true };
                     break;
                 case RetrieveFullProspectTaskType.NotConnected:
-                    result = new Result() { ErrorCode = ErrorCode.NoInternetConnection, Message = "Unable to connect to the network. Please connect to a wireless network and try again.", Success = false };
+                    result = new Result() { ErrorCode = ErrorCode.NoConnectivity, Message = "Unable to connect to the network. Please connect to a wireless network and try again.", Success = false };
                     break;
                 case RetrieveFullProspectTaskType.RetrieveFullCustomers:
                     result = await AccountsManager.RetrieveFullCustomers(new List<Guid>() { CurrentCustomer.Instance.CustomerId }).ConfigureAwait(false);
@@ -421,7 +418,7 @@ namespace IxreVio.Tims.ViewModels
                     {
                         FullCustomerRefreshMessage fullCustomerRefreshMessage = new FullCustomerRefreshMessage() {
                             IsSuccess = timsProspectSearchResult.Success,
-                            IsAuthorizationFailure = timsProspectSearchResult.ErrorCode == ErrorCode.InvalidCredential,
+                            IsAuthorizationFailure = timsProspectSearchResult.ErrorCode == ErrorCode.LoginFailure,
                             Message = timsProspectSearchResult.Message,
                             Value = timsProspectSearchResult.Value };
 
@@ -440,47 +437,47 @@ namespace IxreVio.Tims.ViewModels
 
         private async Task _RetrieveNotes()
         {
-            if (DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.Notes))
+            if (DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.RefreshTypeNotes))
             {
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.Notes] = true;
-                NavigateForward(DestinationMappings.NoteList);
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeNotes] = true;
+                NavigateForward(DestinationMappings.NotePage);
                 await AccountsManager.RetrieveNotes(CurrentCustomer.Instance).ConfigureAwait(false);
             }
             else
             {
-                NavigateForward(DestinationMappings.NoteList);
+                NavigateForward(DestinationMappings.NotePage);
             }
         }
 
         private async Task _RetrieveOpenOrders()
         {
-            bool isOpenOrdersRefreshRequired = DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.OpenOrders);
+            bool isOpenOrdersRefreshRequired = DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.RefreshTypeOrders);
 
             if (isOpenOrdersRefreshRequired)
             {
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.OpenOrders] = isOpenOrdersRefreshRequired;
-                NavigateForward(DestinationMappings.OpenOrders);
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeOrders] = isOpenOrdersRefreshRequired;
+                NavigateForward(DestinationMappings.OpenOrdersPage);
                 // Starts at page 0 with the open-orders page size. Later pages are loaded
                 // elsewhere.
-                await OrdersManager.RetrieveOpenOrders(new OpenOrdersRequest(CurrentCustomer.Instance.CustomerId, 0, Pagination.PaginatedPageSize.TiaOpenOrders)).ConfigureAwait(false);
+                await OrdersManager.RetrieveOpenOrders(new OpenOrdersRequest(CurrentCustomer.Instance.CustomerId, 0, MobileCore.Models.Pagination.PaginatedPageSize.TiaOpenOrders)).ConfigureAwait(false);
             }
             else
             {
-                NavigateForward(DestinationMappings.OpenOrders);
+                NavigateForward(DestinationMappings.OpenOrdersPage);
             }
         }
 
         private async Task _RetrieveTasks()
         {
-            if (DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.Tasks))
+            if (DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.RefreshTypeTasks))
             {
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.Tasks] = true;
-                NavigateForward(DestinationMappings.TaskList);
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeTasks] = true;
+                NavigateForward(DestinationMappings.TaskPage);
                 await AccountsManager.RetrieveTasks(CurrentCustomer.Instance).ConfigureAwait(false);
             }
             else
             {
-                NavigateForward(DestinationMappings.TaskList);
+                NavigateForward(DestinationMappings.TaskPage);
             }
         }
 
@@ -499,7 +496,7 @@ namespace IxreVio.Tims.ViewModels
                 var hasSalesperson = CurrentCustomer.Instance.Salesperson != null;
                 var isDataUnknown = !CurrentCustomer.Instance.HasProspectLookupOccurred;
                 var isForEdit   = !isForInteractionHistoryRetreival && !hasSalesperson;
-                var isForHistory =  isForInteractionHistoryRetreival && DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.InteractionHistory);
+                var isForHistory =  isForInteractionHistoryRetreival && DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.RefreshCustomerInteractionHistory);
 
                 if (isDataUnknown || isForEdit || isForHistory)
                 {

@@ -37,14 +37,14 @@ namespace IxreVio.Tims.ViewModels
 			// pipeline system and the SalesManager authorization.
 			if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mAddProspectCommand.Name)))
 			{
-				NavigateForward(DestinationMappings.AddEditCustomerPage);
+				NavigateForward(DestinationMappings.AddProspectPage);
 			}
 		}));
 
 		/// <summary>
 		/// Gets whether or not adding new prospects is allowed
 		/// </summary>
-		public bool CanAddProspect => StaticConfiguration.Application.IsSalesPipelineSystemEnabled && ViewModelHelper.LocalSettings.Authorizations.Contains(Authorizations.SalesManager);
+		public bool CanAddProspect => StaticConfiguration.Application.IsSalesPipelineSystemEnabled && ViewModelHelper.LocalSettings.Authorizations.Contains(Authorizations.AddProspects);
 
 		/// <summary>
 		/// Gets or sets whether or not to allow search all customers
@@ -120,7 +120,7 @@ namespace IxreVio.Tims.ViewModels
 							DeclineAction = () => 
 							{
 								SavedOrderExists = false;
-								ApplicationDataAccess.Delete(ApplicationDataAccessKeyType.OrderCustomer);
+								ApplicationDataAccess.Delete(ApplicationDataAccessKeyType.Order);
 								ActionLockCoordinator.UnlockAction(BuildActionUri(mSavedOrderCommand.Name));
 							},
 							NeutralAction = () => 
@@ -194,9 +194,9 @@ namespace IxreVio.Tims.ViewModels
 					Title = "Search/Filter Mode",
 					Prompts = new List<string>
 					{
-						CustomerSearchType.Name.ToDescription(),
-						CustomerSearchType.Business.ToDescription(),
-						CustomerSearchType.Owner.ToDescription()
+						CustomerSearchType.BillToName.ToDescription(),
+						CustomerSearchType.ShipToName.ToDescription(),
+						CustomerSearchType.Both.ToDescription()
 					},
 					SelectedAction = selectedAction =>
 					{
@@ -212,13 +212,13 @@ namespace IxreVio.Tims.ViewModels
 								// contact.
 								switch (ViewModelHelper.LocalSettings.CustomerSearchType)
 								{
-									case CustomerSearchType.Name:
-										mAddressType = AddressType.BillingAddress;
+									case CustomerSearchType.BillToName:
+										mAddressType = AddressType.Billing;
 										break;
-									case CustomerSearchType.Business:
-										mAddressType = AddressType.ShippingAddress;
+									case CustomerSearchType.ShipToName:
+										mAddressType = AddressType.Shipping;
 										break;
-									case CustomerSearchType.Owner:
+									case CustomerSearchType.Both:
 										mAddressType = AddressType.ContactAddress;
 										break;
 								}
@@ -389,7 +389,7 @@ namespace IxreVio.Tims.ViewModels
 				// The server search runs only when the filter reaches the minimum length for a
 				// branch search; shorter text shows a too-short message and the cached results
 				// stay.
-				if (FilterText.Length >= CoreConstants.AllowedSearchLength(SearchType.Branch))
+				if (FilterText.Length >= CoreConstants.AllowedSearchLength(SearchType.Prospect))
 				{
 					//Clear cache
 					mAllProspects = new List<ICustomerViewModel>();
@@ -451,7 +451,7 @@ namespace IxreVio.Tims.ViewModels
 				}
 				else
 				{
-					DialogManager.Show(DialogMessageBuilder.BuildSearchQueryTooShortMessage(SearchType.Branch));
+					DialogManager.Show(DialogMessageBuilder.BuildSearchQueryTooShortMessage(SearchType.Prospect));
 				}
 			}
 			else //Call base
@@ -530,7 +530,7 @@ namespace IxreVio.Tims.ViewModels
 			// When both addresses can be mapped the lock is released before asking, because the
 			// sheet has no cancel action and the lock would otherwise stay held. Index 0 is
 			// Bill-to.
-			if (customerViewModel.AddressToMapType == AddressToMapType.Both)
+			if (customerViewModel.AddressToMapType == AddressToMapType.Indeterminate)
 			{
 				ActionLockCoordinator.UnlockActionWithDelay(BuildActionUri(nameof(ViewCustomerAddressMessage)));
 
@@ -547,7 +547,7 @@ namespace IxreVio.Tims.ViewModels
 			}
 			else
 			{
-				_ViewCustomerAddressOnMap(customerViewModel, customerViewModel.AddressToMapType == AddressToMapType.BillTo);
+				_ViewCustomerAddressOnMap(customerViewModel, customerViewModel.AddressToMapType == AddressToMapType.Billing);
 			}
 		}
 
@@ -571,8 +571,8 @@ namespace IxreVio.Tims.ViewModels
         private void _ViewCustomerAddressOnMap(CustomerViewModel viewModel, bool useBilling)
 		{
 			var currentAddressType = useBilling
-				? AddressType.BillingAddress
-				: AddressType.ShippingAddress;
+				? AddressType.Billing
+				: AddressType.Shipping;
 
 			var position = viewModel.Customer.GetGeolocationPosition(currentAddressType);
 			// With no stored position, a map URI is built from an empty string.
@@ -630,9 +630,9 @@ namespace IxreVio.Tims.ViewModels
 			if (!IsRefreshing && ActionLockCoordinator.CanActionExecute(BuildActionUri(nameof(ItemSelectedAction))))
 			{
 				//Handle last refresh data reset
-				var lastRefreshDate = SelectedViewModel.Customer.LastRefreshDates[RefreshType.ProspectCustomer];
+				var lastRefreshDate = SelectedViewModel.Customer.LastRefreshDates[RefreshType.Prospect];
 				SelectedViewModel.Customer.ResetRefreshTypes();
-				SelectedViewModel.Customer.LastRefreshDates[RefreshType.ProspectCustomer] = lastRefreshDate;
+				SelectedViewModel.Customer.LastRefreshDates[RefreshType.Prospect] = lastRefreshDate;
 
 				//Select customer
 				CurrentCustomer.Instance = ModelMapper.CopyObject(SelectedViewModel.Customer);
@@ -676,7 +676,7 @@ namespace IxreVio.Tims.ViewModels
 				// name.
 				if (compareValue == 0)
 				{
-					compareValue = mAddressType == AddressType.ShippingAddress
+					compareValue = mAddressType == AddressType.Shipping
 						? string.Compare(thisObj.FormattedShippingNameUpper, objToCompareTo.FormattedShippingNameUpper)
 						: string.Compare(thisObj.FormattedNameUpper, objToCompareTo.FormattedNameUpper);
 				}

@@ -154,7 +154,7 @@ namespace IxreVio.Tims.ViewModels
             FinalizeListItems();
 
             // set search options
-            if (ViewModelHelper.LocalSettings.FrontCounterSearchType == FrontCounterSearchType.None)
+            if (ViewModelHelper.LocalSettings.FrontCounterSearchType == FrontCounterSearchType.All)
             {
                 mSearchByCustomerCode = true;
                 mSearchByCustomerCodeAndName = true;
@@ -168,12 +168,12 @@ namespace IxreVio.Tims.ViewModels
             else
             {
                 mSearchByCustomerCode = ViewModelHelper.LocalSettings.FrontCounterSearchType.HasFlag(FrontCounterSearchType.CustomerCode);
-                mSearchByCustomerCodeAndName = ViewModelHelper.LocalSettings.FrontCounterSearchType.HasFlag(FrontCounterSearchType.CustomerCodeAndName);
-                mSearchByOrderNumber = ViewModelHelper.LocalSettings.FrontCounterSearchType.HasFlag(FrontCounterSearchType.OrderNumber);
+                mSearchByCustomerCodeAndName = ViewModelHelper.LocalSettings.FrontCounterSearchType.HasFlag(FrontCounterSearchType.CustomerName);
+                mSearchByOrderNumber = ViewModelHelper.LocalSettings.FrontCounterSearchType.HasFlag(FrontCounterSearchType.Order);
 
                 if (IsAcmConfigured)
                 {
-                    mSearchByTagID = ViewModelHelper.LocalSettings.FrontCounterSearchType.HasFlag(FrontCounterSearchType.TagID);
+                    mSearchByTagID = ViewModelHelper.LocalSettings.FrontCounterSearchType.HasFlag(FrontCounterSearchType.TagId);
                 }
             }
 
@@ -196,7 +196,7 @@ namespace IxreVio.Tims.ViewModels
         {
             // Too short a query never reaches the server; the minimum length is the one used for
             // the satellite menu search.
-            if (FilterText.Length >= CoreConstants.AllowedSearchLength(SearchType.SatelliteMenu))
+            if (FilterText.Length >= CoreConstants.AllowedSearchLength(SearchType.Default))
             {
                 if (_CanSearch())
                 {
@@ -216,7 +216,7 @@ namespace IxreVio.Tims.ViewModels
             }
             else
             {
-                DialogManager.Show(DialogMessageBuilder.BuildSearchQueryTooShortMessage(SearchType.SatelliteMenu));
+                DialogManager.Show(DialogMessageBuilder.BuildSearchQueryTooShortMessage(SearchType.Default));
             }
         }
 
@@ -243,7 +243,7 @@ namespace IxreVio.Tims.ViewModels
             // checked on tag-match rows.
             return ListItems.Where(order => order.CustomerCode.Contains(FilterText, StringComparison.CurrentCultureIgnoreCase) ||
                                             order.FormattedNameUpper.Contains(FilterText, StringComparison.CurrentCultureIgnoreCase) ||
-                                            (order.SortMatchType == FrontCounterSortMatchType.AcmCylinderTag && order.Cylinder.Barcode.Contains(FilterText, StringComparison.CurrentCultureIgnoreCase)) ||
+                                            (order.SortMatchType == FrontCounterSortMatchType.TagId && order.Cylinder.Barcode.Contains(FilterText, StringComparison.CurrentCultureIgnoreCase)) ||
                                             (!order.IsNewOrder &&
                                              _OrderFilter(order.Order, applyOrderSeqFiltering, stringOrderNumber, stringSequenceNumber))).ToList();
         }
@@ -252,7 +252,7 @@ namespace IxreVio.Tims.ViewModels
         {
             // A row that can't be tapped is deselected without taking the action lock, so it can
             // be tapped again later.
-            bool canBeTapped = SelectedViewModel.CanBeTappedState == FrontCounterViewModelCanBeTapped.CanBeTapped;
+            bool canBeTapped = SelectedViewModel.CanBeTappedState == (int)HandheldCanByTappedState.Yes;
 
             if (canBeTapped && ActionLockCoordinator.CanActionExecute(BuildActionUri()))
             {
@@ -360,7 +360,7 @@ namespace IxreVio.Tims.ViewModels
                     _Navigate(true);
                 }
             }
-            else if (SelectedViewModel.SortMatchType == FrontCounterSortMatchType.AcmCylinderTag)
+            else if (SelectedViewModel.SortMatchType == FrontCounterSortMatchType.TagId)
             {
                 // Without an order, a new order is started just to take the returned cylinder, and
                 // the page opens in create mode; with an order that lacks the tag, the order is
@@ -412,7 +412,7 @@ namespace IxreVio.Tims.ViewModels
                                 ManufacturerSerialNumber = SelectedViewModel.Cylinder.ManufacturerSerialNumber,
                                 ShipOrReturnItem = ShipOrReturn.Return,
                                 TaggedType = TaggedType.Outlet,
-                                StateType = ObjectStateType.NotOverridable,
+                                StateType = ObjectStateType.ExistingTagDoNotUpdate,
                             };
 
                             line.GasSerialNumbers = new List<OrderLineGasSerialNumber>
@@ -493,9 +493,9 @@ namespace IxreVio.Tims.ViewModels
 
                         // The cylinder group needs a lost-and-found cylinder or one tied to a
                         // customer code, and the response must also carry the tag match flag.
-                        if (cylinder != null && (cylinder.CylinderStatus == CylinderStatusType.LostFound || !string.IsNullOrWhiteSpace(cylinder.CustomerCode)))
+                        if (cylinder != null && (cylinder.CylinderStatus == CylinderStatusType.Lost || !string.IsNullOrWhiteSpace(cylinder.CustomerCode)))
                         {
-                            if (retrieveOrdersResult.Value.MatchType.HasFlag(FrontCounterMatchType.AcmCylinderTag))
+                            if (retrieveOrdersResult.Value.MatchType.HasFlag(FrontCounterMatchType.TagId))
                             {
                                 sendNoFoundMessage = false;
 
@@ -520,7 +520,7 @@ namespace IxreVio.Tims.ViewModels
                                 // row, 1 the order holding the tag if there is one, then the
                                 // customer's other orders in turn.
                                 int sortingIndex = 0;
-                                ListItems.Add(new OrderSearchViewModel(customer, cylinder, FrontCounterSortMatchType.AcmCylinderTag)
+                                ListItems.Add(new OrderSearchViewModel(customer, cylinder, FrontCounterSortMatchType.TagId)
                                 {
                                     SortingIndex = sortingIndex,
                                     ListItemTappedCommand = (RelayCommand<object>)ListItemTappedCommand
@@ -533,7 +533,7 @@ namespace IxreVio.Tims.ViewModels
                                     // For enhanced filtering
                                     OrdersManager.InitializeDownloadedOrders(new List<Order> { orderWithTagId }, customer);
 
-                                    ListItems.Add(new OrderSearchViewModel(customer, orderWithTagId, cylinder, FrontCounterSortMatchType.AcmCylinderTag)
+                                    ListItems.Add(new OrderSearchViewModel(customer, orderWithTagId, cylinder, FrontCounterSortMatchType.TagId)
                                     {
                                         SortingIndex = sortingIndex,
                                         ListItemTappedCommand = (RelayCommand<object>)ListItemTappedCommand,
@@ -577,7 +577,7 @@ namespace IxreVio.Tims.ViewModels
                                             ManufacturerCode = cylinder.ManufacturerCode,
                                             ManufacturerSerialNumber = cylinder.ManufacturerSerialNumber,
                                             ShipOrReturnItem = ShipOrReturn.Return,
-                                            StateType = ObjectStateType.NotOverridable,
+                                            StateType = ObjectStateType.ExistingTagDoNotUpdate,
                                             TaggedType = TaggedType.Outlet
                                         });
 
@@ -586,7 +586,7 @@ namespace IxreVio.Tims.ViewModels
                                         cylinderLine.MobileOrderMode = MobileOrderMode.QuickOrder;
                                     }
 
-                                    ListItems.Add(new OrderSearchViewModel(customer, order, cylinder, FrontCounterSortMatchType.AcmCylinderTag)
+                                    ListItems.Add(new OrderSearchViewModel(customer, order, cylinder, FrontCounterSortMatchType.TagId)
                                     {
                                         SortingIndex = sortingIndex,
                                         ListItemTappedCommand = (RelayCommand<object>)ListItemTappedCommand,
@@ -634,7 +634,7 @@ namespace IxreVio.Tims.ViewModels
                         // name starts with it. Other customers in the response stay cached but are
                         // not listed.
                         List<Customer> matchedCustomers = retrieveOrdersResult.Value.Customers
-                                                                              .Where(cust => cust.CustomerCode.Matches(FilterText.FormatCustomerCode())
+                                                                              .Where(cust => cust.CustomerCode.Matches(DataFormatter.FormatCustomerCode(FilterText))
                                                                                           || cust.FirstName.NullTrim().StartsWith(FilterText, StringComparison.CurrentCultureIgnoreCase)
                                                                                           || cust.LastName.NullTrim().StartsWith(FilterText, StringComparison.CurrentCultureIgnoreCase)).ToList();
 
@@ -713,7 +713,7 @@ namespace IxreVio.Tims.ViewModels
                 // configured, the customer uses auto cylinder management and the line needs a tag
                 // ID. This can clear a flag set earlier in this class.
                 line.IsCylinderAcmTracked = StaticConfiguration.Application.IsAcmConfigured &&
-                                            CurrentCustomer.Instance.CylinderTrackingMethod == CylinderTrackingMethod.AutoCylinderManagement &&
+                                            CurrentCustomer.Instance.CylinderTrackingMethod == CylinderTrackingMethod.AdvancedCylinderTracking &&
                                             line.IsTagIdRequired;
 
                 if (line.GasSerialNumbers.HasData())
@@ -742,11 +742,11 @@ namespace IxreVio.Tims.ViewModels
         {
             if (!applyOrderSeqFiltering)
             {
-                return order.OrderNumber.FormatOrderNumber().Contains(orderNumber, StringComparison.CurrentCultureIgnoreCase);
+                return DataFormatter.FormatOrderNumber(order.OrderNumber).Contains(orderNumber, StringComparison.CurrentCultureIgnoreCase);
             }
 
-            return order.OrderNumber.FormatOrderNumber().Contains(orderNumber, StringComparison.CurrentCultureIgnoreCase) &&
-                   order.SequenceNumber.FormatSequenceNumber().Contains(sequenceNumber, StringComparison.CurrentCultureIgnoreCase);
+            return DataFormatter.FormatOrderNumber(order.OrderNumber).Contains(orderNumber, StringComparison.CurrentCultureIgnoreCase) &&
+                   DataFormatter.FormatSequenceNumber(order.SequenceNumber).Contains(sequenceNumber, StringComparison.CurrentCultureIgnoreCase);
         }
 
         private void _ProcessOrder()
@@ -755,7 +755,7 @@ namespace IxreVio.Tims.ViewModels
             // CurrentCustomer.
             switch (SelectedViewModel.SortMatchType)
             {
-                case FrontCounterSortMatchType.AcmCylinderTag:
+                case FrontCounterSortMatchType.TagId:
                     CurrentCustomer.Instance = SelectedViewModel.Customer;
                     break;
                 case FrontCounterSortMatchType.Order:
@@ -812,18 +812,18 @@ namespace IxreVio.Tims.ViewModels
             // Either customer option adds "customers" only once, so the list holds at most three
             // words.
             if (ViewModelHelper.LocalSettings.FrontCounterSearchType.HasFlag(FrontCounterSearchType.CustomerCode) ||
-                ViewModelHelper.LocalSettings.FrontCounterSearchType.HasFlag(FrontCounterSearchType.CustomerCodeAndName))
+                ViewModelHelper.LocalSettings.FrontCounterSearchType.HasFlag(FrontCounterSearchType.CustomerName))
             {
                 mSearchTypes.Add(CUSTOMERS);
             }
 
-            if (ViewModelHelper.LocalSettings.FrontCounterSearchType.HasFlag(FrontCounterSearchType.OrderNumber))
+            if (ViewModelHelper.LocalSettings.FrontCounterSearchType.HasFlag(FrontCounterSearchType.Order))
             {
                 mSearchTypes.Add(ORDERS);
             }
 
             // To search against cylinders, the user must have acm tracking enabled
-            if (IsAcmConfigured && ViewModelHelper.LocalSettings.FrontCounterSearchType.HasFlag(FrontCounterSearchType.TagID))
+            if (IsAcmConfigured && ViewModelHelper.LocalSettings.FrontCounterSearchType.HasFlag(FrontCounterSearchType.TagId))
             {
                 mSearchTypes.Add(CYLINDERS);
             }
@@ -840,7 +840,7 @@ namespace IxreVio.Tims.ViewModels
 
         private void _SetSearchType()
         {
-            FrontCounterSearchType flags = FrontCounterSearchType.None;
+            FrontCounterSearchType flags = FrontCounterSearchType.All;
 
             if (mSearchByCustomerCode)
             {
@@ -849,17 +849,17 @@ namespace IxreVio.Tims.ViewModels
 
             if (mSearchByCustomerCodeAndName)
             {
-                flags |= FrontCounterSearchType.CustomerCodeAndName;
+                flags |= FrontCounterSearchType.CustomerName;
             }
 
             if (mSearchByOrderNumber)
             {
-                flags |= FrontCounterSearchType.OrderNumber;
+                flags |= FrontCounterSearchType.Order;
             }
 
             if (mSearchByTagID)
             {
-                flags |= FrontCounterSearchType.TagID;
+                flags |= FrontCounterSearchType.TagId;
             }
 
             // The saved setting is rebuilt from all four toggles each time, so turning every

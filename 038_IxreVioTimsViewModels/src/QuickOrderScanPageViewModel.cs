@@ -12,7 +12,6 @@ using IxreVio.MobileCore.ViewModels;
 using IxreVio.MobileCore.ViewModels.Helpers;
 using IxreVio.Tims.Managers.Contracts;
 using IxreVio.Tims.Models;
-using IxreVio.Tims.ViewModels.Helpers;
 
 namespace IxreVio.Tims.ViewModels
 {
@@ -38,7 +37,7 @@ namespace IxreVio.Tims.ViewModels
                     // as the search text.
                     _PerformLookup(mBarcodeToSearch);
                 }
-            }, nameof(Name.DefaultTimsRelayCommandName)));
+            }, CoreConstants.DEFAULT_TIMS_RELAY_COMMAND_NAME));
 
         #endregion
 

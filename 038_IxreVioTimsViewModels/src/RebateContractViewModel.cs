@@ -28,8 +28,8 @@ namespace IxreVio.Tims.ViewModels
         /// Every type other than PartSupplier is shown with the VendorPart hierarchy.
         /// </summary>
         public override ContractHierarchyType? Hierarchy =>
-            Contract.ContractType == RebateContractType.PartSupplier ?
-                ContractHierarchyType.PartSupplier : ContractHierarchyType.VendorPart;
+            Contract.ContractType == RebateContractType.Item ?
+                ContractHierarchyType.Rebate : ContractHierarchyType.FutureRebate;
 
         public string Item => DataFormatter.FormatSupplierPart(Contract.Supplier, Contract.Part);
 

@@ -216,7 +216,7 @@ namespace IxreVio.Tims.ViewModels
                     if (mIsShelfLifeRequired)
                     {
                         ShelfLifeDate.ValidationRules.Add(new IsDateNonBlankValidRule<string>());
-                        ShelfLifeDate.ValidationRules.Add(new IsFutureDateValidRule<string>(CylinderValidationEngine.ShelfLifeDateFormats));
+                        ShelfLifeDate.ValidationRules.Add(new IsFutureDateValidRule<string>(MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.ShelfLifeDateFormats));
                     }
 
                     ShelfLifeDate.Validate();
@@ -224,9 +224,9 @@ namespace IxreVio.Tims.ViewModels
             }
         }
 
-        public bool IsTaggedMode => ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.FromVendor;
+        public bool IsTaggedMode => ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.ReceivingFromVendorTagged;
 
-        public bool IsUntaggedMode => ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.FromVendorUntagged;
+        public bool IsUntaggedMode => ViewModelHelper.LocalSettings.ApplicationSubModeType == ApplicationSubModeType.ReceivingFromVendorUntagged;
 
         public bool IsUsingCameraAsScanner => ViewModelHelper.IsUsingCameraAsScanner;
 
@@ -348,7 +348,7 @@ namespace IxreVio.Tims.ViewModels
                            {
                                if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mScanCylindersCommand.Name), true))
                                {
-                                   NavigateForward(DestinationMappings.ScanCylindersToCylinder, _ToCylinder());
+                                   NavigateForward(DestinationMappings.TagScanningMasterPage, _ToCylinder());
                                }
                            }
                        }));
@@ -375,9 +375,9 @@ namespace IxreVio.Tims.ViewModels
                                        {
                                            case CylinderFieldType.ReceivingLocation:
                                                isActionStarted = true;
-                                               NavigateForward(DestinationMappings.SearchLocationsInFromVendor, mReceivingLocation);
+                                               NavigateForward(DestinationMappings.LocationFavoritesListPage, mReceivingLocation);
                                                break;
-                                           case CylinderFieldType.Location:
+                                           case CylinderFieldType.SupplierPart:
                                                // An item search needs a default location to scope
                                                // it. Without one, only the dialog is shown and the
                                                // lock is released below.
@@ -393,7 +393,7 @@ namespace IxreVio.Tims.ViewModels
                                                else
                                                {
                                                    isActionStarted = true;
-                                                   NavigateForward(DestinationMappings.InventorySearchFilter,
+                                                   NavigateForward(DestinationMappings.InventoryListPage,
                                                        new LocationModel
                                                        {
                                                            Location = mLocation.LocationCode,
@@ -407,13 +407,13 @@ namespace IxreVio.Tims.ViewModels
                                            case CylinderFieldType.Vendor:
                                                isActionStarted = true;
 
-                                               NavigateForward(DestinationMappings.VendorList,
+                                               NavigateForward(DestinationMappings.VendorListPage,
                                                    new VendorListPageModel
                                                    {
                                                        FilterText = VendorNumber.Value
                                                    });
                                                break;
-                                           case CylinderFieldType.CylinderWorkflowState:
+                                           case CylinderFieldType.WorkFlowState:
                                                isActionStarted = true;
 
                                                NavigateForward(DestinationMappings.WorkflowStatesPage, new Tuple<List<CylinderWorkflowState>, string>(mValidWorkflowStates, mWorkFlowState?.State));
@@ -504,7 +504,7 @@ namespace IxreVio.Tims.ViewModels
 
             switch (fieldType)
             {
-                case CylinderFieldType.GasLotNumber:
+                case CylinderFieldType.LotNumber:
                     // A lot lookup is scoped by supplier, part and location, so both a verified
                     // item and a location must already be loaded.
                     if (mLocation != null && mItem != null)
@@ -519,7 +519,7 @@ namespace IxreVio.Tims.ViewModels
                             Supplier = mItem.Supplier,
                             Part = mItem.Part
                         };
-                        NavigateForward(DestinationMappings.Scanning, scanningPageData);
+                        NavigateForward(DestinationMappings.ScanningPage, scanningPageData);
                     }
                     else
                     {
@@ -532,7 +532,7 @@ namespace IxreVio.Tims.ViewModels
                         isActionStarted = false;
                     }
                     break;
-                case CylinderFieldType.Location:
+                case CylinderFieldType.SupplierPart:
                     if (mLocation == null)
                     {
                         DialogManager.Show(new DialogMessage
@@ -555,7 +555,7 @@ namespace IxreVio.Tims.ViewModels
                             RequireQuantityControlledItem = RequireQuantityControlledItem
                         };
 
-                        NavigateForward(DestinationMappings.Scanning, scanningPageData);
+                        NavigateForward(DestinationMappings.ScanningPage, scanningPageData);
                     }
 
                     break;
@@ -611,8 +611,8 @@ namespace IxreVio.Tims.ViewModels
             // receiving.
             mValidWorkflowStates = StaticConfiguration.Cylinder.CylinderWorkflowStates.Where(
                 cylinderWorkflowState =>
-                    cylinderWorkflowState.StatusType == CylinderStatusType.Full ||
-                    cylinderWorkflowState.StatusType == CylinderStatusType.Empty ||
+                    cylinderWorkflowState.StatusType == CylinderStatusType.FilledInventory ||
+                    cylinderWorkflowState.StatusType == CylinderStatusType.EmptyInventory ||
                     cylinderWorkflowState.StatusType == CylinderStatusType.Other).ToList();
             // Resets Errors and location once more after the list above was created, and
             // recalculates the lot requirements.
@@ -751,7 +751,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 // Validates the backing field mVolume, not Volume.Value. The two can differ
                 // because the Volume property setter is never used to write mVolume.
-                var volumeViolation = CylinderValidationEngine.ValidateVolume(mVolume);
+                var volumeViolation = MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.ValidateVolume(mVolume);
                 if (volumeViolation == null)
                 {
                     // Needs mItem; this is reached only after an item is loaded, since
@@ -776,7 +776,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 switch (DateType)
                 {
-                    case CylinderFieldType.ExpirationDate:
+                    case CylinderFieldType.LotNumberExpirationDate:
                         LotExpirationDate.Value = DateTime.ToString("d");
                         _ValidateFormatLotExpirationDate();
                         break;
@@ -850,13 +850,13 @@ namespace IxreVio.Tims.ViewModels
                 case CylinderFieldType.ShelfLifeDate:
                     _ValidateFormatShelfLifeDate();
                     break;
-                case CylinderFieldType.ExpirationDate:
+                case CylinderFieldType.LotNumberExpirationDate:
                     _ValidateFormatLotExpirationDate();
                     break;
-                case CylinderFieldType.GasLotNumber:
+                case CylinderFieldType.LotNumber:
                     // A lot lookup is skipped while the location is in error or no lot number is
                     // entered.
-                    if (!Errors.ContainsKey(CylinderFieldType.Location) && !string.IsNullOrWhiteSpace(LotNumber.Value))
+                    if (!Errors.ContainsKey(CylinderFieldType.SupplierPart) && !string.IsNullOrWhiteSpace(LotNumber.Value))
                     {
                         if (StaticConfiguration.Order.IsExpandedLotTrackingEnabled)
                         {
@@ -882,7 +882,7 @@ namespace IxreVio.Tims.ViewModels
                         _HandleSearchVendorsResult(searchResult);
                     }
                     break;
-                case CylinderFieldType.Location:
+                case CylinderFieldType.SupplierPart:
 
                     /* Search text has one error when location is invalid as it's being used as an indicator that the
                     search should/shouldn't be triggered. */
@@ -904,8 +904,8 @@ namespace IxreVio.Tims.ViewModels
             // Other field types leave mDateTime unchanged and return it.
             switch (DateType)
             {
-                case CylinderFieldType.ExpirationDate:
-                    mDateTime = CylinderManager.CalculateDatePickerInitialValue(CylinderFieldType.ExpirationDate,
+                case CylinderFieldType.LotNumberExpirationDate:
+                    mDateTime = CylinderManager.CalculateDatePickerInitialValue(CylinderFieldType.LotNumberExpirationDate,
                         LotExpirationDate.Value);
                     break;
                 case CylinderFieldType.ShelfLifeDate:
@@ -981,7 +981,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 // A missing lot offers to add it. Choosing yes loads it with no expiry date, and
                 // that expiry date is then required whenever expanded lot tracking is enabled.
-                if (retrieveResult.Value == null || retrieveResult.ValidationFailureType == ValidationFailureType.NotFound)
+                if (retrieveResult.Value == null || retrieveResult.ValidationFailureType == ValidationFailureType.NotOnFile)
                 {
                     LotExpirationDate.Value = string.Empty;
                     _ValidateFormatLotExpirationDate();
@@ -1001,7 +1001,7 @@ namespace IxreVio.Tims.ViewModels
                                 LotNumber.Value = string.Empty;
                             });
 
-                            SendMessageOnUiThread(new FocusMessage { FieldType = (int)CylinderFieldType.GasLotNumber });
+                            SendMessageOnUiThread(new FocusMessage { FieldType = (int)CylinderFieldType.LotNumber });
                         },
                         AcceptAction = () =>
                         {
@@ -1016,8 +1016,8 @@ namespace IxreVio.Tims.ViewModels
 
                             if (IsLotExpirationDateRequired)
                             {
-                                DatePickerCommand.Execute(CylinderFieldType.ExpirationDate);
-                                SendMessageOnUiThread(new FocusMessage { FieldType = (int)CylinderFieldType.ExpirationDate });
+                                DatePickerCommand.Execute(CylinderFieldType.LotNumberExpirationDate);
+                                SendMessageOnUiThread(new FocusMessage { FieldType = (int)CylinderFieldType.LotNumberExpirationDate });
                             }
                         }
                     });
@@ -1116,7 +1116,7 @@ namespace IxreVio.Tims.ViewModels
             }
             else if (IsTaggedMode)
             {
-                errors.Add(CylinderFieldType.CylinderWorkflowState,
+                errors.Add(CylinderFieldType.WorkFlowState,
                     ErrorInfo.ToInvalidWorkFlowState());
             }
 
@@ -1162,7 +1162,7 @@ namespace IxreVio.Tims.ViewModels
                 SearchText = new ValidatableObject<string>();
                 SearchText.ValidationRules.Add(new IsNonBlankValidRule<string>());
                 // The item search text must be non-blank and pass the length rule with 3.
-                SearchText.ValidationRules.Add(new IsLengthValidRule<string>(3));
+                SearchText.ValidationRules.Add(new IsLengthValidRule<string>(3, null));
                 SearchText.OnValidate = () =>
                 {
                     // Each validation refreshes the description and lot display, so invalid text
@@ -1284,7 +1284,7 @@ namespace IxreVio.Tims.ViewModels
                 {
                     // A lot number typed before the item was known is verified against the new
                     // item.
-                    VerifyCommand.Execute(CylinderFieldType.GasLotNumber);
+                    VerifyCommand.Execute(CylinderFieldType.LotNumber);
                 }
             }
 
@@ -1334,7 +1334,7 @@ namespace IxreVio.Tims.ViewModels
         {
             mWorkFlowState = state;
             // Clears any workflow-state error; the null entry means no error.
-            _HandleErrors(new[] { CylinderFieldType.CylinderWorkflowState }, new ErrorInfo[] { null });
+            _HandleErrors(new[] { CylinderFieldType.WorkFlowState }, new ErrorInfo[] { null });
             RaisePropertyChanged(() => WorkFlowState);
         }
 
@@ -1386,7 +1386,7 @@ namespace IxreVio.Tims.ViewModels
                             Quantity = Convert.ToInt32(Quantity),
                             Volume = Convert.ToDecimal(Volume)
                         }
-                    }, InventoryAuditTransactionType.PoReceipt);
+                    }, InventoryAuditTransactionType.TePReceive);
 
                     // Every path hides the loading dialog exactly once after awaiting.
                     UserDialogs.HideLoading();
@@ -1577,7 +1577,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 LotExpirationDate.ValidationRules.Add(new IsDateNonBlankValidRule<string>());
                 LotExpirationDate.ValidationRules.Add(
-                    new IsDateValidRule<string>(CylinderValidationEngine.LotExpirationDateFormats));
+                    new IsDateValidRule<string>(MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.LotExpirationDateFormats));
                 mValidatables.Add(LotExpirationDate);
 
                 _ValidateFormatLotExpirationDate();
@@ -1603,7 +1603,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 // The parse result is ignored because IsValid has already applied the same
                 // formats.
-                LotExpirationDate.Value.TryParseDate(CylinderValidationEngine.LotExpirationDateFormats, out var date);
+                LotExpirationDate.Value.TryParseDate(MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.LotExpirationDateFormats, out var date);
                 LotExpirationDate.Value = date.ToString("d");
 
                 mGasLot.ExpirationDate = date;
@@ -1624,7 +1624,7 @@ namespace IxreVio.Tims.ViewModels
             // Only valid text updates mSavedShelfLifeDate; Save is refreshed either way.
             if (ShelfLifeDate.IsValid)
             {
-                ShelfLifeDate.Value.TryParseDate(CylinderValidationEngine.ShelfLifeDateFormats, out var date);
+                ShelfLifeDate.Value.TryParseDate(MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.ShelfLifeDateFormats, out var date);
                 mSavedShelfLifeDate = date;
 
                 ShelfLifeDate.Value = date.ToString("d");

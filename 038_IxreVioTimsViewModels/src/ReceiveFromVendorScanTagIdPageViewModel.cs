@@ -76,7 +76,7 @@ namespace IxreVio.Tims.ViewModels
                                             !Errors.ContainsKey(CylinderFieldType.ShelfLifeDate);
                 bool isLotNumberValid = !IsLotNumberRequired || !Errors.ContainsKey(CylinderFieldType.LotNumber);
                 bool isLotExpirationDateValid = !IsLotExpirationDateRequired ||
-                                                !Errors.ContainsKey(CylinderFieldType.LotExpirationDate);
+                                                !Errors.ContainsKey(CylinderFieldType.LotNumberExpirationDate);
 
                 return isVolumeValid && isShelfLifeDateValid && isLotNumberValid && isLotExpirationDateValid;
             }
@@ -259,7 +259,7 @@ namespace IxreVio.Tims.ViewModels
                         Part = mReceiveFromVendorScanViewModel.Part
                     };
 
-                    NavigateForward(DestinationMappings.BarcodeScanner, model);
+                    NavigateForward(DestinationMappings.ScanningPage, model);
                 }
             }));
 
@@ -300,7 +300,7 @@ namespace IxreVio.Tims.ViewModels
                         mTagId = ((Barcode)barcode).PrimaryBarcode;
                     }
 
-                    if (mSearchMode == CylinderSearchModeType.TagID)
+                    if (mSearchMode == CylinderSearchModeType.TagId)
                     {
                         // The tag is formatted before it is copied into searchText, so both
                         // validation and the duplicate check work on the formatted ID.
@@ -331,12 +331,12 @@ namespace IxreVio.Tims.ViewModels
 
                     // Tag IDs are checked against the configured tag format. Manufacturer serial
                     // numbers are only checked for length.
-                    var tagIdViolation = mSearchMode == CylinderSearchModeType.TagID ? Validation.Cylinder.CylinderValidationEngine.ValidateTagIdToSearch(searchText, StaticConfiguration.Cylinder.TagFormatType) :
+                    var tagIdViolation = mSearchMode == CylinderSearchModeType.TagId ? Validation.Cylinder.CylinderValidationEngine.ValidateTagIdToSearch(searchText, StaticConfiguration.Cylinder.TagFormatType) :
                         CylinderStagingValidator.IsMfgSerialNumberValidLength(searchText);
 
                     if (tagIdViolation == null)
                     {
-                        if (mSearchMode == CylinderSearchModeType.TagID)
+                        if (mSearchMode == CylinderSearchModeType.TagId)
                         {
                             _PerformLookupByTagId(searchText, mScanIndexCount);
                         }
@@ -564,7 +564,7 @@ namespace IxreVio.Tims.ViewModels
 
             switch (DateType)
             {
-                case CylinderFieldType.LotExpirationDate:
+                case CylinderFieldType.LotNumberExpirationDate:
                     LotExpirationDate = DateTime.ToString("d");
                     _ValidateAndFormatLotExpirationDate();
                     break;
@@ -600,7 +600,7 @@ namespace IxreVio.Tims.ViewModels
 
                     break;
 
-                case CylinderFieldType.LotExpirationDate:
+                case CylinderFieldType.LotNumberExpirationDate:
                     _ValidateAndFormatLotExpirationDate();
                     break;
 
@@ -635,7 +635,7 @@ namespace IxreVio.Tims.ViewModels
                     if (mReplenishQuantities != null && StaticConfiguration.Cylinder.DoUpdateInventoryFromRFRecv)
                     {
                         UserDialogs.ShowLoading("Replenishing quantities...");
-                        var replenishResult = await CylinderManager.ReplenishQuantities(mReplenishQuantities, InventoryAuditTransactionType.ReceiveFromVendor);
+                        var replenishResult = await CylinderManager.ReplenishQuantities(mReplenishQuantities, InventoryAuditTransactionType.TePReceive);
 
                         UserDialogs.HideLoading();
 
@@ -808,10 +808,10 @@ namespace IxreVio.Tims.ViewModels
                     }
                 }
             }
-            else if (searchResult.ValidationFailureType == ValidationFailureType.NoMatch)
+            else if (searchResult.ValidationFailureType == ValidationFailureType.NotOnFile)
             {
                 viewModel.ErrorType = isMfgSearch
-                    ? FillCylinderScanErrorType.MfgSerialNumberNotOnFile
+                    ? FillCylinderScanErrorType.MfgNotOnFile
                     : FillCylinderScanErrorType.TagIDNotOnFile;
                 viewModel.State = FillCylinderScanState.Error;
 
@@ -1188,7 +1188,7 @@ namespace IxreVio.Tims.ViewModels
                         AcceptAction = async () =>
                         {
                             receiveFromVendorScanViewModel.Cylinder.CylinderStatus =
-                                CylinderStatusType.Available;
+                                CylinderStatusType.EmptyInventory;
 
                             await fillCylinderAction.Invoke();
                         }
@@ -1245,7 +1245,7 @@ namespace IxreVio.Tims.ViewModels
                             // then resumes this saved row.
                             mSavedViewModel = receiveFromVendorScanViewModel;
 
-                            NavigateForward(DestinationMappings.SearchCylinder,
+                            NavigateForward(DestinationMappings.CylinderListPage,
                                 receiveFromVendorScanViewModel.Cylinders.ToList());
                         }
                     });
@@ -1301,7 +1301,7 @@ namespace IxreVio.Tims.ViewModels
                                             // and is looked up again under its original Index.
                                             SavedViewModelId = receiveFromVendorScanViewModel.Id;
 
-                                            NavigateForward(DestinationMappings.AttachTagIdCylinder,
+                                            NavigateForward(DestinationMappings.AttachTagsDetailPage,
                                                 receiveFromVendorScanViewModel.Cylinder);
 
                                             break;
@@ -1464,7 +1464,7 @@ namespace IxreVio.Tims.ViewModels
         {
             switch (DateType)
             {
-                case CylinderFieldType.LotExpirationDate:
+                case CylinderFieldType.LotNumberExpirationDate:
                     mDateTime = CylinderManager.CalculateDatePickerInitialValue(DateType, LotExpirationDate);
                     break;
                 case CylinderFieldType.ShelfLifeDate:
@@ -1494,7 +1494,7 @@ namespace IxreVio.Tims.ViewModels
                 return;
             }
 
-            if (retrieveResult.Value == null || retrieveResult.ValidationFailureType == ValidationFailureType.NoMatch)
+            if (retrieveResult.Value == null || retrieveResult.ValidationFailureType == ValidationFailureType.NotOnFile)
             {
                 LotExpirationDate = string.Empty;
                 _ValidateAndFormatLotExpirationDate();
@@ -1515,7 +1515,7 @@ namespace IxreVio.Tims.ViewModels
 
                         if (IsLotExpirationDateRequired)
                         {
-                            DatePickerCommand.Execute(CylinderFieldType.LotExpirationDate);
+                            DatePickerCommand.Execute(CylinderFieldType.LotNumberExpirationDate);
                             SendMessageOnUiThread(new FocusMessage { FieldName = "LotNumberExpirationDate" });
                         }
                     }
@@ -1540,7 +1540,7 @@ namespace IxreVio.Tims.ViewModels
 
             ThreadCoordinator.BeginInvokeOnMainThread(() =>
             {
-                TogglePopup.Invoke(PopupType.CylinderInformation, showPopup);
+                TogglePopup.Invoke(PopupType.ReceiveFromVendor, showPopup);
             });
         }
 
@@ -1560,7 +1560,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 SearchText = supplier + part,
                 Locations = new List<InventoryLocation> { new InventoryLocation { Location = mLocation.LocationCode } },
-                RetrieveMatchingInventoryType = RetrieveMatchingInventoryType.ExactMatch
+                RetrieveMatchingInventoryType = RetrieveMatchingInventoryType.SupplierPart
             });
         }
 
@@ -1687,14 +1687,14 @@ namespace IxreVio.Tims.ViewModels
         /// </summary>
         private void _ValidateAndFormatLotExpirationDate()
         {
-            Errors.Remove(CylinderFieldType.LotExpirationDate);
+            Errors.Remove(CylinderFieldType.LotNumberExpirationDate);
 
             (var error, DateTime? lotExpirationDate, var lotExpirationDateString) =
                 CylinderManager.ValidateAndFormatLotExpirationDate(LotExpirationDate);
 
             if (error != null)
             {
-                Errors.Add(CylinderFieldType.LotExpirationDate, error);
+                Errors.Add(CylinderFieldType.LotNumberExpirationDate, error);
             }
             else if(IsShelfLifeDateRequired && Errors.ContainsKey(CylinderFieldType.ShelfLifeDate))
             {

@@ -76,7 +76,7 @@ if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mSelectContactCommand.
 			{
                                     // The contacts page is opened in choose mode. The chosen
                                     // contact comes back through Refresh.
-                                    NavigateForward(DestinationMappings.Contacts,
+                                    NavigateForward(DestinationMappings.ContactsPage,
                                                     new ContactsPageModel
                                                     {
                                                         IsChooseContactMode = true

@@ -48,9 +48,9 @@ namespace IxreVio.Tims.ViewModels
         {
             return new NavigationRequest
             {
-                Action = NavigationAction.NewAndDestroyAll,
+                Action = NavigationAction.ForwardAndMakeRoot,
                 Destination = DestinationMappings.LoginPage,
-                Data = LoginReasonType.RegisterSuccessful
+                Data = LoginReasonType.StandardWorkflow
             };
         }
     }

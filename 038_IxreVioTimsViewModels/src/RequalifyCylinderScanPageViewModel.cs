@@ -3,15 +3,11 @@ using System.Linq;
 using System.Threading.Tasks;
 using IxreVio.MobileCore.Core;
 using IxreVio.MobileCore.Interfaces.Dialog;
-using IxreVio.MobileCore.Interfaces.DisplayValues;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Models.Enums;
 using IxreVio.MobileCore.MessengerService.Contracts;
-using IxreVio.MobileCore.MessengerService.Messages;
 using IxreVio.MobileCore.Models.Extensions;
-using IxreVio.Tims.Interfaces;
 using IxreVio.Tims.Models;
-using IxreVio.Tims.ServiceProxies.Enums;
 
 namespace IxreVio.Tims.ViewModels
 {
@@ -177,7 +173,7 @@ namespace IxreVio.Tims.ViewModels
                         {
                             // The status is changed only locally, so the re-run passes the
                             // customer-site check.
-                            viewModel.Cylinder.CylinderStatus = CylinderStatusType.CylinderYard;
+                            viewModel.Cylinder.CylinderStatus = CylinderStatusType.EmptyInventory;
 
                             viewModel.State = FillCylinderScanState.MatchInProgress;
 
@@ -199,7 +195,7 @@ namespace IxreVio.Tims.ViewModels
                             // Kept so the scan can be resumed once a cylinder is chosen on the
                             // selection page.
                             SavedViewModel = viewModel;
-                            NavigateForward(DestinationMappings.SelectCylinder, viewModel.Cylinders.ToList());
+                            NavigateForward(DestinationMappings.CylinderListPage, viewModel.Cylinders.ToList());
                         },
                         Title = TextLibrary.MultipleCylindersTitleMessage.Item1,
                     });
@@ -262,14 +258,14 @@ namespace IxreVio.Tims.ViewModels
                                     case 1:
                                     case 2:
                                         viewModel.Cylinder.Barcode = viewModel.Cylinder.Barcode.ApplyTagIdFormat(StaticConfiguration.Cylinder.TagFormatType);
-                                        viewModel.Cylinder.CylinderState = CylinderState.None;
+                                        viewModel.Cylinder.CylinderState = CylinderState.NotOnFile;
                                         ViewModelHelper.LocalSettings.ApplicationSubModeType = matchingAction.Key == 1
                                             ? ApplicationSubModeType.ScanSwitch
                                             : ApplicationSubModeType.MarkAttached;
                                         // Only the id is kept here, unlike the multiple-cylinder
                                         // case, which keeps the whole view model.
                                         SavedViewModelId = viewModel.Id;
-                                        NavigateForward(DestinationMappings.CreateCylinder, viewModel.Cylinder);
+                                        NavigateForward(DestinationMappings.AttachTagsDetailPage, viewModel.Cylinder);
                                         break;
                                     case 3:
                                         Discard(viewModel);

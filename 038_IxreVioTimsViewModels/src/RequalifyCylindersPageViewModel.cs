@@ -7,12 +7,10 @@ using IxreVio.MobileCore.IocService;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Models.Enums;
 using IxreVio.MobileCore.Models.Extensions;
-using IxreVio.MobileCore.ServiceResolver;
 using IxreVio.MobileCore.ViewModels;
 using IxreVio.MobileCore.ViewModels.Validation;
 using IxreVio.Tims.Managers.Contracts;
 using IxreVio.Tims.Models;
-using IxreVio.Tims.ServiceProxies.Enums;
 using GalaSoft.MvvmLight.Command;
 
 namespace IxreVio.Tims.ViewModels
@@ -159,8 +157,8 @@ namespace IxreVio.Tims.ViewModels
 
             // Rules are added in this order: non-blank, then parseable, then in the future.
             RetestDate.ValidationRules.Add(new IsDateNonBlankValidRule<string>());
-            RetestDate.ValidationRules.Add(new IsDateValidRule<string>(CylinderValidationEngine.RetestDateFormats));
-            RetestDate.ValidationRules.Add(new IsFutureDateValidRule<string>(CylinderValidationEngine.RetestDateFormats));
+            RetestDate.ValidationRules.Add(new IsDateValidRule<string>(MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.RetestDateFormats));
+            RetestDate.ValidationRules.Add(new IsFutureDateValidRule<string>(MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.RetestDateFormats));
 
             ShowMenuIcon = true;
             _SetDefaults();
@@ -180,7 +178,7 @@ namespace IxreVio.Tims.ViewModels
             if (RetestDate.IsValid)
             {
                 DateTime parsedDateTime;
-                if (RetestDate.Value.NullTrim().TryParseDate(CylinderValidationEngine.RetestDateFormats,
+                if (RetestDate.Value.NullTrim().TryParseDate(MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.RetestDateFormats,
                     out parsedDateTime))
                 {
                     mRetestDateTime = parsedDateTime;

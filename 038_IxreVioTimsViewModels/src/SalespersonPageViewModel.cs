@@ -136,7 +136,7 @@ namespace IxreVio.Tims.ViewModels
                 mSuccesfullSalespersonUpdateAction();
                 Back();
             }
-            else if (result.ErrorCode == ErrorCode.NotAuthorized)
+            else if (result.ErrorCode == ErrorCode.AuthorizationFailure)
             {
                 mReloadCustomersOnAppearing = false;
                 DialogManager.Show(

@@ -10,7 +10,7 @@ namespace IxreVio.Tims.ViewModels
     /// </summary>
     public class SalespersonViewModel : BaseViewModel
     {
-        public SalespersonViewModel(Salesperson salesperson, bool isForMultiSelectList)
+        public SalespersonViewModel(Salesperson salesperson, bool isForMultiSelectList = false)
         {
             SetIsForMultiSelectList(isForMultiSelectList);
 

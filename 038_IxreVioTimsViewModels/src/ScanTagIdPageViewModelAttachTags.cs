@@ -87,7 +87,7 @@ namespace IxreVio.Tims.ViewModels
                         Title = TextLibrary.ResolveAlertTitle(SearchMode),
                         AcceptAction = () =>
                         {
-                            NavigateToDetailsPage(ApplicationModeType.AttachTags);
+                            NavigateToDetailsPage(ApplicationModeType.AttachTagsDetailPage);
                         }
                     });
                     return;
@@ -104,12 +104,12 @@ namespace IxreVio.Tims.ViewModels
                         Title = "Work Flow State",
                         AcceptAction = () =>
                         {
-                            NavigateToDetailsPage(ApplicationModeType.AttachTags);
+                            NavigateToDetailsPage(ApplicationModeType.AttachTagsDetailPage);
                         }
                     });
                     return;
                 }
-                NavigateToDetailsPage(ApplicationModeType.AttachTags);
+                NavigateToDetailsPage(ApplicationModeType.AttachTagsDetailPage);
             });
             DialogManager.Show(new DialogQuestion
             {
@@ -161,16 +161,16 @@ namespace IxreVio.Tims.ViewModels
             {
                 // NotFound is treated like success here, so a missing cylinder still leads to the
                 // value check below.
-                if (retrieveResult.Success || retrieveResult.ValidationFailureType == MobileCore.Core.ValidationFailureType.NotFound)
+                if (retrieveResult.Success || retrieveResult.ValidationFailureType == MobileCore.Core.ValidationFailureType.NotOnFile)
                 {
                     if (retrieveResult.Value == null)
                     {
-                        NavigateToDetailsPage(ApplicationModeType.AttachTags);
+                        NavigateToDetailsPage(ApplicationModeType.AttachTagsDetailPage);
                         return;
                     }
                     HandleExistingCylinderResultBase(retrieveResult, () => CylinderValidationEngine.ValidateTagId(ModeType, retrieveResult.Value.OwnershipType));
                 }
-                else if (retrieveResult.ValidationFailureType == MobileCore.Core.ValidationFailureType.NoData)
+                else if (retrieveResult.ValidationFailureType == MobileCore.Core.ValidationFailureType.CouldNotObtainLock)
                 {
                     DialogManager.Show(new DialogMessage
                     {
@@ -190,11 +190,11 @@ namespace IxreVio.Tims.ViewModels
         {
             // Empty cylinders take retained values from the last tagged one; full ones have their
             // lot data cleared before details open.
-            if (Cylinder.CylinderState == CylinderState.Empty)
+            if (Cylinder.CylinderState == CylinderState.NotOnFile)
             {
                 CylinderManager.FillRetainedValues(ViewModelHelper.LocalSettings.LastTaggedCylinder, Cylinder);
             }
-            else if (Cylinder.CylinderState == CylinderState.Full)
+            else if (Cylinder.CylinderState == CylinderState.BarcodeOnFile)
             {
                 Cylinder.LotExpirationDate = null;
                 Cylinder.GasLotNumber = string.Empty;

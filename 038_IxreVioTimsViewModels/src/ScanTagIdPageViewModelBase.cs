@@ -2,7 +2,6 @@ using System;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
 using IxreVio.MobileCore.Core;
-using IxreVio.MobileCore.Core.Models.LandingPage;
 using IxreVio.MobileCore.Core.Validation.Cylinder;
 using IxreVio.MobileCore.IocService;
 using IxreVio.MobileCore.Models;
@@ -94,7 +93,7 @@ namespace IxreVio.Tims.ViewModels
                     // Which validator runs depends on SearchMode; a null result means the input
                     // passed.
                     var validationViolation = SearchMode == CylinderSearchModeType.TagId
-                        ? CylinderValidationEngine.ValidateTagIdToSearch(mTagId, StaticConfiguration.Cylinder.TagFormatType)
+                        ? MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.ValidateTagIdToSearch(mTagId, StaticConfiguration.Cylinder.TagFormatType)
                         : CylinderStagingValidator.IsMfgSerialNumberValidLength(mTagId);
 
                     if (validationViolation == null)
@@ -154,7 +153,7 @@ namespace IxreVio.Tims.ViewModels
         protected void HandleExistingCylinderResultBase(Result<Cylinder> retrieveResult, Func<Tuple<bool, string>> validationFunc)
         {
             var cylinder = retrieveResult.Value;
-            cylinder.CylinderState = CylinderState.Full;
+            cylinder.CylinderState = CylinderState.BarcodeOnFile;
 
             var optionalResult = validationFunc.Invoke();
 

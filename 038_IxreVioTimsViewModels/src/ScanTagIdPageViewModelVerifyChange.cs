@@ -131,7 +131,7 @@ namespace IxreVio.Tims.ViewModels
 
 		public override void SearchCylinders(string barcode)
 		{
-			if (SearchMode == CylinderSearchModeType.MfgSerialNumberSearch)
+			if (SearchMode == CylinderSearchModeType.MfgSerialNumber)
 			{
 				// Runs off the UI thread; the handler is skipped when the multi-result branch has
 				// already navigated.
@@ -170,7 +170,7 @@ namespace IxreVio.Tims.ViewModels
 			UserDialogs.HideLoading();
 
 			// A locked cylinder still counts as found, so it can be opened and shown read-only.
-			if (results.Success || results.ValidationFailureType == ValidationFailureType.CylinderLocked)
+			if (results.Success || results.ValidationFailureType == ValidationFailureType.CouldNotObtainLock)
 			{
 				retVal.Success = true;
 
@@ -192,7 +192,7 @@ namespace IxreVio.Tims.ViewModels
 					{
 						mMfgResultHandled = true;
 
-						NavigateForward(DestinationMappings.SelectCylinderPage, results.Value);
+						NavigateForward(DestinationMappings.CylinderListPage, results.Value);
 					}
 				}
 			}
@@ -214,7 +214,7 @@ namespace IxreVio.Tims.ViewModels
 				DialogManager.Show(new DialogMessage
 				{
 					ButtonAcceptText = "OK",
-					Message = $"No item associated with {(SearchMode == CylinderSearchModeType.TagIdSearch ? "tag ID" : "MFG serial")} in Cylinders",
+					Message = $"No item associated with {(SearchMode == CylinderSearchModeType.TagId ? "tag ID" : "MFG serial")} in Cylinders",
 					Title = TextLibrary.ResolveAlertTitle((CylinderSearchModeType)SearchMode)
 				});
 
@@ -226,7 +226,7 @@ namespace IxreVio.Tims.ViewModels
 
 				// Cylinders at a customer or vendor release any lock taken by the lookup, since
 				// they open in Shared mode and cannot be changed here.
-				if (cylinder.CylinderStatus == CylinderStatusType.CylinderAssignedToCustomer)
+				if (cylinder.CylinderStatus == CylinderStatusType.CustomerSite)
 				{
 					if (cylinder.LockId.HasValue)
 						ReferenceDataManager.UnlockResource(ResourceLock.ToCylinderUnlock(cylinder));
@@ -236,10 +236,10 @@ namespace IxreVio.Tims.ViewModels
 						ButtonAcceptText = "OK",
 						Message = "Cylinder is at customer site – any changes must be done in Cylinders program",
 						Title = TextLibrary.ResolveAlertTitle((CylinderSearchModeType)SearchMode),
-						AcceptAction = () => NavigateToDetailsPage(ApplicationModeType.Shared)
+						AcceptAction = () => NavigateToDetailsPage(ApplicationModeType.VerifyChangeDisplayPage)
 					});
 				}
-				else if (cylinder.CylinderStatus == CylinderStatusType.CylinderAtVendor)
+				else if (cylinder.CylinderStatus == CylinderStatusType.AtVendor)
 				{
 					if (cylinder.LockId.HasValue)
 						ReferenceDataManager.UnlockResource(ResourceLock.ToCylinderUnlock(cylinder));
@@ -249,14 +249,14 @@ namespace IxreVio.Tims.ViewModels
 							ButtonAcceptText = "OK",
 							Message = "Cylinder is at vendor – any changes must be done in Cylinders program",
 							Title = TextLibrary.ResolveAlertTitle((CylinderSearchModeType)SearchMode),
-							AcceptAction = () => NavigateToDetailsPage(ApplicationModeType.Shared)
+							AcceptAction = () => NavigateToDetailsPage(ApplicationModeType.VerifyChangeDisplayPage)
 						});
 				}
 				else
 				{
 					// Only cylinders that are neither at a customer nor at a vendor open in
 					// Tagging mode, where changes are allowed.
-					NavigateToDetailsPage(ApplicationModeType.Tagging);
+					NavigateToDetailsPage(ApplicationModeType.VerifyChangeDetailPage);
 				}
 			}
 		}
@@ -266,7 +266,7 @@ namespace IxreVio.Tims.ViewModels
 			if (!TryHandleAuthorizationFailure(retrieveResult.ErrorCode, NavigateForward))
 			{
 				//basic success.
-				if (retrieveResult.Success || retrieveResult.ValidationFailureType == ValidationFailureType.CylinderLocked)
+				if (retrieveResult.Success || retrieveResult.ValidationFailureType == ValidationFailureType.CouldNotObtainLock)
 				{
 					// A successful result with no cylinder means nothing matched the tag or
 					// serial.
@@ -291,13 +291,13 @@ namespace IxreVio.Tims.ViewModels
 						DialogManager.Show(new DialogMessage
 						{
 							ButtonAcceptText = "OK",
-							Message = SearchMode == CylinderSearchModeType.TagIdSearch ? "Tag ID not on file" : "MFG serial number not on file",
+							Message = SearchMode == CylinderSearchModeType.TagId ? "Tag ID not on file" : "MFG serial number not on file",
 							Title = TextLibrary.ResolveAlertTitle((CylinderSearchModeType)SearchMode),
 							AcceptAction = callback
 						});
 					}
 				}
-				else if (retrieveResult.ValidationFailureType == ValidationFailureType.BarcodeDoesNotExist)
+				else if (retrieveResult.ValidationFailureType == ValidationFailureType.NotOnFile)
 				{
 					DialogManager.Show(new DialogMessage
 					{

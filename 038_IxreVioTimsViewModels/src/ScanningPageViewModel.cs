@@ -119,7 +119,7 @@ namespace IxreVio.Tims.ViewModels
         {
             var result = new ScanResult
             {
-                BarcodeScanType = Models.BarcodeScanType.BinLocation,
+                BarcodeScanType = BarcodeScanType.BinLocation,
                 Result = barcode.PrimaryBarcode,
                 IsSuccess = true
             };
@@ -184,7 +184,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 IsSuccess = true,
                 Result = lot,
-                BarcodeScanType = Models.BarcodeScanType.GasLotNumber
+                BarcodeScanType = BarcodeScanType.GasLotNumber
             };
             Back(result);
         }
@@ -208,7 +208,7 @@ namespace IxreVio.Tims.ViewModels
                     ? result.Value.HasData() && result.Value.First().Locations.HasData()
                     ? new Tuple<bool, string>(true, string.Empty)
                     : new Tuple<bool, string>(false, "Item not found")
-                    : Tims.Models.CylinderValidationEngine.ValidateInventorySearchResults(
+                    : CylinderValidationEngine.ValidateInventorySearchResults(
                         result.Value, mPageModel.RequireTagIdItem, mPageModel.RequireQuantityControlledItem);
 
                 if (!isItemValid.Item1) {
@@ -229,7 +229,7 @@ namespace IxreVio.Tims.ViewModels
                     {
                         IsSuccess = true,
                         Result = inventoryItem,
-                        BarcodeScanType =  Models.BarcodeScanType.Item
+                        BarcodeScanType = BarcodeScanType.Item
                     };
                     Back(scanResult);
                 }
@@ -257,7 +257,7 @@ namespace IxreVio.Tims.ViewModels
         {
             // A non-null result means the tag ID breaks the configured tag format, so no search is
             // made.
-            var validationDetails = CylinderValidationEngine.ValidateTagIdToSearch(barcode.PrimaryBarcode, StaticConfiguration.Cylinder.TagFormatType);
+            var validationDetails = MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.ValidateTagIdToSearch(barcode.PrimaryBarcode, StaticConfiguration.Cylinder.TagFormatType);
             if(validationDetails != null) {
                 var dialogMessage = new DialogMessage
                 {
@@ -285,7 +285,7 @@ namespace IxreVio.Tims.ViewModels
                         {
                             IsSuccess = true,
                             Result = barcode.PrimaryBarcode,
-                            BarcodeScanType = Models.BarcodeScanType.NewTagId
+                            BarcodeScanType = BarcodeScanType.NewTagId
                         };
                         Back(scanResult);
                     }
@@ -341,7 +341,7 @@ namespace IxreVio.Tims.ViewModels
                         }
                     }
                 },
-                RetrieveMatchingInventoryType = RetrieveMatchingInventoryType.GasLotNumbers
+                RetrieveMatchingInventoryType = RetrieveMatchingInventoryType.LotNumber
             });
             UserDialogs.HideLoading();
             return cyl;
@@ -357,7 +357,7 @@ namespace IxreVio.Tims.ViewModels
                     new InventoryLocation { Location = mPageModel.Location }
                 },
                 SearchText = barcode,
-                RetrieveMatchingInventoryType = RetrieveMatchingInventoryType.PartId | RetrieveMatchingInventoryType.Lot | RetrieveMatchingInventoryType.SerialNumber
+                RetrieveMatchingInventoryType = RetrieveMatchingInventoryType.SupplierPart | RetrieveMatchingInventoryType.LotNumber | RetrieveMatchingInventoryType.HardgoodSerialNumber
             });
 
             UserDialogs.ShowLoading("Searching for item...");

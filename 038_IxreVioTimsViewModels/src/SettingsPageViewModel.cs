@@ -43,7 +43,7 @@ namespace IxreVio.Tims.ViewModels
                         return;
                     }
 
-                    NavigateForward(DestinationMappings.PageConfigurationSettings);
+                    NavigateForward(DestinationMappings.DataSetsPage);
                 }));
             }
         }
@@ -59,7 +59,7 @@ namespace IxreVio.Tims.ViewModels
                         return;
                     }
 
-                    NavigateForward(DestinationMappings.PageInsights);
+                    NavigateForward(DestinationMappings.InsightsPage);
                 }));
             }
         }
@@ -71,11 +71,11 @@ namespace IxreVio.Tims.ViewModels
             {
                 ViewModelHelper.LocalSettings.IsDeveloperMode = value;
                 // Turning developer mode off deletes every stored entry whose secondary id is the
-                // AppSettings key name. It also zeroes the tap counter so the hidden five-tap
+                // JsonLog key name (the JSON logs). It also zeroes the tap counter so the hidden five-tap
                 // gesture can start over.
                 if(!value)
                 {
-                    ApplicationDataAccess.DeleteAllBySecondaryId(ApplicationDataAccessKeyType.AppSettings.ToString());
+                    ApplicationDataAccess.DeleteAllBySecondaryId(ApplicationDataAccessKeyType.JsonLog.ToString());
                     SettingsTapCount = 0;
                 }
                 RaisePropertyChanged(() => IsDeveloperMode);
@@ -96,7 +96,7 @@ namespace IxreVio.Tims.ViewModels
                         return;
                     }
 
-                    NavigateForward(DestinationMappings.PageLogging);
+                    NavigateForward(DestinationMappings.JsonLoggingPage);
                 }));
             }
         }
@@ -130,7 +130,7 @@ namespace IxreVio.Tims.ViewModels
                         return;
                     }
 
-                    NavigateForward(DestinationMappings.PagePermissions);
+                    NavigateForward(DestinationMappings.PermissionsPage);
                 }));
             }
         }
@@ -217,7 +217,7 @@ namespace IxreVio.Tims.ViewModels
                 ResourceAccessManager.TruncateDatabase(false);
                 ViewModelHelper.LocalSettings.SoftReset();
                 LocationManager.Reset();
-                NavigateForwardAndMakeRoot(DestinationMappings.PageMain, LoginReasonType.Initialization);
+                NavigateForwardAndMakeRoot(DestinationMappings.LoginPage, LoginReasonType.StandardWorkflow);
             }, () =>
             {
                 // Runs when the user declines. The log-off action was locked when its command

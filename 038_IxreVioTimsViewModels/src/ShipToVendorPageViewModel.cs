@@ -179,7 +179,7 @@ namespace IxreVio.Tims.ViewModels
                          DateSentToVendor = mDateTimeSentToVendor.Value
                       };
 
-                      NavigateForward(DestinationMappings.ShipToVendorScanContainer, model);
+                      NavigateForward(DestinationMappings.TagScanningMasterPage, model);
                    }
                 }));
          }
@@ -201,17 +201,17 @@ namespace IxreVio.Tims.ViewModels
                       switch ((CylinderFieldType)fieldType)
                       {
                          case CylinderFieldType.Truck:
-                            NavigateForward(DestinationMappings.TruckScanPage, mTruck);
+                            NavigateForward(DestinationMappings.TruckListPage, mTruck);
                             break;
 
                          case CylinderFieldType.Vendor:
                             NavigateForward(DestinationMappings.VendorListPage, new VendorListPageModel { FilterText = VendorNumber });
                             break;
 
-                         case CylinderFieldType.WorkflowState:
+                         case CylinderFieldType.WorkFlowState:
                             // The current state's name is passed so the selection page can mark
                             // it.
-                            NavigateForward(DestinationMappings.SelectWorkFlowStatePage, new Tuple<List<CylinderWorkflowState>, string>(ValidWorkflowStates, mWorkFlowState?.State));
+                            NavigateForward(DestinationMappings.WorkflowStatesPage, new Tuple<List<CylinderWorkflowState>, string>(ValidWorkflowStates, mWorkFlowState?.State));
                             break;
                       }
 
@@ -335,7 +335,7 @@ namespace IxreVio.Tims.ViewModels
       public virtual DateTime CalculateThePickerDate()
       {
          mDateTime = CylinderManager.CalculateDatePickerInitialValue(
-             CylinderFieldType.Date,
+             CylinderFieldType.DateSentToVendor,
              DateSentToVendor);
 
          return mDateTime;
@@ -351,11 +351,11 @@ namespace IxreVio.Tims.ViewModels
          // Build workflow states list for use in workflow state search
          ValidWorkflowStates = StaticConfiguration.Cylinder.CylinderWorkflowStates.Where(
              state =>
-             state.StatusType != CylinderStatusType.Scrapped &&
-             state.StatusType != CylinderStatusType.FilledByUs &&
-             state.StatusType != CylinderStatusType.FilledByVendor &&
-             state.StatusType != CylinderStatusType.FilledByVendorReserved &&
-             state.StatusType != CylinderStatusType.SentToVendor).ToList();
+             state.StatusType != CylinderStatusType.Retired &&
+             state.StatusType != CylinderStatusType.FilledInventory &&
+             state.StatusType != CylinderStatusType.FilledInventory &&
+             state.StatusType != CylinderStatusType.FilledInventory &&
+             state.StatusType != CylinderStatusType.AtVendor).ToList();
 
          _Initialize();
       }
@@ -443,7 +443,7 @@ namespace IxreVio.Tims.ViewModels
          }
          else
          {
-            HandleError(CylinderFieldType.WorkflowState, ErrorInfo.ToInvalidWorkFlowState());
+            HandleError(CylinderFieldType.WorkFlowState, ErrorInfo.ToInvalidWorkFlowState());
          }
 
          // Setting today's date goes through the setter, which validates it and clears any Date
@@ -474,7 +474,7 @@ namespace IxreVio.Tims.ViewModels
       private void _LoadWorkflowState(CylinderWorkflowState state)
       {
          mWorkFlowState = state;
-         HandleError(CylinderFieldType.WorkflowState, null);
+         HandleError(CylinderFieldType.WorkFlowState, null);
          RaisePropertyChanged(() => WorkFlowState);
       }
 
@@ -512,7 +512,7 @@ namespace IxreVio.Tims.ViewModels
          if (sendDate != "0" &&
             sendDate != "00/00/0000" &&
             !string.IsNullOrEmpty(sendDate) &&
-            sendDate.TryParseDate(CylinderValidationEngine.DateSentToVendorFormats, out DateTime parsedDate))
+            sendDate.TryParseDate(MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.DateSentToVendorFormats, out DateTime parsedDate))
          {
             // Rewrites the text in the short date format, which runs the setter again but not the
             // validation.
@@ -521,7 +521,7 @@ namespace IxreVio.Tims.ViewModels
             error = null;
          }
 
-         HandleError(CylinderFieldType.Date, error);
+         HandleError(CylinderFieldType.DateSentToVendor, error);
       }
 
       /// <summary>

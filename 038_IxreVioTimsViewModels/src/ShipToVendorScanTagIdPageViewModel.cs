@@ -9,7 +9,6 @@ using IxreVio.MobileCore.Interfaces.Sound;
 using IxreVio.MobileCore.IocService;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Models.BarcodeScanner;
-using IxreVio.MobileCore.Models.DataFormatter;
 using IxreVio.MobileCore.Models.Enums;
 using IxreVio.MobileCore.Models.Extensions;
 using IxreVio.MobileCore.Models.Messages;
@@ -191,21 +190,21 @@ namespace IxreVio.Tims.ViewModels
 			}
 			else
 			{
-				if (searchResult.ValidationFailureType == ValidationFailureType.Invalid)
+				if (searchResult.ValidationFailureType == ValidationFailureType.NotOnFile)
 				{
 					// A result flagged Invalid is reported as an unknown serial or tag, depending
 					// on the search mode. Any other failure is shown as a service error with its
 					// message.
-					viewModel.ErrorType = isMfgSearch ? FillCylinderScanErrorType.MfgInvalid : FillCylinderScanErrorType.TagIdInvalid;
+					viewModel.ErrorType = isMfgSearch ? FillCylinderScanErrorType.MfgNotOnFile : FillCylinderScanErrorType.TagIDNotOnFile;
 					viewModel.State = FillCylinderScanState.Error;
-					await Sound.PlaySoundAsync();
+					await Sound.PlaySoundAsync("AnnoyingAlarmClock.mp3");
 				}
 				else
 				{
 					viewModel.ErrorType = FillCylinderScanErrorType.ServiceCallError;
 					viewModel.WebServiceErrorMessage = searchResult.Message;
 					viewModel.State = FillCylinderScanState.Error;
-					await Sound.PlaySoundAsync();
+					await Sound.PlaySoundAsync("AnnoyingAlarmClock.mp3");
 				}
 			}
 
@@ -368,7 +367,7 @@ namespace IxreVio.Tims.ViewModels
 									// Accepting the adjustment sets the cylinder to Empty and runs
 									// it back through validation and shipping. The status rule no
 									// longer trips, but the other rules still apply.
-									ShipToVendorScanViewModel.Cylinder.CylinderStatus = CylinderStatusType.Empty;
+									ShipToVendorScanViewModel.Cylinder.CylinderStatus = CylinderStatusType.EmptyInventory;
 									await fillCylinderAction();
 								}
 						});
@@ -392,7 +391,7 @@ namespace IxreVio.Tims.ViewModels
 							mSavedViewModel = ShipToVendorScanViewModel;
 
 							var cylinders = ShipToVendorScanViewModel.Cylinders.ToList();
-							NavigateForward(DestinationMappings.CylinderSelection, cylinders);
+							NavigateForward(DestinationMappings.CylinderListPage, cylinders);
 						}
 					});
 					break;
@@ -437,7 +436,7 @@ namespace IxreVio.Tims.ViewModels
 												}
 
 												SavedViewModelId = ShipToVendorScanViewModel.Id;
-												NavigateForward(DestinationMappings.MfgSerialNumber, ShipToVendorScanViewModel.Cylinder);
+												NavigateForward(DestinationMappings.AttachTagsDetailPage, ShipToVendorScanViewModel.Cylinder);
 												break;
 											case 4:
 												discardAction();
@@ -496,7 +495,7 @@ namespace IxreVio.Tims.ViewModels
 						viewModel.ErrorType = FillCylinderScanErrorType.Duplicate;
 						viewModel.ErrorTypeToString = matchingScan.State == FillCylinderScanState.Success ? TextLibrary.BuildCylinderAlreadyText("shipped") : "MFG serial number already scanned";
 						viewModel.State = FillCylinderScanState.Error;
-						await Sound.PlaySoundAsync();
+						await Sound.PlaySoundAsync("AnnoyingAlarmClock.mp3");
 						_UpsertScanViewModel(viewModel);
 					}
 					else
@@ -512,7 +511,7 @@ namespace IxreVio.Tims.ViewModels
 					viewModel.ErrorType = FillCylinderScanErrorType.MultipleCylinders;
 					viewModel.State = FillCylinderScanState.Error;
 					viewModel.Cylinders = searchResult.Value.ToArray();
-					await Sound.PlaySoundAsync();
+					await Sound.PlaySoundAsync("AnnoyingAlarmClock.mp3");
 					_UpsertScanViewModel(viewModel);
 				}
 			}
@@ -528,7 +527,7 @@ namespace IxreVio.Tims.ViewModels
 					viewModel.ErrorType = FillCylinderScanErrorType.Duplicate;
 					viewModel.ErrorTypeToString = "MFG serial number already scanned";
 					viewModel.State = FillCylinderScanState.Error;
-					await Sound.PlaySoundAsync();
+					await Sound.PlaySoundAsync("AnnoyingAlarmClock.mp3");
 					_UpsertScanViewModel(viewModel);
 				}
 				else
@@ -630,25 +629,25 @@ namespace IxreVio.Tims.ViewModels
 				viewModel.ErrorType = FillCylinderScanErrorType.NoItemAssociated;
 				viewModel.State = FillCylinderScanState.Error;
 			}
-			else if (viewModel.WorkflowState.StatusType == CylinderStatusType.OOS_Frozen)
+			else if (viewModel.WorkflowState.StatusType == CylinderStatusType.Frozen)
 			{
 				isStopLightRed = true;
 				viewModel.ErrorType = FillCylinderScanErrorType.StatusFrozen;
 				viewModel.State = FillCylinderScanState.Error;
 			}
-			else if (viewModel.WorkflowState.StatusType == CylinderStatusType.OOS_Lost)
+			else if (viewModel.WorkflowState.StatusType == CylinderStatusType.Lost)
 			{
 				isStopLightRed = true;
 				viewModel.ErrorType = FillCylinderScanErrorType.StatusLost;
 				viewModel.State = FillCylinderScanState.Error;
 			}
-			else if (viewModel.WorkflowState.StatusType == CylinderStatusType.OOS_Retired)
+			else if (viewModel.WorkflowState.StatusType == CylinderStatusType.Retired)
 			{
 				isStopLightRed = true;
 				viewModel.ErrorType = FillCylinderScanErrorType.StatusRetired;
 				viewModel.State = FillCylinderScanState.Error;
 			}
-			else if (viewModel.WorkflowState.StatusType == CylinderStatusType.OOS_OutOfScope)
+			else if (viewModel.WorkflowState.StatusType == CylinderStatusType.OutOfScope)
 			{
 				isStopLightRed = true;
 				viewModel.ErrorType = FillCylinderScanErrorType.StatusOutOfScope;
@@ -760,7 +759,7 @@ namespace IxreVio.Tims.ViewModels
 				}
 
 				var validationViolation = mSearchMode == CylinderSearchModeType.TagId
-					                          ? CylinderValidationEngine.ValidateTagIdToSearch(sanitizedBarcode, StaticConfiguration.Cylinder.TagFormatType)
+					                          ? MobileCore.Core.Validation.Cylinder.CylinderValidationEngine.ValidateTagIdToSearch(sanitizedBarcode, StaticConfiguration.Cylinder.TagFormatType)
 					                          : CylinderStagingValidator.IsMfgSerialNumberValidLength(sanitizedBarcode);
 
 				if (validationViolation == null)

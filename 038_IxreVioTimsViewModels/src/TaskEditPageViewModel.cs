@@ -227,7 +227,7 @@ namespace IxreVio.Tims.ViewModels
             Title = mTask.Title;
             Body = mTask.Text;
             FollowUpDate = mTask.DueDate;
-            IsComplete = mTask.TaskStateType == TaskStateTypes.Completed;
+            IsComplete = mTask.TaskStateType == TaskStateTypes.Complete;
             IsDismissed = mTask.TaskStateType == TaskStateTypes.Dismissed;
 
             //check for null customer
@@ -260,7 +260,7 @@ namespace IxreVio.Tims.ViewModels
             mTask = note;
 
             // Only Completed is mapped into the picker. Dismissed tasks are not.
-            if (mTask.TaskStateType == TaskStateTypes.Completed)
+            if (mTask.TaskStateType == TaskStateTypes.Complete)
             {
                 SelectedState = COMPLETED_STATE;
             }
@@ -279,7 +279,7 @@ namespace IxreVio.Tims.ViewModels
             // The flags are exclusive through SelectedState, so at most one branch applies.
             if (IsComplete)
             {
-                mTask.TaskStateType = TaskStateTypes.Completed;
+                mTask.TaskStateType = TaskStateTypes.Complete;
             }
             else if (IsDismissed)
             {

@@ -66,10 +66,10 @@ namespace IxreVio.Tims.ViewModels
                 {
                     // The lock key is shared by every tracking entry, so a second delete tap on
                     // any entry is ignored until the delayed unlock.
-                    if (ActionLockCoordinator.CanActionExecute($"{nameof(BaseTrackingInformationViewModel)}\\{nameof(DeleteCommand)}"))
+                    if (ActionLockCoordinator.CanActionExecute($"{nameof(TrackingInfoViewModelBase)}\\{nameof(DeleteCommand)}"))
                     {
                         Delete();
-                        ActionLockCoordinator.UnlockActionWithDelay($"{nameof(BaseTrackingInformationViewModel)}\\{nameof(DeleteCommand)}");
+                        ActionLockCoordinator.UnlockActionWithDelay($"{nameof(TrackingInfoViewModelBase)}\\{nameof(DeleteCommand)}");
                     }
                 }
             ));
@@ -127,7 +127,7 @@ namespace IxreVio.Tims.ViewModels
                 {
                     mValidityState = value;
                     RaisePropertyChanged(() => ValidityState);
-                    if (mValidityState == TrackingInfoValidityState.Valid)
+                    if (mValidityState == TrackingInfoValidityState.IsValid)
                     {
                         RaisePropertyChanged(() => DisplayString);
                         RaisePropertyChanged(() => Quantity);
@@ -151,7 +151,7 @@ namespace IxreVio.Tims.ViewModels
 
                 // Runs even when the state did not change, so re-setting Valid refreshes the
                 // quantity that RevertQuantity restores.
-                if (mValidityState == TrackingInfoValidityState.Valid)
+                if (mValidityState == TrackingInfoValidityState.IsValid)
                 {
                     mValidatedQuantity = Quantity.NullTrim();
                 }
@@ -174,8 +174,8 @@ namespace IxreVio.Tims.ViewModels
 
         public void Delete() => DeleteAction?.Invoke(this);
 
-        public virtual bool IsRequired() => ValidationLevel == TrackingInfoValidationLevel.Always ||
-                                            ValidationLevel == TrackingInfoValidationLevel.IsRequired;
+        public virtual bool IsRequired() => ValidationLevel == TrackingInfoValidationLevel.CollectionRequiredAndVerified ||
+                                            ValidationLevel == TrackingInfoValidationLevel.CollectionRequiredButNotVerified;
 
         /// <summary>
         /// Restores the last quantity seen while valid; before any validation this sets the

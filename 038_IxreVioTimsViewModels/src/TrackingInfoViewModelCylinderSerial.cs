@@ -81,7 +81,7 @@ namespace IxreVio.Tims.ViewModels
             set { mShipOrReturn = value; }
         }
 
-        public override TrackingInfoType TrackingInfoType => TrackingInfoType.SmallGasCylinderSerial;
+        public override TrackingInfoType TrackingInfoType => TrackingInfoType.CylinderSerial;
 
         /// <summary>
         /// Volume reads as zero when no serial record has been parsed.
@@ -98,7 +98,7 @@ namespace IxreVio.Tims.ViewModels
             }
             else
             {
-                ValidityState = TrackingInfoValidityState.Valid;
+                ValidityState = TrackingInfoValidityState.IsValid;
             }
         }
 

@@ -97,11 +97,11 @@ namespace IxreVio.Tims.ViewModels
         public override ShipOrReturn ShipOrReturn
         {
             // Always a hardgood return, and assignments are ignored.
-            get { return MobileCore.Models.Enums.ShipOrReturn.HardgoodReturn; }
+            get { return MobileCore.Models.Enums.ShipOrReturn.Return; }
             set { }
         }
 
-        public override TrackingInfoType TrackingInfoType => TrackingInfoType.LotNumber;
+        public override TrackingInfoType TrackingInfoType => TrackingInfoType.HardgoodLotNumber;
 
         public override string ToPlaceholderString()
         {
@@ -123,7 +123,7 @@ namespace IxreVio.Tims.ViewModels
             }
             else
             {
-                ValidityState = TrackingInfoValidityState.Valid;
+                ValidityState = TrackingInfoValidityState.IsValid;
             }
         }
 

@@ -31,11 +31,11 @@ namespace IxreVio.Tims.ViewModels
         public override ShipOrReturn ShipOrReturn
         {
             // Always a hardgood return, and assignments are ignored.
-            get { return MobileCore.Models.Enums.ShipOrReturn.HardgoodReturn; }
+            get { return MobileCore.Models.Enums.ShipOrReturn.Return; }
             set { }
         }
 
-        public override TrackingInfoType TrackingInfoType => TrackingInfoType.SerialNumber;
+        public override TrackingInfoType TrackingInfoType => TrackingInfoType.HardgoodSerialNumber;
 
         public override string ToPlaceholderString()
         {
@@ -57,7 +57,7 @@ namespace IxreVio.Tims.ViewModels
             }
             else
             {
-                ValidityState = TrackingInfoValidityState.Valid;
+                ValidityState = TrackingInfoValidityState.IsValid;
             }
         }
     }

@@ -1,11 +1,9 @@
 using System.Linq;
 using System.Threading.Tasks;
 using IxreVio.MobileCore.Core;
-using IxreVio.MobileCore.ViewModels.Extensions;
 using IxreVio.Tims.Models;
 using IxreVio.MobileCore.Models.Enums;
 using IxreVio.MobileCore.Models.Extensions;
-using IxreVio.Tims.Models.Enums;
 using IxreVio.MobileCore.Models;
 
 namespace IxreVio.Tims.ViewModels
@@ -44,7 +42,7 @@ namespace IxreVio.Tims.ViewModels
 				viewModel.ErrorType = FillCylinderScanErrorType.NotTagIdRequiredItem;
 				viewModel.State = FillCylinderScanState.Error;
 			}
-			else if (viewModel.Cylinder.CylinderStatus == CylinderStatusType.AtCustomer)
+			else if (viewModel.Cylinder.CylinderStatus == CylinderStatusType.CustomerSite)
 			{
 				viewModel.ErrorType = FillCylinderScanErrorType.AtCustomerSite;
 				// Appends to the text already set for the error type, so this assignment must stay
@@ -174,7 +172,7 @@ namespace IxreVio.Tims.ViewModels
 							// matching cylinders on the inventory page.
 							SavedViewModel = scanViewModel;
 
-							NavigateForward(DestinationMappings.Inventory, scanViewModel.Cylinders.ToList());
+							NavigateForward(DestinationMappings.CylinderListPage, scanViewModel.Cylinders.ToList());
 						}
 					});
 
@@ -209,7 +207,7 @@ namespace IxreVio.Tims.ViewModels
                                         // case which saves the whole view model.
                                         SavedViewModelId = scanViewModel.Id;
 
-                                        NavigateForward(DestinationMappings.CylinderWorkflow, scanViewModel.Cylinder);
+                                        NavigateForward(DestinationMappings.AttachTagsDetailPage, scanViewModel.Cylinder);
 
                                         break;
 

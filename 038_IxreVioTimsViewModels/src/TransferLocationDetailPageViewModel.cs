@@ -1,3 +1,4 @@
+using IxreVio.MobileCore.Core;
 using IxreVio.MobileCore.IocService;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Models.Enums;
@@ -84,11 +85,11 @@ namespace IxreVio.Tims.ViewModels
         {
             // The open-orders refresh flag is set before navigating and before the first fetch, so
             // later visits only navigate and do not fetch again.
-            if (DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.OpenOrders))
+            if (DataSynchronizationManager.IsRefreshRequired(CurrentCustomer.Instance, RefreshType.RefreshTypeOrders))
             {
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.OpenOrders] = true;
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshTypeOrders] = true;
 
-                NavigateForward(DestinationMappings.TransferLocationOpenTransfers);
+                NavigateForward(DestinationMappings.OpenOrdersPage);
 
                 // Fetch the first page of orders to trigger the initial server call. This only needs to be called once.
                 await OrdersManager.RetrieveOpenTransfers(new OpenOrdersRequest(CurrentTransferLocation.Instance.WarehouseCustomerId.Value, 0, PaginatedPageSize.TiaOpenOrders))
@@ -96,7 +97,7 @@ namespace IxreVio.Tims.ViewModels
             }
             else
             {
-                NavigateForward(DestinationMappings.TransferLocationOpenTransfers);
+                NavigateForward(DestinationMappings.OpenOrdersPage);
             }
         }
 
@@ -121,7 +122,7 @@ namespace IxreVio.Tims.ViewModels
             var pageModel = new OrderPageModel { IsEditMode = false };
 
             // Navigate to edit the new transfer order.
-            NavigateForward(DestinationMappings.TransferLocationOrderDetail, pageModel);
+            NavigateForward(DestinationMappings.OrderPage, pageModel);
         }
 
         #endregion Methods

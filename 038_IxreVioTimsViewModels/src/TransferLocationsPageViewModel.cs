@@ -1,5 +1,6 @@
 using IxreVio.MobileCore.IocService;
 using IxreVio.MobileCore.Models;
+using IxreVio.MobileCore.Models.Enums;
 using IxreVio.MobileCore.Models.Extensions;
 using IxreVio.MobileCore.ViewModels;
 using IxreVio.Tims.DataAccess.Contracts;
@@ -100,7 +101,7 @@ namespace IxreVio.Tims.ViewModels
             CurrentCustomer.Instance = customerToTransferFrom;
 
             // Navigate to the Transfer Location Detail page.
-            NavigateForward(DestinationMappings.TransferLocationDetail);
+            NavigateForward(DestinationMappings.TransferLocationDetailPage);
 
 
             // If the customer is newly created, we need to retrieve it from the server.
@@ -114,7 +115,7 @@ namespace IxreVio.Tims.ViewModels
         {
             // Sorts by formatted location code, so the order matches the codes exactly as they are
             // shown.
-            FinalizedListItems.Sort((thisObj, objToCompareTo) => string.Compare(thisObj.LocationCode.FormatLocation(), objToCompareTo.LocationCode.FormatLocation()));
+            FinalizedListItems.Sort((thisObj, objToCompareTo) => string.Compare(DataFormatter.FormatLocation(thisObj.LocationCode), DataFormatter.FormatLocation(objToCompareTo.LocationCode)));
         }
 
         #endregion Methods

@@ -116,7 +116,7 @@ namespace IxreVio.Tims.ViewModels
 						{
 							// Load flags are set before _Continue runs, because it reads
 							// IsBeingLoaded to choose the loading text and the destination page.
-							CurrentTruck.Instance.TruckLoadUnloadType = TruckLoadUnloadType.Load;
+							CurrentTruck.Instance.TruckLoadUnloadType = TruckLoadUnloadType.New;
 							CurrentTruck.Instance.IsBeingLoaded = true;
 							CurrentTruck.Instance.IsBeingUnloaded = false;
 							// Not awaited: an exception thrown inside _Continue is not observed
@@ -195,7 +195,7 @@ namespace IxreVio.Tims.ViewModels
 
 				UserDialogs.HideLoading();
 
-				if (!lockTruckResult.Success && lockTruckResult.ErrorCode != ErrorCode.TruckAlreadyLocked)
+				if (!lockTruckResult.Success && lockTruckResult.ErrorCode != ErrorCode.ApiValidationFailure)
 				{
 					SendOkAlertMessage("Lock Truck", lockTruckResult.Message);
 				}
@@ -211,9 +211,9 @@ namespace IxreVio.Tims.ViewModels
 				UserDialogs.ShowLoading("Retrieving " + retrieveText);
 				var message = await TrucksManager.RetrieveTruckData(
 					CurrentTruck.Instance.TruckId,
-					retrieveOrdersOnly: true,
-					retrieveInventoryOnly: true,
-					forceRetrieveData: true);
+					refreshOrders: true,
+					refreshBaseStock: false,
+					refreshInventory: true);
 
 				UserDialogs.HideLoading();
 
@@ -223,8 +223,8 @@ namespace IxreVio.Tims.ViewModels
 					// and inventory from local storage.
 					TruckDataAccess.Save(CurrentTruck.Instance);
 					NavigateForward(CurrentTruck.Instance.IsBeingLoaded
-						? DestinationMappings.ToTruckLoad
-						: DestinationMappings.ToTruckUnloading);
+						? DestinationMappings.TruckLoadPage
+						: DestinationMappings.TruckUnloadPage);
 				}
 				else if (message.IsAuthorizationFailure)
 				{
@@ -269,7 +269,7 @@ namespace IxreVio.Tims.ViewModels
 			string errorMessage = string.Empty;
 
 			// Flag is set before the request, so it is set even when retrieval fails.
-			CurrentTruck.Instance.RefreshTypes[RefreshType.TruckLocation] = true;
+			CurrentTruck.Instance.RefreshTypes[RefreshType.RefreshLocation] = true;
 
 			UserDialogs.ShowLoading("Retrieving location...");
 			var locationResult = await TrucksManager.RetrieveTruckLocation(CurrentTruck.Instance.TruckId);
@@ -282,8 +282,8 @@ namespace IxreVio.Tims.ViewModels
 					TruckLocation location = locationResult.Value.Locations.First();
 
 					string mapUri = ViewModelMapHelper.GetMapUri(new GeolocationPosition(
-						                                             location.Latitude,
-						                                             location.Longitude),
+						                                             (double)location.Latitude,
+						                                             (double)location.Longitude),
 					                                             CurrentTruck.Instance.Description + Environment.NewLine +
 					                                             CurrentTruck.Instance.LocationDateTime);
 
@@ -326,46 +326,46 @@ namespace IxreVio.Tims.ViewModels
 		/// </summary>
 		private async Task _TruckBaseStock()
 		{
-			if (DataSynchronizationManager.IsRefreshRequired(CurrentTruck.Instance, RefreshType.TruckBaseStock))
+			if (DataSynchronizationManager.IsRefreshRequired(CurrentTruck.Instance, RefreshType.RefreshTypeTruckBaseStock))
 			{
-				CurrentTruck.Instance.RefreshTypes[RefreshType.TruckBaseStock] = true;
-				NavigateForward(DestinationMappings.ToTruckBaseStockList);
+				CurrentTruck.Instance.RefreshTypes[RefreshType.RefreshTypeTruckBaseStock] = true;
+				NavigateForward(DestinationMappings.TruckBaseStock);
 				await TrucksManager.RetrieveTruckBaseStock(CurrentTruck.Instance.TruckId).
 					ConfigureAwait(continueOnCapturedContext: false);
 			}
 			else
 			{
-				NavigateForward(DestinationMappings.ToTruckBaseStockList);
+				NavigateForward(DestinationMappings.TruckBaseStock);
 			}
 		}
 
 		private async Task _TruckInventory()
 		{
-			if (DataSynchronizationManager.IsRefreshRequired(CurrentTruck.Instance, RefreshType.TruckInventory))
+			if (DataSynchronizationManager.IsRefreshRequired(CurrentTruck.Instance, RefreshType.RefreshInventory))
 			{
-				CurrentTruck.Instance.RefreshTypes[RefreshType.TruckInventory] = true;
-				NavigateForward(DestinationMappings.ToTruckInventoryList);
+				CurrentTruck.Instance.RefreshTypes[RefreshType.RefreshInventory] = true;
+				NavigateForward(DestinationMappings.TruckInventory);
 				await TrucksManager.RetrieveTruckInventory(CurrentTruck.Instance.TruckId).
 					ConfigureAwait(continueOnCapturedContext: false);
 			}
 			else
 			{
-				NavigateForward(DestinationMappings.ToTruckInventoryList);
+				NavigateForward(DestinationMappings.TruckInventory);
 			}
 		}
 
 		private async Task _TruckOrders()
 		{
-			if (DataSynchronizationManager.IsRefreshRequired(CurrentTruck.Instance, RefreshType.TruckOrder))
+			if (DataSynchronizationManager.IsRefreshRequired(CurrentTruck.Instance, RefreshType.RefreshTypeOrders))
 			{
-				CurrentTruck.Instance.RefreshTypes[RefreshType.TruckOrder] = true;
-				NavigateForward(DestinationMappings.ToTruckOrderList);
+				CurrentTruck.Instance.RefreshTypes[RefreshType.RefreshTypeOrders] = true;
+				NavigateForward(DestinationMappings.TruckOrdersPage);
 				await TrucksManager.RetrieveTruckOrders(CurrentTruck.Instance.TruckId).
 					ConfigureAwait(continueOnCapturedContext: false);
 			}
 			else
 			{
-				NavigateForward(DestinationMappings.ToTruckOrderList);
+				NavigateForward(DestinationMappings.TruckOrdersPage);
 			}
 		}
 

@@ -85,7 +85,7 @@ namespace IxreVio.Tims.ViewModels
 
             // Checked before Success so an expired session goes to the authorization handler
             // instead of showing the error message as a plain dialog.
-            if (result.ErrorCode == ErrorCode.NotAuthorizedException)
+            if (result.ErrorCode == ErrorCode.AuthorizationFailure)
             {
                 HandleAuthorizationFailure(NavigateForward);
                 return;

@@ -4,6 +4,7 @@ namespace IxreVio.Tims.ViewModels
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading.Tasks;
+    using IxreVio.MobileCore.Models.Enums;
     using IxreVio.MobileCore.Models.Extensions;
     using IxreVio.Tims.Models;
 
@@ -108,7 +109,7 @@ namespace IxreVio.Tims.ViewModels
 
             // A new load starts from zero: every per-truck quantity is cleared before anything is
             // copied forward.
-            if (truck.TruckLoadUnloadType == TruckLoadUnloadType.Load)
+            if (truck.TruckLoadUnloadType == TruckLoadUnloadType.New)
             {
                 foreach (var singleItem in inventoryItems)
                 {
@@ -149,13 +150,13 @@ namespace IxreVio.Tims.ViewModels
             }
 
             // Only orders at or below Partial that have lines count toward the quantity on order.
-            var pendingOrders = truck.Orders.Where(singleOrder => singleOrder.HandheldOrderStatus <= HandheldOrderStatus.Partial && singleOrder.TruckOrderLines.HasData());
+            var pendingOrders = truck.Orders.Where(singleOrder => singleOrder.HandheldOrderStatus <= HandheldOrderStatus.InTransit && singleOrder.TruckOrderLines.HasData());
 
             foreach (var singleOrder in pendingOrders)
             {
                 // Fee lines never take a row; each other line adds to the row for its supplier and
                 // part, or makes one holding only the order quantity.
-                foreach (var line in singleOrder.TruckOrderLines.Where(line => !line.IsFeeItem && this.mItemTypeFilter(line.TranslateTruckOrderLineToInventoryItem())))
+                foreach (var line in singleOrder.TruckOrderLines.Where(line => !line.IsFeeItem && this.mItemTypeFilter(ModelTranslator.TranslateTruckOrderLineToInventoryItem(line))))
                 {
                     var matchingViewModel = this.TryGetExistingViewModel(line.Supplier, line.Part);
 
@@ -165,7 +166,7 @@ namespace IxreVio.Tims.ViewModels
                         continue;
                     }
 
-                    var viewModel = TruckInventoryViewModelFactory.CreateInventoryItemViewModel(line.TranslateTruckOrderLineToInventoryItem());
+                    var viewModel = TruckInventoryViewModelFactory.CreateInventoryItemViewModel(ModelTranslator.TranslateTruckOrderLineToInventoryItem(line));
                     viewModel.InventoryItem.QuantityOnOrder += line.Quantity;
                     this.ListItems.Add(viewModel);
                 }
@@ -254,12 +255,12 @@ namespace IxreVio.Tims.ViewModels
                 Title = "Load Type",
                 Prompts = new List<string>
                 {
-                    TruckLoadUnloadType.Load.ToDescription(),
-                    TruckLoadUnloadType.Unload.ToDescription()
+                    TruckLoadUnloadType.New.ToDescription(),
+                    TruckLoadUnloadType.Update.ToDescription()
                 },
                 SelectedActionString = selected =>
                 {
-                    if (selected.Matches(TruckLoadUnloadType.Load.ToDescription()))
+                    if (selected.Matches(TruckLoadUnloadType.New.ToDescription()))
                     {
                         var inventoryItems = CurrentTruck.Instance.Inventory;
 
@@ -272,7 +273,7 @@ namespace IxreVio.Tims.ViewModels
                                 IsYesNoAlert = true,
                                 AcceptAction = () =>
                                 {
-                                    CurrentTruck.Instance.TruckLoadUnloadType = TruckLoadUnloadType.Load;
+                                    CurrentTruck.Instance.TruckLoadUnloadType = TruckLoadUnloadType.New;
                                     continueAction();
                                 },
                                 DeclineAction = this._PromptForLoadType,
@@ -283,14 +284,14 @@ namespace IxreVio.Tims.ViewModels
                             return;
                         }
 
-                        CurrentTruck.Instance.TruckLoadUnloadType = TruckLoadUnloadType.Load;
+                        CurrentTruck.Instance.TruckLoadUnloadType = TruckLoadUnloadType.New;
                         continueAction();
 
                         return;
                     }
 
                     // Every choice other than Load is taken as Unload.
-                    CurrentTruck.Instance.TruckLoadUnloadType = TruckLoadUnloadType.Unload;
+                    CurrentTruck.Instance.TruckLoadUnloadType = TruckLoadUnloadType.Update;
                     continueAction();
                 },
                 CancelledAction = () =>

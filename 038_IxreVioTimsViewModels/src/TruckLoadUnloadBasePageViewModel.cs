@@ -45,7 +45,7 @@ namespace IxreVio.Tims.ViewModels
 				this.BuildActionUri(mAddItemCommand.Name), true))
 				return;
 
-			NavigateForward(DestinationMappings.AddTruckItemPage,
+			NavigateForward(DestinationMappings.TruckLoadInventorySearchPage,
 				ListItems.Where(vm => AdditionalItemsFilter(vm))
 					.Select(vm => vm.InventoryItem)
 					.ToList());
@@ -77,7 +77,7 @@ namespace IxreVio.Tims.ViewModels
 		/// Shows "All" whenever ShowAllItems is set; otherwise the label follows the hardgoods
 		/// mode, so the "Short" text covers every mode except OrdersNotLoaded.
 		/// </summary>
-		public string FilterType => ShowAllItems ? "All" : FilterHardgoodsType != TruckLoadUnloadHardgoodsType.OrdersNotLoaded ? _BuildShortLoadedUnloadedFilterText() : "Orders Not Loaded";
+		public string FilterType => ShowAllItems ? "All" : FilterHardgoodsType != TruckLoadUnloadHardgoodsType.ByOrder ? _BuildShortLoadedUnloadedFilterText() : "Orders Not Loaded";
 		public bool IsFilterTypeVisible
 		{
 			get => mIsFilterTypeVisible;
@@ -108,7 +108,7 @@ namespace IxreVio.Tims.ViewModels
 			DialogManager.Show(new DialogActionSheet
 			{
 				Title = "Filter",
-				Prompts = new List<string> { "All", FilterHardgoodsType == TruckLoadUnloadHardgoodsType.OrdersNotLoaded ? "Orders Not Loaded" : _BuildShortLoadedUnloadedFilterText() },
+				Prompts = new List<string> { "All", FilterHardgoodsType == TruckLoadUnloadHardgoodsType.ByOrder ? "Orders Not Loaded" : _BuildShortLoadedUnloadedFilterText() },
 				SelectedAction = selectedAction => ThreadCoordinator.BeginInvokeOnMainThread(() =>
 				{
 					// Prompt 0 is "All"; any other choice shows only items or orders not yet fully
@@ -179,13 +179,13 @@ namespace IxreVio.Tims.ViewModels
 
 			// Only stock items with a quantity above zero go to the scan page, and each is passed
 			// as a copy of its inventory item.
-			NavigateForward(DestinationMappings.ScanTruckItemPage,
+			NavigateForward(DestinationMappings.TruckLoadUnloadScanPage,
 				ListItems.Where(viewModel => !viewModel.IsOrder && viewModel.GetQuantityLoadedUnloaded() > 0)
 					.Select(viewModel => viewModel.InventoryItem.Copy())
 					.ToList());
 		}));
 
-		public override string SearchBarPlaceholderText => FilterHardgoodsType != TruckLoadUnloadHardgoodsType.OrdersNotLoaded ? "Filter items" : "Filter orders and items";
+		public override string SearchBarPlaceholderText => FilterHardgoodsType != TruckLoadUnloadHardgoodsType.ByOrder ? "Filter items" : "Filter orders and items";
 		public bool ShowAllItems { get; set; }
 		public string TotalLoadedQuantity
 		{
@@ -224,7 +224,7 @@ namespace IxreVio.Tims.ViewModels
 			// The list holds only orders when hardgoods load by order and the mode is
 			// OrdersNotLoaded; in every other case it holds only stock items. In both cases fully
 			// handled entries are dropped unless ShowAllItems is set.
-			return LoadHardgoodsByOrder && FilterHardgoodsType == TruckLoadUnloadHardgoodsType.OrdersNotLoaded
+			return LoadHardgoodsByOrder && FilterHardgoodsType == TruckLoadUnloadHardgoodsType.ByOrder
 				? ListItems.Where(item => item.IsOrder && (ShowAllItems || !item.IsFullyLoadedUnloaded))
 				: ListItems.Where(item => !item.IsOrder && (ShowAllItems || !item.IsFullyLoadedUnloaded));
 		}
@@ -245,7 +245,7 @@ namespace IxreVio.Tims.ViewModels
 				item => false,
 				item => false
 			};
-			FilterHardgoodsType = TruckLoadUnloadHardgoodsType.FoundNotLoaded;
+			FilterHardgoodsType = TruckLoadUnloadHardgoodsType.ByItem;
 			mItemTypeFilter = item => mItemTypeFilters[0](item) || mItemTypeFilters[1](item) || mItemTypeFilters[2](item);
 			// The default lets every item through; the add-item list, the counts and
 			// PostFinalizationProcessing all apply this filter.
@@ -273,8 +273,8 @@ namespace IxreVio.Tims.ViewModels
 			var truckLoadUnloadRequest = new TruckLoadUnloadRequest
 			{
 				TruckId = CurrentTruck.Instance.TruckId,
-				IsFullLoad = CurrentTruck.Instance.TruckLoadUnloadType == TruckLoadUnloadType.FullLoad,
-				IsFullUnload = CurrentTruck.Instance.TruckLoadUnloadType == TruckLoadUnloadType.FullLoad,
+				IsFullLoad = CurrentTruck.Instance.TruckLoadUnloadType == TruckLoadUnloadType.New,
+				IsFullUnload = CurrentTruck.Instance.TruckLoadUnloadType == TruckLoadUnloadType.New,
 				UserInitials = ViewModelHelper.LocalSettings.Initials
 			};
 
@@ -317,7 +317,7 @@ namespace IxreVio.Tims.ViewModels
 		{
 			// Counts follow the same order-or-item split as _GetListItems; stock items are counted
 			// only when they pass AdditionalItemsFilter.
-			return LoadHardgoodsByOrder && FilterHardgoodsType == TruckLoadUnloadHardgoodsType.OrdersNotLoaded 
+			return LoadHardgoodsByOrder && FilterHardgoodsType == TruckLoadUnloadHardgoodsType.ByOrder 
 				? FinalizedListItems.Count(vm => vm.IsOrder) 
 				: FinalizedListItems.Count(vm => !vm.IsOrder && AdditionalItemsFilter(vm));
 		}
@@ -329,7 +329,7 @@ namespace IxreVio.Tims.ViewModels
 
 		protected override int GetListItemsCount()
 		{
-			return LoadHardgoodsByOrder && FilterHardgoodsType == TruckLoadUnloadHardgoodsType.OrdersNotLoaded 
+			return LoadHardgoodsByOrder && FilterHardgoodsType == TruckLoadUnloadHardgoodsType.ByOrder 
 				? ListItems.Count(vm => vm.IsOrder) 
 				: ListItems.Count(vm => !vm.IsOrder && AdditionalItemsFilter(vm));
 		}
@@ -340,7 +340,7 @@ namespace IxreVio.Tims.ViewModels
 			// toggles its fully loaded or unloaded mark and clears the selection.
 			if (!SelectedViewModel.IsOrder)
 			{
-				NavigateForward(IsTruckLoad ? DestinationMappings.TruckLoadSelectedItemPage : DestinationMappings.TruckUnloadSelectedItemPage,
+				NavigateForward(IsTruckLoad ? DestinationMappings.TruckLoadInventoryItemPage : DestinationMappings.TruckUnloadInventoryItemPage,
 					new Tuple<ITruckInventoryViewModel, bool>(SelectedViewModel, false));
 				SelectedViewModel.IsSelected = false;
 			}

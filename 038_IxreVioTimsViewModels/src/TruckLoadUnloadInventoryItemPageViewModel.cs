@@ -6,9 +6,7 @@ using Newtonsoft.Json;
 using IxreVio.Tims.Models;
 using IxreVio.MobileCore.Core;
 using IxreVio.MobileCore.ViewModels;
-using IxreVio.Tims.ViewModels.Contracts;
 using IxreVio.MobileCore.Models.Messages;
-using IxreVio.MobileCore.Core.Extensions;
 using IxreVio.MobileCore.Models.Enums;
 using IxreVio.MobileCore.MessengerService;
 using IxreVio.MobileCore.Models.Extensions;
@@ -25,7 +23,7 @@ namespace IxreVio.Tims.ViewModels
                 // Operator precedence groups this as (non-serialized part) OR (has tracking AND
                 // (not loaded by quantity OR no tracking entries yet)); the inner LoadedByQuantity
                 // test is redundant but harmless.
-                return ItemViewModel.InventoryItem.ItemType == ItemType.Part &&
+                return ItemViewModel.InventoryItem.ItemType == ItemType.Hardgood &&
                         !ItemViewModel.InventoryItem.IsSerialNumberRequired ||
                         ItemViewModel.HasTrackingInformation &&
                         (!ItemViewModel.LoadedByQuantity ||
@@ -71,7 +69,7 @@ namespace IxreVio.Tims.ViewModels
                             // merged onto the current edits; the page returns with results through
                             // Refresh.
                             ItemViewModel.Save();
-                            NavigateForward(DestinationMappings.TruckItemScanPage, ItemViewModel.InventoryItem);
+                            NavigateForward(DestinationMappings.TruckLoadUnloadScanPage, ItemViewModel.InventoryItem);
                         }
                     }));
             }

@@ -44,11 +44,11 @@ namespace IxreVio.Tims.ViewModels
                 mInventoryItem = data as Inventory;
                 if (mInventoryItem != null)
                 {
-                    PageMode = mInventoryItem.ItemType == ItemType.Cylinder
-                        ? TruckLoadItemType.Gas
+                    PageMode = mInventoryItem.ItemType == ItemType.Gas
+                        ? TruckLoadItemType.Cylinders
                         : mInventoryItem.ItemType == ItemType.Rental
-                            ? TruckLoadItemType.Rental
-                            : TruckLoadItemType.Hardgood;
+                            ? TruckLoadItemType.Rentals
+                            : TruckLoadItemType.Hardgoods;
                 }
             }
             else
@@ -131,7 +131,7 @@ namespace IxreVio.Tims.ViewModels
         }
 
         public bool CylinderErrorsExist =>
-            mErrorsExistHelper(mScanViewModels, TruckLoadItemType.Gas);
+            mErrorsExistHelper(mScanViewModels, TruckLoadItemType.Cylinders);
 
         public string FilterText
         {
@@ -150,7 +150,7 @@ namespace IxreVio.Tims.ViewModels
                 var count = 0;
                 // Serial-tracked hard goods count one per tracking entry; others count the loaded
                 // or unloaded quantity, truncated to an int by Convert.ToInt32 rounding.
-                foreach (var result in mScanViewModels.Where(vm => mCountHelper(vm, TruckLoadItemType.Hardgood)))
+                foreach (var result in mScanViewModels.Where(vm => mCountHelper(vm, TruckLoadItemType.Hardgoods)))
                 {
                     if (result.InventoryItemViewModel.InventoryItem.IsSerialNumberRequired)
                     {
@@ -167,7 +167,7 @@ namespace IxreVio.Tims.ViewModels
         }
 
         public bool HardgoodErrorsExist =>
-            mErrorsExistHelper(mScanViewModels, TruckLoadItemType.Hardgood);
+            mErrorsExistHelper(mScanViewModels, TruckLoadItemType.Hardgoods);
 
         private TimsRelayCommand<object> mListItemTappedCommand;
         public TimsRelayCommand<object> ListItemTappedCommand
@@ -196,7 +196,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 var count = 0;
                 // Rentals are counted by tracking entries, one per asset.
-                foreach (var result in mScanViewModels.Where(vm => mCountHelper(vm, TruckLoadItemType.Rental)))
+                foreach (var result in mScanViewModels.Where(vm => mCountHelper(vm, TruckLoadItemType.Rentals)))
                 {
                     count += result.InventoryItemViewModel.TrackingInformationViewModels.Count;
                 }
@@ -206,7 +206,7 @@ namespace IxreVio.Tims.ViewModels
         }
 
         public bool RentalErrorsExist =>
-            mErrorsExistHelper(mScanViewModels, TruckLoadItemType.Rental);
+            mErrorsExistHelper(mScanViewModels, TruckLoadItemType.Rentals);
 
         private TimsRelayCommand mSaveCommand;
         public TimsRelayCommand SaveCommand
@@ -427,8 +427,8 @@ namespace IxreVio.Tims.ViewModels
                     // Means we could not find an item returned by lastTruckItems or readyForLoadItems from the data lookup
                     viewModel.State = BarcodeScanStateType.Error;
                     viewModel.ErrorType = mScanningForTruckLoad
-                        ? BarcodeScanErrorType.NotFoundInLastTruckItems
-                        : BarcodeScanErrorType.NotFoundInReadyForLoadItems;
+                        ? BarcodeScanErrorType.BarcodeNotFoundForTruckLoadItem
+                        : BarcodeScanErrorType.BarcodeNotFoundForTruckUnloadItem;
                 }
             }
 
@@ -469,7 +469,7 @@ namespace IxreVio.Tims.ViewModels
                         viewModel.UpdateSearchResults(results);
                         viewModel.State = BarcodeScanStateType.Error;
 
-                        if (results[0].ItemType == ItemType.Cylinder)
+                        if (results[0].ItemType == ItemType.Gas)
                         {
                             viewModel.ErrorType = BarcodeScanErrorType.MultipleCylinderMatches;
                         }
@@ -503,7 +503,7 @@ namespace IxreVio.Tims.ViewModels
                 // reports as not allowed.
                 if (matchingResult.FeeType != FeeType.None)
                 {
-                    matchingResult.ItemType = ItemType.ExchangeFee;
+                    matchingResult.ItemType = ItemType.Fee;
                 }
                 else if (matchingResult.ItemType == ItemType.EmptyCylinder)
                 {
@@ -716,7 +716,7 @@ namespace IxreVio.Tims.ViewModels
                         // Unknown marks the discard choice.
                         promptDictionary.Add(itemType.ToDescription(), itemType);
                     }
-                    promptDictionary.Add("Discard scan", ItemType.Unknown);
+                    promptDictionary.Add("Discard scan", ItemType.Undefined);
 
                     DialogManager.Show(new DialogActionSheet()
                     {
@@ -727,7 +727,7 @@ namespace IxreVio.Tims.ViewModels
                             scanViewModel.IsSelected = false;
 
                             var type = promptDictionary[selectedActionString];
-                            if (type == ItemType.Unknown)
+                            if (type == ItemType.Undefined)
                             {
                                 Discard(scanViewModel);
                                 return;
@@ -835,14 +835,14 @@ namespace IxreVio.Tims.ViewModels
                 HardgoodLocation = location,
                 IncludeMedicalData = false,
                 RentalLocation = location,
-                RetrieveMatchingInventoryType = RetrieveMatchingInventoryType.CylinderInventory
-                                                | RetrieveMatchingInventoryType.RentalInventory
-                                                | RetrieveMatchingInventoryType.AllHardgoods
+                RetrieveMatchingInventoryType = RetrieveMatchingInventoryType.CylinderBarcode
+                                                | RetrieveMatchingInventoryType.RentalSerialNumber
+                                                | RetrieveMatchingInventoryType.SupplierPart
                                                 | RetrieveMatchingInventoryType.AssociatedItems
-                                                | RetrieveMatchingInventoryType.RentalHardgoods,
-                InventorySource = PageMode == TruckLoadItemType.Gas
-                                  ? InventorySource.Cylinders
-                                  : InventorySource.ItemMaster
+                                                | RetrieveMatchingInventoryType.RentalNumber,
+                InventorySource = PageMode == TruckLoadItemType.Cylinders
+                                  ? InventorySource.Location
+                                  : InventorySource.Common
             };
 
             // The serial-barcode formatted match is only asked for when the barcode has more than
@@ -861,14 +861,14 @@ namespace IxreVio.Tims.ViewModels
                 matchIventoryRequest.RentalLocation = string.Empty;
                 matchIventoryRequest.HardgoodLocation = string.Empty;
 
-                matchIventoryRequest.InventorySource = InventorySource.ItemMaster;
+                matchIventoryRequest.InventorySource = InventorySource.Common;
             }
             else if (!string.IsNullOrWhiteSpace(location)
                      &&
                      matchingInventoryItem != null)
             {
                 matchIventoryRequest.RetrieveMatchingInventoryType = RetrieveMatchingInventoryType.SerialBarcodeFormattedMatch;
-                matchIventoryRequest.InventorySource = InventorySource.ItemMaster;
+                matchIventoryRequest.InventorySource = InventorySource.Common;
                 matchIventoryRequest.SearchText =
                     DataFormatter.FormatSupplierPart(matchingInventoryItem.Supplier, matchingInventoryItem.Part);
             }
@@ -950,8 +950,8 @@ namespace IxreVio.Tims.ViewModels
 
             switch (itemType)
             {
-                case ItemType.Cylinder:
-                    if (viewModel.TruckLoadItemType != TruckLoadItemType.Gas)
+                case ItemType.Gas:
+                    if (viewModel.TruckLoadItemType != TruckLoadItemType.Cylinders)
                     {
                         viewModel.State = BarcodeScanStateType.Error;
                         viewModel.ErrorType = BarcodeScanErrorType.InvalidTypeForCurrentTab;
@@ -960,7 +960,7 @@ namespace IxreVio.Tims.ViewModels
                     break;
                 case ItemType.Hardgood:
                 case ItemType.EmptyCylinder:
-                    if (viewModel.TruckLoadItemType != TruckLoadItemType.Hardgood)
+                    if (viewModel.TruckLoadItemType != TruckLoadItemType.Hardgoods)
                     {
                         viewModel.State = BarcodeScanStateType.Error;
                         viewModel.ErrorType = BarcodeScanErrorType.InvalidTypeForCurrentTab;
@@ -968,7 +968,7 @@ namespace IxreVio.Tims.ViewModels
                     }
                     break;
                 case ItemType.Rental:
-                    if (viewModel.TruckLoadItemType != TruckLoadItemType.Rental)
+                    if (viewModel.TruckLoadItemType != TruckLoadItemType.Rentals)
                     {
                         viewModel.State = BarcodeScanStateType.Error;
                         viewModel.ErrorType = BarcodeScanErrorType.InvalidTypeForCurrentTab;

@@ -10,7 +10,7 @@ namespace IxreVio.Tims.ViewModels
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading.Tasks;
-    using static IxreVio.MobileCore.Models.Enums;
+    using IxreVio.MobileCore.Models.Enums;
     #endregion
     public class TruckUnloadPageViewModel : TruckLoadUnloadBasePageViewModel
     {
@@ -101,9 +101,9 @@ namespace IxreVio.Tims.ViewModels
         private int _DeriveDeliveredQuantity(TruckOrderLine line)
         {
             int qtyToUpdate = 0;
-            if (line.ItemType == ItemType.GAS)
+            if (line.ItemType == ItemType.Gas)
             {
-                qtyToUpdate = line.GasSerialNumbers.HasData() ? line.GasSerialNumbers.Count(info => info.ShipOrReturnItem == ShipOrReturn.SHIP) : !line.PrintShipReturns ? Convert.ToInt32(line.Quantity) : Convert.ToInt32(line.CylindersShipped);
+                qtyToUpdate = line.GasSerialNumbers.HasData() ? line.GasSerialNumbers.Count(info => info.ShipOrReturnItem == ShipOrReturn.Ship) : !line.PrintShipReturns ? Convert.ToInt32(line.Quantity) : Convert.ToInt32(line.CylindersShipped);
             }
             else
             {
@@ -119,9 +119,9 @@ namespace IxreVio.Tims.ViewModels
         private int _DeriveReturnedQuantity(TruckOrderLine line)
         {
             int qtyToUpdate = 0;
-            if (line.ItemType == ItemType.GAS)
+            if (line.ItemType == ItemType.Gas)
             {
-                qtyToUpdate = line.GasSerialNumbers.HasData() ? line.GasSerialNumbers.Count(info => info.ShipOrReturnItem == ShipOrReturn.RETURN) : !line.PrintShipReturns ? 0 : Convert.ToInt32(line.CylindersReturned);
+                qtyToUpdate = line.GasSerialNumbers.HasData() ? line.GasSerialNumbers.Count(info => info.ShipOrReturnItem == ShipOrReturn.Return) : !line.PrintShipReturns ? 0 : Convert.ToInt32(line.CylindersReturned);
             }
             else
             {
@@ -165,7 +165,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 // Orders that are delivered, or whose status value is above 3, count toward the
                 // unload.
-                if (truckOrder.HandheldOrderStatus.HasFlag(HandheldOrderStatus.DELIVERED) ||
+                if (truckOrder.HandheldOrderStatus.HasFlag(HandheldOrderStatus.Delivered) ||
                     (int)truckOrder.HandheldOrderStatus > 3)
                 {
                     foreach (

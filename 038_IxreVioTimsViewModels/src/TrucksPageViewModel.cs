@@ -18,7 +18,7 @@ namespace IxreVio.Tims.ViewModels
     using System.Linq;
     using System.Threading.Tasks;
     using Xamarin.Forms;
-    using static IxreVio.MobileCore.Models.Enums;
+    using IxreVio.MobileCore.Models.Enums;
 
     #endregion
 
@@ -101,7 +101,7 @@ namespace IxreVio.Tims.ViewModels
                 if (result.Value.Locations.HasData())
                 {
                     // Navigate to map popup
-                    NavigateForward(DestinationMappings.TruckLocationsMapPage,
+                    NavigateForward(DestinationMappings.LocationMapPage,
                         new LocationMapViewModel("Truck Locations", _GetMapLocationsForStops()));
                 }
                 else
@@ -172,7 +172,7 @@ namespace IxreVio.Tims.ViewModels
             // it.
             CurrentTruck.Instance = SelectedViewModel.Truck;
 
-            NavigateForward(DestinationMappings.ServiceTicketFormPage);
+            NavigateForward(DestinationMappings.TruckDetailPage);
         }
 
         #endregion

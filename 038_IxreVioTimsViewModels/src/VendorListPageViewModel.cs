@@ -55,7 +55,7 @@ namespace IxreVio.Tims.ViewModels
 		{
 			// Queries shorter than the vendor minimum never reach the service; the user gets the
 			// too-short message and the current list stays as it is.
-			if (FilterText.Length >= CoreConstants.AllowedSearchLength(SearchType.VendorSearch))
+			if (FilterText.Length >= CoreConstants.AllowedSearchLength(SearchType.Vendor))
 			{
 				// The list is cleared before the call, so a failed or empty search leaves it empty
 				// rather than showing stale vendors.
@@ -107,7 +107,7 @@ namespace IxreVio.Tims.ViewModels
 			}
 			else
 			{
-				DialogManager.Show(DialogMessageBuilder.BuildSearchQueryTooShortMessage(SearchType.VendorSearch));
+				DialogManager.Show(DialogMessageBuilder.BuildSearchQueryTooShortMessage(SearchType.Vendor));
 			}
 		}
 

@@ -43,11 +43,11 @@ namespace IxreVio.Tims.ViewModels
 				if (ActionLockCoordinator.CanActionExecute(base.BuildActionUri(mCancelCommand.Name)))
 				{
 					ViewModelHelper.LocalSettings.LastTaggedCylinder = null;
-					ViewModelHelper.LocalSettings.ApplicationModeType = ApplicationModeType.TruckInventory;
+					ViewModelHelper.LocalSettings.ApplicationModeType = ApplicationModeType.VerifyChangeTags;
 					SendMessageOnUiThread(
 						new ChangeModeMessage
 						{
-							Mode = ApplicationModeType.TruckInventory,
+							Mode = ApplicationModeType.VerifyChangeTags,
 							ResetDetailPage = true
 						});
 					ActionLockCoordinator.UnlockActionWithDelay(base.BuildActionUri(mCancelCommand.Name));
@@ -103,10 +103,10 @@ namespace IxreVio.Tims.ViewModels
 			base.LoadCylinder(cylinder);
 
 			var trucks = TruckDataAccess.SelectAll();
-			// In Plant mode a nonzero truck number must exist in the local truck list, else the
+			// In the verify/change detail mode a nonzero truck number must exist in the local truck list, else the
 			// field is marked invalid; an empty truck list skips this check.
 			if ((CylinderViewModel.Truck.TruckNumber != 0) && trucks.HasData() &&
-				ViewModelHelper.LocalSettings.ApplicationModeType == ApplicationModeType.Plant &&
+				ViewModelHelper.LocalSettings.ApplicationModeType == ApplicationModeType.VerifyChangeDetailPage &&
 				trucks.FirstOrDefault(truck => truck.TruckNumber == CylinderViewModel.Truck.TruckNumber) == null)
 			{
 				HandleError(CylinderFieldType.Truck, ErrorInfo.ToInvalidTruck());
@@ -182,17 +182,17 @@ namespace IxreVio.Tims.ViewModels
 			// A copy is saved, so the fields set below do not alter the cylinder shown on the
 			// page.
 			var cylinder = CylinderViewModel.Cylinder.Copy();
-			cylinder.CylinderSourceType = CylinderSourceType.ChangeCylinders;
+			cylinder.CylinderSourceType = CylinderSourceType.TimsPlantVerifyChange;
 			cylinder.UserInitials = ViewModelHelper.LocalSettings.Initials;
 
 			// Unknown and Unowned are both resolved from the exchange flag, so an exchange
 			// cylinder is always saved as Unowned and any other as Unknown.
-			if (CylinderViewModel.OwnershipType == CylinderOwnershipTypes.Unknown ||
-				CylinderViewModel.OwnershipType == CylinderOwnershipTypes.Unowned)
+			if (CylinderViewModel.OwnershipType == CylinderOwnershipTypes.DistributorOwned ||
+				CylinderViewModel.OwnershipType == CylinderOwnershipTypes.ExchangeOwned)
 			{
 				CylinderViewModel.OwnershipType = CylinderViewModel.Cylinder.IsExchange
-					? CylinderOwnershipTypes.Unowned
-					: CylinderOwnershipTypes.Unknown;
+					? CylinderOwnershipTypes.ExchangeOwned
+					: CylinderOwnershipTypes.DistributorOwned;
 			}
 
 			cylinder.OwnershipType = CylinderViewModel.OwnershipType;
@@ -245,7 +245,7 @@ namespace IxreVio.Tims.ViewModels
 					return;
 				}
 
-				NavigateForward(DestinationMappings.TruckSearch, mTruck);
+				NavigateForward(DestinationMappings.TruckListPage, mTruck);
 			}
 			else
 			{

@@ -28,14 +28,14 @@ namespace IxreVio.Tims.ViewModels
 				// delayed unlock.
 				if (ActionLockCoordinator.CanActionExecute(base.BuildActionUri(mCancelCommand.Name)))
 				{
-					// Clearing the last tagged cylinder and switching to TruckInventory returns
-					// the app to truck inventory with a reset detail page.
+					// Clearing the last tagged cylinder and switching to VerifyChangeTags returns
+					// the app to the verify/change scan page with a reset detail page.
 					ViewModelHelper.LocalSettings.LastTaggedCylinder = null;
-					ViewModelHelper.LocalSettings.ApplicationModeType = ApplicationModeType.TruckInventory;
+					ViewModelHelper.LocalSettings.ApplicationModeType = ApplicationModeType.VerifyChangeTags;
 					SendMessageOnUiThread(
 						new ChangeModeMessage
 						{
-							Mode = ApplicationModeType.TruckInventory,
+							Mode = ApplicationModeType.VerifyChangeTags,
 							ResetDetailPage = true
 						});
 					ActionLockCoordinator.UnlockActionWithDelay(base.BuildActionUri(mCancelCommand.Name));

@@ -1,8 +1,5 @@
 using Acr.UserDialogs;
-using IxreVio.MobileCore.Enums;
-using IxreVio.MobileCore.Exceptions;
 using IxreVio.MobileCore.Models;
-using IxreVio.MobileCore.Utilities;
 using IxreVio.Tims.Managers.Contracts;
 using IxreVio.Tims.Models;
 using IxreVio.Tims.ServiceProxies.Contracts;
@@ -53,7 +50,7 @@ namespace IxreVio.Tims.ViewModels
         /// <summary>
         /// Edit tag authorization is what permits attaching tags.
         /// </summary>
-        public bool IsAuthorizedForAttachTags => LocalSettings.Authorizations.Contains(Models.Authorizations.EditTag);
+        public bool IsAuthorizedForAttachTags => LocalSettings.Authorizations.Contains(Models.Authorizations.AttachTags);
 
         /// <summary>
         /// If we are currently able to change the order configuration
@@ -150,13 +147,13 @@ namespace IxreVio.Tims.ViewModels
             // The cylinder is passed straight to the mode-specific scan page view model.
             switch (LocalSettings.ApplicationModeType)
             {
-                case ApplicationModeType.Transfer:
+                case ApplicationModeType.TransferCylinders:
                     _result = new TransferCylinderScanPageViewModel(cylinder);
                     break;
-                case ApplicationModeType.Transition:
+                case ApplicationModeType.TransitionCylinders:
                     _result = new TransitionCylinderScanPageViewModel(cylinder);
                     break;
-                case ApplicationModeType.Requalify:
+                case ApplicationModeType.RequalifyCylinders:
                     _result = new RequalifyCylinderScanPageViewModel(cylinder);
                     break;
             }
@@ -176,13 +173,13 @@ namespace IxreVio.Tims.ViewModels
 
             switch (LocalSettings.ApplicationModeType)
             {
-                case ApplicationModeType.Transfer:
+                case ApplicationModeType.TransferCylinders:
                     _result = new TransferCylinderPageViewModel();
                     break;
-                case ApplicationModeType.Transition:
+                case ApplicationModeType.TransitionCylinders:
                     _result = new TransitionCylinderPageViewModel();
                     break;
-                case ApplicationModeType.Requalify:
+                case ApplicationModeType.RequalifyCylinders:
                     _result = new RequalifyCylindersPageViewModel();
                     break;
             }

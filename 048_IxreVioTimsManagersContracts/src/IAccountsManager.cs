@@ -44,6 +44,8 @@ namespace IxreVio.Tims.Managers.Contracts
 
 		bool IsCustomerSuspendedHandlingStop(Customer customer);
 
+		Task<Result<PriceResponse>> PriceContract(PriceRequest request, Guid contractId, Guid customerId);
+
 		Task<Result<BooleanResponse>> RecordCustomerInteraction(CustomerInteractionRequest request);
 
 		string ResolveArDocumentCustomerCode(Customer customer);
