@@ -4,17 +4,13 @@ using GalaSoft.MvvmLight.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using IxreVio.MobileCore.Core;
-using IxreVio.MobileCore.Interfaces.LocalStorage;
-using IxreVio.MobileCore.Interfaces.Sqlite;
 using IxreVio.MobileCore.IocService;
 using IxreVio.MobileCore.IocService.Contracts;
 using IxreVio.MobileCore.IocService.SimpleIoc;
-using IxreVio.MobileCore.Models.Data;
 using IxreVio.MobileCore.Models.Enums;
 using IxreVio.MobileCore.UserInterface;
 using IxreVio.MobileCore.UserInterface.Common;
 using IxreVio.MobileCore.UserInterface.Contracts;
-using IxreVio.MobileCore.UserInterface.Controls;
 using IxreVio.Tims.Models;
 using IxreVio.Tims.ViewModels;
 
@@ -56,11 +52,11 @@ namespace IxreVio.Tims
             mStateManager.Resume();
             var destination = mStateManager.GetFirstDestination();
             object context = null;
-            if (destination == DestinationMappings.Login)
+            if (destination == DestinationMappings.LoginPage)
             {
-                context = LoginReasonType.FirstLogin;
+                context = LoginReasonType.StandardWorkflow;
             }
-            else if (destination == DestinationMappings.Order)
+            else if (destination == DestinationMappings.OrderConfirmationPage)
             {
                 // With the Order destination, a pending order is expected here; a null result
                 // would throw when its Customer is read on the next lines.

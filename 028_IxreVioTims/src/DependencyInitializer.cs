@@ -74,6 +74,19 @@ namespace IxreVio.Tims
             IocService.Register<ICylinderFillDataAccess, CylinderFillDataAccess>();
             IocService.Register<IPhysicalInventoryHardgoodDataAccess, PhysicalInventoryHardgoodDataAccess>();
             IocService.Register<IPhysicalInventoryHardgoodDetailDataAccess, PhysicalInventoryHardgoodDetailDataAccess>();
+            IocService.Register<ICustomerDataAccess, CustomerDataAccess>();
+            IocService.Register<ICustomerArDocumentDataAccess, CustomerArDocumentDataAccess>();
+            IocService.Register<ICustomerAutoPayDataAccess, CustomerAutoPayDataAccess>();
+            IocService.Register<ICustomerContractsDataAccess, CustomerContractsDataAccess>();
+            IocService.Register<ICylinderBalanceSummaryDataAccess, CylinderBalanceSummaryDataAccess>();
+            IocService.Register<ICylinderDataAccess, CylinderDataAccess>();
+            IocService.Register<IInventoryDataAccess, InventoryDataAccess>();
+            IocService.Register<INoteTemplateDataAccess, NoteTemplateDataAccess>();
+            IocService.Register<IOrderDataAccess, OrderDataAccess>();
+            IocService.Register<IOrderHistoryDataAccess, OrderHistoryDataAccess>();
+            IocService.Register<ISalespersonDataAccess, SalespersonDataAccess>();
+            IocService.Register<ITaskTemplateDataAccess, TaskTemplateDataAccess>();
+            IocService.Register<ITerritoryDataAccess, TerritoryDataAccess>();
         }
 
         private void _InitializeManagers()
@@ -88,6 +101,10 @@ namespace IxreVio.Tims
             IocService.Register<IReferenceDataManager, ReferenceDataManager>();
             IocService.Register<IPayablesManager, PayablesManager>();
             IocService.Register<IBackgroundManager, BackgroundManager>();
+            IocService.Register<IDataSynchronizationManager, DataSynchronizationManager>();
+            IocService.Register<IEisManager, EisManager>();
+            IocService.Register<IOrdersManager, OrdersManager>();
+            IocService.Register<ITrucksManager, TrucksManager>();
         }
 
         private void _InitializeMobileDependencies()
@@ -103,6 +120,7 @@ namespace IxreVio.Tims
             IocService.Register(() =>
                 DependencyService.Get<MobileCore.Interfaces.ForegroundService.IForegroundServiceManager>());
             IocService.Register<MobileCore.Interfaces.PhoneDialer.IPhoneDialer, MobileCore.PhoneDialer.PhoneDialer>();
+            IocService.Register(() => DependencyService.Get<MobileCore.Interfaces.Geolocation.IGeolocation>());
         }
 
         private void _InitializeServiceProxies()
@@ -114,6 +132,7 @@ namespace IxreVio.Tims
             IocService.Register<ICylindersServiceProxy, CylindersServiceProxy>();
             IocService.Register<IReferenceDataServiceProxy, ReferenceDataServiceProxy>();
             IocService.Register<IPayablesServiceProxy, PayablesServiceProxy>();
+            IocService.Register<IOrderServiceProxy, OrderServiceProxy>();
         }
 
         private void _InitializeViewModelDependencies()
@@ -121,6 +140,9 @@ namespace IxreVio.Tims
             // Registered by concrete type only, so view models resolve ViewModelHelper directly
             // rather than through an interface.
             IocService.Register<ViewModels.ViewModelHelper>();
+            IocService.Register<ViewModels.CustomerCriteriaInformationBarViewModel>();
+            IocService.Register<ViewModels.IEiScreenViewModel, ViewModels.EiScreenViewModel>();
+            IocService.Register<MobileCore.ViewModels.Contracts.DataContracts.CreditCard.ICreditCardFactory, MobileCore.ViewModels.CreditCard.CreditCardFactory>();
         }
 
         #endregion Constructor and Initialization

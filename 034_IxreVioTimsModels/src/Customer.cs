@@ -84,6 +84,12 @@ namespace IxreVio.Tims.Models
     public class Customer : IProspect
     {
         /// <summary>
+        /// A customer the service sends has no refresh bookkeeping, so each starts as ResetRefreshTypes leaves one; stored
+        /// values replace these when read back.
+        /// </summary>
+        public Customer() { this.ResetRefreshTypes(); }
+
+        /// <summary>
         /// Represents AccountOpenedDate
         /// </summary>
         public DateTime AccountOpenedDate { get; set; }

@@ -9,6 +9,21 @@ namespace IxreVio.Tims.Models
     /// </summary>
     public class Truck
     {
+        /// <summary>
+        /// A truck the service sends has no refresh bookkeeping, so each starts with its orders, inventory, base stock
+        /// and location never refreshed; stored values replace these when read back.
+        /// </summary>
+        public Truck()
+        {
+            RefreshTypes = new Dictionary<RefreshType, bool>();
+            LastRefreshDates = new Dictionary<RefreshType, DateTime>();
+            foreach (var type in new[] { RefreshType.RefreshTypeOrders, RefreshType.RefreshInventory, RefreshType.RefreshTypeTruckBaseStock, RefreshType.RefreshLocation })
+            {
+                RefreshTypes[type] = false;
+                LastRefreshDates[type] = DateTime.MinValue;
+            }
+        }
+
         #region Public Fields
 
         public decimal Area { get; set; }

@@ -33,7 +33,7 @@ namespace IxreVio.Tims.ServiceProxies
 
                 if (MinValue != null)
                 {
-                    var min = MinValue.ToDecimal();
+                    var min = MinValue.ToDecimal(28); // the limit as given; ToDecimal() rounds to whole units
                     // When the minimum fails, the maximum is not checked, so at most one range
                     // message is added.
                     if (number < min)
@@ -67,7 +67,7 @@ namespace IxreVio.Tims.ServiceProxies
 
             if (MaxValue != null)
             {
-                var max = MaxValue.ToDecimal();
+                var max = MaxValue.ToDecimal(28);
                 if (number > max)
                 {
                     result = false;

@@ -19,6 +19,10 @@ using IxreVio.MobileCore.MessengerService.Messenger;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Models.Enums;
 using IxreVio.MobileCore.Models.Messages;
+using IxreVio.Tims.DataAccess;
+using IxreVio.Tims.DataAccess.Contracts;
+using IxreVio.Tims.Managers;
+using IxreVio.Tims.Managers.Contracts;
 using IxreVio.Tims.MobileService;
 using IxreVio.Tims.MobileService.Contracts;
 using IxreVio.Tims.ServiceProxies;
@@ -74,9 +78,8 @@ namespace IxreVio.Tests
 			Initialize(new MobileCoreSimpleIoc(), new MobileCoreMessenger());
 			IocService.Register<IMobileServiceFactory, MobileServiceFactory>();
 			IocService.Register<MobileCore.Interfaces.Connectivity.IConnectivity, MobileCore.Connectivity.Connectivity>();
-			IocService.Register<IAccountsServiceProxy, AccountsServiceProxy>();
-			IocService.Register<ICylindersServiceProxy, CylindersServiceProxy>();
 			IocService.Register<MobileCore.Interfaces.PhoneDialer.IPhoneDialer, MobileCore.PhoneDialer.PhoneDialer>();
+			_RegisterTims();
 			_Replace<IDeviceInfo>(() => Device);
 			_Replace<IDialogManager>(() => Dialogs);
 			Messages.Listen(Get<IMessengerService>());
@@ -106,7 +109,77 @@ namespace IxreVio.Tests
 			IocService.Register<MobileCore.Interfaces.Settings.ILocalSettings>(() => localSettings);
 		}
 
-		protected override void RegisterApplicationDataAccess() { }
+		/// <summary>The platform's SQLite file (TimsMobile.sqlite in the data folder; Data.Initialize makes the tables) and the data
+		/// access, proxies and managers 028 registers, with those its view models resolve that 028 leaves out.</summary>
+		private void _RegisterTims()
+		{
+			var database = new MobileCore.Sqlite.Droid.AndroidSqliteDatabase();
+			IocService.Register<MobileCore.Interfaces.Sqlite.ISqliteDatabaseUnencrypted>(() => database);
+			IocService.Register<IDataAccess, Tims.DataAccess.DataAccess>();
+			IocService.Register<IBranchDataAccess, BranchDataAccess>();
+			IocService.Register<ICustomerArDocumentDataAccess, CustomerArDocumentDataAccess>();
+			IocService.Register<ICustomerAutoPayDataAccess, CustomerAutoPayDataAccess>();
+			IocService.Register<ICustomerContractsDataAccess, CustomerContractsDataAccess>();
+			IocService.Register<ICustomerDataAccess, CustomerDataAccess>();
+			IocService.Register<ICylinderBalanceSummaryDataAccess, CylinderBalanceSummaryDataAccess>();
+			IocService.Register<ICylinderDataAccess, CylinderDataAccess>();
+			IocService.Register<ICylinderFillDataAccess, CylinderFillDataAccess>();
+			IocService.Register<IFavoriteDataAccess, FavoriteDataAccess>();
+			IocService.Register<IInventoryDataAccess, InventoryDataAccess>();
+			IocService.Register<ILocationDataAccess, LocationDataAccess>();
+			IocService.Register<INoteTemplateDataAccess, NoteTemplateDataAccess>();
+			IocService.Register<IOrderDataAccess, OrderDataAccess>();
+			IocService.Register<IOrderHistoryDataAccess, OrderHistoryDataAccess>();
+			IocService.Register<IPhysicalInventoryHardgoodDataAccess, PhysicalInventoryHardgoodDataAccess>();
+			IocService.Register<IPhysicalInventoryHardgoodDetailDataAccess, PhysicalInventoryHardgoodDetailDataAccess>();
+			IocService.Register<IReceiveFromVendorDataAccess, ReceiveFromVendorDataAccess>();
+			IocService.Register<ISalespersonDataAccess, SalespersonDataAccess>();
+			IocService.Register<ITaskTemplateDataAccess, TaskTemplateDataAccess>();
+			IocService.Register<ITerritoryDataAccess, TerritoryDataAccess>();
+			IocService.Register<ITruckDataAccess, TruckDataAccess>();
+
+			IocService.Register<IAccountsServiceProxy, AccountsServiceProxy>();
+			IocService.Register<IConfigurationServiceProxy, ConfigurationServiceProxy>();
+			IocService.Register<ICylindersServiceProxy, CylindersServiceProxy>();
+			IocService.Register<IInventoryServiceProxy, InventoryServiceProxy>();
+			IocService.Register<IOrderServiceProxy, OrderServiceProxy>();
+			IocService.Register<IPayablesServiceProxy, PayablesServiceProxy>();
+			IocService.Register<IReferenceDataServiceProxy, ReferenceDataServiceProxy>();
+			IocService.Register<ITrucksServiceProxy, TrucksServiceProxy>();
+
+			IocService.Register<IAccountsManager, AccountsManager>();
+			IocService.Register<IBackgroundManager, BackgroundManager>();
+			IocService.Register<IConfigurationManager, ConfigurationManager>();
+			IocService.Register<ICylinderManager, CylinderManager>();
+			IocService.Register<IDataSynchronizationManager, DataSynchronizationManager>();
+			IocService.Register<IEisManager, EisManager>();
+			IocService.Register<IFavoritesManager, FavoritesManager>();
+			IocService.Register<IInventoryManager, InventoryManager>();
+			IocService.Register<IOrdersManager, OrdersManager>();
+			IocService.Register<IPayablesManager, PayablesManager>();
+			IocService.Register<IReferenceDataManager, ReferenceDataManager>();
+			IocService.Register<IResourceAccessManager, ResourceAccessManager>();
+			IocService.Register<ITrucksManager, TrucksManager>();
+		}
+
+		/// <summary>The app's SQLite tables, made afresh (Data.Destroy drops the file).</summary>
+		public IDataAccess Data => Get<IDataAccess>();
+
+		/// <summary>Points the app at a mobile and sign-in service (the server stand-in) and signs in.</summary>
+		public async Task SignIn(string url, string user = "jsmith", string password = "Welcome1")
+		{
+			LocalSettings.MobileEndpoint = url;
+			LocalSettings.AuthenticationEndpoint = url + "/auth";
+			LocalSettings.TimsMobileServiceVersion = TimsMobileServiceVersion.Version1_0_0_0;
+			var signedIn = await Get<MobileCore.Interfaces.Authentication.IAuthenticator>().AuthenticateUser(user, password, user.Substring(0, 2).ToUpper());
+			Assert.True(signedIn.Success, signedIn.Message);
+		}
+
+		protected override void RegisterApplicationDataAccess()
+		{
+			IocService.Register<IApplicationDataAccess, Tims.DataAccess.ApplicationDataAccess>();
+			IocService.Register<MobileCore.Interfaces.Sqlite.IApplicationDataAccess>(() => IocService.GetInstance<IApplicationDataAccess>());
+		}
 
 		protected override void RegisterDestinationResolver() { }
 

@@ -39,6 +39,9 @@ namespace IxreVio.MobileCore.UserInterface.Views
         public static readonly BindableProperty MaximumValueProperty =
             _CreateBehaviorProperty<decimal?>(nameof(MaximumValue), null, (info, value) => info.MaximumValue = value);
 
+        public static readonly BindableProperty MinimumValueProperty =
+            _CreateBehaviorProperty<decimal?>(nameof(MinimumValue), null, (info, value) => info.MinimumValue = value);
+
         /// <summary>
         /// Run instead of typing: the behaviour drops the focus and then runs the command.
         /// </summary>
@@ -182,6 +185,14 @@ namespace IxreVio.MobileCore.UserInterface.Views
             get => (decimal?)GetValue(MaximumValueProperty);
             set => SetValue(MaximumValueProperty, value);
         }
+
+        public decimal? MinimumValue
+        {
+            get => (decimal?)GetValue(MinimumValueProperty);
+            set => SetValue(MinimumValueProperty, value);
+        }
+
+        public object Tag { get; set; }
 
         public ICommand OnFocusCommand
         {

@@ -1,12 +1,10 @@
 using System.Collections.Generic;
 using IxreVio.MobileCore.Core;
 using IxreVio.MobileCore.Models.Messages;
-using IxreVio.MobileCore.UserInterface.Factories;
 using IxreVio.MobileCore.UserInterface.Helpers;
 using IxreVio.MobileCore.UserInterface.Pages;
 using IxreVio.MobileCore.UserInterface.Views;
 using IxreVio.MobileCore.ViewModels.Contracts;
-using IxreVio.Tims.Interfaces;
 using IxreVio.Tims.Managers.Contracts;
 using IxreVio.Tims.Models;
 using IxreVio.Tims.Settings.Contracts;
@@ -92,15 +90,15 @@ namespace IxreVio.Tims.Pages
                 grid.AddChild(tagNumAndErrorLabel.Item2, grid.RowDefinitions.Count - 1, 0, 1, 3);
             }
             
-            var serialNumberAndErrorLabel = CylinderUserInterfaceFactory.BuildEntryAndErrorLabel(CylinderFieldType.ScanTagMfgCodeAndSerial);
+            var serialNumberAndErrorLabel = CylinderUserInterfaceFactory.BuildEntryAndErrorLabel(CylinderFieldType.ManufacturersSerialNumber);
             grid.RowDefinitions.Add(FormsExtension.AutoRow());
             grid.AddChild(serialNumberAndErrorLabel.Item1, grid.RowDefinitions.Count - 1, 0, 1, 3);
             grid.RowDefinitions.Add(FormsExtension.AutoRow());
             grid.AddChild(serialNumberAndErrorLabel.Item2, grid.RowDefinitions.Count - 1, 0, 1, 3);
-            mFocusableViews.Add(CylinderFieldType.ScanTagMfgCodeAndSerial, serialNumberAndErrorLabel.Item1);
+            mFocusableViews.Add(CylinderFieldType.ManufacturersSerialNumber, serialNumberAndErrorLabel.Item1);
             
-            var manufacturerNumberAndErrorLabel = CylinderUserInterfaceFactory.BuildEntryAndErrorLabel(CylinderFieldType.TagMfgCode);
-            mFocusableViews.Add(CylinderFieldType.TagMfgCode, manufacturerNumberAndErrorLabel.Item1);
+            var manufacturerNumberAndErrorLabel = CylinderUserInterfaceFactory.BuildEntryAndErrorLabel(CylinderFieldType.ManufacturersCode);
+            mFocusableViews.Add(CylinderFieldType.ManufacturersCode, manufacturerNumberAndErrorLabel.Item1);
 
             CUEntryMaterial confirmSerialNumberEntry = null;
             // When the serial is entered twice, the confirm entry and the manufacturer entry share
@@ -108,11 +106,11 @@ namespace IxreVio.Tims.Pages
             // time.
             if (StaticConfiguration.Cylinder.DoEnterSerialNumberTwice)
             {
-                var confirmSerialNumberAndErrorLabel = CylinderUserInterfaceFactory.BuildEntryAndErrorLabel(CylinderFieldType.ConfirmMfgCodeAndSerial);
+                var confirmSerialNumberAndErrorLabel = CylinderUserInterfaceFactory.BuildEntryAndErrorLabel(CylinderFieldType.ManufacturersSerialNumberVerify);
                 confirmSerialNumberEntry = confirmSerialNumberAndErrorLabel.Item1;
                 confirmSerialNumberAndErrorLabel.Item1.SetBinding(IsVisibleProperty, new Binding(nameof(AttachTagsDetailPageViewModel.SerialNumberNeedsVerification)));
                 manufacturerNumberAndErrorLabel.Item1.SetBinding(IsVisibleProperty, new Binding(nameof(AttachTagsDetailPageViewModel.SerialNumberNeedsVerification), converter: new InvertedBooleanConverter()));
-                mFocusableViews.Add(CylinderFieldType.ConfirmMfgCodeAndSerial, confirmSerialNumberAndErrorLabel.Item1);
+                mFocusableViews.Add(CylinderFieldType.ManufacturersSerialNumberVerify, confirmSerialNumberAndErrorLabel.Item1);
             }
 
             grid.RowDefinitions.Add(FormsExtension.AutoRow());
@@ -123,7 +121,7 @@ namespace IxreVio.Tims.Pages
 
             if (isUsingCamera)
             {
-                grid.AddChild(CylinderUserInterfaceFactory.BuildScanImage(CylinderFieldType.TagMfgCode), grid.RowDefinitions.Count - 1, 2);
+                grid.AddChild(CylinderUserInterfaceFactory.BuildScanImage(CylinderFieldType.ManufacturersCode), grid.RowDefinitions.Count - 1, 2);
             }
 
             grid.RowDefinitions.Add(FormsExtension.AutoRow());
@@ -131,17 +129,17 @@ namespace IxreVio.Tims.Pages
 
             // The returned view is registered as the LocationId focus target.
             var workflowStateReason = CylinderUserInterfaceFactory.AddItemAndLocation(grid, mViewModel.AllowLocationEntry, isUsingCamera);
-            mFocusableViews.Add(CylinderFieldType.LocationId, workflowStateReason);
+            mFocusableViews.Add(CylinderFieldType.SupplierPart, workflowStateReason);
 
             CylinderUserInterfaceFactory.AddWorkflowState(grid);
 
             if (mViewModel.IsCustomerMode)
             {
-                var customerNumberAndErrorLabel = CylinderUserInterfaceFactory.BuildEntryAndErrorLabel(CylinderFieldType.CustomerId);
+                var customerNumberAndErrorLabel = CylinderUserInterfaceFactory.BuildEntryAndErrorLabel(CylinderFieldType.Customer);
                 grid.RowDefinitions.Add(FormsExtension.AutoRow());
                 grid.AddChild(customerNumberAndErrorLabel.Item1, grid.RowDefinitions.Count - 1, 0, 1, 3);
                 // Customer mode always gets a search image, independent of the camera setting.
-                grid.AddChild(CylinderUserInterfaceFactory.BuildSearchImage(CylinderFieldType.CustomerId), grid.RowDefinitions.Count - 1, 2);
+                grid.AddChild(CylinderUserInterfaceFactory.BuildSearchImage(CylinderFieldType.Customer), grid.RowDefinitions.Count - 1, 2);
                 grid.RowDefinitions.Add(FormsExtension.AutoRow());
                 grid.AddChild(customerNumberAndErrorLabel.Item2, grid.RowDefinitions.Count - 1, 0, 1, 3);
             }
@@ -152,7 +150,7 @@ namespace IxreVio.Tims.Pages
             }
 
             mFocusableViews.Add(CylinderFieldType.LotNumber, CylinderUserInterfaceFactory.AddLotNumber(grid, isUsingCamera, nameof(AttachTagsDetailPageViewModel.IsLotNumberVisible)));
-            mFocusableViews.Add(CylinderFieldType.LotExpirationDate, CylinderUserInterfaceFactory.AddLotExpirationDate(grid, nameof(AttachTagsDetailPageViewModel.IsLotExpirationDateRequired)));
+            mFocusableViews.Add(CylinderFieldType.LotNumberExpirationDate, CylinderUserInterfaceFactory.AddLotExpirationDate(grid, nameof(AttachTagsDetailPageViewModel.IsLotExpirationDateRequired)));
             CylinderUserInterfaceFactory.AddShelfLifeDate(grid, nameof(AttachTagsDetailPageViewModel.IsShelfLifeRequired));
             CylinderUserInterfaceFactory.AddManufacturersDate(grid);
             CylinderUserInterfaceFactory.AddRetestDate(grid);
@@ -192,11 +190,11 @@ namespace IxreVio.Tims.Pages
                     if ((StaticConfiguration.Cylinder.DoSkipRfAttachMfgCodeField
                          && !mViewModel.IsManufacturerCodeRequired) || mViewModel.FocusSerialNumber)
                     {
-                        mFocusableViews[CylinderFieldType.TagMfgCode].Focus();
+                        mFocusableViews[CylinderFieldType.ManufacturersCode].Focus();
                     }
                     else
                     {
-                        mFocusableViews[CylinderFieldType.ScanTagMfgCodeAndSerial].Focus();
+                        mFocusableViews[CylinderFieldType.ManufacturersSerialNumber].Focus();
                     }
                 }
             }

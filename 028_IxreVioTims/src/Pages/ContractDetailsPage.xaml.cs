@@ -99,7 +99,7 @@ namespace IxreVio.Tims.Pages
                         contractViewModel, new Views.FamilyCodeContractDetailsView()
                     );
                     break;
-                case ContractType.GuaranteedQuantities:
+                case ContractType.GuaranteedQuantity:
                     _FinishInitializeViewModelAndView<GuaranteedQuantitiesContractViewModel>(
                         contractViewModel, new Views.GuaranteedQuantityContractDetailsView()
                     );
@@ -107,9 +107,9 @@ namespace IxreVio.Tims.Pages
                 case ContractType.NounCode:
                     mViewModel = new ContractDetailsPageViewModel<NounCodeContractViewModel>((NounCodeContractViewModel) contractViewModel);
                     break;
-                case ContractType.NetPrice:
+                case ContractType.Price:
                 // Both of these contract types share one view model type and one detail view.
-                case ContractType.WebsiteDiscount:
+                case ContractType.Future:
                     _FinishInitializeViewModelAndView<PriceContractViewModel>(
                         contractViewModel, new Views.PriceContractDetailsView()
                     );

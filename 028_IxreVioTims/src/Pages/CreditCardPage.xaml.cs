@@ -20,7 +20,7 @@ namespace IxreVio.Tims.Pages
             var ccData = (CreditCardProcessingInformation) data;
             // Only PsFirstData gets the Element view model; every other merchant type uses
             // Verifone.
-            if (ccData.MerchantType != MobileCore.Models.Enums.MerchantType.PsFirstData)
+            if (ccData.MerchantType != MobileCore.Models.Enums.MerchantType.ElementPs)
                 return new CreditCardVerifonePageViewModel(ccData);
             return new CreditCardElementPsPageViewModel(ccData);
         }

@@ -160,7 +160,7 @@ namespace IxreVio.Tims.Pages
             Grid.SetRow(itemListView, 5);
             itemListView.SetBinding(ListView.ItemsSourceProperty, "FinalizedItemList");
 
-            var itemTemplateLoader = new CylinderDetailItemTemplate();
+            var itemTemplateLoader = new CylinderItemTemplate();
             var itemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
             itemTemplateLoader.ParentValues = new object[] { itemTemplate, itemListView, rootGrid, this };
             itemTemplateLoader.Root = this;

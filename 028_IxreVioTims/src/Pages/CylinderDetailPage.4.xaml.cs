@@ -10,6 +10,9 @@ namespace IxreVio.Tims.Pages
 	{
 		private sealed partial class CylinderItemTemplate
 		{
+			internal object[] ParentValues;
+			internal object Root;
+
 			/// <summary>
 			/// Builds one list cell in code: a group heading row, a content row with a 2-unit
 			/// accent bar beside the item grid, and a 5-unit separator row. The returned cell is

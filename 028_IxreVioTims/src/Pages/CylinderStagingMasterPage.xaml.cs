@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Pages
 {
-    [XamlFilePath("Pages/CylinderStagingMasterPage.xaml")]
     public partial class CylinderStagingMasterPage : BaseMasterDetailPage
     {
         #region Private Variables

@@ -15,7 +15,6 @@ using IxreVio.MobileCore.Models;
 using IxreVio.Tims.Managers.Contracts;
 using IxreVio.MobileCore.Models.BarcodeScanner;
 using IxreVio.MobileCore.UserInterface.Common;
-using IxreVio.Tims.Models.TreeModels;
 using IxreVio.MobileCore.IocService;
 using IxreVio.Tims.ServiceProxies.Contracts;
 using IxreVio.MobileCore.IocService.Contracts;
@@ -50,8 +49,8 @@ namespace IxreVio.Tims.Pages
             // The volume/lot popup is kept in a field because focus messages and TogglePopup move
             // focus into its entry fields.
             mCylVolPopup = new CylinderVolumeLotPopup();
-            PopupViews.Add(PopupType.CylinderVolumeLot, mCylVolPopup);
-            PopupViews.Add(PopupType.ExchangeItemQty, new ExchangeItemQtyPopup());
+            PopupViews.Add(PopupType.CylinderVolumeLotPopup, mCylVolPopup);
+            PopupViews.Add(PopupType.ExchangeQtyPopup, new ExchangeItemQtyPopup());
 
 
             InitializeComponent();
@@ -160,7 +159,7 @@ namespace IxreVio.Tims.Pages
             base.TogglePopup(popupKey, showPopup);
 
             // Set Focus back to whatever text field we should be using
-            if (showPopup && popupKey != null && popupKey == PopupType.CylinderVolumeLot)
+            if (showPopup && popupKey != null && popupKey == PopupType.CylinderVolumeLotPopup)
             {
                 if (mViewModel.CanEditVolume)
                     mCylVolPopup.VolumeField.Focus();

@@ -30,7 +30,7 @@ namespace IxreVio.Tims.Pages
         {
             // Tag IDs stay visible only when the customer tracks by ACM and ACM is configured;
             // failing either check hides them.
-            if (CurrentCustomer.Instance.CylinderTrackingMethod != CylinderTrackingMethod.ACM || !StaticConfiguration.Application.IsAcmConfigured)
+            if (CurrentCustomer.Instance.CylinderTrackingMethod != CylinderTrackingMethod.AdvancedCylinderTracking || !StaticConfiguration.Application.IsAcmConfigured)
             {
                 TabGrid.ShowTagIds = false;
             }

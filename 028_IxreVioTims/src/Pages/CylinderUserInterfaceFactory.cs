@@ -92,17 +92,17 @@ namespace IxreVio.Tims.Pages
 		{
 			// Parts
 			grid.RowDefinitions.Add(FormsExtension.AutoRow());
-			var entryAndErrorLabel = BuildEntryAndErrorLabel(CylinderFieldType.ItemNumber);
+			var entryAndErrorLabel = BuildEntryAndErrorLabel(CylinderFieldType.SupplierPart);
 			grid.AddChild(entryAndErrorLabel.Item1, rowIndex: grid.RowDefinitions.Count - 1, columnIndex: 0, rowSpan: 1, columnSpan: 3);
 
-			var searchImage = BuildSearchImage(CylinderFieldType.ItemNumber);
+			var searchImage = BuildSearchImage(CylinderFieldType.SupplierPart);
 			grid.AddChild(searchImage, rowIndex: grid.RowDefinitions.Count - 1, columnIndex: 2, rowSpan: 1, columnSpan: 1);
 
 			// The barcode icon shares column 2 with the search icon. Its 60-unit right margin
 			// pushes it left so the two icons sit side by side instead of overlapping.
 			if (showBarcodeImage)
 			{
-				var barcodeImage = BuildScanImage(CylinderFieldType.ItemNumber);
+				var barcodeImage = BuildScanImage(CylinderFieldType.SupplierPart);
 				barcodeImage.Margin = new Thickness(0, 10, 60, 0);
 				grid.AddChild(barcodeImage, rowIndex: grid.RowDefinitions.Count - 1, columnIndex: 2, rowSpan: 1, columnSpan: 1);
 			}
@@ -111,7 +111,7 @@ namespace IxreVio.Tims.Pages
 			// The description label and the error label are added to the same row, so they overlap
 			// in the same cell. Each is hidden by its own visibility binding when it has nothing
 			// to show.
-			var descriptor = BuildDescriptorLabel(FieldTypeDictionary[CylinderFieldType.ItemNumber].DescriptorLabelBinding);
+			var descriptor = BuildDescriptorLabel(FieldTypeDictionary[CylinderFieldType.SupplierPart].DescriptorLabelBinding);
 			grid.AddChild(descriptor, rowIndex: grid.RowDefinitions.Count - 1, columnIndex: 0, rowSpan: 1, columnSpan: 3);
 
 			// This goes in the descriptor's row rather than a row of its own, so the item field
@@ -119,7 +119,7 @@ namespace IxreVio.Tims.Pages
 			grid.AddChild(entryAndErrorLabel.Item2, rowIndex: grid.RowDefinitions.Count - 1, columnIndex: 0, rowSpan: 1, columnSpan: 3);
 
 			// Location
-			AddLocation(grid, CylinderFieldType.ItemLocation, canEnterLocation);
+			AddLocation(grid, CylinderFieldType.Location, canEnterLocation);
 
 			return entryAndErrorLabel.Item1;
 		}
@@ -161,7 +161,7 @@ namespace IxreVio.Tims.Pages
 		/// </summary>
 		public static View AddLotExpirationDate(Grid grid, string visibleProperty)
 		{
-			var dateFieldParts = BuildDateFields(CylinderFieldType.LotExpirationDate);
+			var dateFieldParts = BuildDateFields(CylinderFieldType.LotNumberExpirationDate);
 
 			// The visibility binding goes on the entry and the calendar icon only. The error
 			// label, part [1], keeps its own validity-based visibility.
@@ -187,7 +187,7 @@ namespace IxreVio.Tims.Pages
 		/// Part [2], the barcode icon, is built even when it is not shown. It then keeps its
 		/// visibility binding but is never added to the grid.
 		/// </summary>
-		public static View AddLotNumber(Grid grid, bool showBarcodeImage, string visibleProperty)
+		public static View AddLotNumber(Grid grid, bool showBarcodeImage, string visibleProperty = null)
 		{
 			var lotNumberParts = BuildLotNumberFields();
 
@@ -252,9 +252,9 @@ namespace IxreVio.Tims.Pages
 		/// The same visibility property also drives the format hint. Without it, the hint shows
 		/// only while the date is empty.
 		/// </summary>
-		public static void AddRetestDate(Grid grid, string visibleProperty)
+		public static void AddRetestDate(Grid grid, string visibleProperty = null)
 		{
-			var dateFieldParts = BuildDateFields(CylinderFieldType.NextRetestDate);
+			var dateFieldParts = BuildDateFields(CylinderFieldType.RetestDate);
 
 			if (!string.IsNullOrWhiteSpace(visibleProperty))
 			{
@@ -271,7 +271,7 @@ namespace IxreVio.Tims.Pages
 			grid.RowDefinitions.Add(FormsExtension.AutoRow());
 			grid.AddChild(dateFieldParts[1], rowIndex: grid.RowDefinitions.Count - 1, columnIndex: 0, rowSpan: 1, columnSpan: 3);
 
-			_AddDateFormatDescriptor(grid, CylinderFieldType.NextRetestDate, visibleProperty);
+			_AddDateFormatDescriptor(grid, CylinderFieldType.RetestDate, visibleProperty);
 		}
 
 		/// <summary>
@@ -321,13 +321,13 @@ namespace IxreVio.Tims.Pages
 		/// </summary>
 		public static void AddTruck(Grid grid)
 		{
-			var entryAndErrorLabel = BuildEntryAndErrorLabel(CylinderFieldType.TruckNumber);
+			var entryAndErrorLabel = BuildEntryAndErrorLabel(CylinderFieldType.Truck);
 			grid.RowDefinitions.Add(FormsExtension.AutoRow());
 			grid.AddChild(entryAndErrorLabel.Item1, rowIndex: grid.RowDefinitions.Count - 1, columnIndex: 0, rowSpan: 1, columnSpan: 3);
 
 			AddTransparentDisabledBoxView(grid, 3);
 
-			var searchImage = BuildSearchImage(CylinderFieldType.TruckNumber);
+			var searchImage = BuildSearchImage(CylinderFieldType.Truck);
 			grid.AddChild(searchImage, rowIndex: grid.RowDefinitions.Count - 1, columnIndex: 2, rowSpan: 1, columnSpan: 1);
 
 			grid.RowDefinitions.Add(FormsExtension.AutoRow());
@@ -338,14 +338,14 @@ namespace IxreVio.Tims.Pages
 		{
 			// Parts
 			grid.RowDefinitions.Add(FormsExtension.AutoRow());
-			var entryAndErrorLabel = BuildEntryAndErrorLabel(CylinderFieldType.VendorNumber);
+			var entryAndErrorLabel = BuildEntryAndErrorLabel(CylinderFieldType.Vendor);
 			grid.AddChild(entryAndErrorLabel.Item1, rowIndex: grid.RowDefinitions.Count - 1, columnIndex: 0, rowSpan: 1, columnSpan: 3);
 
-			var searchImage = BuildSearchImage(CylinderFieldType.VendorNumber);
+			var searchImage = BuildSearchImage(CylinderFieldType.Vendor);
 			grid.AddChild(searchImage, rowIndex: grid.RowDefinitions.Count - 1, columnIndex: 2, rowSpan: 1, columnSpan: 1);
 
 			grid.RowDefinitions.Add(FormsExtension.AutoRow());
-			var descriptor = BuildDescriptorLabel(FieldTypeDictionary[CylinderFieldType.VendorNumber].DescriptorLabelBinding);
+			var descriptor = BuildDescriptorLabel(FieldTypeDictionary[CylinderFieldType.Vendor].DescriptorLabelBinding);
 			grid.AddChild(descriptor, rowIndex: grid.RowDefinitions.Count - 1, columnIndex: 0, rowSpan: 1, columnSpan: 3);
 
 			grid.AddChild(entryAndErrorLabel.Item2, rowIndex: grid.RowDefinitions.Count - 1, columnIndex: 0, rowSpan: 1, columnSpan: 3);
@@ -663,7 +663,7 @@ namespace IxreVio.Tims.Pages
 			// Volume accepts positive decimals. Unlike the dates, no DecimalPlaces limit is set
 			// here.
 			entryAndErrorLabel.Item1.DisallowNegatives = true;
-			entryAndErrorLabel.Item1.CUEntryBehaviorType = CUEntryBehaviorType.Decimal;
+			entryAndErrorLabel.Item1.CUEntryBehaviorType = CUEntryBehaviorType.Numeric;
 			return entryAndErrorLabel;
 		}
 
@@ -788,7 +788,7 @@ namespace IxreVio.Tims.Pages
 		/// </summary>
 		static void _ApplyDateEntry(CUEntryMaterial entry)
 		{
-			entry.CUEntryBehaviorType = CUEntryBehaviorType.Decimal;
+			entry.CUEntryBehaviorType = CUEntryBehaviorType.Numeric;
 			entry.DecimalPlaces = 0;
 			entry.DisallowNegatives = true;
 		}
@@ -797,7 +797,7 @@ namespace IxreVio.Tims.Pages
 
 		public static Dictionary<CylinderFieldType, CylinderFieldTypeModel> FieldTypeDictionary = new Dictionary<CylinderFieldType, CylinderFieldTypeModel>
 		{
-			[CylinderFieldType.NewTagId] = new CylinderFieldTypeModel
+			[CylinderFieldType.TagId] = new CylinderFieldTypeModel
 			{
 				Prompt = "NEW TAG ID",
 				PropertyBinding = "NewTagId",
@@ -818,14 +818,14 @@ namespace IxreVio.Tims.Pages
 				DoesVerifyOnSearch = true,
 				MaxCharacters = CoreConstants.ManufacturersSerialNumberLength,
 			},
-			[CylinderFieldType.VerifiedManufacturersSerialNumber] = new CylinderFieldTypeModel
+			[CylinderFieldType.ManufacturersSerialNumberVerify] = new CylinderFieldTypeModel
 			{
 				Prompt = "VERIFY MFG SERIAL NUMBER",
 				PropertyBinding = "VerifiedSerialNumber",
 				DoesVerifyOnSearch = true,
 				MaxCharacters = CoreConstants.ManufacturersSerialNumberLength,
 			},
-			[CylinderFieldType.ItemNumber] = new CylinderFieldTypeModel
+			[CylinderFieldType.SupplierPart] = new CylinderFieldTypeModel
 			{
 				Prompt = "ITEM",
 				PropertyBinding = "SearchText",
@@ -833,7 +833,7 @@ namespace IxreVio.Tims.Pages
 				DescriptorLabelBinding = "ItemDescription",
 				MaxCharacters = CoreConstants.PartNumberLength + 3 + 1,
 			},
-			[CylinderFieldType.ItemLocation] = new CylinderFieldTypeModel
+			[CylinderFieldType.Location] = new CylinderFieldTypeModel
 			{
 				Prompt = "LOCATION",
 				PropertyBinding = "Location",
@@ -847,20 +847,20 @@ namespace IxreVio.Tims.Pages
 				PropertyBinding = "WorkFlowState",
 				Placeholder = "Tap search icon to choose work flow state"
 			},
-			[CylinderFieldType.TruckNumber] = new CylinderFieldTypeModel
+			[CylinderFieldType.Truck] = new CylinderFieldTypeModel
 			{
 				Prompt = "TRUCK",
 				PropertyBinding = "TruckNumber",
 				Placeholder = "Tap search icon to choose a truck",
 			},
-			[CylinderFieldType.CustomerLocationNumber] = new CylinderFieldTypeModel
+			[CylinderFieldType.Customer] = new CylinderFieldTypeModel
 			{
 				Prompt = "CUSTOMER",
 				PropertyBinding = "CustomerCode",
 				DoesVerifyOnSearch = true,
 				MaxCharacters = CoreConstants.CustomerCodeLength,
 			},
-			[CylinderFieldType.VendorNumber] = new CylinderFieldTypeModel
+			[CylinderFieldType.Vendor] = new CylinderFieldTypeModel
 			{
 				Prompt = "VENDOR",
 				PropertyBinding = "VendorNumber",
@@ -876,7 +876,7 @@ namespace IxreVio.Tims.Pages
 				DoesVerifyOnUnfocus = true,
 				MaxCharacters = CoreConstants.LotNumberLength,
 			},
-			[CylinderFieldType.LotExpirationDate] = new CylinderFieldTypeModel
+			[CylinderFieldType.LotNumberExpirationDate] = new CylinderFieldTypeModel
 			{
 				Prompt = "LOT EXPIRATION DATE",
 				PropertyBinding = "LotExpirationDate",
@@ -906,7 +906,7 @@ namespace IxreVio.Tims.Pages
 				Placeholder = "Enter in MMYY or MMYYYY format",
 				UsesValidatableObject = true,
 			},
-			[CylinderFieldType.NextRetestDate] = new CylinderFieldTypeModel
+			[CylinderFieldType.RetestDate] = new CylinderFieldTypeModel
 			{
 				Prompt = "NEXT RETEST DATE",
 				PropertyBinding = "RetestDate",
@@ -937,7 +937,7 @@ namespace IxreVio.Tims.Pages
 				Prompt = "PLUS",
 				PropertyBinding = "IsPlus"
 			},
-			[CylinderFieldType.OwnershipOwner] = new CylinderFieldTypeModel
+			[CylinderFieldType.Ownership] = new CylinderFieldTypeModel
 			{
 				Prompt = "OWNERSHIP/OWNER",
 				PropertyBinding = "Ownership"

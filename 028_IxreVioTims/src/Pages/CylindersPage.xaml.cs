@@ -2,7 +2,6 @@ using IxreVio.MobileCore.UserInterface.Common;
 using IxreVio.MobileCore.UserInterface.Pages;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.IocService;
-using IxreVio.Tims.Models.Enums;
 using IxreVio.MobileCore.ViewModels.Contracts;
 using IxreVio.Tims.ViewModels;
 using Xamarin.Forms;
@@ -16,7 +15,6 @@ using IxreVio.MobileCore.BarcodeScanner;
 using IxreVio.MobileCore.Models.BarcodeScanner;
 using GalaSoft.MvvmLight.Command;
 using IxreVio.Tims.Settings;
-using IxreVio.MobileCore.ViewModels.Contracts.BarcodeScanner;
 
 namespace IxreVio.Tims.Pages
 {

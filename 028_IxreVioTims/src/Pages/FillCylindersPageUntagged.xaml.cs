@@ -55,7 +55,7 @@ namespace IxreVio.Tims.Pages
                                   new Binding(nameof(FillCylindersPageViewModel.PageMode),
                                               BindingMode.Default,
                                               new TabPageModeToBooleanConverter(),
-                                              EntryOrHistoryModeType.EntryMode));
+                                              EntryOrHistoryModeType.Entry));
 
             var grid = CylinderUserInterfaceFactory.BuildStandardPageGrid();
 

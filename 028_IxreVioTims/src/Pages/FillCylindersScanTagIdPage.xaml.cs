@@ -22,7 +22,7 @@ namespace IxreVio.Tims.Pages
 
 		public FillCylindersScanTagIdPage(object data)
 		{
-			PopupViews.Add(PopupType.FillVolume, new CylinderVolumePopup());
+			PopupViews.Add(PopupType.CylinderVolume, new CylinderVolumePopup());
 			RelativeLayout = FillCylindersRelativeLayout;
 			InitializeComponent();
 			mViewModel = new FillCylindersScanTagIdPageViewModel((Cylinder)data);

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Pages
 {
-    [XamlFilePath("Views/CylinderScanViewCell/ICylinderScanViewModelIsMatchedViewCell.xaml")]
     public partial class ICylinderScanViewModelIsMatchedViewCell : ViewCell
     {
         public ICylinderScanViewModelIsMatchedViewCell ()

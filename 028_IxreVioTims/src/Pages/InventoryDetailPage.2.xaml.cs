@@ -24,6 +24,8 @@ namespace IxreVio.Tims.Pages
 
         #region from xaml
 
+        private CUListView LocationsListView;
+
         /// <summary>
         /// Cost row shows only when CanViewCost is true.
         /// </summary>
@@ -205,13 +207,7 @@ namespace IxreVio.Tims.Pages
             LocationsListView = locationsListView;
             locationsListView.SetBinding(ItemsView<Cell>.ItemsSourceProperty, new Binding("FinalizedItemList"));
 
-            var locationTemplate = new DataTemplate();
-            var locationTemplateLoader = new bo
-            {
-                parentValues = new object[] { locationTemplate, locationsListView, locationsLayout, pageGrid, this },
-                root = this
-            };
-            ((IDataTemplate)locationTemplate).LoadTemplate = locationTemplateLoader.LoadDataTemplate;
+            var locationTemplate = CreateLocationTemplate();
             locationsListView.SetValue(ItemsView<Cell>.ItemTemplateProperty, locationTemplate);
             locationsLayout.Children.Add(locationsListView);
             pageGrid.Children.Add(locationsLayout);

@@ -2,10 +2,8 @@ using IxreVio.MobileCore.UserInterface.Common;
 using IxreVio.MobileCore.UserInterface.Pages;
 using IxreVio.MobileCore.UserInterface.Views;
 using IxreVio.MobileCore.ViewModels.Contracts;
-using IxreVio.Tims.Authentication.Providers;
 using IxreVio.Tims.ViewModels;
 using IxreVio.Tims.Views;
-using UserInterface.Contracts.Strings;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Pages
 {
-    [XamlFilePath ("Pages/InventoryPage.xaml")]
     public partial class InventoryPage : BaseDetailPage
     {
         private readonly InventoryPageViewModel mViewModel;

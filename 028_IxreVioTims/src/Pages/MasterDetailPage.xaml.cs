@@ -48,8 +48,8 @@ namespace IxreVio.Tims.Pages
             {
                 // The menu path builds the page directly and skips _SetDetailPage, so the current
                 // mode must be set here by hand.
-                mCurrentModeType = ApplicationModeType.MENU;
-                LocalSettings.ApplicationModeType = ApplicationModeType.MENU;
+                mCurrentModeType = ApplicationModeType.Menu;
+                LocalSettings.ApplicationModeType = ApplicationModeType.Menu;
                 _SetDetailToMenuPage();
             }
             else
@@ -68,7 +68,7 @@ namespace IxreVio.Tims.Pages
             // Page BindingContext must be set last for parent page bindings to work
             BindingContext = mViewModel;
             Master.BindingContext = mViewModel;
-            SetBinding(IsPresentedProperty, "IsPresented");
+            this.SetBinding(IsPresentedProperty, "IsPresented");
         }
 
         public override IPageViewModel ViewModel
@@ -118,7 +118,7 @@ namespace IxreVio.Tims.Pages
 
             // Order history opens in the flyout instead of replacing the detail page, so the
             // current page stays and the menu is shown.
-            if (modeType == ApplicationModeType.ORDER_HISTORY)
+            if (modeType == ApplicationModeType.OrderHistory)
             {
                 IsPresented = true;
                 return;
@@ -160,34 +160,34 @@ namespace IxreVio.Tims.Pages
                 LocalSettings.ApplicationModeType = modeType;
                 switch (modeType)
                 {
-                case ApplicationModeType.MENU:
+                case ApplicationModeType.Menu:
                     _SetDetailToMenuPage();
                     break;
-                case ApplicationModeType.ATTACH_TAGS:
+                case ApplicationModeType.AttachTags:
                     _SetDetailPage(new ScanTagIdPageAttachTags());
                     break;
-                case ApplicationModeType.ATTACH_TAGS_EDIT_PAGE:
+                case ApplicationModeType.AttachTagsDetailPage:
                     _SetDetailPage(new AttachTagsDetailPage(mCylinder));
                     break;
-                case ApplicationModeType.CUSTOMERS:
+                case ApplicationModeType.Customers:
                     _SetDetailPage(new Pages.CustomerMasterDetailPages.CustomersPage());
                     break;
-                case ApplicationModeType.INVENTORY:
+                case ApplicationModeType.Inventory:
                     _SetDetailPage(new InventoryPage(false));
                     break;
-                case ApplicationModeType.MY_CONTACTS:
+                case ApplicationModeType.Contacts:
                     _SetDetailPage(new MyContactsPage());
                     break;
-                case ApplicationModeType.MY_TASKS:
+                case ApplicationModeType.Tasks:
                     _SetDetailPage(new MyTasksPage());
                     break;
-                case ApplicationModeType.PROSPECTS:
+                case ApplicationModeType.Prospects:
                     _SetDetailPage(new ProspectsPage());
                     break;
-                case ApplicationModeType.PHYSICAL_INVENTORY_COUNT:
+                case ApplicationModeType.PhysicalInventory:
                     _SetDetailPage(new PhysicalInventoryCountFilesPage());
                     break;
-                case ApplicationModeType.QUICK_ORDER:
+                case ApplicationModeType.QuickOrder:
                     var page = new QuickOrderPage();
                     _SetDetailPage(page);
                     // The quick order view model is exposed only after the page is built, then the
@@ -195,42 +195,42 @@ namespace IxreVio.Tims.Pages
                     mViewModel.QuickOrderPageViewModel = page.mViewModel;
                     mViewModel.RaiseSearchOptionProperties();
                     break;
-                case ApplicationModeType.CYLINDER_INFO:
+                case ApplicationModeType.Cylinders:
                     _SetDetailPage(new CylindersPage());
                     break;
-                case ApplicationModeType.TRANSFER_LOCATIONS:
+                case ApplicationModeType.Transfers:
                     _SetDetailPage(new TransferLocationsPage());
                     break;
-                case ApplicationModeType.TRUCK_INFO:
+                case ApplicationModeType.Trucks:
                     _SetDetailPage(new TrucksPage());
                     break;
-                case ApplicationModeType.VERIFY_CHANGE_SCAN_TAGS:
+                case ApplicationModeType.VerifyChangeTags:
                     _SetDetailPage(new ScanTagIdPageVerifyChange());
                     break;
-                case ApplicationModeType.VERIFY_CHANGE_CYLINDERS:
+                case ApplicationModeType.VerifyChangeDetailPage:
                     _SetDetailPage(new VerifyChangeCylindersPage(mCylinder));
                     break;
-                case ApplicationModeType.VERIFY_CHANGE_DISPLAY:
+                case ApplicationModeType.VerifyChangeDisplayPage:
                     _SetDetailPage(new VerifyChangeDisplayPage(mCylinder));
                     break;
-                case ApplicationModeType.VERIFY_CHANGE_REQUALIFY:
-                case ApplicationModeType.TRANSFER_LOCATION_CHANGE:
-                case ApplicationModeType.REQUALIFY:
+                case ApplicationModeType.TransitionCylinders:
+                case ApplicationModeType.TransferCylinders:
+                case ApplicationModeType.RequalifyCylinders:
                     _SetDetailPage(new TransferTransitionRequalifyCylindersPage());
                     break;
-                case ApplicationModeType.CHANGE_FILL_STATE:
+                case ApplicationModeType.FillCylinders:
                     // Any sub-mode other than CHANGE_FILL_EMPTY selects the untagged fill page.
-                    if(LocalSettings.ApplicationSubModeType == ApplicationSubModeType.CHANGE_FILL_EMPTY)
+                    if(LocalSettings.ApplicationSubModeType == ApplicationSubModeType.FillCylindersTagged)
                     {
                         _SetDetailPage(new FillCylindersPage());
                     } else { 
                         _SetDetailPage(new FillCylindersPageUntagged());
                     }
                     break;
-                case ApplicationModeType.MULTI_MODAL_RECEIVE:
+                case ApplicationModeType.ReceivingFromVendor:
                     // Any sub-mode other than RECEIVE_FROM_VENDOR_TAGGED selects the untagged
                     // receive page.
-                    if (LocalSettings.ApplicationSubModeType == ApplicationSubModeType.RECEIVE_FROM_VENDOR_TAGGED)
+                    if (LocalSettings.ApplicationSubModeType == ApplicationSubModeType.ReceivingFromVendorTagged)
                     {
                         _SetDetailPage(new ReceiveFromVendorPage());
                     } else {
@@ -238,7 +238,7 @@ namespace IxreVio.Tims.Pages
                     }
                     
                     break;
-                case ApplicationModeType.MULTI_MODAL_SHIP:
+                case ApplicationModeType.ShipToVendor:
                     _SetDetailPage(new ShipToVendorPage());
                     break;
                 }
@@ -286,10 +286,10 @@ namespace IxreVio.Tims.Pages
         {
             // Closing the flyout while in order history returns the stored mode to MENU; the check
             // against the view model's old IsPresented limits this to an open-to-closed change.
-            if (LocalSettings.ApplicationModeType == ApplicationModeType.ORDER_HISTORY
+            if (LocalSettings.ApplicationModeType == ApplicationModeType.OrderHistory
             && mViewModel.IsPresented && !IsPresented)
             {
-                LocalSettings.ApplicationModeType = ApplicationModeType.MENU;
+                LocalSettings.ApplicationModeType = ApplicationModeType.Menu;
             }
             // The view model copy is updated last because the check above needs its value from
             // before this change.

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Pages
 {
-	[XamlFilePath("Pages/MyContactsPage.xaml")]
 	public partial class MyContactsPage : BaseDetailPage
 	{
 		private readonly MyContactsPageViewModel mViewModel;

@@ -3,6 +3,5 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Pages
 {
-    [XamlFilePath("Pages/OpenOrderDetailsPage.xaml")]
     public partial class OpenOrderDetailsPage : BaseContentPage {}
 }

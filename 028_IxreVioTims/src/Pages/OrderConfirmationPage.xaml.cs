@@ -27,34 +27,34 @@ namespace IxreVio.Tims.Pages
     {
       RelativeLayout = OrderConfirmationRelativeLayout;
 
-      var emailPopupViewModel = new EmailListPopupViewModel(PopupType.EditRecipientEmail)
+      var emailPopupViewModel = new EmailListPopupViewModel(PopupType.ReceiptEmailsPopup)
       {
         TogglePopup = TogglePopup,
         IsEntryValid = CUEntry.IsEmailAddressValidFunction
       };
       // Email entries use no keystroke filter and are checked only by the email validator; fax
       // uses the phone-number behavior.
-      var editEmailPopup = new SelectListPopup(CUEntryBehaviorType.NoKeystrokeFilter, emailPopupViewModel);
+      var editEmailPopup = new SelectListPopup(CUEntryBehaviorType.AlphaNumeric, emailPopupViewModel);
 
-      PopupViews.Add(PopupType.EditRecipientEmail, editEmailPopup);
+      PopupViews.Add(PopupType.ReceiptEmailsPopup, editEmailPopup);
 
       var faxPopupViewModel = new FaxListPopupViewModel
       {
         TogglePopup = TogglePopup,
         IsEntryValid = CUEntry.IsPhoneNumberValidFunction
       };
-      var editFaxPopup = new SelectListPopup(CUEntryBehaviorType.PhoneNumber, faxPopupViewModel);
+      var editFaxPopup = new SelectListPopup(CUEntryBehaviorType.Telephone, faxPopupViewModel);
 
-      PopupViews.Add(PopupType.EditOrderConfirmationFax, editFaxPopup);
+      PopupViews.Add(PopupType.FaxNumbersPopup, editFaxPopup);
 
-      var orderConfirmationEmailPopupViewModel = new EmailListPopupViewModel(PopupType.EditOrderConfirmationEmail)
+      var orderConfirmationEmailPopupViewModel = new EmailListPopupViewModel(PopupType.ConfirmationEmailsPopup)
       {
         TogglePopup = TogglePopup,
         IsEntryValid = CUEntry.IsEmailAddressValidFunction
       };
-      var editOrderConfirmationEmailPopup = new SelectListPopup(CUEntryBehaviorType.NoKeystrokeFilter, orderConfirmationEmailPopupViewModel);
+      var editOrderConfirmationEmailPopup = new SelectListPopup(CUEntryBehaviorType.AlphaNumeric, orderConfirmationEmailPopupViewModel);
 
-      PopupViews.Add(PopupType.EditOrderConfirmationEmail, editOrderConfirmationEmailPopup);
+      PopupViews.Add(PopupType.ConfirmationEmailsPopup, editOrderConfirmationEmailPopup);
 
       // The three popups are registered before InitializeComponent, so they are already in
       // PopupViews when the page's views are built.

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Pages
 {
-    [XamlFilePath("Pages/OrderHistorySummaryPage.xaml")]
     public partial class OrderHistorySummaryPage : BaseContentPage
     {
         private readonly OrderHistorySummaryPageViewModel mViewModel;

@@ -1,15 +1,11 @@
 using System;
 using System.Threading.Tasks;
 using IxreVio.MobileCore.App;
-using IxreVio.MobileCore.Extensions;
 using IxreVio.MobileCore.UserInterface.Common;
-using IxreVio.MobileCore.UserInterface.Extensions;
 using IxreVio.MobileCore.UserInterface.Pages;
 using IxreVio.MobileCore.UserInterface.Views;
 using IxreVio.Tims.Authentication;
-using IxreVio.Tims.Extensions;
 using IxreVio.Tims.ViewModels;
-using IxreVio.Tims.ViewModels.Constants;
 using IxreVio.Tims.Views;
 using Xamarin.Forms;
 
@@ -24,6 +20,7 @@ namespace IxreVio.Tims.Pages
             InitializeComponent();
         }
 
+#if PAGE_COPY // members of another version of this page: their base members and helpers exist nowhere
         /// <summary>
         /// OnCoreAppPropertyChanged handles subscribing to the messages we need when the BaseContentPage's
         /// CoreApp property changes
@@ -97,6 +94,7 @@ namespace IxreVio.Tims.Pages
         {
             await ViewModel.OrderLineViewModel.ResetMeasurements(OrderLineEdit);
         }
+#endif
 
         private static IValueConverter GetConverter(string key)
         {

@@ -1,4 +1,3 @@
-using IxreVio.MobileCore.ApplicationResources;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.SvgImageService;
 using IxreVio.MobileCore.UserInterface.Common;

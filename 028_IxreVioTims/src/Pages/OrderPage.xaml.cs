@@ -4,7 +4,6 @@ using IxreVio.MobileCore.UserInterface.Pages;
 using IxreVio.MobileCore.ViewModels.Contracts;
 using IxreVio.Tims.Managers.Contracts;
 using IxreVio.Tims.Models;
-using IxreVio.Tims.Models.Snapshots;
 using IxreVio.Tims.Settings.Contracts;
 using IxreVio.Tims.ViewModels;
 
@@ -43,7 +42,7 @@ namespace IxreVio.Tims.Pages
 
 			// Only quotes and other non-sales orders, excluding new warehouse transfers, get the
 			// orange ship-date label.
-			if (mViewModel.OrderViewModel.Order.MobileOrderMode != MobileOrderMode.SalesOrder && !mViewModel.OrderViewModel.IsNewWarehouseTransfer)
+			if (mViewModel.OrderViewModel.Order.MobileOrderMode != MobileOrderMode.Order && !mViewModel.OrderViewModel.IsNewWarehouseTransfer)
 			{
 				ShipDateLabel.TextColor = AppColors.OrangeTims;
 			}
@@ -55,7 +54,7 @@ namespace IxreVio.Tims.Pages
 			// created before item confirmation.
 			if (mViewModel.OrderViewModel.Order.IsWarehouseTransfer && !mViewModel.OrderViewModel.IsNewWarehouseTransfer)
 			{
-				if (StaticConfiguration.Order.TransferPurchaseOrderCreationTime == IxreVio.MobileCore.Models.Enums.TransferPurchaseOrderCreationTime.BeforeItemConfirm)
+				if (StaticConfiguration.Order.TransferPurchaseOrderCreationTime == IxreVio.MobileCore.Models.Enums.TransferPurchaseOrderCreationTime.OrdersSelected)
 				{
 					LineAddIcon.IsVisible = false;
 				}

@@ -6,10 +6,6 @@ using Acr.UserDialogs;
 
 using GalaSoft.MvvmLight.Ioc;
 
-using IxreVio.MobileCore.Core.Contracts.IocService;
-using IxreVio.MobileCore.Core.Contracts.UserInterface;
-using IxreVio.MobileCore.Core.Contracts.ViewModels;
-using IxreVio.MobileCore.UserInterface.Controls;
 using IxreVio.MobileCore.UserInterface.Pages;
 using IxreVio.MobileCore.IocService;
 using IxreVio.MobileCore.UserInterface;
@@ -323,7 +319,7 @@ namespace IxreVio.Tims.Pages
             itemListGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
             itemListGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
             itemListGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
-            itemListGrid.SetValue(ClickableGrid.AnimationTypeProperty, AnimationType.Fade);
+            itemListGrid.SetValue(ClickableGrid.AnimationTypeProperty, AnimationType.BackgroundColor);
             Grid.SetRow(itemListGrid, 1);
             Grid.SetColumnSpan(itemListGrid, 2);
             itemListGrid.SetBinding(ClickableGrid.CommandProperty, new Binding("InventoryInquiryCommand", BindingMode.OneTime));

@@ -2,11 +2,8 @@ using System;
 
 using Xamarin.Forms;
 
-using IxreVio.MobileCore.Core.Common;
-using IxreVio.MobileCore.Core.Messages.BarcodeScanner;
 using IxreVio.MobileCore.IocService.Contracts;
 using IxreVio.MobileCore.MessengerService.Messenger;
-using IxreVio.MobileCore.UserInterface.Managers;
 using IxreVio.MobileCore.UserInterface.Pages;
 using IxreVio.MobileCore.UserInterface.Views;
 using IxreVio.Tims.ViewModels;

@@ -18,6 +18,7 @@ namespace IxreVio.Tims.Pages
         public PhysicalInventoryEntryPage(object data)
         {
             InitializeComponent();
+            HistoryListView.ItemTemplate = (DataTemplate)LoadDataTemplate();
             AddDrawer(RecountDrawer);
 
             mViewModel = new PhysicalInventoryEntryPageViewModel();

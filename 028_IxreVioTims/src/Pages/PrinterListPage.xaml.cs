@@ -1,4 +1,3 @@
-using IxreVio.MobileCore.Models.Library;
 using IxreVio.MobileCore.Models.PickingTicket;
 using IxreVio.MobileCore.UserInterface.Pages;
 using IxreVio.MobileCore.ViewModels.Contracts;

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Pages
 {
-    [XamlFilePath("Pages/ProspectDetailPage.xaml")]
     public partial class ProspectDetailPage : BaseContentPage
     {
         #region Fields

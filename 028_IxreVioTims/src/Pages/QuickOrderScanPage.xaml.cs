@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Pages
 {
-    [XamlFilePath("Pages/QuickOrderScanPage.xaml")]
     public partial class QuickOrderScanPage
     {
         private readonly QuickOrderScanPageViewModel mViewModel;

@@ -24,7 +24,7 @@ namespace IxreVio.Tims.Pages
             // limited to zero decimal places, so "12.5" cannot be typed for an integer field.
             if (mViewModel.IsIntegerType || mViewModel.IsDecimalType)
             {
-                DataEntry.CUEntryBehaviorType = MobileCore.Models.Enums.CUEntryBehaviorType.Decimal;
+                DataEntry.CUEntryBehaviorType = MobileCore.Models.Enums.CUEntryBehaviorType.Numeric;
 
                 if (mViewModel.IsIntegerType)
                     DataEntry.DecimalPlaces = 0;

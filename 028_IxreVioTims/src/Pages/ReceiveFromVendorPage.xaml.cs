@@ -66,15 +66,15 @@ namespace IxreVio.Tims.Pages
 			if (mViewModel.IsItemRequired)
 			{
 				// Show Item and Location
-				CylinderUserInterfaceFactory.FieldTypeDictionary[CylinderFieldType.Item].UsesValidatableObject = true;
+				CylinderUserInterfaceFactory.FieldTypeDictionary[CylinderFieldType.SupplierPart].UsesValidatableObject = true;
 				CylinderUserInterfaceFactory.AddItemAndLocation(outerGrid, mViewModel.AllowLocationEntry, useCameraAsScanner);
-				CylinderUserInterfaceFactory.FieldTypeDictionary[CylinderFieldType.Item].UsesValidatableObject = false;
+				CylinderUserInterfaceFactory.FieldTypeDictionary[CylinderFieldType.SupplierPart].UsesValidatableObject = false;
 			}
 
 			if (mViewModel.IsLocationRequired)
 			{
 				// Show Location
-				CylinderUserInterfaceFactory.AddLocation(outerGrid, CylinderFieldType.ExpectedLocation, true);
+				CylinderUserInterfaceFactory.AddLocation(outerGrid, CylinderFieldType.ReceivingLocation, true);
 			}
 
 			// Show Workflow State

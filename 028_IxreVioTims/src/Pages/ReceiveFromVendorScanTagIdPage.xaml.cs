@@ -25,7 +25,7 @@ namespace IxreVio.Tims.Pages
 
 		public ReceiveFromVendorScanTagIdPage(object data)
 		{
-			PopupViews.Add(PopupType.ReceivedFromVendor, new ReceiveFromVendorPopup());
+			PopupViews.Add(PopupType.ReceiveFromVendor, new ReceiveFromVendorPopup());
 			RelativeLayout = ReceiveFromVendorRelativeLayout;
 			InitializeComponent();
 

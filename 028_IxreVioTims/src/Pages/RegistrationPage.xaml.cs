@@ -31,7 +31,7 @@ namespace IxreVio.Tims.Pages
             PhoneNumberEntry.Focused += _OnEntryFocusUnfocus;
             PhoneNumberEntry.Unfocused += _OnEntryFocusUnfocus;
 
-            PhoneNumberEntry.CUEntryBehaviorType = MobileCore.Models.Enums.CUEntryBehaviorType.Phone;
+            PhoneNumberEntry.CUEntryBehaviorType = MobileCore.Models.Enums.CUEntryBehaviorType.Telephone;
 
             // The data passed in must be a string or null, or this cast throws.
             mViewModel = new RegistrationPageViewModel((string)data);

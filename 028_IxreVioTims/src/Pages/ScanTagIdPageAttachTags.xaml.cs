@@ -9,7 +9,6 @@ using IxreVio.Tims.ViewModels;
 
 namespace IxreVio.Tims.Pages
 {
-	[XamlFilePath("Pages/ScanTagIdPageAttachTags.xaml")]
 	public partial class ScanTagIdPageAttachTags : ScanTagIdPage
 	{
 		private readonly ScanTagIdPageViewModelAttachTags mViewModel;

@@ -10,7 +10,6 @@ using IxreVio.MobileCore.Models;
 
 namespace IxreVio.Tims.Pages
 {
-	[XamlFilePath("Pages/ScanTagIdPageVerifyChange.xaml")]
 	public partial class ScanTagIdPageVerifyChange : ScanTagIdPage
 	{
 		private readonly ScanTagIdPageViewModelVerifyChange mViewModel;
@@ -38,7 +37,7 @@ namespace IxreVio.Tims.Pages
 			// must match its SearchModeText and ToggleSearchModeCommand members.
 			this.SearchBar.SetBinding(StandardSearchableNavigationBar.RightSideTextProperty, "SearchModeText");
 			this.SearchBar.SetBinding(StandardSearchableNavigationBar.RightSideTextCommandProperty, "ToggleSearchModeCommand");
-			this.SearchBar.ToggleGridType = ToggleGridType.SearchSocketView;
+			this.SearchBar.ToggleGridType = ToggleGridType.Acm;
 
 			BindingContext = mViewModel;
 		}

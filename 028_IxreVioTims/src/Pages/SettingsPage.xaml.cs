@@ -1,6 +1,7 @@
 using IxreVio.MobileCore.UserInterface.Common;
 using IxreVio.MobileCore.UserInterface.Helpers;
 using IxreVio.MobileCore.UserInterface.Pages;
+using IxreVio.MobileCore.UserInterface.Views;
 using IxreVio.MobileCore.ViewModels.Contracts;
 using IxreVio.Tims.Models;
 using IxreVio.Tims.ViewModels;
@@ -10,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Pages
 {
-	[XamlFilePath("Pages/SettingsPage.xaml")]
 	public partial class SettingsPage : BaseContentPage
 	{
 		private SettingsPageViewModel mViewModel;
@@ -19,7 +19,7 @@ namespace IxreVio.Tims.Pages
 		{
 			InitializeComponent();
 
-			var closeImage = new ClickableSvgImage
+			var closeImage = new ClickableSvgImageView
 			{
 				HorizontalOptions = LayoutOptions.End,
 				ImageHeightWidth = AppStyles.DeviceIconSize20,
@@ -30,7 +30,7 @@ namespace IxreVio.Tims.Pages
 
 			// BackCommand resolves once BindingContext is set, because the image inherits it
 			// through Content.
-			closeImage.SetBinding(ClickableSvgImage.CommandProperty, "BackCommand");
+			closeImage.SetBinding(ClickableSvgImageView.CommandProperty, "BackCommand");
 
 			var grid = MenuBuilder.BuildApplicationModesMenu(ApplicationModeGroupType.Settings);
 			grid.AddChild(closeImage, 0, 1, 1, 1);

@@ -9,7 +9,6 @@ using Xamarin.Forms;
 
 namespace IxreVio.Tims.Pages
 {
-	[XamlFilePath("Pages/ShipToVendorPage.xaml")]
 	public partial class ShipToVendorPage : BaseDetailPage
 	{
 		#region Fields

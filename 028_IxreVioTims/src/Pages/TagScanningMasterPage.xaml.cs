@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Pages
 {
-    [XamlFilePath("Pages/TagScanningMasterPage.xaml")]
     public partial class TagScanningMasterPage : BaseMasterDetailPage
     {
         private readonly TagScanningMasterPageViewModel mViewModel;
@@ -82,15 +81,15 @@ namespace IxreVio.Tims.Pages
                     Detail = detailPage;
                     mViewModel.ScanFilterPageViewModel = ((FillCylindersScanTagIdPage)detailPage).ScanFilterPageViewModel;
                     break;
-                case Models.ApplicationModeType.Transfer:
+                case Models.ApplicationModeType.TransferCylinders:
                 // Transfer, transition and requalification share one scan page.
-                case Models.ApplicationModeType.Transition:
-                case Models.ApplicationModeType.Requalify:
+                case Models.ApplicationModeType.TransitionCylinders:
+                case Models.ApplicationModeType.RequalifyCylinders:
                     detailPage = new TransferTransitionRequalifyScanPage(data);
                     Detail = detailPage;
                     mViewModel.ScanFilterPageViewModel = ((TransferTransitionRequalifyScanPage)detailPage).ScanFilterPageViewModel;
                     break;
-                case Models.ApplicationModeType.ReceiveFromVendor:
+                case Models.ApplicationModeType.ReceivingFromVendor:
                     detailPage = new ReceiveFromVendorScanTagIdPage(data);
                     Detail = detailPage;
                     mViewModel.ScanFilterPageViewModel = ((ReceiveFromVendorScanTagIdPage)detailPage).ScanFilterPageViewModel;

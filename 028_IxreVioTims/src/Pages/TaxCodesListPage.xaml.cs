@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Pages
 {
-    [XamlFilePath("Pages/TaxCodesListPage.xaml")]
     public partial class TaxCodesListPage : BaseContentPage
     {
         private readonly TaxCodesListPageViewModel mViewModel;

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Pages
 {
-	[XamlFilePath("Pages/TransferLocationsPage.xaml")]
 	public partial class TransferLocationsPage : BaseDetailPage
 	{
 		private readonly TransferLocationsPageViewModel mViewModel;

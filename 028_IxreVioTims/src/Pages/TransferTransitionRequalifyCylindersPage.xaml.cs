@@ -64,9 +64,9 @@ namespace IxreVio.Tims.Pages
 
             // The StockReferenceNumber flag is switched on only around AddWorkflowState and reset
             // afterwards, so later pages using the shared dictionary get the default again.
-            CylinderUserInterfaceFactory.FieldTypeDictionary[CylinderFieldType.StockReferenceNumber].UsesValidatableObject = true;
+            CylinderUserInterfaceFactory.FieldTypeDictionary[CylinderFieldType.WorkFlowState].UsesValidatableObject = true;
             CylinderUserInterfaceFactory.AddWorkflowState(mainGrid);
-            CylinderUserInterfaceFactory.FieldTypeDictionary[CylinderFieldType.StockReferenceNumber].UsesValidatableObject = false;
+            CylinderUserInterfaceFactory.FieldTypeDictionary[CylinderFieldType.WorkFlowState].UsesValidatableObject = false;
 
             mainScrollView.Content = mainGrid;
             return mainScrollView;

@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Pages
 {
-    [XamlFilePath("Pages/TransferTransitionRequalifyScanPage.xaml")]
     public partial class TransferTransitionRequalifyScanPage : BaseContentPage
     {
         /// <summary>

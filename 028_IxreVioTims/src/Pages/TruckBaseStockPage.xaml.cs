@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Pages
 {
-	[XamlFilePath("Pages/TruckBaseStockPage.xaml")]
 	public partial class TruckBaseStockPage : BaseContentPage
 	{
 		private readonly TruckBaseStockPageViewModel mViewModel;

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Pages
 {
-    [XamlFilePath("Pages/TruckDetailPage.xaml")]
     public partial class TruckDetailPage : BaseContentPage
     {
         private readonly TruckDetailPageViewModel mViewModel;

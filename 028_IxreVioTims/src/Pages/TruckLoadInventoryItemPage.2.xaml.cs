@@ -9,6 +9,10 @@ namespace IxreVio.Tims.Pages
 {
 	public partial class TruckLoadInventoryItemPage : BaseContentPage
 	{
+		private StackLayout LoadUnloadLabel;
+		private CUListView TrackingInfoListView;
+		private FloatingSvgImageView ScanningButton;
+
 		public TruckLoadInventoryItemPage()
 		{
 			InitializeComponent();
@@ -181,7 +185,7 @@ namespace IxreVio.Tims.Pages
 			var trackingInfoListView = new CUListView { Margin = new Thickness(5, 0, 2, 5) };
 			trackingInfoListView.SetBinding(ListView.ItemsSourceProperty, "FinalizedItemList");
 			trackingInfoListView.SetBinding(VisualElement.IsVisibleProperty, "ItemViewModel.HasTrackingInformation");
-			trackingInfoListView.ItemTemplate = new DataTemplate(LoadDataTemplate);
+			trackingInfoListView.ItemTemplate = CreateTrackingInformationTemplate();
 			AddToGrid(mainGrid, trackingInfoListView, 9, 0, 2);
 
 			var buttonGroup = new StandardButtonGroup();

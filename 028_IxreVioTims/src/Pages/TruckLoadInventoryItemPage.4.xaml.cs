@@ -1,12 +1,10 @@
 using IxreVio.MobileCore.App;
 using IxreVio.MobileCore.IocService.Contracts;
 using IxreVio.MobileCore.MessengerService.Contracts;
-using IxreVio.MobileCore.MessengerService.Messenger.Messages;
 using IxreVio.MobileCore.UserInterface.Common;
 using IxreVio.MobileCore.UserInterface.Pages;
 using IxreVio.MobileCore.UserInterface.Views;
 using IxreVio.Tims.Settings.Contracts;
-using IxreVio.Tims.Resources;
 using IxreVio.Tims.ViewModels;
 using Xamarin.Forms;
 
@@ -14,10 +12,12 @@ namespace IxreVio.Tims.Pages
 {
 	public partial class TruckLoadInventoryItemPage : BaseContentPage
 	{
+#if PAGE_COPY // repeats the constructor in TruckLoadInventoryItemPage.2.xaml.cs
 		public TruckLoadInventoryItemPage ()
 		{
 			InitializeComponent ();
 		}
+#endif
 
 		/// <summary>
 		/// Builds the row template for the finalized tracking entries; each cell binds to an entry

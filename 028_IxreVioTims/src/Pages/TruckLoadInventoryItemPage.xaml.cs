@@ -1,4 +1,3 @@
-using CUException = IxreVio.MobileCore.Core.CUExceptionUtils;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -9,7 +8,6 @@ using IxreVio.MobileCore.UserInterface.Pages;
 using IxreVio.MobileCore.ViewModels.Contracts;
 
 using IxreVio.Tims.ViewModels;
-using IxreVio.Tims.Resources;
 using System;
 
 namespace IxreVio.Tims.Pages

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Pages
 {
-    [XamlFilePath("Pages/TruckLoadInventorySearchPage.xaml")]
     public partial class TruckLoadInventorySearchPage : BaseContentPage
     {
         private readonly TruckLoadInventorySearchPageViewModel mViewModel;

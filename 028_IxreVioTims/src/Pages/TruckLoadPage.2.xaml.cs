@@ -4,18 +4,19 @@ using IxreVio.MobileCore.UserInterface.Pages;
 using IxreVio.MobileCore.UserInterface.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using IxreVio.Tims.DataAccess.Contracts.Services;
 using IxreVio.Tims.Managers.Contracts;
 using IxreVio.Tims.Models;
 using IxreVio.Tims.Settings.Contracts;
 using IxreVio.Tims.ViewModels;
-using IxreVio.Tims.ViewModels.Globalization;
 
 namespace IxreVio.Tims.Pages
 {
     [XamlFilePath("Pages/TruckLoadPage.xaml")]
     public partial class TruckLoadPage : IxreVio.MobileCore.UserInterface.Pages.BaseContentPage
     {
+        private Grid TabGrid;
+        private CUListView ReconcileListView;
+
         /// <summary>
         /// Builds the page in code; row 5 is a fixed 10-unit gap so the scan button, spanning rows
         /// 5 and 6, overlaps the top of the button group.
@@ -48,8 +49,8 @@ namespace IxreVio.Tims.Pages
             TabGrid.SetBinding(VisualElement.IsVisibleProperty, "LoadHardgoodsByOrder");
             TabGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
             TabGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-            TabGrid.Children.Add(CreateTab("ITEMS", TruckLoadUnloadHardgoodsType.Items, 0));
-            TabGrid.Children.Add(CreateTab("ORDERS", TruckLoadUnloadHardgoodsType.Orders, 1));
+            TabGrid.Children.Add(CreateTab("ITEMS", TruckLoadUnloadHardgoodsType.ByItem, 0));
+            TabGrid.Children.Add(CreateTab("ORDERS", TruckLoadUnloadHardgoodsType.ByOrder, 1));
             mainGrid.Children.Add(TabGrid);
 
             var filterLayout = new ClickableStackLayout
@@ -95,14 +96,14 @@ namespace IxreVio.Tims.Pages
             Grid.SetRowSpan(ReconcileListView, 3);
             ReconcileListView.SetBinding(ItemsView<Cell>.ItemsSourceProperty, "FinalizedItemList");
             ReconcileListView.SetValue(ItemsView<Cell>.ItemTemplateProperty,
-                new DataTemplate(new ReconcileItemTemplateLoader { Root = this }.LoadDataTemplate));
+                new DataTemplate(new ReconcileItemTemplate(this).LoadDataTemplate));
             mainGrid.Children.Add(ReconcileListView);
 
             var addItemButton = new FloatingSvgImageView { Margin = new Thickness(0, 0, 10, 0) };
             Grid.SetRow(addItemButton, 4);
             addItemButton.SetValue(ClickableSvgImageView.SvgFileNameProperty, "AddCircle.svg");
             addItemButton.SetBinding(ClickableSvgImageView.CommandProperty, "AddItemCommand");
-            addItemButton.SetBinding(VisualElement.IsVisibleProperty, CreateModeBinding("TabPageModeToBooleanConverter", TruckLoadUnloadHardgoodsType.Items));
+            addItemButton.SetBinding(VisualElement.IsVisibleProperty, CreateModeBinding("TabPageModeToBooleanConverter", TruckLoadUnloadHardgoodsType.ByItem));
             mainGrid.Children.Add(addItemButton);
 
             var buttonGroup = new StandardButtonGroup();
@@ -120,7 +121,7 @@ namespace IxreVio.Tims.Pages
             Grid.SetRowSpan(scanButton, 2);
             scanButton.SetValue(ClickableSvgImageView.SvgFileNameProperty, "BarcodeCircle.svg");
             scanButton.SetBinding(ClickableSvgImageView.CommandProperty, "ScanCommand");
-            scanButton.SetBinding(VisualElement.IsVisibleProperty, CreateModeBinding("TabPageModeToBooleanConverter", TruckLoadUnloadHardgoodsType.Items));
+            scanButton.SetBinding(VisualElement.IsVisibleProperty, CreateModeBinding("TabPageModeToBooleanConverter", TruckLoadUnloadHardgoodsType.ByItem));
             mainGrid.Children.Add(scanButton);
 
             Content = mainGrid;

@@ -19,6 +19,7 @@ namespace IxreVio.Tims.Pages
         /// Registration must run before InitializeComponent and GetViewModel so the page resolves
         /// the same singleton view model on every construction.
         /// </summary>
+#if PAGE_COPY // repeats the constructor in TruckLoadPage.xaml.cs
         public TruckLoadPage()
         {
             CUIocContainer.Singleton.RegisterViewModelSingleton<ITruckInventoryViewModel>();
@@ -27,6 +28,7 @@ namespace IxreVio.Tims.Pages
             // against the view model once it is assigned.
             BindingContext = GetViewModel<ITruckInventoryViewModel>();
         }
+#endif
         #endregion
 
         #region Item Template
@@ -74,7 +76,7 @@ namespace IxreVio.Tims.Pages
                 // because inside a cell the context is the row item, not the page view model. When
                 // page is null or the name is not found, the source is null and the binding falls
                 // back to the row item.
-                var listSource = page != null ? page.FindByName<Element>("ReconcileListView") : null;
+                var listSource = page?.ReconcileListView;
                 reconcileListView.SetBinding(ListViewGrid.ExtendedCommandProperty,
                     new Binding("BindingContext.ListItemTappedCommand", source: listSource));
                 reconcileListView.RowDefinitions.Add(new RowDefinition { Height = new GridLength(2) });

@@ -1,7 +1,6 @@
 using IxreVio.MobileCore.Core;
 using IxreVio.MobileCore.UserInterface.Pages;
 using IxreVio.MobileCore.ViewModels.Contracts;
-using IxreVio.Tims.Common;
 using IxreVio.Tims.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Pages
 {
-    [XamlFilePath("Pages/TrucksPage.xaml")]
     public partial class TrucksPage : BaseDetailPage
     {
         /// <summary>

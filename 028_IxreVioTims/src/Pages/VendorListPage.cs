@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Pages
 {
-	[XamlFilePath("Pages/VendorListPage.xaml")]
 	public partial class VendorListPage : BaseContentPage
 	{
 		/// <summary>

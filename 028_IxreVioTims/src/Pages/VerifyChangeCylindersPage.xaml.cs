@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Pages
 {
-    [XamlFilePath("Pages/VerifyChangeCylindersPage.xaml")]
     public partial class VerifyChangeCylindersPage : BaseDetailPage
     {
         #region Local Instances
@@ -67,7 +66,7 @@ namespace IxreVio.Tims.Pages
             // CAT Entry
             grid.RowDefinitions.Add(FormsExtension.AutoRow());
             var catEntry =
-                CylinderUserInterfaceFactory.BuildStandarMaterialEntry(CylinderFieldType.CatNumberFieldType);
+                CylinderUserInterfaceFactory.BuildStandarMaterialEntry(CylinderFieldType.TagId);
 
             // Each field adds a new auto row and places the field in the last row across three
             // columns. A disabled box view is then added across the same three columns.
@@ -76,7 +75,7 @@ namespace IxreVio.Tims.Pages
             // Serial Number
             grid.RowDefinitions.Add(FormsExtension.AutoRow());
             var serialEntry =
-                CylinderUserInterfaceFactory.BuildStandarMaterialEntry(CylinderFieldType.Serial);
+                CylinderUserInterfaceFactory.BuildStandarMaterialEntry(CylinderFieldType.ManufacturersSerialNumber);
 
             grid.AddChild(serialEntry, grid.RowDefinitions.Count - 1, 0, 1, 3);
             CylinderUserInterfaceFactory.AddDisabledBoxView(grid, 3);
@@ -91,7 +90,7 @@ namespace IxreVio.Tims.Pages
             {
                 var customerEntry =
                     CylinderUserInterfaceFactory.BuildStandarMaterialEntry(
-                        CylinderFieldType.CustomerTrackingNumber);
+                        CylinderFieldType.Customer);
 
                 grid.RowDefinitions.Add(FormsExtension.AutoRow());
                 grid.AddChild(customerEntry, grid.RowDefinitions.Count - 1, 0, 1, 3);

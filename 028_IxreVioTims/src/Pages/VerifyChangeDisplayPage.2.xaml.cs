@@ -7,7 +7,7 @@ using IxreVio.Tims.Views;
 
 namespace IxreVio.Tims.Pages
 {
-    public class VerifyChangeDisplayPage : BaseDetailPage
+    public partial class VerifyChangeDisplayPage : BaseDetailPage
     {
         #region Setters
 

@@ -1,4 +1,3 @@
-using IxreVio.Tims.DataAccess.Contracts.DataClasses;
 using IxreVio.Tims.ViewModels;
 using Xamarin.Forms;
 using IxreVio.MobileCore.UserInterface.Views;

@@ -58,11 +58,11 @@ namespace IxreVio.Tims.ViewModels
 
 			// Registration is validated hourly and once when added, only while the app is in the
 			// foreground and only while the device is registered.
-			DeviceTimer.AddTimer(new TimedAction(TimedActionType.ForegroundOnly, _ValidateDeviceRegistrationWrapper, () => LocalSettings.IsRegistered(), true, new TimeSpan(0, 60, 0)) { ExecuteOnAdd = true });
+			DeviceTimer.AddTimer(new TimedAction(TimedActionType.Registration, _ValidateDeviceRegistrationWrapper, () => LocalSettings.IsRegistered(), true, new TimeSpan(0, 60, 0)) { ExecuteOnAdd = true });
 
 			ConfigurationManager.InitializeUserConfiguration();
 
-			StaticConfiguration.Application = ApplicationDataAccess.Select<ApplicationConfiguration>(ApplicationDataAccessKeyType.Configuration);
+			StaticConfiguration.Application = ApplicationDataAccess.Select<ApplicationConfiguration>(ApplicationDataAccessKeyType.ApplicationConfiguration);
 			StaticConfiguration.Order = ApplicationDataAccess.Select<OrderConfiguration>(ApplicationDataAccessKeyType.OrderConfiguration);
 			StaticConfiguration.Cylinder = ApplicationDataAccess.Select<CylinderConfiguration>(ApplicationDataAccessKeyType.CylinderConfiguration);
 			CoreConstants.AreFieldsExpanded = StaticConfiguration.Application.AreFieldsExpanded;
@@ -87,7 +87,7 @@ namespace IxreVio.Tims.ViewModels
 		{
 			if (!LocalSettings.IsRegistered())
 			{
-				return DestinationMappings.RegistrationMain;
+				return DestinationMappings.RegistrationPage;
 			}
 
 			// An update truncates the database without the full flag and soft-resets settings
@@ -98,7 +98,7 @@ namespace IxreVio.Tims.ViewModels
 				ResourceAccessManager.TruncateDatabase(false);
 				LocalSettings.SoftReset();
 
-				return DestinationMappings.Login;
+				return DestinationMappings.LoginPage;
 			}
 
 			// A missing token or a last login on an earlier calendar day (device local time) both
@@ -106,7 +106,7 @@ namespace IxreVio.Tims.ViewModels
 			// session.
 			if (string.IsNullOrEmpty(LocalSettings.AuthorizationToken) || _RequiresLoginForNewDay())
 			{
-				return DestinationMappings.Login;
+				return DestinationMappings.LoginPage;
 			}
 
 			var pendingOrder = ApplicationDataAccess.SelectPendingOrder();
@@ -114,10 +114,10 @@ namespace IxreVio.Tims.ViewModels
 			// main screen.
 			if (pendingOrder?.NeedsConfirmed ?? false)
 			{
-				return DestinationMappings.BarcodeApproval;
+				return DestinationMappings.OrderConfirmationPage;
 			}
 
-			return DestinationMappings.Construction;
+			return DestinationMappings.MasterDetailPage;
 		}
 
 		public void RegisterMessages()
@@ -148,18 +148,18 @@ namespace IxreVio.Tims.ViewModels
 					// the current page with Returning.
 					CurrentPageViewModel?.Navigate(new NavigationRequest
 					{
-						Action = NavigationAction.Push,
-						Destination = DestinationMappings.Login,
-						Data = LoginReasonType.AppUpdated
+						Action = NavigationAction.Forward,
+						Destination = DestinationMappings.LoginPage,
+						Data = LoginReasonType.StandardWorkflow
 					});
 				}
 				else if (_RequiresLoginForNewDay())
 				{
 					CurrentPageViewModel?.Navigate(new NavigationRequest
 					{
-						Action = NavigationAction.Replace,
-						Destination = DestinationMappings.Login,
-						Data = LoginReasonType.Returning
+						Action = NavigationAction.ForwardAndRemoveFromStack,
+						Destination = DestinationMappings.LoginPage,
+						Data = LoginReasonType.NewDay
 					});
 				}
 			}
@@ -224,8 +224,8 @@ namespace IxreVio.Tims.ViewModels
 
 				CurrentPageViewModel?.Navigate(new NavigationRequest
 				{
-					Action = NavigationAction.Push,
-					Destination = DestinationMappings.RegistrationMain,
+					Action = NavigationAction.Forward,
+					Destination = DestinationMappings.RegistrationPage,
 					Data = message
 				});
 			}

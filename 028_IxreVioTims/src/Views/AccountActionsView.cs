@@ -68,7 +68,7 @@ namespace IxreVio.Tims.Views
                 var view = new RightArrowClickableView("Contacts", "ContactsCommand");
                 // Visibility follows the BindingContext, so this row shows only when the inherited
                 // context exposes AllowContactsSelection as true.
-                view.SetBinding(IsVisibleProperty, nameof(OrdersViewModel.AllowContactsSelection));
+                view.SetBinding(IsVisibleProperty, nameof(CustomerDetailPageViewModel.AllowContactsSelection));
                 Children.Add(view);
             }
 

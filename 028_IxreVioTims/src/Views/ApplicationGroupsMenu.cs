@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Linq.Expressions;
 using IxreVio.MobileCore.IocService;
@@ -99,7 +100,7 @@ namespace IxreVio.Tims.Views
                         new RowDefinition {Height = new GridLength(1, GridUnitType.Auto)}
                     },
                     HorizontalOptions = LayoutOptions.Center,
-                    AnimationType = AnimationType.Default
+                    AnimationType = AnimationType.None
                 };
 
                 var (boxView, image) = MenuBuilder.BuildImageBoxView(
@@ -122,10 +123,10 @@ namespace IxreVio.Tims.Views
                     HorizontalOptions = LayoutOptions.Center
                 }, 1, 0);
 
-                AddChild(applicationModeGroupGrid, column, row);
+                this.AddChild(applicationModeGroupGrid, row, column);
 
                 ((BindableObject) applicationModeGroupGrid).SetBinding(ClickableGrid.ExtendedCommandProperty,
-                    new Binding(nameof(Managers.MenuManager.ChangeGroupCommand)));
+                    new Binding(nameof(ViewModels.MenuPageViewModel.ChangeGroupCommand)));
 
                 // The group type goes to ChangeGroupCommand as an int, e.g. a type with value 3
                 // passes 3.

@@ -21,7 +21,7 @@ namespace IxreVio.Tims.Views
         }
 
 		/// <summary>
-		/// None gets an empty grid, and Dynamic gets a freshly built page. Every other type reuses
+		/// None gets an empty grid, and Favorites gets a freshly built page. Every other type reuses
 		/// a shared grid from the lookup, so that type must have an entry there.
 		/// </summary>
 		private static void _OnMobileModeTypeChanged(BindableObject applicationModesMenu,
@@ -34,7 +34,7 @@ namespace IxreVio.Tims.Views
 			if (newApplicationModeGroupType == ApplicationModeGroupType.None)
 				theMenu.Content = new Grid();
 
-			else if (newApplicationModeGroupType == ApplicationModeGroupType.Dynamic)
+			else if (newApplicationModeGroupType == ApplicationModeGroupType.Favorites)
 				theMenu.Content = MenuBuilder.BuildDynamicGroupPage(newApplicationModeGroupType);
 
 			else

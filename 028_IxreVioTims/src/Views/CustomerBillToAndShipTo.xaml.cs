@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Views
 {
-    [XamlFilePath("Views/Customer/CustomerBillToAndShipTo.xaml")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CustomerBillToAndShipTo : ViewCell
     {

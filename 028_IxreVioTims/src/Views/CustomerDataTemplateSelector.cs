@@ -39,7 +39,7 @@ namespace IxreVio.Tims.Views
                 throw new NullReferenceException("Null scan view model");
             }
 
-            if (customerViewModel.DesiredAddressType == AddressType.Bill)
+            if (customerViewModel.DesiredAddressType == AddressType.Billing)
             {
                 // Return the Bill To template to use for anything that is a bill address.
                 return mCustomerBillToViewCell;
@@ -47,7 +47,7 @@ namespace IxreVio.Tims.Views
 
             // Only Bill and Ship get their own layouts; any other address type value falls through
             // to the combined template below.
-            if (customerViewModel.DesiredAddressType == AddressType.Ship)
+            if (customerViewModel.DesiredAddressType == AddressType.Shipping)
             {
                 // Return the Ship To template to use for anything that is a ship to address.
                 return mCustomerShipToViewCell;

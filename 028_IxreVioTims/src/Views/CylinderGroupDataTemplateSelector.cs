@@ -20,7 +20,7 @@ namespace IxreVio.Tims.Views
         {
             if (item is ICylinderCurrentViewModel scanViewModel)
             {
-                return CurrentCustomer.Instance.CylinderTrackingMethod == CylinderTrackingMethod.RFID ? mItemAcmViewCell : mItemViewCell;
+                return CurrentCustomer.Instance.CylinderTrackingMethod == CylinderTrackingMethod.AdvancedCylinderTracking ? mItemAcmViewCell : mItemViewCell;
             }
 
             // Anything that is not an ICylinderCurrentViewModel, including null, throws instead of

@@ -36,7 +36,7 @@ namespace IxreVio.Tims.Views
 
             if (scanViewModel.IsRentalGroup)
             {
-                return customer.CylinderTrackingMethod == CylinderTrackingMethod.RFID ? mRentalGroupAcmViewCell : mRentalGroupViewCell;
+                return customer.CylinderTrackingMethod == CylinderTrackingMethod.AdvancedCylinderTracking ? mRentalGroupAcmViewCell : mRentalGroupViewCell;
             }
 
             // Non-item rows get the tag ID layout whatever the tracking method.
@@ -45,7 +45,7 @@ namespace IxreVio.Tims.Views
                 return mTagIdViewCell;
             }
 
-            return customer.CylinderTrackingMethod == CylinderTrackingMethod.RFID ? mItemAcmViewCell : mItemViewCell;
+            return customer.CylinderTrackingMethod == CylinderTrackingMethod.AdvancedCylinderTracking ? mItemAcmViewCell : mItemViewCell;
         }
 
         #region Fields

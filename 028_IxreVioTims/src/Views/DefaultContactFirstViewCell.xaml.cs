@@ -1,12 +1,10 @@
 using IxreVio.Tims.ViewModels;
 using IxreVio.MobileCore.UserInterface.Common;
-using IxreVio.MobileCore.UserInterface.XamlConverters;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Views
 {
-    [XamlFilePath("Views/DefaultContactFirstViewCell.xaml")]
     public partial class DefaultContactFirstViewCell
         : ViewCell
     {

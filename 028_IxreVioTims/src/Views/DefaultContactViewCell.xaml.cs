@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Views
 {
-    [XamlFilePath("Views/DefaultContactViewCell.xaml")]
     public partial class DefaultContactViewCell : ViewCell
     {
         public DefaultContactViewCell()

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Views
 {
-    [XamlFilePath("Views/FilterDrawer.xaml")]
     public partial class FilterDrawer : Grid
     {
         public FilterDrawer()

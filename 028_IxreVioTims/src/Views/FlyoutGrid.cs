@@ -17,7 +17,7 @@ namespace IxreVio.Tims.Views
 		public static readonly BindableProperty ApplicationModeProperty
 			= BindableProperty.Create(nameof(ApplicationMode),
 				typeof(ApplicationModeType), typeof(FlyoutGrid),
-				ApplicationModeType.Startup,
+				ApplicationModeType.None,
 				propertyChanged: _OnApplicationModeChanged);
 
 		public ApplicationModeType ApplicationMode

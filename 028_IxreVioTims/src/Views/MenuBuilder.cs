@@ -72,9 +72,9 @@ namespace IxreVio.Tims.Views
             };
             innerGrid.RowSpacing = 20;
 
-            // The Miscellaneous group has no mode list. Its page is the settings page, and its
+            // The Settings group has no mode list. Its page is the settings page, and its
             // header icon opens settings through TapSettingsCommand.
-            if (applicationModeGroupType == ApplicationModeGroupType.Miscellaneous)
+            if (applicationModeGroupType == ApplicationModeGroupType.Settings)
             {
                 var tapGesture = new TapGestureRecognizer();
                 tapGesture.SetBinding(TapGestureRecognizer.CommandProperty, "TapSettingsCommand");

@@ -27,12 +27,12 @@ namespace IxreVio.Tims.Views
 
         public static Dictionary<ApplicationModeGroupType, Color> ApplicationModeGroupTypeColors = new Dictionary<ApplicationModeGroupType, Color>
         {
-            { ApplicationModeGroupType.Dispatch, AppColors.BlueTims },
+            { ApplicationModeGroupType.None, AppColors.BlueTims },
             { ApplicationModeGroupType.Inventory, AppColors.DarkGreen },
-            { ApplicationModeGroupType.Quote, AppColors.BlueLight },
-            { ApplicationModeGroupType.RMA, AppColors.Purple },
-            { ApplicationModeGroupType.Reports, AppColors.GrayDark },
-            { ApplicationModeGroupType.Shipper, AppColors.OrangeTims }
+            { ApplicationModeGroupType.Accounts, AppColors.BlueLight },
+            { ApplicationModeGroupType.Favorites, AppColors.Purple },
+            { ApplicationModeGroupType.Settings, AppColors.GrayDark },
+            { ApplicationModeGroupType.Cylinders, AppColors.OrangeTims }
         };
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace IxreVio.Tims.Views
             var applicationModeTypeToUse = applicationModeType;
             if (applicationModeType == ApplicationModeType.Administration)
             {
-                applicationModeTypeToUse = ApplicationModeType.SettingSettings;
+                applicationModeTypeToUse = ApplicationModeType.Settings;
             }
             else if (applicationModeType == ApplicationModeType.OrderMaintenanceLocateByContact || applicationModeType == ApplicationModeType.OrderMaintenanceLocateByItem)
             {

@@ -119,7 +119,7 @@ namespace IxreVio.Tims.Views
                 _AddLine(orderLine, lineCount);
 
                 // See if this line is a assembly
-                if (orderLine.AssemblyType != AssemblyType.Assembly)
+                if (orderLine.AssemblyType != AssemblyType.Kit)
                     continue;
 
                 // We have a assembly

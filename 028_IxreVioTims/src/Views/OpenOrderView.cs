@@ -69,7 +69,7 @@ namespace IxreVio.Tims.Views
 
             openOrderGrid.RowDefinitions.Add( new RowDefinition { Height = GridLength.Auto } );
 
-            openOrderGrid.AddChild( new Label { Style = AppStyles.Size17BoldTextStyle, Text = order.FormattedOrderNumber, }, row: orderViewRowCount );
+            openOrderGrid.AddChild( new Label { Style = AppStyles.Size17BoldTextStyle, Text = order.FormattedOrderNumber, }, rowIndex: orderViewRowCount );
 
             orderViewRowCount++;
 
@@ -90,14 +90,14 @@ namespace IxreVio.Tims.Views
 
             // Order.IsQuote reads the bound property, not the order argument. When called from
             // _OrderChanged the two are the same object.
-            orderDatesGrid.AddChild( _StandardDisplayStack( ( Order.IsQuote ? "Created" : "Order" ) + ":", order.FormattedOrderDate, 4 ), col: 0 );
+            orderDatesGrid.AddChild( _StandardDisplayStack( ( Order.IsQuote ? "Created" : "Order" ) + ":", order.FormattedOrderDate, 4 ), columnIndex: 0 );
             // Quotes show the expiry date, and any other order shows the ship date. Value is read
             // without a check, so a quote with no expiration date throws InvalidOperationException
             // here.
             orderDatesGrid.AddChild( _StandardDisplayStack( ( Order.IsQuote ? ( isExpiredQuote ? "Expired" : "Expires" ) : "Ship" ) + ":",
-             order.IsQuote ? order.QuoteExpirationDate.Value.ToString( "d" ) : order.FormattedShipDate, 4, isExpiredQuote ? AppColors.Red : AppColors.Gray ), col: 2 );
+             order.IsQuote ? order.QuoteExpirationDate.Value.ToString( "d" ) : order.FormattedShipDate, 4, isExpiredQuote ? AppColors.Red : AppColors.Gray ), columnIndex: 2 );
 
-            openOrderGrid.AddChild( orderDatesGrid, row: orderViewRowCount );
+            openOrderGrid.AddChild( orderDatesGrid, rowIndex: orderViewRowCount );
 
             // Whitespace-only values count as empty, so no row is shown for them.
             if ( !string.IsNullOrEmpty( order.PurchaseOrder.NullTrim() ) )
@@ -105,7 +105,7 @@ namespace IxreVio.Tims.Views
                 orderViewRowCount++;
 
                 openOrderGrid.RowDefinitions.Add( new RowDefinition { Height = GridLength.Auto } );
-                openOrderGrid.AddChild( _StandardDisplayStack( "P/O:", order.PurchaseOrder, 4 ), row: orderViewRowCount );
+                openOrderGrid.AddChild( _StandardDisplayStack( "P/O:", order.PurchaseOrder, 4 ), rowIndex: orderViewRowCount );
 
                 IsVisible = true;
             }
@@ -115,7 +115,7 @@ namespace IxreVio.Tims.Views
                 orderViewRowCount++;
                 openOrderGrid.RowDefinitions.Add( new RowDefinition { Height = GridLength.Auto } );
 
-                openOrderGrid.AddChild( _StandardDisplayStack( "Gas P/O:", order.GasPurchaseOrder, 4 ), row: orderViewRowCount );
+                openOrderGrid.AddChild( _StandardDisplayStack( "Gas P/O:", order.GasPurchaseOrder, 4 ), rowIndex: orderViewRowCount );
                 IsVisible = true;
             }
 
@@ -124,7 +124,7 @@ namespace IxreVio.Tims.Views
                 orderViewRowCount++;
                 openOrderGrid.RowDefinitions.Add( new RowDefinition { Height = GridLength.Auto } );
 
-                openOrderGrid.AddChild( _StandardDisplayStack( "Release number:", order.ReleaseNumber, 4 ), row: orderViewRowCount );
+                openOrderGrid.AddChild( _StandardDisplayStack( "Release number:", order.ReleaseNumber, 4 ), rowIndex: orderViewRowCount );
 
                 IsVisible = true;
             }
@@ -135,7 +135,7 @@ namespace IxreVio.Tims.Views
             // OrderLines must not be null. The lines view is still added when the list is empty,
             // but hidden.
             openOrderGrid.AddChild( new OpenOrderLinesView( order.OrderLines ) {IsVisible = order.OrderLines.Any(), BackgroundColor = Color.Transparent},
-                row: orderViewRowCount, col: 0 );
+                rowIndex: orderViewRowCount, columnIndex: 0 );
 
             return openOrderGrid;
         }

@@ -146,7 +146,7 @@ namespace IxreVio.Tims.Views
             // The dictionary key is unique, so each of these loops runs at most once. With no
             // Cylinders entry, only the headers appear. The rows are fixed: 1 is ships, 2 is
             // returns and 3 is volume.
-            foreach (var yearlyData in viewModel.OrderHistoryYearlyDatas.Where(data => data.Key == OrderHistorySummaryType.Cylinders))
+            foreach (var yearlyData in viewModel.OrderHistoryYearlyDatas.Where(data => data.Key == OrderHistorySummaryType.Gas))
             {
                 detailsGrid.AddChild(new Label { Text = "Ships", Style = AppStyles.Size15TextStyle }, 1, 0);
 
@@ -173,7 +173,7 @@ namespace IxreVio.Tims.Views
                 _AddYoYDataPointToGrid(detailsGrid, 1, column, previousYear, thisYear);
             }
 
-            foreach (var yearlyData in viewModel.OrderHistoryYearlyDatas.Where(data => data.Key == OrderHistorySummaryType.Cylinders))
+            foreach (var yearlyData in viewModel.OrderHistoryYearlyDatas.Where(data => data.Key == OrderHistorySummaryType.Gas))
             {
                 detailsGrid.AddChild(new Label { Text = "Returns", Style = AppStyles.Size15TextStyle }, 2, 0);
 
@@ -200,7 +200,7 @@ namespace IxreVio.Tims.Views
                 _AddYoYDataPointToGrid(detailsGrid, 2, column, previousYear, thisYear);
             }
 
-            foreach (var yearlyData in viewModel.OrderHistoryYearlyDatas.Where(data => data.Key == OrderHistorySummaryType.Cylinders))
+            foreach (var yearlyData in viewModel.OrderHistoryYearlyDatas.Where(data => data.Key == OrderHistorySummaryType.Gas))
             {
                 detailsGrid.AddChild(new Label { Text = "Volume", Style = AppStyles.Size15TextStyle }, 3, 0);
 
@@ -299,7 +299,7 @@ namespace IxreVio.Tims.Views
 
                 // Only the Cylinders category supplies these totals. They stay 0 when that
                 // category is absent.
-                if (yearlyData.Key == OrderHistorySummaryType.Cylinders)
+                if (yearlyData.Key == OrderHistorySummaryType.Gas)
                 {
                     cylinderShips = lastYearData.Value.CylinderShips;
                     cylinderReturns = lastYearData.Value.CylinderReturns;

@@ -28,16 +28,16 @@ namespace IxreVio.Tims.Views
             var vm = string.Format(
                 itemType == ItemType.Rental
                     ? "RENTALS ({0})"
-                    : itemType == ItemType.Cylinder
+                    : itemType == ItemType.Gas
                         ? "CYLINDERS ({0})"
                         : "HARDGOODS ({0})",
                 CurrentOrder.Instance.CurrentOrderLines()
                     .Count(line =>
                         itemType == ItemType.Rental
                             ? line.ItemType == ItemType.Rental
-                            : itemType == ItemType.Cylinder
-                                ? line.ItemType == ItemType.Cylinder
-                                : line.ItemType != ItemType.Cylinder && line.ItemType != ItemType.Rental)
+                            : itemType == ItemType.Gas
+                                ? line.ItemType == ItemType.Gas
+                                : line.ItemType != ItemType.Gas && line.ItemType != ItemType.Rental)
             );
 
             // Columns 0 and 4 hold the gray rules and share the leftover width equally, column 2

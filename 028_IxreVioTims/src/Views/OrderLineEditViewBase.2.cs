@@ -149,13 +149,13 @@ namespace IxreVio.Tims.Views
 				VerticalOptions = LayoutOptions.Center,
 				WidthRequest = 125,
 				BindingContext = ViewModel,
-				CUEntryBehaviorType = CUEntryBehaviorType.Decimal,
+				CUEntryBehaviorType = CUEntryBehaviorType.Numeric,
 				DisallowNegatives = true
 			};
 
-			grossMarginView.SetBinding(IsVisibleProperty, new Binding("PriceSourceType", BindingMode.OneWay, new PricingSourceTypeToBooleanConverter()) { ConverterParameter = OrderLinePriceSourceType.Cost });
+			grossMarginView.SetBinding(IsVisibleProperty, new Binding("PriceSourceType", BindingMode.OneWay, new PricingSourceTypeToBooleanConverter()) { ConverterParameter = OrderLinePriceSourceType.GrossMargin });
 			grossMarginEntry.SetBinding(Entry.TextProperty, "GrossMargin", BindingMode.TwoWay);
-			grossMarginEntry.SetBinding(IsEnabledProperty, new Binding("PriceSourceType", BindingMode.OneWay, new PricingSourceTypeToBooleanConverter()) { ConverterParameter = OrderLinePriceSourceType.Cost });
+			grossMarginEntry.SetBinding(IsEnabledProperty, new Binding("PriceSourceType", BindingMode.OneWay, new PricingSourceTypeToBooleanConverter()) { ConverterParameter = OrderLinePriceSourceType.GrossMargin });
 
 			// The margin shown is stored as a fraction, so it is saved ×100 to match what the
 			// entry displays. For example, 0.25 is saved as 25.
@@ -217,12 +217,12 @@ namespace IxreVio.Tims.Views
 					VerticalOptions = LayoutOptions.Center,
 					WidthRequest = 125,
 					BindingContext = ViewModel,
-					CUEntryBehaviorType = CUEntryBehaviorType.Decimal,
+					CUEntryBehaviorType = CUEntryBehaviorType.Numeric,
 					DisallowNegatives = true
 				};
 
 				priceEntry.SetBinding(Entry.TextProperty, "OverridePrice", BindingMode.TwoWay);
-				priceEntry.SetBinding(IsEnabledProperty, new Binding("PriceSourceType", BindingMode.OneWay, new PricingSourceTypeToBooleanConverter()) { ConverterParameter = OrderLinePriceSourceType.CustomPrice });
+				priceEntry.SetBinding(IsEnabledProperty, new Binding("PriceSourceType", BindingMode.OneWay, new PricingSourceTypeToBooleanConverter()) { ConverterParameter = OrderLinePriceSourceType.Manual });
 
 				priceEntry.Unfocused += (sender, args) =>
 				{
@@ -249,7 +249,7 @@ namespace IxreVio.Tims.Views
 			// the bindings are set, so the change reaches the bound controls.
 			if (overridePrice == null)
 			{
-				ViewModel.PriceSourceType = OrderLinePriceSourceType.Auto; 
+				ViewModel.PriceSourceType = OrderLinePriceSourceType.Location; 
 			}
 
 			return priceView;
@@ -324,7 +324,7 @@ namespace IxreVio.Tims.Views
 		{
 			return (from trackingInformationViewModel in ViewModel.TrackingInformationViewModels
 					where trackingInformationViewModel.ShipOrReturn == shipOrReturn &&
-						  trackingInformationViewModel.ValidityState == TrackingInfoValidityState.Valid &&
+						  trackingInformationViewModel.ValidityState == TrackingInfoValidityState.IsValid &&
 						  !string.IsNullOrEmpty(trackingInformationViewModel.Quantity.NullTrim())
 					select Convert.ToDecimal(trackingInformationViewModel.Quantity))
 				.Sum();
@@ -414,8 +414,8 @@ namespace IxreVio.Tims.Views
 			};
 			// A line counts as an assembly when its AssemblyType is Default. Assemblies get a
 			// fixed location and a fixed unit of measure.
-			var isAssembly = ViewModel.OrderLine.AssemblyType == AssemblyType.Default;
-			if (ViewModel.OrderLine.OrderLineState == ObjectStateType.Manual && !isAssembly)
+			var isAssembly = ViewModel.OrderLine.AssemblyType == AssemblyType.Kit;
+			if (ViewModel.OrderLine.OrderLineState == ObjectStateType.New && !isAssembly)
 			{
 				var clickableLabel = new ClickableLabelSimple
 				{
@@ -542,15 +542,15 @@ namespace IxreVio.Tims.Views
 		/// </summary>
 		protected virtual void AddViewsBeforeQuantities()
 		{
-			ViewModel.AddPricingOption(OrderLinePriceSourceType.Auto);
+			ViewModel.AddPricingOption(OrderLinePriceSourceType.Location);
 			if (ViewModel.AllowPriceOverride)
 			{
-				ViewModel.AddPricingOption(OrderLinePriceSourceType.CustomPrice);
+				ViewModel.AddPricingOption(OrderLinePriceSourceType.Manual);
 			}
 
 			if (StaticConfiguration.Order.DoDisplayCost)
 			{
-				ViewModel.AddPricingOption(OrderLinePriceSourceType.Cost);
+				ViewModel.AddPricingOption(OrderLinePriceSourceType.GrossMargin);
 				Children.Add(_CreateGrossMarginView());
 			}
 			Children.Add(_CreatePriceView());
@@ -574,7 +574,7 @@ namespace IxreVio.Tims.Views
 			if (!isVerifyAction)
 			{
 				resultViews.AddRange(from trackingInformationViewModel in ViewModel.TrackingInformationViewModels
-									 where trackingInformationViewModel.ShipOrReturn == shipOrReturn && trackingInformationViewModel.ValidityState == TrackingInfoValidityState.Valid
+									 where trackingInformationViewModel.ShipOrReturn == shipOrReturn && trackingInformationViewModel.ValidityState == TrackingInfoValidityState.IsValid
 									 orderby trackingInformationViewModel.PrimaryIdentifier
 									 select TrackingInfoEditViewFactory.CreateTrackingInfoEditView(trackingInformationViewModel, ViewModel));
 
@@ -582,7 +582,7 @@ namespace IxreVio.Tims.Views
 				{
 			
 					var invalidTrackingInformationViewModels = (from trackingInformationViewModel in ViewModel.TrackingInformationViewModels
-																where trackingInformationViewModel.ShipOrReturn == shipOrReturn && trackingInformationViewModel.ValidityState != TrackingInfoValidityState.Valid
+																where trackingInformationViewModel.ShipOrReturn == shipOrReturn && trackingInformationViewModel.ValidityState != TrackingInfoValidityState.IsValid
 																orderby trackingInformationViewModel.PrimaryIdentifier
 																select trackingInformationViewModel).ToList();
 
@@ -627,7 +627,7 @@ namespace IxreVio.Tims.Views
 							// entries are promoted to Valid, so the sum of valid quantities
 							// recomputed next includes them.
 							foreach (var item in invalidViewModels)
-								item.ValidityState = TrackingInfoValidityState.Valid;
+								item.ValidityState = TrackingInfoValidityState.IsValid;
 
 							var validQuantity = _GetTotalTrackingInfoValidQuantity(shipOrReturn);
 							// A single blank entry is added for the quantity left over. The
@@ -686,7 +686,7 @@ namespace IxreVio.Tims.Views
 			else if (missingTrackingInformation)
 			{
 				var invalidTrackingInformationViewModels = from trackingInformationViewModel in ViewModel.TrackingInformationViewModels
-														   where trackingInformationViewModel.ShipOrReturn == shipOrReturn && trackingInformationViewModel.ValidityState != TrackingInfoValidityState.Valid
+														   where trackingInformationViewModel.ShipOrReturn == shipOrReturn && trackingInformationViewModel.ValidityState != TrackingInfoValidityState.IsValid
 														   select trackingInformationViewModel;
 
 				// Only the first non-valid entry is checked. If it is a Default or Invalid entry,
@@ -704,7 +704,7 @@ namespace IxreVio.Tims.Views
 					{
 						foreach (var invalidViewModel in ViewModel.TrackingInformationViewModels.Where(invalidViewModel => invalidViewModel.ShipOrReturn == shipOrReturn && invalidViewModel.ValidityState == TrackingInfoValidityState.SecondaryKeyInvalid))
 						{
-							invalidViewModel.ValidityState = TrackingInfoValidityState.Valid;
+							invalidViewModel.ValidityState = TrackingInfoValidityState.IsValid;
 						}
 
 						var validQuantity = _GetTotalTrackingInfoValidQuantity(shipOrReturn);
@@ -719,7 +719,7 @@ namespace IxreVio.Tims.Views
 					}
 					else
 					{
-						foreach (var validViewModel in ViewModel.TrackingInformationViewModels.Where(validViewModel => validViewModel.ShipOrReturn == shipOrReturn && validViewModel.ValidityState == TrackingInfoValidityState.Valid))
+						foreach (var validViewModel in ViewModel.TrackingInformationViewModels.Where(validViewModel => validViewModel.ShipOrReturn == shipOrReturn && validViewModel.ValidityState == TrackingInfoValidityState.IsValid))
 						{
 							validViewModel.ValidityState = TrackingInfoValidityState.SecondaryKeyInvalid;
 						}
@@ -746,7 +746,7 @@ namespace IxreVio.Tims.Views
 			if (!isVerifyAction)
 			{
 				resultViews.AddRange(from trackingInformationViewModel in ViewModel.TrackingInformationViewModels
-									 where trackingInformationViewModel.ShipOrReturn == shipOrReturn && trackingInformationViewModel.ValidityState == TrackingInfoValidityState.Valid
+									 where trackingInformationViewModel.ShipOrReturn == shipOrReturn && trackingInformationViewModel.ValidityState == TrackingInfoValidityState.IsValid
 										   orderby trackingInformationViewModel.PrimaryIdentifier
 										   select TrackingInfoEditViewFactory.CreateTrackingInfoEditView(trackingInformationViewModel, ViewModel));
 
@@ -754,7 +754,7 @@ namespace IxreVio.Tims.Views
 				{
 					var invalidTrackingInformationViewModel =
 						ViewModel.TrackingInformationViewModels.FirstOrDefault(info =>
-							info.ShipOrReturn == shipOrReturn && info.ValidityState != TrackingInfoValidityState.Valid);
+							info.ShipOrReturn == shipOrReturn && info.ValidityState != TrackingInfoValidityState.IsValid);
 
 					if (invalidTrackingInformationViewModel != null)
 					{
@@ -801,7 +801,7 @@ namespace IxreVio.Tims.Views
 
 				foreach (var child in viewStackLayout.Children)
 				{
-					if (child.BindingContext is ITrackingInfoViewModel trackingInfo && trackingInfo.ValidityState != TrackingInfoValidityState.Valid)
+					if (child.BindingContext is ITrackingInfoViewModel trackingInfo && trackingInfo.ValidityState != TrackingInfoValidityState.IsValid)
 					{
 						insertHeader = true;
 						toRemove = child;
@@ -812,7 +812,7 @@ namespace IxreVio.Tims.Views
 				{
 					var existingTrackingInfoViewModel =
 						ViewModel.TrackingInformationViewModels.FirstOrDefault(info =>
-							info.ShipOrReturn == shipOrReturn && info.ValidityState != TrackingInfoValidityState.Valid);
+							info.ShipOrReturn == shipOrReturn && info.ValidityState != TrackingInfoValidityState.IsValid);
 
 					if (existingTrackingInfoViewModel != null)
 					{
@@ -835,6 +835,38 @@ namespace IxreVio.Tims.Views
 			}
 		}
 
+		/// <summary>
+		/// Price per cubic foot of a line priced by volume: it can be typed while the price source
+		/// is PerCf, and the line's price is then worked out from it and the volume.
+		/// </summary>
+		protected View CreatePricePerCfView()
+		{
+			var pricePerCfView = new OrderLineEditGrid { BindingContext = ViewModel };
+
+			pricePerCfView.AddChild(new Label
+			{
+				Text = "PRICE PER CF",
+				VerticalOptions = LayoutOptions.Center,
+				TextColor = AppColors.Gray
+			}, 0, 0);
+
+			var pricePerCfEntry = new CUEntry
+			{
+				VerticalOptions = LayoutOptions.Center,
+				WidthRequest = 125,
+				CUEntryBehaviorType = CUEntryBehaviorType.Currency,
+				DisallowNegatives = true
+			};
+
+			pricePerCfEntry.SetBinding(Entry.TextProperty, "LineTypeSpecificPrice", BindingMode.TwoWay);
+			pricePerCfEntry.SetBinding(IsEnabledProperty, new Binding("PriceSourceType", BindingMode.OneWay, new PricingSourceTypeToBooleanConverter()) { ConverterParameter = OrderLinePriceSourceType.PerCf });
+			pricePerCfEntry.Unfocused += (sender, args) => ViewModel.UpdateOverridePrice();
+
+			pricePerCfView.AddChild(pricePerCfEntry, 0, 2);
+
+			return pricePerCfView;
+		}
+
 		protected Entry CreateQuantityEntry(ShipOrReturn shipOrReturn, string binding)
 		{
 			const int LowestEditableQuantity = 1;
@@ -844,7 +876,7 @@ namespace IxreVio.Tims.Views
 				VerticalOptions = LayoutOptions.Center,
 				WidthRequest = 120,
 				BindingContext = ViewModel,
-				CUEntryBehaviorType = CUEntryBehaviorType.Decimal,
+				CUEntryBehaviorType = CUEntryBehaviorType.Numeric,
 				DisallowNegatives = true,
 				DecimalPlaces = ViewModel.DecimalsInQuantity,
 				Tag = new EntryTag()
@@ -855,7 +887,7 @@ namespace IxreVio.Tims.Views
 			};
 
 			// Assembly-related lines cannot go below 1. Other lines accept 0.
-			if (ViewModel.OrderLine.AssemblyType != AssemblyType.None)
+			if (ViewModel.OrderLine.AssemblyType != AssemblyType.Regular)
 			{
 				entry.MinimumValue = LowestEditableQuantity;
 			}
@@ -898,16 +930,16 @@ namespace IxreVio.Tims.Views
 		{
 			// Everything rebuilds both lists and expects both keys to be registered. A line with
 			// only Ship or only Return would throw here.
-			if (updateEventType == TrackingInfoUpdateType.Everything)
+			if (updateEventType == TrackingInfoUpdateType.Refresh)
 			{
 				BuildTrackingInformationViews(ShipOrReturn.Ship, TrackingInformationContentViews[ShipOrReturn.Ship], false);
 				BuildTrackingInformationViews(ShipOrReturn.Return, TrackingInformationContentViews[ShipOrReturn.Return], false);
 			}
-			else if (updateEventType == TrackingInfoUpdateType.RequiredCountOnly)
+			else if (updateEventType == TrackingInfoUpdateType.Delete)
 			{
 				BuildTrackingInformationViews(viewModel.ShipOrReturn, TrackingInformationContentViews[viewModel.ShipOrReturn], false);
 			}
-			else if (updateEventType == TrackingInfoUpdateType.ValidityStateCheckOnly)
+			else if (updateEventType == TrackingInfoUpdateType.Verified)
 			{
 				// A validity-only change rebuilds in verify mode, and only while information is
 				// still missing.

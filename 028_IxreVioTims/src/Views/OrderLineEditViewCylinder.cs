@@ -95,7 +95,7 @@ namespace IxreVio.Tims.Views
 				VerticalOptions = LayoutOptions.Center,
 				WidthRequest = 120,
 				BindingContext = ViewModel,
-				CUEntryBehaviorType = CUEntryBehaviorType.Number,
+				CUEntryBehaviorType = CUEntryBehaviorType.Numeric,
 				DisallowNegatives = true,
 				DecimalPlaces = ViewModel.DecimalsInVolume
 			};
@@ -159,7 +159,7 @@ namespace IxreVio.Tims.Views
 			}
 
 			if (pricePerCfStackLayout != null)
-				ViewModel.AddPricingOption(OrderLinePriceSourceType.OverrideOrderLine);
+				ViewModel.AddPricingOption(OrderLinePriceSourceType.PerCf);
 
 			base.AddViewsBeforeQuantities();
 

@@ -16,14 +16,14 @@ namespace IxreVio.Tims.Views
 			TrackingInfoUpdateType updateEventType)
 		{
 			// A lot price change can affect both directions, so both lists are rebuilt.
-			if (updateEventType == TrackingInfoUpdateType.LotPriceUpdated)
+			if (updateEventType == TrackingInfoUpdateType.Refresh)
 			{
 				BuildTrackingInformationViews(ShipOrReturn.Ship, TrackingInformationContentViews[ShipOrReturn.Ship], false);
 				BuildTrackingInformationViews(ShipOrReturn.Return, TrackingInformationContentViews[ShipOrReturn.Return], false);
 			}
-			else if (updateEventType == TrackingInfoUpdateType.ItemAdded)
+			else if (updateEventType == TrackingInfoUpdateType.Verified)
 				BuildTrackingInformationViews(viewModel.ShipOrReturn, TrackingInformationContentViews[viewModel.ShipOrReturn], false);
-			else if (updateEventType == TrackingInfoUpdateType.ItemRemoved)
+			else if (updateEventType == TrackingInfoUpdateType.Delete)
 				BuildTrackingInformationViews(viewModel.ShipOrReturn, TrackingInformationContentViews[viewModel.ShipOrReturn], true);
 		}
 	}

@@ -122,7 +122,7 @@ namespace IxreVio.Tims.Views
 				VerticalOptions = LayoutOptions.Center,
 				WidthRequest = 120,
 				BindingContext = ViewModel,
-				CUEntryBehaviorType = CUEntryBehaviorType.Number,
+				CUEntryBehaviorType = CUEntryBehaviorType.Numeric,
 				DisallowNegatives = true,
 				DecimalPlaces = ViewModel.DecimalsInVolume
 			};
@@ -184,7 +184,7 @@ namespace IxreVio.Tims.Views
 			}
 
 			if (pricePerCfStackLayout != null)
-				ViewModel.AddPricingOption(OrderLinePriceSourceType.OverrideOrderLine);
+				ViewModel.AddPricingOption(OrderLinePriceSourceType.PerCf);
 
 			base.AddViewsBeforeQuantities();
 

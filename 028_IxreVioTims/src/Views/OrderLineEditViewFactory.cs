@@ -27,7 +27,7 @@ namespace IxreVio.Tims.Views
 				orderLineEditView = new OrderLineEditViewHardgood(viewModel);
 				orderLineEditView.Create();
 			}
-			else if (viewModel.OrderLine.ItemType == ItemType.Cylinder)
+			else if (viewModel.OrderLine.ItemType == ItemType.Gas)
 			{
 				// ACM tracking takes precedence over lot tracking for cylinders.
 				if (viewModel.OrderLine.IsCylinderAcmTracked)

@@ -17,9 +17,9 @@ namespace IxreVio.Tims.Views
 		protected override void OnTrackingInformationUpdated(ITrackingInfoViewModel viewModel,
 			TrackingInfoUpdateType updateEventType)
 		{
-			if (updateEventType == TrackingInfoUpdateType.ItemAdded)
+			if (updateEventType == TrackingInfoUpdateType.Verified)
 				BuildTrackingInformationViews(viewModel.ShipOrReturn, TrackingInformationContentViews[viewModel.ShipOrReturn], false);
-			else if (updateEventType == TrackingInfoUpdateType.ItemRemoved)
+			else if (updateEventType == TrackingInfoUpdateType.Delete)
 				BuildTrackingInformationViews(viewModel.ShipOrReturn, TrackingInformationContentViews[viewModel.ShipOrReturn], true);
 		}
 	}

@@ -108,7 +108,7 @@ namespace IxreVio.Tims.Views {
     /// flag turned on.
     /// </summary>
     public virtual void TryAddCustomerOwned() {
-      if (ViewModel.OrderLine.ItemType == ItemType.Inventory && ViewModel.OrderLine.IsCustomerOwned && StaticConfiguration.Order.DoDisplayCustomerOwnedCylinder) {
+      if (ViewModel.OrderLine.ItemType == ItemType.Gas && ViewModel.OrderLine.IsCustomerOwned && StaticConfiguration.Order.DoDisplayCustomerOwnedCylinder) {
         ContentGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
         ContentGrid.AddChild(new Label { Text = "(CUSTOMER OWNED)", Style = AppStyles.Size12TextStyle, TextColor = Color.Green }, ContentGrid.RowDefinitions.Count - 1, 1, 1, 2);
       }
@@ -222,17 +222,17 @@ namespace IxreVio.Tims.Views {
     /// </summary>
     private bool _ShowPrice() {
       var showPrice = false;
-      if (ViewModel.OrderLine.AssemblyType == AssemblyType.Standard) {
+      if (ViewModel.OrderLine.AssemblyType == AssemblyType.Regular) {
         showPrice = true;
       }
-      else if (ViewModel.OrderLine.AssemblyType == AssemblyType.Bulk) {
-        showPrice = ViewModel.OrderLine.PricingSource != OrderLinePricingSource.Manual;
+      else if (ViewModel.OrderLine.AssemblyType == AssemblyType.Kit) {
+        showPrice = ViewModel.OrderLine.PricingSource != OrderLinePricingSource.AssemblyManualOrStandardContract;
       }
       else {
         // Any other line is treated as a component and looks up its parent by tie line in the
         // current order. The price shows when no parent is found or the parent is priced manually.
         var parent = CurrentOrder.Instance.OrderLines.FirstOrDefault(line => line.LineNumber.Matches(ViewModel.OrderLine.ComponentTieLine));
-        showPrice = parent == null || parent.PricingSource == OrderLinePricingSource.Manual;
+        showPrice = parent == null || parent.PricingSource == OrderLinePricingSource.AssemblyManualOrStandardContract;
       }
 
       return showPrice;

@@ -23,13 +23,13 @@ namespace IxreVio.Tims.Views {
       base.AddQuantityInformation();
       // The warning needs ship/return mode, a required volume, a nonzero ordered quantity and a
       // volume of exactly zero.
-      if (ViewModel.OrderLine.MobileOrderMode == MobileOrderMode.ShipReturnQty && ViewModel.IsVolumeRequired && ViewModel.OrderLine.QuantityOrdered != decimal.Zero && ViewModel.OrderLine.Volume == decimal.Zero) {
+      if (ViewModel.OrderLine.MobileOrderMode == MobileOrderMode.Order && ViewModel.IsVolumeRequired && ViewModel.OrderLine.QuantityOrdered != decimal.Zero && ViewModel.OrderLine.Volume == decimal.Zero) {
         ContentGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
         ContentGrid.AddChild(new Label { Style = AppStyles.Size14TextStyle, Text = "Missing required volume", VerticalOptions = LayoutOptions.Start, FontAttributes = FontAttributes.Italic, TextColor = AppColors.Red, LineBreakMode = LineBreakMode.TailTruncation }, ContentGrid.RowDefinitions.Count - 1, 1, 1, 2);
       }
 
       // Quotes never show ship and return counts, nor do lines marked Neither.
-      if (!ViewModel.OrderLine.IsQuote && ViewModel.CylinderShipReturn != OrderLineShipReturn.Neither) {
+      if (!ViewModel.OrderLine.IsQuote && ViewModel.CylinderShipReturn != MobileCore.Models.Enums.ShipOrReturn.NotApplicable) {
         ContentGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
         var grid = new Grid {
           ColumnDefinitions = new ColumnDefinitionCollection {

@@ -77,9 +77,9 @@ namespace IxreVio.Tims.Views
                 }
 
                 ContentGrid.AddChild(mGrid,
-                                  Rows: ContentGrid.RowDefinitions.Count - 1,
-                                  Columns: 1,
-                                  ColumnSpan: ContentGrid.ColumnDefinitions.Count - 1);
+                                  rowIndex: ContentGrid.RowDefinitions.Count - 1,
+                                  columnIndex: 1,
+                                  columnSpan: ContentGrid.ColumnDefinitions.Count - 1);
             }
         }
 
@@ -103,7 +103,7 @@ namespace IxreVio.Tims.Views
                     Style = AppStyles.Size14BoldTextStyle,
                     Text = $"Ships: {ViewModel.TrackingInformationViewModels?.Count(vm => vm.ShipOrReturn == ShipOrReturn.Ship) ?? 0}"
                 };
-                ContentGrid.AddChild(shipToDisplay, Rows: ContentGrid.RowDefinitions.Count - 1, Columns: 1, ColumnSpan: ContentGrid.ColumnDefinitions.Count - 1);
+                ContentGrid.AddChild(shipToDisplay, rowIndex: ContentGrid.RowDefinitions.Count - 1, columnIndex: 1, columnSpan: ContentGrid.ColumnDefinitions.Count - 1);
                 // Ship tracking grid must follow its count label so the rows stay in order beneath
                 // the Ships heading.
                 AddOrderQuantityTrackingInfo(ShipOrReturn.Ship);
@@ -114,7 +114,7 @@ namespace IxreVio.Tims.Views
                     Style = AppStyles.Size14BoldTextStyle,
                     Text = $"Returns: {ViewModel.TrackingInformationViewModels?.Count(vm => vm.ShipOrReturn == ShipOrReturn.Return) ?? 0}"
                 };
-                ContentGrid.AddChild(returnToDisplay, Rows: ContentGrid.RowDefinitions.Count - 1, Columns: 1, ColumnSpan: ContentGrid.ColumnDefinitions.Count - 1);
+                ContentGrid.AddChild(returnToDisplay, rowIndex: ContentGrid.RowDefinitions.Count - 1, columnIndex: 1, columnSpan: ContentGrid.ColumnDefinitions.Count - 1);
                 AddOrderQuantityTrackingInfo(ShipOrReturn.Return);
             }
         }

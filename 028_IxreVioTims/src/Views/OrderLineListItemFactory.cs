@@ -36,7 +36,7 @@ namespace IxreVio.Tims.Views
             {
                 switch (viewModel.OrderLine.ItemType)
                 {
-                    case ItemType.Cylinder:
+                    case ItemType.Gas:
 
                         // Customer-owned cylinders use the serial view only when they carry gas
                         // serial numbers; other tracked cylinders always use it.

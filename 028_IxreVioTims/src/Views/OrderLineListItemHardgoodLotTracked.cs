@@ -58,9 +58,9 @@ namespace IxreVio.Tims.Views
                     Style = AppStyles.Size14TextStyle,
                     Text = lotOrMfgLotText + string.Join("   ", lotNumberToQuantity.Select(info => info.Key + " (" + info.Value.ToStringUsingDecimalPlaces(0) + ")")),
                     FontAttributes = FontAttributes.Italic
-                }, Rows: ContentGrid.RowDefinitions.Count - 1,
-                   Columns: ViewModel.IsComponent ? 2 : 1,
-                   ColumnSpan: ViewModel.IsComponent ? ContentGrid.ColumnDefinitions.Count - 2 : ContentGrid.ColumnDefinitions.Count - 1);
+                }, rowIndex: ContentGrid.RowDefinitions.Count - 1,
+                   columnIndex: ViewModel.IsComponent ? 2 : 1,
+                   columnSpan: ViewModel.IsComponent ? ContentGrid.ColumnDefinitions.Count - 2 : ContentGrid.ColumnDefinitions.Count - 1);
             }
 
             // -----------------------------------------------------------------
@@ -79,9 +79,9 @@ namespace IxreVio.Tims.Views
                     Text = $"Missing required lot numbers",
                     FontAttributes = FontAttributes.Italic,
                     TextColor = AppColors.Red
-                }, Rows: ContentGrid.RowDefinitions.Count - 1,
-                   Columns: ViewModel.IsComponent ? 2 : 1,
-                   ColumnSpan: ViewModel.IsComponent ? ContentGrid.ColumnDefinitions.Count - 2 : ContentGrid.ColumnDefinitions.Count - 1);
+                }, rowIndex: ContentGrid.RowDefinitions.Count - 1,
+                   columnIndex: ViewModel.IsComponent ? 2 : 1,
+                   columnSpan: ViewModel.IsComponent ? ContentGrid.ColumnDefinitions.Count - 2 : ContentGrid.ColumnDefinitions.Count - 1);
             }
         }
     }

@@ -34,9 +34,9 @@ namespace IxreVio.Tims.Views
                     Style = AppStyles.Size14TextStyle,
                     Text = serialText + string.Join("   ", ViewModel.TrackingInformationViewModels.Select(info => info.PrimaryIdentifier)),
                     FontAttributes = FontAttributes.Italic
-                }, Rows: ContentGrid.RowDefinitions.Count - 1,
-                   Columns: ViewModel.IsComponent ? 2 : 1,
-                   ColumnSpan: ViewModel.IsComponent ? ContentGrid.ColumnDefinitions.Count - 2 : ContentGrid.ColumnDefinitions.Count - 1);
+                }, rowIndex: ContentGrid.RowDefinitions.Count - 1,
+                   columnIndex: ViewModel.IsComponent ? 2 : 1,
+                   columnSpan: ViewModel.IsComponent ? ContentGrid.ColumnDefinitions.Count - 2 : ContentGrid.ColumnDefinitions.Count - 1);
             }
 
             // -----------------------------------------------------------------
@@ -55,9 +55,9 @@ namespace IxreVio.Tims.Views
                     Text = $"Missing required serial numbers",
                     FontAttributes = FontAttributes.Italic,
                     TextColor = AppColors.Red
-                }, Rows: ContentGrid.RowDefinitions.Count - 1,
-                   Columns: ViewModel.IsComponent ? 2 : 1,
-                   ColumnSpan: ViewModel.IsComponent ? ContentGrid.ColumnDefinitions.Count - 2 : ContentGrid.ColumnDefinitions.Count - 1);
+                }, rowIndex: ContentGrid.RowDefinitions.Count - 1,
+                   columnIndex: ViewModel.IsComponent ? 2 : 1,
+                   columnSpan: ViewModel.IsComponent ? ContentGrid.ColumnDefinitions.Count - 2 : ContentGrid.ColumnDefinitions.Count - 1);
             }
         }
     }

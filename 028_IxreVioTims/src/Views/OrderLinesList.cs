@@ -36,7 +36,7 @@ namespace IxreVio.Tims.Views
             var hardgoodsLines = orderLinesList.Where(line =>
                 line.OrderLine.ItemType == ItemType.Hardgood && line.OrderLine.IsCurrent()).ToList();
             var cylinderLines = orderLinesList.Where(line =>
-                    line.OrderLine.ItemType == ItemType.Cylinder && line.OrderLine.IsCurrent())
+                    line.OrderLine.ItemType == ItemType.Gas && line.OrderLine.IsCurrent())
                 .ToList();
 
             var mainStackLayout = new StackLayout {Spacing = 0};
@@ -63,7 +63,7 @@ namespace IxreVio.Tims.Views
 
             if (cylinderLines.Any())
             {
-                var lines = _BuildNewLineTypeGrid(ItemType.Cylinder);
+                var lines = _BuildNewLineTypeGrid(ItemType.Gas);
                 // Numbering and shading restart for this section, matching the hardgoods section.
                 var row = 2;
                 foreach (var line in cylinderLines.Select(OrderLineListItemFactory.CreateOrderLineListItem))
@@ -139,7 +139,7 @@ namespace IxreVio.Tims.Views
             // Any item type other than Hardgood or Cylinder gets the heading "OTHER", though
             // BuildView only asks for those two.
             mainGrid.AddChild(_BuildHeaderGrid(itemType == ItemType.Hardgood ?
-                "HARDGOODS" : itemType == ItemType.Cylinder ? "CYLINDERS" : "OTHER"), 0, 0, 1, 3);
+                "HARDGOODS" : itemType == ItemType.Gas ? "CYLINDERS" : "OTHER"), 0, 0, 1, 3);
 
             return mainGrid;
         }

@@ -39,11 +39,11 @@ namespace IxreVio.Tims.Views
 
             switch (vm.SortMatchType)
             {
-                case global::IxreVio.Tims.Models.FrontCounterSortMatchType.TagIds:
+                case global::IxreVio.Tims.Models.FrontCounterSortMatchType.TagId:
                     return mOrderSearchTagIdViewCellTemplate;
-                case global::IxreVio.Tims.Models.FrontCounterSortMatchType.OrderNumber:
+                case global::IxreVio.Tims.Models.FrontCounterSortMatchType.Order:
                     return mOrderSearchOrderViewCellTemplate;
-                case global::IxreVio.Tims.Models.FrontCounterSortMatchType.CustomerName:
+                case global::IxreVio.Tims.Models.FrontCounterSortMatchType.Customer:
                     return mOrderSearchCustomerViewCellTemplate;
             }
 

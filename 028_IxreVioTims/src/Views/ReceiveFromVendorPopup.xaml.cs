@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Views
 {
-	[XamlFilePath("Views/ReceiveFromVendorPopup.xaml")]
 	public partial class ReceiveFromVendorPopup : BasePopup
 	{
 		public ReceiveFromVendorPopup()

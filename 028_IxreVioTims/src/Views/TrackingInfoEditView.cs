@@ -97,7 +97,7 @@ namespace IxreVio.Tims.Views
         {
             // The predicate is passed as the converter parameter. The path resolves against the
             // BindingContext set at the end of Initialize.
-            return new Binding(propertyName: nameof(ITrackingInfoViewModel.ValidityState), mode: BindingMode.OneWay,
+            return new Binding(path: nameof(ITrackingInfoViewModel.ValidityState), mode: BindingMode.OneWay,
                 converter: new TrackingInfoValidityToBooleanConverter(), converterParameter: validityFunction);
         }
 
@@ -201,7 +201,7 @@ namespace IxreVio.Tims.Views
             displayStackLayout.AddChild(primaryDisplayLabel, 0, 1, 1, 1);
             // if the quantity is allowed to be edited, then the display elements will be in the first column and the
             // quantity will be in the 2nd
-            AddChild(displayStackLayout, 0, 0, 1, ViewModel.CanEditQuantities ? ColumnCount-1 : ColumnCount);
+            this.AddChild(displayStackLayout, 0, 0, 1, ViewModel.CanEditQuantities ? ColumnCount-1 : ColumnCount);
         }
 
         /// <summary>
@@ -226,13 +226,13 @@ namespace IxreVio.Tims.Views
             // elements
             PrimaryIdentifierEntry.SetBinding(IsVisibleProperty,
                 BuildValidityStateBinding(state =>
-                    state == TrackingInfoValidityState.Valid || state == TrackingInfoValidityState.WarningWithSecondaryIdentifier));
+                    state == TrackingInfoValidityState.IsValid || state == TrackingInfoValidityState.WarningWithSecondaryIdentifier));
             // Background colour tracks ValidityState through the converter.
             PrimaryIdentifierEntry.SetBinding(BackgroundColorProperty, nameof(ITrackingInfoViewModel.ValidityState), BindingMode.OneWay, new TrackingInfoValidityToColorConverter());
 
             // Verification runs when focus leaves the entry, not on each keystroke.
             PrimaryIdentifierEntry.Unfocused += PrimaryIdentifierEntryComplete;
-            AddChild(PrimaryIdentifierEntry, 0, 0, 1, 1);
+            this.AddChild(PrimaryIdentifierEntry, 0, 0, 1, 1);
         }
 
         /// <summary>

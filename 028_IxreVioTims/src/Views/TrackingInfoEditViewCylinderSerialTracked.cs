@@ -65,7 +65,7 @@ namespace IxreVio.Tims.Views
                 // it hides once tags are entered.
                 missingTagsLabel.SetBinding(IsVisibleProperty, BuildValidityStateBinding(s => s == TrackingInfoValidityState.Required || s == TrackingInfoValidityState.RequiredDeliveryPickup));
 
-                this.AddChild(missingTagsLabel, row: 0, column: 0);
+                this.AddChild(missingTagsLabel, rowIndex: 0, columnIndex: 0);
             }
         }
 

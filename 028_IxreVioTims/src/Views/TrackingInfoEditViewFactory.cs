@@ -23,7 +23,7 @@ namespace IxreVio.Tims.Views
                     else if (orderLineViewModel.OrderLine.IsSerialTracked)
                         trackingInfoEditView = new TrackingInfoEditViewHardgoodSerialTracked(viewModel);
                     break;
-                case MobileCore.Models.Enums.ItemType.Cylinder:
+                case MobileCore.Models.Enums.ItemType.Gas:
                     // ACM-tracked cylinders use lot entry when lot tracked, otherwise the serial
                     // view.
                     if (orderLineViewModel.IsCylinderAcmTracked)
@@ -34,7 +34,7 @@ namespace IxreVio.Tims.Views
                         }
                         else
                         {
-                            trackingInfoEditView = new TrackingInfoEditViewCylinderSerialTracked(viewModel, orderLineViewModel.OrderLine.MobileOrderMode == MobileOrderMode.DeliverySerial || orderLineViewModel.OrderLine.MobileOrderMode == MobileOrderMode.PickupSerial);
+                            trackingInfoEditView = new TrackingInfoEditViewCylinderSerialTracked(viewModel, orderLineViewModel.OrderLine.MobileOrderMode == MobileOrderMode.Delivery || orderLineViewModel.OrderLine.MobileOrderMode == MobileOrderMode.PickupSerial);
                         }
                     }
                     else if (orderLineViewModel.IsLotTracked)

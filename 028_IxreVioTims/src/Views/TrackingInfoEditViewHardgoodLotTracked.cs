@@ -28,7 +28,7 @@ namespace IxreVio.Tims.Views
                 PlaceholderColor =
                     ViewModel.IsRequired() ? AppColors.Red : AppColors.GrayLight,
                 Placeholder = "Qty",
-                CUEntryBehaviorType = CUEntryBehaviorType.Integer,
+                CUEntryBehaviorType = CUEntryBehaviorType.Numeric,
                 DisallowNegatives = true,
                 DecimalPlaces = 0
             };
@@ -39,7 +39,7 @@ namespace IxreVio.Tims.Views
             // Verification runs when focus leaves the entry, not on each keystroke.
             QuantityEntry.Unfocused += QtyEntryComplete;
 
-            this.AddChild(QuantityEntry, row: 0, column: 2);
+            this.AddChild(QuantityEntry, rowIndex: 0, columnIndex: 2);
         }
         //(Unfocused)
         protected static void QtyEntryComplete(object sender, EventArgs args)

@@ -48,7 +48,7 @@ namespace IxreVio.Tims.Views
             // Add the non-repeating row header
             row++;
             grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-            grid.AddChild(new Label { Style = AppStyles.Size17BoldTextStyle, Text = order.FormattedOrderNumber }, row: row, column: 0);
+            grid.AddChild(new Label { Style = AppStyles.Size17BoldTextStyle, Text = order.FormattedOrderNumber }, rowIndex: row, columnIndex: 0);
 
             // Add the customer name and code
             row++;
@@ -58,7 +58,7 @@ namespace IxreVio.Tims.Views
                 {
                     Text = $"{DataFormatter.FormatCustomerCode(order.CustomerCode)} - {order.ShippingName.NullTrim()}",
                     LineBreakMode = LineBreakMode.TailTruncation
-                }, row: row, column: 0);
+                }, rowIndex: row, columnIndex: 0);
 
             //Add the Orders section title and order lines
             var orderLines = order.TruckOrderLines.Select(ModelTranslator.TranslateTruckOrderLineToOrderLine).ToList();
@@ -75,7 +75,7 @@ namespace IxreVio.Tims.Views
                         Text = "ITEMS",
                         TextColor = AppColors.Gray,
                         Margin = new Thickness(0, 4, 0, 0)
-                    }, row: row, column: 0);
+                    }, rowIndex: row, columnIndex: 0);
 
                 row++;
                 grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
@@ -84,7 +84,7 @@ namespace IxreVio.Tims.Views
                 {
                     IsVisible = orderLines.Any(),
                     BackgroundColor = Color.Transparent,
-                }, row: row, column: 0);
+                }, rowIndex: row, columnIndex: 0);
             }
 
             return grid;

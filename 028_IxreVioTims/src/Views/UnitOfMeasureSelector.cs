@@ -155,7 +155,7 @@ namespace IxreVio.Tims.Views
 
                     // Each unit goes into row 0, column i. Only three star columns are defined, so
                     // a fourth unit is placed in a column past the defined ones.
-                    AddChild(grid, 0, i);
+                    this.AddChild(grid, 0, i);
                     UnitOfMeasureGrids[i] = grid;
 
                     i++;
@@ -202,7 +202,7 @@ namespace IxreVio.Tims.Views
                 },
                 1, 0);
 
-            AddChild(grayGrid, 0, 0);
+            this.AddChild(grayGrid, 0, 0);
         }
 
         protected void UpdateSelectedUnitOfMeasure(UnitOfMeasure uom)

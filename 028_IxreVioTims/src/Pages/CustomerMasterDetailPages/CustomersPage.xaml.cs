@@ -5,7 +5,6 @@ using IxreVio.Tims.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using IxreVio.MobileCore.Models.Messages;
-using IxreVio.Tims.Models.Facility;
 using IxreVio.Tims.Models;
 
 namespace IxreVio.Tims.Pages.CustomerMasterDetailPages

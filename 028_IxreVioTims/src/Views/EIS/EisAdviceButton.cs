@@ -21,8 +21,8 @@ namespace IxreVio.Tims.Views.EIS
 
             // Both paths are resolved against the surrounding field's view model; when HasAdvice
             // is false the button is hidden.
-            SetBinding(CommandProperty, path: "AdviceButtonCommand");
-            SetBinding(IsVisibleProperty, path: "HasAdvice");
+            this.SetBinding(CommandProperty, path: "AdviceButtonCommand");
+            this.SetBinding(IsVisibleProperty, path: "HasAdvice");
         }
     }
 }

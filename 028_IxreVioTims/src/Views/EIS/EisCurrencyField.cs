@@ -30,7 +30,7 @@ namespace IxreVio.Tims.Views.EIS
             // TwoDecimal behaviour type is set together with the caller's decimal places.
             Entry = new CUEntry
             {
-                CUEntryBehaviorType = CUEntryBehaviorType.TwoDecimal,
+                CUEntryBehaviorType = CUEntryBehaviorType.Numeric,
                 DecimalPlaces = decimalDigits
             };
 

@@ -28,7 +28,7 @@ namespace IxreVio.Tims.Views.EIS
             // directly.
             Entry = new CUEntry
             {
-                CUEntryBehaviorType = CUEntryBehaviorType.TwoDecimal,
+                CUEntryBehaviorType = CUEntryBehaviorType.Numeric,
                 DecimalPlaces = decimalDigits
             };
 

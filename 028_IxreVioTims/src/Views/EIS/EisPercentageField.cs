@@ -24,7 +24,7 @@ namespace IxreVio.Tims.Views.EIS
 
             Entry = new CUEntry
             {
-                CUEntryBehaviorType = MobileCore.Models.Enums.CUEntryBehaviorType.TwoDecimal,
+                CUEntryBehaviorType = MobileCore.Models.Enums.CUEntryBehaviorType.Numeric,
                 DecimalPlaces = decimalDigits
             };
 

@@ -11,8 +11,8 @@ namespace IxreVio.Tims.Views.EIS
     {
         public EisValidationMessage()
         {
-            SetBinding(TextProperty, path: "ValidationLabel");
-            SetBinding(IsVisibleProperty, path: "HasValidationMessage");
+            this.SetBinding(TextProperty, path: "ValidationLabel");
+            this.SetBinding(IsVisibleProperty, path: "HasValidationMessage");
 
             FontSize = 12;
             VerticalTextAlignment = TextAlignment.Center;

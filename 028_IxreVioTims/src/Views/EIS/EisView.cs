@@ -99,17 +99,17 @@ namespace IxreVio.Tims.Views.EIS
 						case EisFieldType.Date:
 							view = new EisDateField();
 							break;
-						case EisFieldType.Numeric:
+						case EisFieldType.Number:
 							view = new EisNumberField(field.FieldDefinition.DecimalDigits);
 							needsSingleOrMulti = true;
 							break;
-						case EisFieldType.SingleSelection:
+						case EisFieldType.SingleSelectionBox:
 							view = new EisSingleSelectionField();
 							break;
-						case EisFieldType.Checkbox:
+						case EisFieldType.CheckBox:
 							view = new EisCheckboxField();
 							break;
-						case EisFieldType.Percentage:
+						case EisFieldType.Percent:
 							view = new EisPercentageField(field.FieldDefinition.DecimalDigits);
 							needsSingleOrMulti = true;
 							break;
