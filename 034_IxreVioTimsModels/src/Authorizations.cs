@@ -25,6 +25,10 @@ namespace IxreVio.Tims.Models
         CylinderShipping,
         CylindersRMA,
         CylindersSalesReceipts,
-        CylindersSellLocal
+        CylindersSellLocal,
+        Customers,
+        Contacts,
+        Tasks,
+        Inventory
     }
 }

@@ -29,8 +29,8 @@ namespace IxreVio.Tims.Models
                     ApplicationModeType.Prospects,
                     ApplicationModeType.QuickOrder
                 }) {
-                    // This group has no ApplicationGroupAuthorization and does not set
-                    // IsAuthorized, so it stays false.
+                    // This group has no ApplicationGroupAuthorization: it is authorized through
+                    // its modes' own Authorizations.
                     ImageFile = "CustomerWhite.svg"
                 }
             },
@@ -97,33 +97,39 @@ namespace IxreVio.Tims.Models
         public static Dictionary<ApplicationModeType, ApplicationMode> ApplicationModes = new Dictionary<ApplicationModeType, ApplicationMode> {
             {
                 ApplicationModeType.Customers, new ApplicationMode(ApplicationModeType.Customers) {
-                    ImageFile = "CustomerWhite.svg"
+                    ImageFile = "CustomerWhite.svg",
+                    Authorizations = new [] { Authorizations.Customers }
                 }
             },
             {
                 ApplicationModeType.Prospects, new ApplicationMode(ApplicationModeType.Prospects) {
-                    ImageFile = "ProspectWhite.svg"
+                    ImageFile = "ProspectWhite.svg",
+                    Authorizations = new [] { Authorizations.AddProspects }
                 }
             },
             {
                 ApplicationModeType.Contacts, new ApplicationMode(ApplicationModeType.Contacts) {
-                    ImageFile = "ContactsWhite.svg"
+                    ImageFile = "ContactsWhite.svg",
+                    Authorizations = new [] { Authorizations.Contacts }
                 }
             },
             {
                 ApplicationModeType.Inventory, new ApplicationMode(ApplicationModeType.Inventory) {
                     ExtendedTitle = "Inventory Inquiry",
-                    ImageFile = "InventoryWhite.svg"
+                    ImageFile = "InventoryWhite.svg",
+                    Authorizations = new [] { Authorizations.Inventory }
                 }
             },
             {
                 ApplicationModeType.Tasks, new ApplicationMode(ApplicationModeType.Tasks) {
-                    ImageFile = "TaskWhite.svg"
+                    ImageFile = "TaskWhite.svg",
+                    Authorizations = new [] { Authorizations.Tasks }
                 }
             },
             {
                 ApplicationModeType.QuickOrder, new ApplicationMode(ApplicationModeType.QuickOrder) {
-                    ImageFile = "QuickOrderWhite.svg"
+                    ImageFile = "QuickOrderWhite.svg",
+                    Authorizations = new [] { Authorizations.QuickOrder }
                 }
             },
             {
@@ -141,7 +147,8 @@ namespace IxreVio.Tims.Models
             },
             {
                 ApplicationModeType.Trucks, new ApplicationMode(ApplicationModeType.Trucks) {
-                    ImageFile = "TrucksWhite.svg"
+                    ImageFile = "TrucksWhite.svg",
+                    Authorizations = new [] { Authorizations.Trucks }
                 }
             },
             {

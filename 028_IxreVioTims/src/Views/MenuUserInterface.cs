@@ -32,7 +32,8 @@ namespace IxreVio.Tims.Views
             { ApplicationModeGroupType.Accounts, AppColors.BlueLight },
             { ApplicationModeGroupType.Favorites, AppColors.Purple },
             { ApplicationModeGroupType.Settings, AppColors.GrayDark },
-            { ApplicationModeGroupType.Cylinders, AppColors.OrangeTims }
+            { ApplicationModeGroupType.Cylinders, AppColors.OrangeTims },
+            { ApplicationModeGroupType.Tasks, AppColors.Green }
         };
 
         /// <summary>
