@@ -68,6 +68,7 @@ namespace Phone
 
 			DiagnosticListener.AllListeners.Subscribe(mHttp);
 			mMain.Crashed += _Crash;
+			mMain.Idle = () => _Appear();
 			mMain.Invoke(() =>
 			{
 				Forms.PlatformInitializer = context => HeadlessPlatform.Install(mMain, app);
@@ -419,6 +420,27 @@ namespace Phone
 			}
 		}
 
+		// Pages sent Appearing/Disappearing as they come and go; also run by the main thread whenever it runs dry, as
+		// a phone's next frame comes before a reply from the network.
+		bool _Appear()
+		{
+			Activity host = Android.App.Application.Activities.LastOrDefault(a => a is FormsAppCompatActivity);
+			if (_App?.MainPage == null || host == null || Android.App.Application.CurrentActivity != host)
+				return false;
+			List<Page> shown = _ShownPages(false);
+			foreach (Page page in mAppeared.Except(shown).Reverse().ToList())
+				page.SendDisappearing();
+			foreach (Page page in shown.Except(mAppeared).ToList())
+			{
+				if (page.Width <= 0)
+					page.Layout(new Rectangle(Point.Zero, HeadlessPlatform.Screen));
+				page.SendAppearing();
+			}
+			bool changed = !shown.SequenceEqual(mAppeared);
+			mAppeared = shown;
+			return changed;
+		}
+
 		// What the platform does between frames: Android's dialogs listed, pages sent Appearing/Disappearing as they
 		// come and go, each new page laid out on the screen, and renderers made for the app's elements.
 		bool _Sync()
@@ -436,20 +458,7 @@ namespace Phone
 			Activity host = Android.App.Application.Activities.LastOrDefault(a => a is FormsAppCompatActivity);
 			if (_App?.MainPage == null || host == null)
 				return changed;
-			if (Android.App.Application.CurrentActivity == host)
-			{
-				List<Page> shown = _ShownPages(false);
-				foreach (Page page in mAppeared.Except(shown).Reverse().ToList())
-					page.SendDisappearing();
-				foreach (Page page in shown.Except(mAppeared).ToList())
-				{
-					if (page.Width <= 0)
-						page.Layout(new Rectangle(Point.Zero, HeadlessPlatform.Screen));
-					page.SendAppearing();
-				}
-				changed |= !shown.SequenceEqual(mAppeared);
-				mAppeared = shown;
-			}
+			changed |= _Appear();
 
 			var live = new HashSet<VisualElement>();
 			foreach (Page page in _LivePages(_App.MainPage).Concat(_App.MainPage.Navigation.ModalStack.SelectMany(_LivePages)))

@@ -26,6 +26,9 @@ namespace Phone
 		// What the app let escape on the main thread (on a phone, the app would close).
 		public event Action<Exception> Crashed;
 
+		// Run after a piece of work that leaves nothing queued (the platform's next frame).
+		public Action Idle;
+
 		public void Enqueue(Action action)
 		{
 			lock (mQueue)
@@ -77,6 +80,18 @@ namespace Phone
 				try
 				{
 					next();
+				}
+				catch (Exception e)
+				{
+					Crashed?.Invoke(e);
+				}
+				bool dry;
+				lock (mQueue)
+					dry = mQueue.Count == 0;
+				try
+				{
+					if (dry)
+						Idle?.Invoke();
 				}
 				catch (Exception e)
 				{
