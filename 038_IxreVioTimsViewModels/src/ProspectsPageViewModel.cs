@@ -638,7 +638,7 @@ namespace IxreVio.Tims.ViewModels
 				CurrentCustomer.Instance = ModelMapper.CopyObject(SelectedViewModel.Customer);
 
 				//Navigate
-				NavigateForward(DestinationMappings.CustomerDetailPage);
+				NavigateForward(DestinationMappings.ProspectDetailPage);
 
 				// Clearing the selection lets the same row be tapped again when the user returns.
 				SelectedViewModel.IsSelected = false;

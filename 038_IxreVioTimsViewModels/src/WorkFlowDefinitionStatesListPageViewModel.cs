@@ -24,6 +24,8 @@ namespace IxreVio.Tims.ViewModels
         public void Initialize(WorkFlowDefinitionStateViewModel selectedWorkFlowViewModel)
         {
             PageTitle = "Workflow Definition States";
+            // The prospects configuration's workflow states.
+            ListItems = (StaticConfiguration.Prospects?.ProspectWorkflowStates ?? new WorkflowDefinitionState[0]).Select(state => new WorkFlowDefinitionStateViewModel(state)).ToList();
 
             if (selectedWorkFlowViewModel != null)
             {

@@ -65,6 +65,7 @@ namespace IxreVio.Tims.ViewModels
 			StaticConfiguration.Application = ApplicationDataAccess.Select<ApplicationConfiguration>(ApplicationDataAccessKeyType.ApplicationConfiguration);
 			StaticConfiguration.Order = ApplicationDataAccess.Select<OrderConfiguration>(ApplicationDataAccessKeyType.OrderConfiguration);
 			StaticConfiguration.Cylinder = ApplicationDataAccess.Select<CylinderConfiguration>(ApplicationDataAccessKeyType.CylinderConfiguration);
+			StaticConfiguration.Prospects = ApplicationDataAccess.Select<ProspectsConfiguration>(ApplicationDataAccessKeyType.ProspectsConfiguration);
 			CoreConstants.AreFieldsExpanded = StaticConfiguration.Application.AreFieldsExpanded;
 
 			// New order mode is cleared on every start, so it never carries over from a previous

@@ -252,7 +252,8 @@ namespace Server.Mobile
 				(type != 0 && customer.Has(text, "ShippingFirstName", "ShippingLastName", "ShippingAddressLine1", "ShippingCity")));
 		}
 
-		/// <summary>Sets a prospect from a CustomerRequest (034): the address as ship-to and bill-to, the salesperson and tax code by code; a new workflow state goes into its history.</summary>
+		/// <summary>Sets a prospect from a CustomerRequest (034): the address as ship-to and bill-to, the salesperson and tax code by code; a new workflow state goes into its history
+		/// (an update without one keeps the state).</summary>
 		private static string _SetProspect(Store store, JObject prospect, JToken request, string user)
 		{
 			if (request.Str("LastName") == null) return "A name is required.";
@@ -262,9 +263,10 @@ namespace Server.Mobile
 			if (taxCode == null) return $"Tax code {request.Str("TaxCode")} not on file.";
 
 			var created = prospect["WorkflowState"] == null;
-			var stateChanged = !prospect.Is("WorkflowState", request.Str("WorkflowState"));
+			var stateChanged = request.Str("WorkflowState") != null && !prospect.Is("WorkflowState", request.Str("WorkflowState"));
 			foreach (var name in new[] { "LastName", "ContactName", "ContactPhoneNumber", "BranchCode", "Territory", "NextCallDate", "SalesProjection", "WorkflowState" })
-				prospect[name] = request[name]?.DeepClone();
+				if (name != "WorkflowState" || request.Str(name) != null)
+					prospect[name] = request[name]?.DeepClone();
 			foreach (var name in new[] { "CategoryColor", "Priority" })
 				prospect[name] = request[name]?.DeepClone() ?? 0;
 			prospect["IsProspect"] = request.Flag("IsProspect");
