@@ -39,7 +39,7 @@ namespace IxreVio.Tests.Managers
 			Assert.True(download.Success, download.Message);
 			Assert.True(App.LocalSettings.AreCustomersLoaded);
 			Assert.Equal(new[] { "C1001", "C1002" }, Customers.SelectMyCustomers().Select(customer => customer.CustomerCode).OrderBy(code => code));
-			Assert.Equal(new[] { "C1001", "C1002", "C7777" }, Customers.SelectAll().Select(customer => customer.CustomerCode).OrderBy(code => code));
+			Assert.Equal(new[] { "C1001", "C1002", "C7777", "P2001" }, Customers.SelectAll().Select(customer => customer.CustomerCode).OrderBy(code => code));
 		}
 
 		[Fact]
