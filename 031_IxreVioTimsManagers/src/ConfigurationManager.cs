@@ -167,9 +167,9 @@ namespace IxreVio.Tims.Managers
         /// <returns></returns>
         public List<CylinderWorkflowState> ResolveCylinderDefaultWorkflowStates ()
             => StaticConfiguration.Cylinder.CylinderWorkflowStates
-                                  .Where (state => state.StatusType == CylinderStatusType.CustomerSite ||
-                                                   state.StatusType == CylinderStatusType.Qc ||
-                                                   state.StatusType == CylinderStatusType.Bogus)
+                                  .Where (state => !(state.StatusType == CylinderStatusType.CustomerSite ||
+                                                     state.StatusType == CylinderStatusType.Qc ||
+                                                     state.StatusType == CylinderStatusType.Bogus))
                                   .ToList ();
 
         /// <summary>
@@ -194,11 +194,11 @@ namespace IxreVio.Tims.Managers
                     if (state != null)
                     {
                         // This uses the same status filter as
-                        // ResolveCylinderDefaultWorkflowStates, so other status types never appear
-                        // in the result.
-                        if (state.StatusType == CylinderStatusType.CustomerSite ||
-                            state.StatusType == CylinderStatusType.Qc ||
-                            state.StatusType == CylinderStatusType.Bogus)
+                        // ResolveCylinderDefaultWorkflowStates, so customer site, QC and undefined
+                        // states never appear in the result.
+                        if (!(state.StatusType == CylinderStatusType.CustomerSite ||
+                              state.StatusType == CylinderStatusType.Qc ||
+                              state.StatusType == CylinderStatusType.Bogus))
                         {
                             states.Add (state);
                         }

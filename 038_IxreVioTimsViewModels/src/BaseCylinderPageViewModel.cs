@@ -1335,13 +1335,13 @@ namespace IxreVio.Tims.ViewModels
 
         private void _InitializeDotNumber()
         {
-            // A DOT number is only tracked in these four modes. In others DotNumber stays null.
+            // A DOT number is only validated in these four modes; in others it is kept unvalidated.
+            DotNumber = new ValidatableObject<string>();
             if(ViewModelHelper.LocalSettings.ApplicationModeType == ApplicationModeType.Utility ||
                ViewModelHelper.LocalSettings.ApplicationModeType == ApplicationModeType.BulkTransfer ||
                ViewModelHelper.LocalSettings.ApplicationModeType == ApplicationModeType.Recertify ||
                ViewModelHelper.LocalSettings.ApplicationModeType == ApplicationModeType.Cascade)
             {
-                DotNumber = new ValidatableObject<string>();
                 if(StaticConfiguration.Cylinder.DoRequireDotNumber)
                 {
                     DotNumber.ValidationRules.Add(new IsDateNonBlankValidRule<string>());

@@ -28,6 +28,7 @@ namespace IxreVio.Tims.ViewModels
 		private readonly LazyDependency<ITruckDataAccess> mTruckDataAccess = new LazyDependency<ITruckDataAccess>();
 
 		private TimsRelayCommand mCancelCommand;
+		private string mNewTagId;
 		private TimsRelayCommand mSaveCommand;
 		private Truck mTruck;
 
@@ -62,6 +63,19 @@ namespace IxreVio.Tims.ViewModels
 			}, "DefaultTimsRelayCommandName"));
 
 		public string GenericInformation => "Tag ID: " + CylinderViewModel.Barcode;
+
+		/// <summary>
+		/// The NEW TAG ID entry: a tag typed here is saved as the cylinder's new tag.
+		/// </summary>
+		public string NewTagId
+		{
+			get => mNewTagId;
+			set
+			{
+				Set(ref mNewTagId, value);
+				CylinderViewModel.NewTagId = value.NullTrim();
+			}
+		}
 
 		public string Ownership => CylinderViewModel.Ownership;
 

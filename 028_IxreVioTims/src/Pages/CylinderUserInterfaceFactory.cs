@@ -919,6 +919,7 @@ namespace IxreVio.Tims.Pages
 				Prompt = "DOT NUMBER",
 				PropertyBinding = "DotNumber",
 				DoesVerifyOnUnfocus = true,
+				UsesValidatableObject = true,
 				MaxCharacters = 15,
 			},
 			[CylinderFieldType.Volume] = new CylinderFieldTypeModel
@@ -960,6 +961,16 @@ namespace IxreVio.Tims.Pages
 				PropertyBinding = "ReceivingLocation",
 				Placeholder = "Tap search icon to choose location",
 				UsesValidatableObject = true,
+			},
+			[CylinderFieldType.PurchaseOrderNumber] = new CylinderFieldTypeModel
+			{
+				Prompt = "PO NUMBER",
+				PropertyBinding = "CylinderViewModel.Cylinder.CustomerPurchaseOrderNumber",
+			},
+			[CylinderFieldType.Notes] = new CylinderFieldTypeModel
+			{
+				Prompt = "NOTES",
+				PropertyBinding = "CylinderViewModel.Cylinder.Description1",
 			},
 		};
 

@@ -140,9 +140,9 @@ namespace IxreVio.Tims.Pages
                 Placeholder = CylinderUserInterfaceFactory.FieldTypeDictionary[CylinderFieldType.Notes].Prompt,
                 Margin = new Thickness(0, 10, 0, 0)
             };
-            // The notes editor is bound through Entry.TextProperty, using the binding path the
+            // The notes editor is bound through its text property, using the binding path the
             // factory dictionary holds for notes.
-            notes.SetBinding(Entry.TextProperty,
+            notes.SetBinding(Editor.TextProperty,
                 new Binding(CylinderUserInterfaceFactory.FieldTypeDictionary[CylinderFieldType.Notes]
                     .PropertyBinding));
 

@@ -20,7 +20,8 @@ namespace Server.Mobile
 
 		public static void Map(IEndpointRouteBuilder routes, Store store)
 		{
-			// The search text matches part, supplier, descriptions and manufacturer's number in part, or a UPC, lot or serial number whole;
+			// The search text matches part, supplier, descriptions and manufacturer's number in part, or supplier and part (as the app
+			// writes an item: "AIR OX300"), a UPC, lot or serial number whole;
 			// a location named keeps only items stocked there.
 			routes.Post(store, "/inventory/v1/search", (criteria, user) =>
 			{
@@ -106,6 +107,7 @@ namespace Server.Mobile
 
 		private static bool _Matches(JObject item, string text) =>
 			item.Has(text, "Part", "Supplier", "Description", "Description2", "ManufacturerPartNumber", "NounCode") ||
+			string.Join(" ", text.Split(' ', StringSplitOptions.RemoveEmptyEntries)).Equals(item.Str("Supplier") + " " + item.Str("Part"), StringComparison.OrdinalIgnoreCase) ||
 			item.Items("UnitsOfMeasure").Any(u => u.Is("UpcNumber", text) || (u["Upcs"] as JArray)?.Any(upc => upc.ToString() == text) == true) ||
 			item.Items("Locations").Any(l => l.Items("Lots").Any(lot => lot.Is("LotNumber", text)) || l.Items("HardgoodSerialNumbers").Any(serial => serial.Is("SerialNumber", text)));
 	}
