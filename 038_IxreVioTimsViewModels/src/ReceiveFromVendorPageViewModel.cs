@@ -342,9 +342,9 @@ namespace IxreVio.Tims.ViewModels
                 return mScanCylindersCommand ??
                        (mScanCylindersCommand = new TimsRelayCommand(() =>
                        {
-                           // Checks the last cached result without recomputing it, so the flag
-                           // must have been refreshed by _CanSaveOrScanCylinders beforehand.
-                           if (CanSaveOrScanCylinders)
+                           // Recomputes the flag: in tagged mode no Save button re-queries it
+                           // after the vendor and item are loaded.
+                           if (_CanSaveOrScanCylinders())
                            {
                                if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mScanCylindersCommand.Name), true))
                                {
@@ -1384,7 +1384,7 @@ namespace IxreVio.Tims.ViewModels
                             // quantity; mItem must be loaded.
                             InventoryLocationId = mItem.Locations.First().InventoryLocationId,
                             Quantity = Convert.ToInt32(Quantity),
-                            Volume = Convert.ToDecimal(Volume)
+                            Volume = Convert.ToDecimal(Volume.Value)
                         }
                     }, InventoryAuditTransactionType.TePReceive);
 
@@ -1485,7 +1485,7 @@ namespace IxreVio.Tims.ViewModels
                 ShelfLifeExpirationDate = mSavedShelfLifeDate,
                 Supplier = mItem?.Supplier,
                 Vendor = mVendor,
-                CylinderVolume = Convert.ToDecimal(Volume),
+                CylinderVolume = Convert.ToDecimal(Volume.Value),
                 WorkflowState = mWorkFlowState,
                 IsVolumeRequired = _IsVolumeRequired(false)
             };

@@ -253,18 +253,34 @@ namespace Phone
 			if (!int.TryParse(index, out int i) || i < 0 || i >= rows.Count)
 				return "no row " + index + " in the list";
 			Row row = rows[i];
+			// A finger on a row whose view takes taps (e.g. a ListViewGrid) reaches that view, not the list.
+			if (target is ListView && _Tapped((row.Content as ViewCell)?.View))
+				return null;
 			switch (target)
 			{
 				case ListView list when list.IsGroupingEnabled: list.NotifyRowTapped(row.Group, row.Index, (Cell)row.Content); break;
 				case ListView list: list.NotifyRowTapped(row.Index, (Cell)row.Content); break;
 				case SelectableItemsView items when items.SelectionMode != SelectionMode.None: items.SelectedItem = row.Item; break;
-				default:
-					var view = (View)row.Content;
-					foreach (TapGestureRecognizer tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
-						tap.SendTapped(view);
-					break;
+				default: _Tapped((View)row.Content); break;
 			}
 			return null;
+		}
+
+		// The outermost view of the row that takes taps gets the finger.
+		static bool _Tapped(View row)
+		{
+			var views = new List<Element> { row };
+			for (int i = 0; i < views.Count && views[i] != null; i++)
+			{
+				if (views[i] is View view && view.IsVisible && view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList() is var taps && taps.Count > 0)
+				{
+					foreach (TapGestureRecognizer tap in taps)
+						tap.SendTapped(view);
+					return true;
+				}
+				views.AddRange(_Children(views[i]));
+			}
+			return false;
 		}
 
 		// A code before the camera goes to the scanning picker; with none scanning, the external (keyboard) scanner

@@ -2,6 +2,7 @@ using IxreVio.MobileCore.UserInterface.Helpers;
 using IxreVio.MobileCore.UserInterface.Pages;
 using IxreVio.MobileCore.UserInterface.Views;
 using IxreVio.MobileCore.ViewModels.Contracts;
+using IxreVio.Tims.Models;
 using IxreVio.Tims.ViewModels;
 using Xamarin.Forms.Xaml;
 using IxreVio.MobileCore.UserInterface.Common;
@@ -52,8 +53,11 @@ namespace IxreVio.Tims.Pages
 
 			var mainGrid = CylinderUserInterfaceFactory.BuildStandardPageGrid();
 
-			// The vendor entry is kept so OnAppearing can focus it.
+			// The vendor entry is kept so OnAppearing can focus it. This page's vendor number is a plain string, so the
+			// shared vendor field is built without its validatable binding here and the flag restored after.
+			CylinderUserInterfaceFactory.FieldTypeDictionary[CylinderFieldType.Vendor].UsesValidatableObject = false;
 			mVendorEntry = CylinderUserInterfaceFactory.AddVendor(mainGrid);
+			CylinderUserInterfaceFactory.FieldTypeDictionary[CylinderFieldType.Vendor].UsesValidatableObject = true;
 			CylinderUserInterfaceFactory.AddDateSentToVendor(mainGrid);
 			CylinderUserInterfaceFactory.AddTruck(mainGrid);
 			CylinderUserInterfaceFactory.AddWorkflowState(mainGrid);

@@ -56,6 +56,10 @@ namespace Server.Mobile
 			if (found.Count == 0) return Api.Refuse(tag == null && serial != null ? SerialNotOnFile : NotOnFile);
 
 			var answer = found.Select(c => criteria.Flag("DoIncludeHistory") ? c.Clone() : c.Clone("CylinderHistory")).ToList();
+			// Whether the cylinder's item is tag ID required comes from the item's location record (its own location first).
+			foreach (var c in answer)
+				c["IsTagIdRequired"] = Inventory.Locations(store).Where(l => l.Is("Supplier", c.Str("Supplier")) && l.Is("Part", c.Str("Part")))
+					.OrderBy(l => l.Is("Location", c.Str("Location")) ? 0 : 1).FirstOrDefault()?.Flag("IsTagIdRequired") == true;
 			if (criteria.Flag("DoLockSingleCylinderResult") && found.Count == 1)
 			{
 				var lockId = store.Lock(CylinderLock, _Resource(found[0]), user);
