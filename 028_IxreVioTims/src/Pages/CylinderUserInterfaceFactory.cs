@@ -952,7 +952,6 @@ namespace IxreVio.Tims.Pages
 				Prompt = "QUANTITY",
 				DoesVerifyOnUnfocus = true,
 				PropertyBinding = "Quantity",
-				UsesValidatableObject = true,
 			},
 			[CylinderFieldType.ReceivingLocation] = new CylinderFieldTypeModel
 			{

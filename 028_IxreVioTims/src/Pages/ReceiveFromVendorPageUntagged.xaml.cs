@@ -57,6 +57,8 @@ namespace IxreVio.Tims.Pages
             // Keeps a reference to the vendor entry so focus can be given on first appearance and
             // taken away on a mode change.
             mVendorEntry = CylinderUserInterfaceFactory.AddVendor(grid);
+            // The item, lot, date and volume fields are validatable objects on the view model, as on the tagged page.
+            _Validatable(true);
             CylinderUserInterfaceFactory.AddItemAndLocation(grid, mViewModel.AllowLocationEntry, isUsingCameraScanner);
             CylinderUserInterfaceFactory.AddWorkflowState(grid);
             CylinderUserInterfaceFactory.AddQuantity(grid);
@@ -64,10 +66,17 @@ namespace IxreVio.Tims.Pages
             CylinderUserInterfaceFactory.AddLotExpirationDate(grid, "IsLotExpirationDateRequired");
             CylinderUserInterfaceFactory.AddShelfLifeDate(grid, "IsShelfLifeRequired");
             CylinderUserInterfaceFactory.AddVolume(grid, "IsVolumeRequired");
+            _Validatable(false);
 
             scrollView.Content = grid;
 
             return scrollView;
+        }
+
+        private static void _Validatable(bool usesValidatableObject)
+        {
+            foreach (var fieldType in new[] { CylinderFieldType.SupplierPart, CylinderFieldType.LotNumber, CylinderFieldType.LotNumberExpirationDate, CylinderFieldType.ShelfLifeDate, CylinderFieldType.Volume })
+                CylinderUserInterfaceFactory.FieldTypeDictionary[fieldType].UsesValidatableObject = usesValidatableObject;
         }
 
         protected override void OnAppearing()

@@ -1,5 +1,5 @@
 // Stand-in for the mobile service's cylinder routes (IMobileServiceV1): search (locking a single result when asked),
-// update, attach tag, fill, transfer, transition, requalify, receive from and ship to vendor, each changing the
+// update, attach tag, fill, transfer, transition, requalify, receive from (tagged, or a quantity untagged) and ship to vendor, each changing the
 // cylinder it names and adding to its history; replenish quantities changes the stock of inventory locations.
 using System;
 using System.Collections.Generic;
@@ -30,7 +30,10 @@ namespace Server.Mobile
 			routes.Post(store, "/cylinder/v1/transfer", (cylinder, user) => _Change(store, cylinder, user, null, null));
 			routes.Post(store, "/cylinder/v1/transition", (cylinder, user) => _Change(store, cylinder, user, null, null));
 			routes.Post(store, "/cylinder/v1/requalify", (cylinder, user) => _Change(store, cylinder, user, "DefaultRequalifyState", null));
-			routes.Post(store, "/cylinder/v1/vendor/receivefrom", (cylinder, user) => _Change(store, cylinder, user, "DefaultRecieveFromVendorState", "LastReceivedFromVendorDate"));
+			// A receipt naming no cylinder is an untagged one: a quantity of the item at its inventory location (the app replenishes its stock after).
+			routes.Post(store, "/cylinder/v1/vendor/receivefrom", (cylinder, user) => cylinder.Id("CylinderId") == null && cylinder.Str("Barcode") == null
+				? (Inventory.Locations(store).Any(l => l.Id("InventoryLocationId") == cylinder.Id("InventoryLocationId")) && cylinder.Num("Quantity") > 0 ? Api.Ok(Guid.NewGuid()) : Api.Refuse("Item not on file at the location."))
+				: _Change(store, cylinder, user, "DefaultRecieveFromVendorState", "LastReceivedFromVendorDate"));
 			routes.Post(store, "/cylinder/v1/vendor/shipto", (cylinder, user) => _Change(store, cylinder, user, "DefaultShipToVendorState", "LastSentToVendorDate"));
 
 			routes.Post(store, "/cylinder/v1/quantities/replenish", (request, user) => Api.Ok(request.Items("Values").Select(quantity =>
