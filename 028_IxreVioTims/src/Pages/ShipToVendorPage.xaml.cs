@@ -53,8 +53,8 @@ namespace IxreVio.Tims.Pages
 
 			var mainGrid = CylinderUserInterfaceFactory.BuildStandardPageGrid();
 
-			// The vendor entry is kept so OnAppearing can focus it. This page's vendor number is a plain string, so the
-			// shared vendor field is built without its validatable binding here and the flag restored after.
+			// This page's vendor number is a plain string: the shared vendor field is built without its validatable binding.
+			// The vendor entry is kept so OnAppearing can focus it.
 			CylinderUserInterfaceFactory.FieldTypeDictionary[CylinderFieldType.Vendor].UsesValidatableObject = false;
 			mVendorEntry = CylinderUserInterfaceFactory.AddVendor(mainGrid);
 			CylinderUserInterfaceFactory.FieldTypeDictionary[CylinderFieldType.Vendor].UsesValidatableObject = true;
