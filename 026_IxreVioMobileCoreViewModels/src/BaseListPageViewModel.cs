@@ -145,6 +145,18 @@ namespace IxreVio.MobileCore.ViewModels
                 });
             }
         }
+        public override void OnPageAppearing()
+        {
+            base.OnPageAppearing();
+
+            // A list finalized between binding and this first appearance (a reply quicker than
+            // the page) went unannounced.
+            if (IsInitialPageAppearance && FinalizedListItems != null)
+            {
+                RaisePropertyChanged(() => FinalizedItemList);
+                RaisePropertyChanged(() => ResultCountText);
+            }
+        }
         public virtual Task Search()
         {
             FinalizeListItems();

@@ -241,13 +241,7 @@ namespace IxreVio.MobileCore.ViewModels
         /// </summary>
         public void ClearIsInitialPageAppearance()
         {
-            // Changes made between binding and the first appearance (a reply quicker than the
-            // page) went unannounced, so every binding reads its value again.
-            if (IsInitialPageAppearance)
-            {
-                IsInitialPageAppearance = false;
-                RaisePropertyChanged(string.Empty);
-            }
+            IsInitialPageAppearance = false;
         }
 
         public void ConfirmBackNavigation()

@@ -113,9 +113,7 @@ namespace IxreVio.Tims.Managers
                 this.RetrieveLocations ().ConfigureAwait (false);
             }
 
-            // Every user gets the order, notes and prospects configurations and the reference lists.
-            this.RetrieveOrderConfiguration ().ConfigureAwait (false);
-            this.RetrieveNotesConfiguration ().ConfigureAwait (false);
+            // Every user gets the prospects configuration and the reference lists.
             this.RetrieveProspectsConfiguration ().ConfigureAwait (false);
             this.RetrieveBranches ().ConfigureAwait (false);
             this.RetrieveTerritories ().ConfigureAwait (false);
