@@ -27,7 +27,6 @@ namespace IxreVio.Tims.ViewModels
         private bool mIsPopupPassword;
         private TimsRelayCommand mShowHidePasswordCommand;
         private TimsRelayCommand mShowHidePopupPasswordCommand;
-        private readonly LazyDependency<IAccountsManager> mAccountsManager = new LazyDependency<IAccountsManager>();
         private readonly LazyDependency<IApplicationDataAccess> mApplicationDataAccess = new LazyDependency<IApplicationDataAccess>();
         private readonly LazyDependency<IAuthenticationAdapter> mAuthenticationAdapter = new LazyDependency<IAuthenticationAdapter>();
         private readonly LazyDependency<IConfigurationManager> mConfigurationManager = new LazyDependency<IConfigurationManager>();
@@ -228,8 +227,6 @@ namespace IxreVio.Tims.ViewModels
             {
                 // The session version is recorded only after configuration succeeds.
                 LocalSettings.CurrentSessionAppVersion = DeviceInfo.AppVersion;
-                // The session's customers download in the background; the account pages show "Syncing" until it is done.
-                mAccountsManager.Value.ExecuteInitialCustomerDownload().ConfigureAwait(false);
                 NavigateForwardAndMakeRoot(DestinationMappings.MasterDetailPage);
             }
             else
