@@ -180,7 +180,7 @@ namespace IxreVio.Tims.ViewModels
             }
 
             // The customer row navigates to the account, or to an error page for prospects since
-            // they cannot order; other rows open the contact editor.
+            // they cannot order; other rows open the contact's details (edit, delete).
             if (SelectedViewModel.IsCustomer)
             {
                 var customer = CustomerDataAccess.Select(SelectedViewModel.Contact.CustomerId);
@@ -193,7 +193,7 @@ namespace IxreVio.Tims.ViewModels
             }
             else
             {
-                NavigateForward(DestinationMappings.ContactEditPage, SelectedViewModel.Contact);
+                NavigateForward(DestinationMappings.ContactDetailsPage, SelectedViewModel.Contact);
             }
 
             // Deselected so tapping the same row again fires selection.
