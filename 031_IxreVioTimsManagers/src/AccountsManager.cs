@@ -217,18 +217,18 @@ namespace IxreVio.Tims.Managers
 
         private void _ResetRefreshCustomerInteractionHistory(Guid[] customerIds)
         {
-            // Used when a prospect lookup fails or returns nothing. Clearing the Prospect flag
-            // stops these customers from staying marked as pending a refresh.
+            // Used when a prospect lookup fails or returns nothing. Clearing the interaction history
+            // flag stops these customers from staying marked as pending a refresh.
             List<Customer> customersToReset = CustomerDataAccess.SelectAll().Where(customer => customerIds.Contains(customer.CustomerId)).ToList();
             foreach (Customer customerToReset in customersToReset)
             {
-                customerToReset.RefreshTypes[RefreshType.Prospect] = false;
+                customerToReset.RefreshTypes[RefreshType.RefreshCustomerInteractionHistory] = false;
                 if (CurrentCustomer.Instance != null &&
                     CurrentCustomer.Instance.CustomerId == customerToReset.CustomerId)
                 {
                     // CurrentCustomer.Instance can be a different object from the one just read
                     // from storage, so its flag is cleared separately.
-                    CurrentCustomer.Instance.RefreshTypes[RefreshType.Prospect] = false;
+                    CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshCustomerInteractionHistory] = false;
                 }
             }
 
@@ -1077,8 +1077,8 @@ namespace IxreVio.Tims.Managers
             }
             else
             {
-                // On failure or an empty result, the requested customers have their Prospect
-                // refresh flag cleared.
+                // On failure or an empty result, the requested customers have their interaction
+                // history refresh flag cleared.
                 _ResetRefreshCustomerInteractionHistory(customerIds.ToArray());
             }
 

@@ -24,9 +24,10 @@ namespace IxreVio.Tims.ViewModels
         protected IAccountsManager AccountsManager => mAccountsManager.Value;
 
         /// <summary>
-        /// The full customer fetch marks its progress and time under Prospect.
+        /// The opening page flags the fetch under RefreshCustomerInteractionHistory; the full customer fetch stamps its time
+        /// under Prospect (absent until the first fetch).
         /// </summary>
-        public override string RefreshText => DataFormatter.FormatRefreshText(IsRefreshing, CurrentCustomer.Instance.LastRefreshDates[RefreshType.Prospect]);
+        public override string RefreshText => DataFormatter.FormatRefreshText(IsRefreshing, CurrentCustomer.Instance.LastRefreshDates.TryGetValue(RefreshType.Prospect, out var fetched) ? fetched : (DateTime?)null);
 
         public override string SearchBarPlaceholderText => "Filter interactions";
 
@@ -35,7 +36,7 @@ namespace IxreVio.Tims.ViewModels
             PageTitle = "Interaction History";
 
             ExecuteTapToRefresh = true;
-            CheckRefreshingProperty = () => CurrentCustomer.Instance.RefreshTypes[RefreshType.Prospect];
+            CheckRefreshingProperty = () => CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshCustomerInteractionHistory];
 
             _LoadHistory(CurrentCustomer.Instance);
         }
@@ -62,9 +63,9 @@ namespace IxreVio.Tims.ViewModels
 
         public override async Task RefreshData()
         {
-            if (!CurrentCustomer.Instance.RefreshTypes[RefreshType.Prospect])
+            if (!CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshCustomerInteractionHistory])
             {
-                CurrentCustomer.Instance.RefreshTypes[RefreshType.Prospect] = true;
+                CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshCustomerInteractionHistory] = true;
                 await AccountsManager.RetrieveFullCustomers(new List<Guid> { CurrentCustomer.Instance.CustomerId }).ConfigureAwait(false);
             }
         }
