@@ -61,6 +61,16 @@ namespace IxreVio.Tims.ViewModels
             RaiseRefreshProperties();
         }
 
+        /// <summary>
+        /// A fetch that finished while the page was being built (before it listened) has already replaced the current
+        /// customer, so the list is taken from it again.
+        /// </summary>
+        public override void OnPageAppearing()
+        {
+            base.OnPageAppearing();
+            _LoadHistory(CurrentCustomer.Instance);
+        }
+
         public override async Task RefreshData()
         {
             if (!CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshCustomerInteractionHistory])
@@ -76,6 +86,9 @@ namespace IxreVio.Tims.ViewModels
                 .Select(history => new InteractionHistoryViewModel(history)).ToList();
 
             FinalizeListItems();
+            // The base raises the list only after the first appearance; a fetch answered during it must show as well.
+            RaisePropertyChanged(() => FinalizedItemList);
+            RaisePropertyChanged(() => ResultCountText);
         }
 
         protected override List<InteractionHistoryViewModel> GetFilteredListItems()
