@@ -169,7 +169,8 @@ namespace IxreVio.Tims.Models
                 { RefreshType.RefreshTypeAutoPays, false },
                 { RefreshType.RetrieveCustomerContracts, false },
                 { RefreshType.RefreshCustomerInteractionHistory, false },
-                { RefreshType.RefreshCylinders, false }
+                { RefreshType.RefreshCylinders, false },
+                { RefreshType.Prospect, false }
             };
 
             customer.LastRefreshDates = new System.Collections.Generic.Dictionary<RefreshType, System.DateTime>()
@@ -183,7 +184,8 @@ namespace IxreVio.Tims.Models
                 { RefreshType.RefreshTypeAutoPays, System.DateTime.MinValue },
                 { RefreshType.RetrieveCustomerContracts, System.DateTime.MinValue },
                 { RefreshType.RefreshCustomerInteractionHistory, System.DateTime.MinValue },
-                { RefreshType.RefreshCylinders, System.DateTime.MinValue }
+                { RefreshType.RefreshCylinders, System.DateTime.MinValue },
+                { RefreshType.Prospect, System.DateTime.MinValue }
             };
         }
 

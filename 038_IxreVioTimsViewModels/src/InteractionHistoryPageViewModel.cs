@@ -25,9 +25,9 @@ namespace IxreVio.Tims.ViewModels
 
         /// <summary>
         /// The opening page flags the fetch under RefreshCustomerInteractionHistory; the full customer fetch stamps its time
-        /// under Prospect (absent until the first fetch).
+        /// under Prospect.
         /// </summary>
-        public override string RefreshText => DataFormatter.FormatRefreshText(IsRefreshing, CurrentCustomer.Instance.LastRefreshDates.TryGetValue(RefreshType.Prospect, out var fetched) ? fetched : (DateTime?)null);
+        public override string RefreshText => DataFormatter.FormatRefreshText(IsRefreshing, CurrentCustomer.Instance.LastRefreshDates[RefreshType.Prospect]);
 
         public override string SearchBarPlaceholderText => "Filter interactions";
 
@@ -61,16 +61,6 @@ namespace IxreVio.Tims.ViewModels
             RaiseRefreshProperties();
         }
 
-        /// <summary>
-        /// A fetch that finished while the page was being built (before it listened) has already replaced the current
-        /// customer, so the list is taken from it again.
-        /// </summary>
-        public override void OnPageAppearing()
-        {
-            base.OnPageAppearing();
-            _LoadHistory(CurrentCustomer.Instance);
-        }
-
         public override async Task RefreshData()
         {
             if (!CurrentCustomer.Instance.RefreshTypes[RefreshType.RefreshCustomerInteractionHistory])
@@ -86,9 +76,6 @@ namespace IxreVio.Tims.ViewModels
                 .Select(history => new InteractionHistoryViewModel(history)).ToList();
 
             FinalizeListItems();
-            // The base raises the list only after the first appearance; a fetch answered during it must show as well.
-            RaisePropertyChanged(() => FinalizedItemList);
-            RaisePropertyChanged(() => ResultCountText);
         }
 
         protected override List<InteractionHistoryViewModel> GetFilteredListItems()
