@@ -55,7 +55,8 @@ namespace IxreVio.Tims.Models
                 ApplicationModeGroupType.Inventory, new ApplicationModeGroup(ApplicationModeGroupType.Inventory, new List<ApplicationModeType> {
                     ApplicationModeType.Inventory,
                     ApplicationModeType.PhysicalInventory,
-                    ApplicationModeType.Transfers
+                    ApplicationModeType.Transfers,
+                    ApplicationModeType.Trucks
                 }) {
                     ImageFile = "InventoryWhite.svg",
                     ApplicationGroupAuthorization = ApplicationGroupAuthorization.Inventory

@@ -136,6 +136,34 @@ namespace IxreVio.Tims.ViewModels
 			}
 		}
 
+		private TimsRelayCommand mTruckUnloadCommand;
+		public TimsRelayCommand TruckUnloadCommand
+		{
+			get
+			{
+				return mTruckUnloadCommand ?? (mTruckUnloadCommand = new TimsRelayCommand(() =>
+				{
+					if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mTruckUnloadCommand.Name), true))
+					{
+						mTruckLoadUnloadCommandName = mTruckUnloadCommand.Name;
+						if (Connectivity.IsConnected)
+						{
+							CurrentTruck.Instance.TruckLoadUnloadType = TruckLoadUnloadType.New;
+							CurrentTruck.Instance.IsBeingLoaded = false;
+							CurrentTruck.Instance.IsBeingUnloaded = true;
+							_Continue().ConfigureAwait(false);
+						}
+						else
+						{
+							SendOkAlertMessage("Credentials", "Failure locking truck and retrieving truck inventory. Unable to connect to the network." +
+							                   "Please connect to a wireless network and try again.");
+							ActionLockCoordinator.UnlockActionWithDelay(BuildActionUri(mTruckUnloadCommand.Name));
+						}
+					}
+				}));
+			}
+		}
+
 		private TimsRelayCommand mTruckOrdersCommand;
 		public TimsRelayCommand TruckOrdersCommand
 		{
@@ -209,6 +237,8 @@ namespace IxreVio.Tims.ViewModels
 					? "orders and truck inventory..."
 					: "truck inventory...";
 				UserDialogs.ShowLoading("Retrieving " + retrieveText);
+				// Stored first: the retrieval replaces CurrentTruck.Instance with the stored truck.
+				TruckDataAccess.Save(CurrentTruck.Instance);
 				var message = await TrucksManager.RetrieveTruckData(
 					CurrentTruck.Instance.TruckId,
 					refreshOrders: true,
@@ -372,6 +402,16 @@ namespace IxreVio.Tims.ViewModels
 		#endregion
 
 		#region Overrides
+
+		/// <summary>
+		/// The load and unload pages clear the current truck when they close; back here it is
+		/// this page's truck again, as stored.
+		/// </summary>
+		public override void Refresh(object data)
+		{
+			base.Refresh(data);
+			CurrentTruck.Instance = CurrentTruck.Instance ?? TruckDataAccess.Select(TruckViewModel.TruckId);
+		}
 
 		/// <summary>
 		/// Clears the truck's orders and inventory and saves before leaving, so a later visit

@@ -42,9 +42,9 @@ namespace IxreVio.Tims.ViewModels
 
             mItemTypeFilters = new Func<Inventory, bool>[]
             {
-                item => false,
-                item => false,
-                item => false,
+                item => item.ItemType == ItemType.Gas,
+                item => item.ItemType == ItemType.Hardgood || item.ItemType == ItemType.Consignment,
+                item => item.ItemType == ItemType.Rental,
             };
 
             mItemTypeFilter = item => mItemTypeFilters[0](item) ||
@@ -115,7 +115,7 @@ namespace IxreVio.Tims.ViewModels
                         ListItemTappedCommand = (RelayCommand<object>)ListItemTappedCommand,
                         IsCustomerPriced = true,
                         HasBeenCustomerPriced = false,
-                        CanViewPrice = !CurrentOrder.Instance.IsWarehouseTransfer
+                        CanViewPrice = !(CurrentOrder.Instance?.IsWarehouseTransfer ?? false)
                     });
                 }
             }
@@ -143,6 +143,16 @@ namespace IxreVio.Tims.ViewModels
             // and publishes.
             ListItems = mInventory;
             base.FinalizeListItems();
+        }
+
+        /// <summary>
+        /// The chosen item opens in add mode in place of this search, so its save returns it to the
+        /// load page.
+        /// </summary>
+        protected override void ItemSelectedAction()
+        {
+            NavigateForwardRemoveFromStack(DestinationMappings.TruckLoadInventoryItemPage,
+                new Tuple<ITruckInventoryViewModel, bool>(TruckInventoryViewModelFactory.CreateInventoryItemViewModel(SelectedViewModel.Item), true));
         }
 
         protected override List<IInventoryViewModel> GetFilteredListItems()

@@ -237,13 +237,13 @@ namespace IxreVio.Tims.ViewModels
 
 			ShowAllItems = true;
 
-			// Three slots that match nothing until a derived class replaces them; mItemTypeFilter
-			// ORs all three, so each slot must stay non-null.
+			// One slot per kind the truck carries at its own location (gas, hardgood, rental);
+			// mItemTypeFilter ORs all three, so each slot must stay non-null.
 			mItemTypeFilters = new Func<Inventory, bool>[]
 			{
-				item => false,
-				item => false,
-				item => false
+				item => item.ItemType == ItemType.Gas,
+				item => item.ItemType == ItemType.Hardgood || item.ItemType == ItemType.Consignment,
+				item => item.ItemType == ItemType.Rental
 			};
 			FilterHardgoodsType = TruckLoadUnloadHardgoodsType.ByItem;
 			mItemTypeFilter = item => mItemTypeFilters[0](item) || mItemTypeFilters[1](item) || mItemTypeFilters[2](item);

@@ -1,6 +1,6 @@
 // Stands in for the phone's screen: the page on top drawn as text. Its title, then, numbered, what a finger can
 // use (toolbar items, tabs, the flyout menu, entries, buttons, switches, pickers, lists, tappable views) and, plainly,
-// the texts; list views show each row as its template's texts; then any open alert, action sheet, prompt or
+// the texts and a map's pins; list views show each row as its template's texts; then any open alert, action sheet, prompt or
 // Android dialog, and the loading box. A native activity on top (not Forms) shows its views the same way.
 using System;
 using System.Collections;
@@ -111,6 +111,9 @@ namespace Phone
 				case TimePicker time: _Add(screen, time, "time", time.Time.ToString(@"hh\:mm")); return;
 				case ListView list: _PrintList(screen, list); return;
 				case ItemsView items: _PrintList(screen, items); return;
+				case Xamarin.Forms.Maps.Map map:
+					screen.AppendLine(Indent + "map: " + map.Pins.Count + " pins" + string.Concat(map.Pins.Select(pin => " | " + pin.Label + " (" + pin.Position.Latitude + ", " + pin.Position.Longitude + ")")));
+					return;
 			}
 			if (tappable)
 			{

@@ -83,6 +83,11 @@ namespace IxreVio.MobileCore.UserInterface.Views
             rightSideTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding(nameof(RightSideTextCommand), source: this));
             rightSideLabel.GestureRecognizers.Add(rightSideTap);
             this.AddChild(rightSideLabel, 0, 2);
+
+            // The page's own right icon (its image, command and visibility), as on StandardNavigationBarGrid.
+            var rightIcon = _CreateIcon(null, "RightNavBarIconCommand", "ShowRightNavBarIcon");
+            rightIcon.Children[0].SetBinding(SvgImageAdvanced.SvgFileNameProperty, "RightNavBarImageSource");
+            this.AddChild(rightIcon, 0, 2);
         }
 
         #region Properties

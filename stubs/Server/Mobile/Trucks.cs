@@ -36,7 +36,7 @@ namespace Server.Mobile
 				place["Cylinders"] = new JArray(store["cylinders"].OfType<JObject>().Where(c => c.Is("Location", place.Str("Location")) && c.Is("Supplier", place.Str("Supplier")) && c.Is("Part", place.Str("Part")))
 					.Select(c => c.Clone("CylinderHistory")));
 				copy["Locations"] = new JArray(place);
-				copy["QuantityOnTruck"] = x.Location.Num("QuantityOnHand");
+				copy["QuantityOnTruck"] = copy["QuantityLoaded"] = x.Location.Num("QuantityOnHand");
 				copy["QuantityStock"] = 0;
 				return copy;
 			}).ToList();
