@@ -1,3 +1,4 @@
+using System.Linq;
 using Acr.UserDialogs;
 using IxreVio.MobileCore.Core;
 using IxreVio.MobileCore.IocService;
@@ -21,6 +22,20 @@ namespace IxreVio.Tims.ViewModels
     protected IEiScreenViewModel EiScreenViewModel => mEiScreenViewModel.Value;
 
     public string Description { get; set; }
+
+    private TimsRelayCommand mSaveCommand;
+
+    /// <summary>
+    /// Checks every field with its validator engine, so each shows its own message; the screen
+    /// closes only when all of them pass.
+    /// </summary>
+    public TimsRelayCommand SaveCommand => mSaveCommand ?? (mSaveCommand = new TimsRelayCommand(() =>
+    {
+      if (EiScreenViewModel.Fields.Select(eisField => eisField.Validate()).ToList().All(valid => valid))
+      {
+        Back();
+      }
+    }));
 
     /// <summary>
     /// Expects ResetScreen to have been called first. If Screen is null, reading ScreenTitle

@@ -87,6 +87,9 @@ namespace IxreVio.Tims.Views
             {
                 Children.Add(new RightArrowClickableView("Record interaction", "RecordInteractionCommand"));
             }
+
+            // EIS screens (the view model's EisCommand)
+            Children.Add(new RightArrowClickableView("EIS screens", "EisCommand"));
         }
 
         protected IAccountsManager AccountsManager => mAccountsManager.Value;
