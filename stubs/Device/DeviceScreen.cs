@@ -150,7 +150,7 @@ namespace Phone
 				case "back": return _Back();
 				case "answer": return _Answer(rest);
 				case "wait": return null;
-				default: return "unknown command: " + verb + " (tap N, type N text, pick N i, toggle N, item N i, scan CODE, back, answer TEXT, wait, quit)";
+				default: return "unknown command: " + verb + " (tap N, type N text, pick N i, toggle N, item N i [k], scan CODE, back, answer TEXT, wait, quit)";
 			}
 		}
 
@@ -250,11 +250,14 @@ namespace Phone
 		{
 			if (!mRows.TryGetValue(target, out List<Row> rows))
 				return "that is no list";
-			if (!int.TryParse(index, out int i) || i < 0 || i >= rows.Count)
+			string[] numbers = index.Split(' ');
+			if (!int.TryParse(numbers[0], out int i) || i < 0 || i >= rows.Count)
 				return "no row " + index + " in the list";
 			Row row = rows[i];
-			// A finger on a row lands on the outermost view of the cell that takes taps (the app's ListViewGrid), as on a phone.
-			View tappable = (row.Content as ViewCell)?.View is View cellView ? _Tappable(cellView) : null;
+			// A finger on a row lands on the outermost view of the cell that takes taps (the app's ListViewGrid), as on a phone;
+			// a second number picks another of the row's tappable views (its own button), in reading order.
+			int nth = numbers.Length > 1 && int.TryParse(numbers[1], out int n) ? n : 0;
+			View tappable = ((row.Content as ViewCell)?.View ?? row.Content as View) is View cellView ? _Tappable(cellView, nth) : null;
 			switch (target)
 			{
 				case ListView _ when tappable != null:
@@ -265,7 +268,7 @@ namespace Phone
 				case ListView list: list.NotifyRowTapped(row.Index, (Cell)row.Content); break;
 				case SelectableItemsView items when items.SelectionMode != SelectionMode.None: items.SelectedItem = row.Item; break;
 				default:
-					var view = (View)row.Content;
+					var view = tappable ?? (View)row.Content;
 					foreach (TapGestureRecognizer tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
 						tap.SendTapped(view);
 					break;
@@ -273,13 +276,13 @@ namespace Phone
 			return null;
 		}
 
-		static View _Tappable(View root)
+		static View _Tappable(View root, int nth = 0)
 		{
 			var queue = new Queue<Element>(new[] { root });
 			while (queue.Count > 0)
 			{
 				Element element = queue.Dequeue();
-				if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+				if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() && nth-- == 0)
 					return view;
 				foreach (Element child in ((IElementController)element).LogicalChildren)
 					queue.Enqueue(child);
