@@ -23,13 +23,16 @@ namespace IxreVio.Tests.Jobs
 		private static string Screen(string run, int command) => run.Split("\n> ")[5 + command];
 
 		[Fact]
-		public void Trucks_TheMapPinsTheTrucks_AnUnknownItemIsNotFound_AFullLoadBringsTheTruckToItsBaseStock()
+		public void Trucks_TheMapPinsTheTrucks_TheDetailShowsStockBaseStockAndOrders_AnUnknownItemIsNotFound_AFullLoadBringsTheTruckToItsBaseStock()
 		{
-			var run = Run("tap 5\ntap 8\nwait\ntap 5\nwait\nback\nitem 6 0\nwait\ntap 7\nwait\ntap 7\ntype 2 ZZZ99\nwait\nanswer 1\nback\ntap 10\nanswer 1\nwait\ntap 8\nwait");
+			var run = Run("tap 5\ntap 8\nwait\ntap 5\nwait\nback\nitem 6 0\nwait\ntap 4\nback\ntap 5\nback\ntap 6\nback\ntap 7\nwait\ntap 7\ntype 2 ZZZ99\nwait\nanswer 1\nback\ntap 10\nanswer 1\nwait\ntap 8\nwait");
 			Assert.Contains("0: 5 | Delivery truck 5", Screen(run, 2));
 			Assert.Contains("map: 2 pins | Delivery truck 5 (39.79, -89.64) | Service van 6 (40.4842, -88.9937)", Screen(run, 5));
 			Assert.Contains("Truck 5 Detail", Screen(run, 7));
-			Assert.Contains("0: AIR OX300 | Oxygen 300 cf | Stock: | 0 | On Orders: | 4 | Loaded: | 0 | (4 short)", Screen(run, 10));
+			Assert.Contains("0: AIR OX300 | Oxygen 300 cf | On Truck: | 3", Screen(run, 9));
+			Assert.Contains("0: AIR OX300 | Oxygen 300 cf | Qty: | 6 | UOM: | EA", Screen(run, 11));
+			Assert.Contains("0: Routed | 00500123-00 | C1001 - Acme Welding Supply | ITEMS | LIN REG-100  (T05) | Qty: 1 | AIR OX300  (T05) | Qty: 4", Screen(run, 13));
+			Assert.Contains("0: AIR OX300 | Oxygen 300 cf | Stock: | 0 | On Orders: | 4 | Loaded: | 0 | (4 short)", Screen(run, 16));
 			Assert.Contains("Inventory Search: No inventory results found for the search query ZZZ99", run);
 			Assert.Contains("Save: Items exist without enough quantity loaded. Save truck load?", run);
 			var unload = DeviceRun.Last(run);
