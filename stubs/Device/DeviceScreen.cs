@@ -254,40 +254,36 @@ namespace Phone
 			if (!int.TryParse(numbers[0], out int i) || i < 0 || i >= rows.Count)
 				return "no row " + index + " in the list";
 			Row row = rows[i];
-			// A finger on a row lands on the outermost view of the cell that takes taps (the app's ListViewGrid), as on a phone;
-			// a second number picks another of the row's tappable views (its own button), in reading order.
+			// A finger on a row whose view takes taps (e.g. a ListViewGrid) reaches that view, not the list; a second
+			// number picks another of the row's views that take taps (its own button), in reading order.
 			int nth = numbers.Length > 1 && int.TryParse(numbers[1], out int n) ? n : 0;
-			View tappable = ((row.Content as ViewCell)?.View ?? row.Content as View) is View cellView ? _Tappable(cellView, nth) : null;
+			if (target is ListView && _Tapped((row.Content as ViewCell)?.View, nth))
+				return null;
 			switch (target)
 			{
-				case ListView _ when tappable != null:
-					foreach (TapGestureRecognizer tap in tappable.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
-						tap.SendTapped(tappable);
-					break;
 				case ListView list when list.IsGroupingEnabled: list.NotifyRowTapped(row.Group, row.Index, (Cell)row.Content); break;
 				case ListView list: list.NotifyRowTapped(row.Index, (Cell)row.Content); break;
 				case SelectableItemsView items when items.SelectionMode != SelectionMode.None: items.SelectedItem = row.Item; break;
-				default:
-					var view = tappable ?? (View)row.Content;
-					foreach (TapGestureRecognizer tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
-						tap.SendTapped(view);
-					break;
+				default: _Tapped((View)row.Content, nth); break;
 			}
 			return null;
 		}
 
-		static View _Tappable(View root, int nth = 0)
+		// The outermost view of the row that takes taps gets the finger.
+		static bool _Tapped(View row, int nth = 0)
 		{
-			var queue = new Queue<Element>(new[] { root });
-			while (queue.Count > 0)
+			var views = new List<Element> { row };
+			for (int i = 0; i < views.Count && views[i] != null; i++)
 			{
-				Element element = queue.Dequeue();
-				if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() && nth-- == 0)
-					return view;
-				foreach (Element child in ((IElementController)element).LogicalChildren)
-					queue.Enqueue(child);
+				if (views[i] is View view && view.IsVisible && view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList() is var taps && taps.Count > 0 && nth-- == 0)
+				{
+					foreach (TapGestureRecognizer tap in taps)
+						tap.SendTapped(view);
+					return true;
+				}
+				views.AddRange(_Children(views[i]));
 			}
-			return null;
+			return false;
 		}
 
 		// A code before the camera goes to the scanning picker; with none scanning, the external (keyboard) scanner
