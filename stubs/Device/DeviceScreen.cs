@@ -150,7 +150,7 @@ namespace Phone
 				case "back": return _Back();
 				case "answer": return _Answer(rest);
 				case "wait": return null;
-				default: return "unknown command: " + verb + " (tap N, type N text, pick N i, toggle N, item N i, scan CODE, back, answer TEXT, wait, quit)";
+				default: return "unknown command: " + verb + " (tap N, type N text, pick N i, toggle N, item N i [k], scan CODE, back, answer TEXT, wait, quit)";
 			}
 		}
 
@@ -250,29 +250,32 @@ namespace Phone
 		{
 			if (!mRows.TryGetValue(target, out List<Row> rows))
 				return "that is no list";
-			if (!int.TryParse(index, out int i) || i < 0 || i >= rows.Count)
+			string[] numbers = index.Split(' ');
+			if (!int.TryParse(numbers[0], out int i) || i < 0 || i >= rows.Count)
 				return "no row " + index + " in the list";
 			Row row = rows[i];
-			// A finger on a row whose view takes taps (e.g. a ListViewGrid) reaches that view, not the list.
-			if (target is ListView && _Tapped((row.Content as ViewCell)?.View))
+			// A finger on a row whose view takes taps (e.g. a ListViewGrid) reaches that view, not the list; a second
+			// number picks another of the row's views that take taps (its own button), in reading order.
+			int nth = numbers.Length > 1 && int.TryParse(numbers[1], out int n) ? n : 0;
+			if (target is ListView && _Tapped((row.Content as ViewCell)?.View, nth))
 				return null;
 			switch (target)
 			{
 				case ListView list when list.IsGroupingEnabled: list.NotifyRowTapped(row.Group, row.Index, (Cell)row.Content); break;
 				case ListView list: list.NotifyRowTapped(row.Index, (Cell)row.Content); break;
 				case SelectableItemsView items when items.SelectionMode != SelectionMode.None: items.SelectedItem = row.Item; break;
-				default: _Tapped((View)row.Content); break;
+				default: _Tapped((View)row.Content, nth); break;
 			}
 			return null;
 		}
 
 		// The outermost view of the row that takes taps gets the finger.
-		static bool _Tapped(View row)
+		static bool _Tapped(View row, int nth = 0)
 		{
 			var views = new List<Element> { row };
 			for (int i = 0; i < views.Count && views[i] != null; i++)
 			{
-				if (views[i] is View view && view.IsVisible && view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList() is var taps && taps.Count > 0)
+				if (views[i] is View view && view.IsVisible && view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList() is var taps && taps.Count > 0 && nth-- == 0)
 				{
 					foreach (TapGestureRecognizer tap in taps)
 						tap.SendTapped(view);
