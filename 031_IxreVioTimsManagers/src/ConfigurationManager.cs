@@ -113,7 +113,9 @@ namespace IxreVio.Tims.Managers
                 this.RetrieveLocations ().ConfigureAwait (false);
             }
 
-            // Every user gets the prospects configuration and the reference lists.
+            // Every user gets the order, notes and prospects configurations and the reference lists.
+            this.RetrieveOrderConfiguration ().ConfigureAwait (false);
+            this.RetrieveNotesConfiguration ().ConfigureAwait (false);
             this.RetrieveProspectsConfiguration ().ConfigureAwait (false);
             this.RetrieveBranches ().ConfigureAwait (false);
             this.RetrieveTerritories ().ConfigureAwait (false);
