@@ -31,9 +31,9 @@ namespace IxreVio.Tests.Jobs
 		[Fact]
 		public void Inquiry_ShowsTheCylinderAndTheUpdateVerifyChangeSaved_ATooLongTagGetsThePagesMessage()
 		{
-			var run = DeviceRun.Run(mServer.Url, Cylinders + "tap 18\ntype 3 100001\ntype 18 3AL2216\ntap 26\nwait\ntap 1\ntap 9\ntype 3 100001\nwait\nback\ntype 3 1234567890123456789012345\nwait");
+			var run = DeviceRun.Run(mServer.Url, Cylinders + "tap 18\ntype 3 100001\ntype 20 3AL2216\ntap 28\nwait\ntap 1\ntap 9\ntype 3 100001\nwait\nback\ntype 3 1234567890123456789012345\nwait");
 			Assert.Contains("Tag ID: 100001", run);
-			Assert.Contains("[18] entry: 3AL2216", run);
+			Assert.Contains("[20] entry: 3AL2216", run);
 			Assert.Contains("0: CURRENT | FULL - FULL | (0 days) | 100001", run);
 			Assert.Contains("MFG Serial #: MS5001 | MFG Code: CHK | Item: AIR OX300  01 | User: JSMITH (JS) | Source: TIMS Plant - Verify/Change", run);
 			Assert.Contains("-- dialog: Tag ID: Tag ID must be less than 24 characters long", DeviceRun.Last(run));
@@ -52,7 +52,7 @@ namespace IxreVio.Tests.Jobs
 		[Fact]
 		public void VerifyChange_ATagOnAnotherCylinderIsRefused_ANewTagReplacesTheOld()
 		{
-			var run = DeviceRun.Run(mServer.Url, Cylinders + "tap 18\ntype 3 100005\ntype 3 100001\ntap 26\nwait\nanswer 1\ntype 3 200005\ntap 26\nwait\ntype 3 200005\nwait");
+			var run = DeviceRun.Run(mServer.Url, Cylinders + "tap 18\ntype 3 100005\ntype 3 100001\ntap 28\nwait\nanswer 1\ntype 3 200005\ntap 28\nwait\ntype 3 200005\nwait");
 			Assert.Contains("-- dialog: Cylinder Save Error: Tag ID already on file", run);
 			var found = DeviceRun.Last(run);
 			Assert.Contains("== VerifyChangeCylindersPage ==", found);
