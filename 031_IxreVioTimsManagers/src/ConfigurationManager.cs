@@ -21,6 +21,9 @@ namespace IxreVio.Tims.Managers
         protected IApplicationDataAccess ApplicationDataAccess 
             => mApplicationDataAccess.Value;
 
+        protected IAccountsManager AccountsManager 
+            => mAccountsManager.Value;
+
         protected IBranchDataAccess BranchDataAccess 
             => mBranchDataAccess.Value;
 
@@ -45,6 +48,7 @@ namespace IxreVio.Tims.Managers
         protected ITruckDataAccess TruckDataAccess 
             => mTruckDataAccess.Value;
 
+        readonly LazyDependency<IAccountsManager> mAccountsManager = new LazyDependency<IAccountsManager>();
         readonly LazyDependency<IApplicationDataAccess> mApplicationDataAccess = new LazyDependency<IApplicationDataAccess>();
         readonly LazyDependency<IBranchDataAccess> mBranchDataAccess = new LazyDependency<IBranchDataAccess>();
         readonly LazyDependency<IConfigurationServiceProxy> mConfigurationServiceProxy = new LazyDependency<IConfigurationServiceProxy>();
@@ -90,7 +94,7 @@ namespace IxreVio.Tims.Managers
         /// <returns></returns>
         public async Task RetrieveConfigurations ()
         {
-            // The retrievals inside are started without being awaited. This method can finish
+            // The configuration retrievals are started without being awaited. This method can finish
             // before they do, and their results and exceptions are not observed here.
             if (this.IsAuthorizedForCylinderOperations ())
             {
@@ -107,6 +111,20 @@ namespace IxreVio.Tims.Managers
             if (this.IsAuthorizedForLocations ())
             { 
                 this.RetrieveLocations ().ConfigureAwait (false);
+            }
+
+            // Every user gets the order, notes and prospects configurations and the reference lists.
+            this.RetrieveOrderConfiguration ().ConfigureAwait (false);
+            this.RetrieveNotesConfiguration ().ConfigureAwait (false);
+            this.RetrieveProspectsConfiguration ().ConfigureAwait (false);
+            this.RetrieveBranches ().ConfigureAwait (false);
+            this.RetrieveTerritories ().ConfigureAwait (false);
+
+            // Until customers are loaded (first sign-in, or another user), the salespeople come
+            // first, then the user's own customers.
+            if (!this.LocalSettings.AreCustomersLoaded && (await this.RetrieveSalespeople ().ConfigureAwait (false)).Success)
+            {
+                await this.AccountsManager.ExecuteInitialCustomerDownload ().ConfigureAwait (false);
             }
         }
 
@@ -348,7 +366,8 @@ namespace IxreVio.Tims.Managers
                     BranchCode = branch.BranchCode,
                     Description = branch.Description,
                     FormAddress = branch.FormAddress,
-                    DefaultPickingTicketPrinterNumber = branch.DefaultPickingTicketPrinterNumber
+                    DefaultPickingTicketPrinterNumber = branch.DefaultPickingTicketPrinterNumber,
+                    Merchant = branch.Merchant
                 })
                 .ToList ();
 

@@ -195,6 +195,7 @@ namespace IxreVio.Tims.Managers
             }
 
             order.ShipDate = DateTime.Now;
+            order.CustomerId = customer.CustomerId;
 
             var poHelper = new PurchaseOrderHelper(customer.BlanketPos?.ToArray(), customer.BlanketPoNumber);
 

@@ -43,6 +43,11 @@ namespace IxreVio.Tims.Models
 		public string Part { get; set; }
 
 		/// <summary>
+		/// The customer's prices at this location, one per unit of measure (SavePrice).
+		/// </summary>
+		public List<Price> Prices { get; set; }
+
+		/// <summary>
 		/// Quantity already committed, kept apart from the quantity on hand.
 		/// </summary>
 		public decimal QuantityCommitted { get; set; }

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using System.Linq;
 using IxreVio.MobileCore.Models;
+using IxreVio.MobileCore.Models.Extensions;
 
 namespace IxreVio.Tims.Models
 {
@@ -8,18 +11,22 @@ namespace IxreVio.Tims.Models
     public static class InventoryLocationExtensions
     {
         /// <summary>
-        /// Takes a price for an inventory location.
+        /// Takes a price for an inventory location: each price replaces the one held for its unit of measure.
         /// </summary>
         public static void SavePrice(this InventoryLocation inventoryLocation, CustomerPrice inventoryLocationPrice)
         {
+            var prices = (inventoryLocationPrice?.Prices ?? new Price[0]).Where(price => price?.UnitOfMeasure != null).ToList();
+            inventoryLocation.Prices = (inventoryLocation.Prices ?? new List<Price>())
+                .Where(held => !prices.Any(price => price.UnitOfMeasure.Name.Matches(held.UnitOfMeasure?.Name))).Concat(prices).ToList();
         }
 
         /// <summary>
-        /// Returns a new CustomerPrice every time, whatever the quantity or unit.
+        /// The price held for the unit of measure, whatever the quantity; null when the location has none.
         /// </summary>
         public static CustomerPrice TryGetPrice(this InventoryLocation inventoryLocation, decimal quantity, string unitOfMeasure)
         {
-            return new CustomerPrice();
+            var price = inventoryLocation.Prices?.FirstOrDefault(held => held.UnitOfMeasure?.Name.Matches(unitOfMeasure) == true);
+            return price == null ? null : new CustomerPrice { Prices = new[] { price } };
         }
     }
 }

@@ -176,6 +176,7 @@ namespace IxreVio.Tims.Models
 				line.IsQuantityControlled = location.IsQuantityControlled;
 				line.IsTagIdRequired = location.IsTagIdRequired;
 				line.Location = location.Location;
+				line.QuantityAvailable = location.QuantityOnHand - location.QuantityCommitted;
 
 				// A serial number is prefilled only when exactly one is on hand, since then there
 				// is no choice to make.
@@ -232,15 +233,21 @@ namespace IxreVio.Tims.Models
 		}
 
 		/// <summary>
-		/// Applies a chosen location and order quantity to an existing line; the TryGetPrice result
-		/// is not used here.
+		/// Applies a chosen location, its price for the line's unit of measure and the order quantity
+		/// to an existing line.
 		/// </summary>
 		public static void TranslateInventoryLocationToOrderLine(this InventoryLocation location, OrderLine line, decimal orderQuantity)
 		{
-			location.TryGetPrice(orderQuantity, line.UnitOfMeasure);
+			var price = location.TryGetPrice(orderQuantity, line.UnitOfMeasure)?.Prices[0];
+			if (price != null)
+			{
+				line.ItemPrice = price.UnitPrice;
+				line.Cost = price.UnitCost;
+			}
 
 			line.Location = location.Location;
 			line.IsQuantityControlled = location.IsQuantityControlled;
+			line.QuantityAvailable = location.QuantityOnHand - location.QuantityCommitted;
 
 			// Override lines keep their quantities; only location data below is updated.
 			if (line.BackorderType != BackorderType.Override)

@@ -988,7 +988,8 @@ namespace IxreVio.Tims.ViewModels
                     CreditCardProcessingInformation creditCardProcessingInformation = new CreditCardProcessingInformation
                     {
                         Order = mOrder,
-                        Branches = mBranches
+                        Branches = mBranches,
+                        MerchantType = _GetOrderBranch().Merchant.MerchantType
                     };
 
                     // _GetOrderBranch can return null, or a branch with no merchant.
@@ -1325,6 +1326,7 @@ namespace IxreVio.Tims.ViewModels
             var orderLinePaymentDetailsGroup = new OrderLinePaymentDetailsGroup
             {
                 Header = "Item",
+                OrderLinePaymentDetailsItems = new List<OrderLinePaymentDetailsItem>()
             };
 
             foreach (var orderLine in MobileCore.Models.Extensions.OrderExtensions.GetDisplaySortedOrderLines(mOrder.OrderLines))

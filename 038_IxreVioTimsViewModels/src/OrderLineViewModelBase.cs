@@ -335,12 +335,12 @@ namespace IxreVio.Tims.ViewModels
             }
         }
 
-        // Used to determine clarity in price warning status bar messaging.
+        // Used to determine clarity in price warning status bar messaging: the line's location holds its price.
         public bool IsPriceValid
         {
             get
             {
-                return true;
+                return this._GetCustomerPrice() != null;
             }
         }
 
@@ -421,7 +421,7 @@ namespace IxreVio.Tims.ViewModels
         {
             get
             {
-                decimal locationPrice = 0;
+                decimal locationPrice = this._GetCustomerPrice()?.Prices[0].UnitPrice ?? 0;
 
                 return locationPrice.ToDollarStringUsingDecimalPlaces(OrderLine.DecimalsInPrice);
             }
@@ -1346,9 +1346,7 @@ namespace IxreVio.Tims.ViewModels
 
         private CustomerPrice _GetCustomerPrice()
         {
-            this.Item.Locations.Find(loc => loc.Location.Matches(this.OrderLine.Location));
-
-            return null;
+            return this.Item?.Locations?.Find(loc => loc.Location.Matches(this.OrderLine.Location))?.TryGetPrice(this.OrderLine.QuantityOrdered, this.OrderLine.UnitOfMeasure);
         }
 
         #endregion

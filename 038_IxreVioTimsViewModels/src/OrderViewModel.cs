@@ -224,7 +224,10 @@ namespace IxreVio.Tims.ViewModels
             get
             {
                 var total = 0M;
-                Order.OrderLines.HasData();
+                if (Order.OrderLines.HasData())
+                {
+                    total = Order.OrderLines.Where(line => line.IsCurrent()).Sum(line => line.ExtendedPrice ?? 0M);
+                }
                 return total;
             }
         }

@@ -38,6 +38,8 @@ namespace IxreVio.Tims.Managers.Contracts
 
 		Task<Result> DownloadCustomersForSalespersons(List<string> salesPersons);
 
+		Task ExecuteInitialCustomerDownload();
+
 		void HandleCustomerForNavigation(Customer customer);
 
 		bool IsCustomerSuspendedHandlingNoWarning(Customer customer);

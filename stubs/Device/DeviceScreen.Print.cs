@@ -104,6 +104,7 @@ namespace Phone
 				case ImageButton button: _Add(screen, button, "image button", _Name(button)); return;
 				case Switch toggle: _Add(screen, toggle, "switch", toggle.IsToggled ? "on" : "off"); return;
 				case CheckBox box: _Add(screen, box, "checkbox", box.IsChecked ? "checked" : "unchecked"); return;
+				case IxreVio.MobileCore.UserInterface.Views.SignaturePadView pad: _Add(screen, pad, "signature pad", pad.GetSignatureDrawPoints().Count == 0 ? "blank" : "signed"); return;
 				case Picker picker:
 					_Add(screen, picker, "picker", picker.Title + ": " + (_Selected(picker) ?? "(none)") + "  [" + string.Join(" | ", picker.Items.Select((t, i) => i + " " + t)) + "]");
 					return;

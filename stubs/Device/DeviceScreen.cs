@@ -24,6 +24,8 @@ using Activity = Android.App.Activity;
 using Button = Xamarin.Forms.Button;
 using Switch = Xamarin.Forms.Switch;
 using NativeView = Android.Views.View;
+using FormsSignaturePad = IxreVio.MobileCore.UserInterface.Views.SignaturePadView;
+using SignatureDrawPoint = IxreVio.MobileCore.Models.SignatureDrawPoint;
 
 namespace Phone
 {
@@ -182,6 +184,8 @@ namespace Phone
 					foreach (TapGestureRecognizer tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
 						tap.SendTapped(view);
 					break;
+				// The app's own pad (no Android view behind it): a finger's stroke, as its platform view reports it.
+				case FormsSignaturePad pad: pad.AddStroke(new[] { new SignatureDrawPoint(10, 40), new SignatureDrawPoint(60, 10), new SignatureDrawPoint(120, 45) }); break;
 				case VisualElement field: field.Focus(); break;
 				case SignaturePadView pad: pad.LoadPoints(new[] { new Android.Graphics.PointF(10, 40), new Android.Graphics.PointF(60, 10), new Android.Graphics.PointF(120, 45) }); break;
 				case NativeView view: if (!view.CallOnClick()) return "nothing happens"; break;
@@ -190,12 +194,13 @@ namespace Phone
 			return null;
 		}
 
-		// Typing is a tap into the field, the text in place of what it held, then the keyboard's Enter.
-		string _Type(object target, string text)
+		// Typing is a tap into the field, the text in place of what it held, then the keyboard's Enter, which (as
+		// Android's entry does on Done) takes the focus off a typed entry before Completed; a scanner's Enter leaves it.
+		string _Type(object target, string text, bool typed = true)
 		{
 			switch (target)
 			{
-				case Entry entry: entry.Focus(); entry.Text = text; entry.SendCompleted(); break;
+				case Entry entry: entry.Focus(); entry.Text = text; if (typed) entry.Unfocus(); entry.SendCompleted(); break;
 				case Editor editor: editor.Focus(); editor.Text = text; editor.SendCompleted(); break;
 				case SearchBar search: search.Focus(); search.Text = text; search.OnSearchButtonPressed(); break;
 				case DatePicker date: date.Date = DateTime.Parse(text, CultureInfo.InvariantCulture); break;
@@ -253,18 +258,34 @@ namespace Phone
 			if (!int.TryParse(index, out int i) || i < 0 || i >= rows.Count)
 				return "no row " + index + " in the list";
 			Row row = rows[i];
+			// A finger on a row whose view takes taps (e.g. a ListViewGrid) reaches that view, not the list.
+			if (target is ListView && _Tapped((row.Content as ViewCell)?.View))
+				return null;
 			switch (target)
 			{
 				case ListView list when list.IsGroupingEnabled: list.NotifyRowTapped(row.Group, row.Index, (Cell)row.Content); break;
 				case ListView list: list.NotifyRowTapped(row.Index, (Cell)row.Content); break;
 				case SelectableItemsView items when items.SelectionMode != SelectionMode.None: items.SelectedItem = row.Item; break;
-				default:
-					var view = (View)row.Content;
-					foreach (TapGestureRecognizer tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
-						tap.SendTapped(view);
-					break;
+				default: _Tapped((View)row.Content); break;
 			}
 			return null;
+		}
+
+		// The outermost view of the row that takes taps gets the finger.
+		static bool _Tapped(View row)
+		{
+			var views = new List<Element> { row };
+			for (int i = 0; i < views.Count && views[i] != null; i++)
+			{
+				if (views[i] is View view && view.IsVisible && view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList() is var taps && taps.Count > 0)
+				{
+					foreach (TapGestureRecognizer tap in taps)
+						tap.SendTapped(view);
+					return true;
+				}
+				views.AddRange(_Children(views[i]));
+			}
+			return false;
 		}
 
 		// A code before the camera goes to the scanning picker; with none scanning, the external (keyboard) scanner
@@ -275,7 +296,7 @@ namespace Phone
 				return null;
 			if (!mTargets.Contains(mFocused))
 				return "nothing took the scan: no camera scanner is scanning and no field has the focus";
-			return _Type(mFocused, code);
+			return _Type(mFocused, code, false);
 		}
 
 		string _Back()

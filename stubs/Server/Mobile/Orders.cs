@@ -243,6 +243,7 @@ namespace Server.Mobile
 			order["SequenceNumber"] = 0;
 			order["OrderDate"] = posted.Str("OrderDate") ?? J.Now;
 			order["OrderEnteredByInitials"] = posted.Str("OrderEnteredByInitials") ?? store.Initials(user);
+			order["DestinationBranch"] = posted.Str("DestinationBranch") ?? Accounts.Customer(store, posted.Id("CustomerId")).Str("BranchCode");
 			if (transfer) order["IsWarehouseTransfer"] = true;
 			var refusal = _Lines(store, order);
 			if (refusal != null) return Api.Refuse(refusal);
@@ -250,7 +251,7 @@ namespace Server.Mobile
 			return Api.Ok(_Out(store, order));
 		}
 
-		/// <summary>Drops the lines the app deleted; numbers and prices the others (the customer's price unless one is set), or the item a line names that isn't on file.</summary>
+		/// <summary>Drops the lines the app deleted; numbers and prices the others (the customer's price unless one is set), with what the customer pays; or the item a line names that isn't on file.</summary>
 		private static string _Lines(Store store, JObject order)
 		{
 			var lines = order.Items("OrderLines").Where(line => line.Num("OrderLineState") != DeletedLine).ToList();
@@ -274,8 +275,11 @@ namespace Server.Mobile
 					}
 				}
 				line["ExtendedPrice"] = (line.Str("OverridePrice") != null ? line.Num("OverridePrice") : line.Num("Price")) * line.Num("QuantityOrdered");
+				line["CustomerPortion"] = line.Num("ExtendedPrice") + line.Num("TotalTax");
 			}
 			order["OrderLines"] = new JArray(lines);
+			// What the customer pays: the lines and the order's charges and taxes.
+			order["TotalCustomerPortion"] = lines.Sum(line => line.Num("CustomerPortion")) + new[] { "DeliveryCharge", "HazzardousCharge", "TotalTax", "Freight", "Discount", "Other", "DepositAmount" }.Sum(order.Num);
 			return null;
 		}
 
