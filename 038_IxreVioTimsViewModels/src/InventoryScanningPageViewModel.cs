@@ -224,6 +224,8 @@ namespace IxreVio.Tims.ViewModels
                                                 existingLine.QuantityShipped = existingLine.Quantity;
 
                                                 existingLine.QuantityBackordered = existingLine.QuantityOrdered - existingLine.QuantityShipped;
+                                                existingLine.CustomerPortion = existingLine.QuantityShipped * existingLine.ItemPrice;
+                                                existingLine.ExtendedPrice = existingLine.ExtendedActualPrice = existingLine.CustomerPortion;
 
                                                 // Existing lines are only bumped. New lines are
                                                 // created only for items not already on the order.
@@ -532,7 +534,8 @@ namespace IxreVio.Tims.ViewModels
 
         private async Task _AttemptMatch(IInventoryScan inventoryScan)
         {
-            var result = new Result<List<Inventory>>();
+            // The barcode is searched at the scanning location, so each match carries that location first.
+            var result = await InventoryManager.SearchInventory(new Inventory { SearchText = inventoryScan.Barcode, Locations = new List<InventoryLocation> { new InventoryLocation { Location = mLocation } } }).ConfigureAwait(false);
 
             if (!result.Success || result.Value == null || result.Value.Count == 0)
             {
@@ -580,6 +583,11 @@ namespace IxreVio.Tims.ViewModels
                             {
                                 _HandleItemExistsOnOrder(inventoryScan, item);
                             }
+                        }
+                        else
+                        {
+                            // The match type is the flag the search matched on (both enums list the matches in the same order).
+                            _AddUpdateScanViewModel(new MatchedScan(inventoryScan.Barcode, item, (InventoryMatchType)System.Numerics.BitOperations.Log2((uint)item.RetrieveMatchingInventoryType)));
                         }
                     }
                 }
@@ -632,6 +640,7 @@ namespace IxreVio.Tims.ViewModels
 
         private void _PerformLookup(string barcode)
         {
+            _HandleBarcode(barcode);
         }
 
         private async Task<bool> _PriceScannedItems()
@@ -678,6 +687,12 @@ namespace IxreVio.Tims.ViewModels
             if (result.Success && result.Value != null && result.Value.Prices != null)
             {
                 isSucces = true;
+
+                // Each scanned item keeps its price at its location, for the line made from it.
+                foreach (var item in mScanViewModels.Where(viewModel => viewModel.IsMatched).Select(viewModel => viewModel.InventoryItem))
+                {
+                    item.Locations[0].SavePrice(result.Value.Prices.Find(price => price.Prices?.Any(held => held.Supplier.Matches(item.Supplier) && held.Part.Matches(item.Part)) == true));
+                }
             }
 
             return isSucces;
@@ -686,6 +701,9 @@ namespace IxreVio.Tims.ViewModels
         private OrderLine _TranslateItemToLine(Inventory inventoryItem)
         {
             var result = inventoryItem.TranslateInventoryItemToOrderLine();
+            // A scan is one unit, at the price the scans were given at the item's location.
+            inventoryItem.Locations[0].TranslateInventoryLocationToOrderLine(result, 1);
+            result.CustomerPortion = result.QuantityShipped * result.ItemPrice;
             // Order-level flags are copied onto the new line so it behaves like lines created on
             // the order.
             result.IsQuote = mOrder.IsQuote;

@@ -43,7 +43,7 @@ namespace IxreVio.Tims.ViewModels
         {
             if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mInventoryScanCommand.Name)))
             {
-                NavigateForward(DestinationMappings.InventoryScanningPage, new InventoryScanPageModel { IsScanningForOrder = true, Order = mOrder });
+                NavigateForwardRemoveFromStack(DestinationMappings.InventoryScanningPage, new InventoryScanPageModel { IsScanningForOrder = true, Order = mOrder });
             }
         }));
 

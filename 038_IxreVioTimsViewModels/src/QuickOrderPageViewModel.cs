@@ -811,19 +811,19 @@ namespace IxreVio.Tims.ViewModels
 
             // Either customer option adds "customers" only once, so the list holds at most three
             // words.
-            if (ViewModelHelper.LocalSettings.FrontCounterSearchType.HasFlag(FrontCounterSearchType.CustomerCode) ||
-                ViewModelHelper.LocalSettings.FrontCounterSearchType.HasFlag(FrontCounterSearchType.CustomerName))
+            // The options as set (the stored None means all of them).
+            if (mSearchByCustomerCode || mSearchByCustomerCodeAndName)
             {
                 mSearchTypes.Add(CUSTOMERS);
             }
 
-            if (ViewModelHelper.LocalSettings.FrontCounterSearchType.HasFlag(FrontCounterSearchType.Order))
+            if (mSearchByOrderNumber)
             {
                 mSearchTypes.Add(ORDERS);
             }
 
             // To search against cylinders, the user must have acm tracking enabled
-            if (IsAcmConfigured && ViewModelHelper.LocalSettings.FrontCounterSearchType.HasFlag(FrontCounterSearchType.TagId))
+            if (IsAcmConfigured && mSearchByTagID)
             {
                 mSearchTypes.Add(CYLINDERS);
             }
