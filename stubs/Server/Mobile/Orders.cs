@@ -224,11 +224,16 @@ namespace Server.Mobile
 		private static string _Closed(JObject order) =>
 			IsOpen(order) ? null : $"Order {order.Str("OrderNumber")} is {(order.Num("HandheldStatus") == Cancelled ? "cancelled" : "completed")}.";
 
-		/// <summary>The order as the service sends it, with its customer's code.</summary>
+		/// <summary>The order as the service sends it, with its customer's code and what the customer pays: each line's price and
+		/// tax, and the order's charges and taxes.</summary>
 		private static JObject _Out(Store store, JObject order)
 		{
 			var copy = order.Clone();
 			copy["CustomerCode"] = Accounts.Customer(store, order.Id("CustomerId"))?["CustomerCode"]?.DeepClone();
+			foreach (var line in copy.Items("OrderLines"))
+				line["CustomerPortion"] = line.Num("ExtendedPrice") + line.Num("TotalTax");
+			copy["TotalCustomerPortion"] = copy.Items("OrderLines").Sum(line => line.Num("CustomerPortion")) +
+				new[] { "DeliveryCharge", "HazzardousCharge", "TotalTax", "Freight", "Discount", "Other", "DepositAmount" }.Sum(copy.Num);
 			return copy;
 		}
 
@@ -251,7 +256,7 @@ namespace Server.Mobile
 			return Api.Ok(_Out(store, order));
 		}
 
-		/// <summary>Drops the lines the app deleted; numbers and prices the others (the customer's price unless one is set), with what the customer pays; or the item a line names that isn't on file.</summary>
+		/// <summary>Drops the lines the app deleted; numbers and prices the others (the customer's price unless one is set), or the item a line names that isn't on file.</summary>
 		private static string _Lines(Store store, JObject order)
 		{
 			var lines = order.Items("OrderLines").Where(line => line.Num("OrderLineState") != DeletedLine).ToList();
@@ -275,11 +280,8 @@ namespace Server.Mobile
 					}
 				}
 				line["ExtendedPrice"] = (line.Str("OverridePrice") != null ? line.Num("OverridePrice") : line.Num("Price")) * line.Num("QuantityOrdered");
-				line["CustomerPortion"] = line.Num("ExtendedPrice") + line.Num("TotalTax");
 			}
 			order["OrderLines"] = new JArray(lines);
-			// What the customer pays: the lines and the order's charges and taxes.
-			order["TotalCustomerPortion"] = lines.Sum(line => line.Num("CustomerPortion")) + new[] { "DeliveryCharge", "HazzardousCharge", "TotalTax", "Freight", "Discount", "Other", "DepositAmount" }.Sum(order.Num);
 			return null;
 		}
 

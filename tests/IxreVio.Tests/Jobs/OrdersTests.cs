@@ -1,0 +1,117 @@
+using System.Collections.Generic;
+using System.Linq;
+using IxreVio.MobileCore.Models;
+using IxreVio.Tims.Models;
+using Xunit;
+
+namespace IxreVio.Tests.Jobs
+{
+	/// <summary>Jobs 8 (orders) and 9 (quick order) from the start, as DESIGN.md's device stand-in runs them.</summary>
+	public class OrdersTests : IClassFixture<ServerFixture>
+	{
+		private readonly ServerFixture mServer;
+
+		public OrdersTests(ServerFixture server) { mServer = server; }
+
+		/// <summary>Accounts → Customers → all customers → Acme's detail page.</summary>
+		private const string ToAcme = DeviceRun.LogIn + "\ntap 3\ntap 4\nwait\ntap 6\nwait\ntype 3 Acme\nwait\nitem 7 0\nwait";
+
+		/// <summary>The screen after the command (the first screen printed after its "> command" line).</summary>
+		private static string After(string run, string command)
+		{
+			var start = run.IndexOf("\n> " + command + "\n", System.StringComparison.Ordinal);
+			Assert.True(start >= 0, "no command " + command);
+			var end = run.IndexOf("\n> ", start + 3, System.StringComparison.Ordinal);
+			return end < 0 ? run.Substring(start) : run.Substring(start, end - start);
+		}
+
+		[Fact]
+		public void NewOrder_ALinePricedByTheAppAndACommentWantTheRequiredPo_ThenConfirmedWithASignature_AndTheCardIsDeclined()
+		{
+			var run = DeviceRun.Run(mServer.Url, ToAcme +
+				// Create order (the customer's notes open first), a ticket comment, a line of 3 gloves searched by name.
+				"\ntap 10\nwait\nback\nwait\ntap 5\nwait\ntap 5\nwait\npick 1 1\ntype 2 Leave at the rear dock\ntap 4\nwait\nback\nwait" +
+				"\ntap 15\nwait\ntype 2 GLV\nwait\nitem 6 0\nwait\nanswer 1\ntype 4 3\ntap 6\nanswer 1\nwait" +
+				// No P/O for a customer that needs one, then the P/O and the order submitted.
+				"\ntype 7 \ntap 17\nanswer 1\nwait\nanswer 1\ntype 7 PO-4471\ntap 17\nanswer 1\nwait" +
+				// The customer signs; the card is paid on the card page (signed there too).
+				"\ntap 11\nwait\ntap 2\ntap 4\nwait\npick 3 3\nanswer 1\nwait\ntype 6 Pat Rivera\ntype 7 4111111111111111\npick 8 5\npick 9 2\ntype 10 123" +
+				"\ntap 12\nwait\ntap 2\ntap 4\nwait\ntap 13\nwait");
+
+			Assert.Contains("0: ORDER | Ticket | Leave at the rear dock", run);
+			var line = After(run, "type 4 3");
+			Assert.Contains("== OrderLinePage ==", line);
+			Assert.Contains("¤12.75", line); // the list price (the customer's contract has expired)
+			Assert.Contains("¤38.25", line); // 3 × 12.75
+			Assert.Contains("tap: Total: ¤38.25", After(run, "type 7"));
+			Assert.Contains("Verification Error: Order has the following errors /  / Purchase order required", run);
+			var confirmation = After(run, "tap 11");
+			Assert.Contains("signature pad: blank", confirmation);
+			Assert.Contains("signature pad: signed", After(run, "tap 2"));
+			Assert.Matches(@"== OrderConfirmationPage ==[\s\S]*\n     005\d{5}-00\n[\s\S]*Customer portion\n     ¤38.25", run);
+			Assert.Contains("make a payment of ¤38.25?", run);
+			var last = DeviceRun.Last(run);
+			Assert.Contains("== CreditCardPage ==", last);
+			Assert.Contains("-- dialog: Credit Card PreAuthorization Error: Declined.", last);
+		}
+
+		[Fact]
+		public void OpenOrdersAndHistory_TheCustomersOpenOrderWithItsTotal_AndAnItemsInvoices()
+		{
+			var run = DeviceRun.Run(mServer.Url, ToAcme + "\ntap 4\nwait\ntype 2 500123\nitem 6 0\nwait\nback\nback\nwait\ntap 5\nwait\nitem 4 1\nwait");
+
+			Assert.Contains("0: 00500123-00 | Order: | 05/29/2025 | Ship: | 05/29/2025 | P/O: | PO-7781", run);
+			var details = After(run, "item 6 0");
+			Assert.Contains("== OpenOrderDetailsPage ==\n     Order 00500123-00 Details", details);
+			Assert.Contains("Total: ¤285.99", details); // 4 × 39.00 + 129.99
+			Assert.Contains("1: LIN GLV-L | 01 | Welding gloves, large | Orders: 1 | Total sales: ¤126.00", run);
+			Assert.Contains("0: INV-499870 | 04/12/2025 | Qty: 12 @ ¤10.50 | ¤126.00 | Purchase order PO-7702", DeviceRun.Last(run));
+		}
+
+		[Fact]
+		public void QuickOrder_AnUnknownSearchIsTold_ACustomersNewOrderTakesScannedLines_AndIsConfirmed()
+		{
+			var run = DeviceRun.Run(mServer.Url, DeviceRun.LogIn +
+				"\ntap 3\ntap 8\nwait\ntype 3 ZZZ9\nwait\nanswer 1\ntype 3 C1001\nwait\nitem 5 0\nwait\nback\nwait" +
+				"\ntap 15\nwait\ntap 7\nwait\ntap 1\nscan 012345000035\nwait\nscan 012345000035\nwait\ntap 8\nanswer 1\nwait" +
+				"\ntap 17\nanswer 1\nwait\npick 3 1\ntoggle 9\ntap 13\nwait");
+
+			Assert.Contains("-- dialog: Search: No customers or orders found", run);
+			Assert.Contains("0: CUSTOMER: C1001 | ACME WELDING SUPPLY | CREATE NEW ORDER", run);
+			var order = After(run, "tap 17");
+			Assert.Contains("0: HARDGOODS (1) | LIN GLV-L  (01) | EA (1) | Welding gloves, large | Order qty | 2 @ ¤12.75", order);
+			Assert.Contains("tap: Total: ¤25.50", order);
+			var last = DeviceRun.Last(run);
+			Assert.Contains("picker: Payment type: Cash", last);
+			Assert.Contains("-- dialog: Order confirmed: Order is confirmed", last);
+		}
+	}
+
+	/// <summary>The rules an order line's price and quantities rest on: a location keeps the customer's price per unit of measure and gives it, with what it has available, to the line.</summary>
+	public class OrderLinePricingTests
+	{
+		private static Price _Price(string unit, decimal price) => new Price { Supplier = "LIN", Part = "GLV-L", UnitOfMeasure = new UnitOfMeasure { Name = unit }, UnitPrice = price, UnitCost = price / 2 };
+
+		[Fact]
+		public void ALocationKeepsOnePricePerUnit_AndALineTakesItWithTheQuantityItCanShip()
+		{
+			var location = new InventoryLocation { Location = "01", IsQuantityControlled = true, QuantityOnHand = 6, QuantityCommitted = 2 };
+			Assert.Null(location.TryGetPrice(1, "EA"));
+			location.SavePrice(new CustomerPrice { Prices = new[] { _Price("EA", 12.75m), _Price("BX", 153m) } });
+			location.SavePrice(new CustomerPrice { Prices = new[] { _Price("ea", 11m) } });
+			location.SavePrice(null);
+			Assert.Equal(new[] { 153m, 11m }, location.Prices.Select(price => price.UnitPrice));
+			Assert.Equal(11m, location.TryGetPrice(40, "EA").Prices.Single().UnitPrice);
+			Assert.Null(location.TryGetPrice(1, "CS"));
+
+			var line = new OrderLine { UnitOfMeasure = "BX", Item = new Inventory { Locations = new List<InventoryLocation>() } };
+			location.TranslateInventoryLocationToOrderLine(line, 10);
+			Assert.Equal((153m, 76.5m, 4m), (line.ItemPrice, line.Cost.Value, line.QuantityAvailable));
+			Assert.Equal((10m, 4m, 6m), (line.QuantityOrdered, line.QuantityShipped, line.QuantityBackordered));
+
+			var unpriced = new OrderLine { UnitOfMeasure = "CS", ItemPrice = 5m, Item = new Inventory() };
+			location.TranslateInventoryLocationToOrderLine(unpriced, 1);
+			Assert.Equal(5m, unpriced.ItemPrice);
+		}
+	}
+}
