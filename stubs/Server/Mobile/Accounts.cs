@@ -41,13 +41,10 @@ namespace Server.Mobile
 					(text == null || customer.Has(text, "CustomerCode", "FirstName", "LastName", "ContactName", "PhoneNumber", "ShippingAddressLine1", "ShippingCity", "BillingCity"))).ToList());
 			});
 
-			// The customer download: customers and prospects of the salespeople, ids, code and text named; the signed-in user's own when none is.
-			routes.Post(store, "/account/v1/list/search", (request, user) =>
-			{
-				var mine = !request.Texts("SalesPersons").Any() && new[] { "SalesPerson", "SearchText", "CustomerCode" }.All(name => request.Str(name) == null) && request.Ids("CustomerIds").Count == 0;
-				return Api.Ok(Customers(store).Where(customer => (!mine || customer.Is("SalesPersonUsername", user)) && _Selected(customer, request) &&
-					(request.Str("CustomerCode") == null || customer.Is("CustomerCode", request.Str("CustomerCode")))).Select(customer => _Full(store, customer, user)).ToList());
-			});
+			// The customer download: customers (not prospects) of the salespeople, ids, code and text named.
+			routes.Post(store, "/account/v1/list/search", (request, user) => Api.Ok(Customers(store)
+				.Where(customer => !customer.Flag("IsProspect") && _Selected(customer, request) && (request.Str("CustomerCode") == null || customer.Is("CustomerCode", request.Str("CustomerCode"))))
+				.Select(customer => _Full(store, customer, user)).ToList()));
 
 			routes.Post(store, "/account/v1/retrieve", (request, user) =>
 				Api.Ok(request.Ids("Values").Select(id => Customer(store, id)).Where(customer => customer != null).Select(customer => _Full(store, customer, user)).ToList()));
