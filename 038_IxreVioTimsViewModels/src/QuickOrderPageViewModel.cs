@@ -811,7 +811,7 @@ namespace IxreVio.Tims.ViewModels
 
             // Either customer option adds "customers" only once, so the list holds at most three
             // words.
-            // The options as set (the stored None means all of them).
+            // The options as set (a stored All turns every one on).
             if (mSearchByCustomerCode || mSearchByCustomerCodeAndName)
             {
                 mSearchTypes.Add(CUSTOMERS);
