@@ -366,7 +366,8 @@ namespace IxreVio.Tims.Managers
                     BranchCode = branch.BranchCode,
                     Description = branch.Description,
                     FormAddress = branch.FormAddress,
-                    DefaultPickingTicketPrinterNumber = branch.DefaultPickingTicketPrinterNumber
+                    DefaultPickingTicketPrinterNumber = branch.DefaultPickingTicketPrinterNumber,
+                    Merchant = branch.Merchant
                 })
                 .ToList ();
 

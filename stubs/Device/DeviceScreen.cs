@@ -24,6 +24,8 @@ using Activity = Android.App.Activity;
 using Button = Xamarin.Forms.Button;
 using Switch = Xamarin.Forms.Switch;
 using NativeView = Android.Views.View;
+using FormsSignaturePad = IxreVio.MobileCore.UserInterface.Views.SignaturePadView;
+using SignatureDrawPoint = IxreVio.MobileCore.Models.SignatureDrawPoint;
 
 namespace Phone
 {
@@ -183,6 +185,8 @@ namespace Phone
 					foreach (TapGestureRecognizer tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
 						tap.SendTapped(view);
 					break;
+				// The app's own pad (no Android view behind it): a finger's stroke, as its platform view reports it.
+				case FormsSignaturePad pad: pad.AddStroke(new[] { new SignatureDrawPoint(10, 40), new SignatureDrawPoint(60, 10), new SignatureDrawPoint(120, 45) }); break;
 				case VisualElement field: field.Focus(); break;
 				case SignaturePadView pad: pad.LoadPoints(new[] { new Android.Graphics.PointF(10, 40), new Android.Graphics.PointF(60, 10), new Android.Graphics.PointF(120, 45) }); break;
 				case NativeView view: if (!view.CallOnClick()) return "nothing happens"; break;
@@ -191,12 +195,13 @@ namespace Phone
 			return null;
 		}
 
-		// Typing is a tap into the field, the text in place of what it held, then the keyboard's Enter.
-		string _Type(object target, string text)
+		// Typing is a tap into the field, the text in place of what it held, then the keyboard's Enter, which (as
+		// Android's entry does on Done) takes the focus off a typed entry before Completed; a scanner's Enter leaves it.
+		string _Type(object target, string text, bool typed = true)
 		{
 			switch (target)
 			{
-				case Entry entry: entry.Focus(); entry.Text = text; entry.SendCompleted(); break;
+				case Entry entry: entry.Focus(); entry.Text = text; if (typed) entry.Unfocus(); entry.SendCompleted(); break;
 				case Editor editor: editor.Focus(); editor.Text = text; editor.SendCompleted(); break;
 				case SearchBar search: search.Focus(); search.Text = text; search.OnSearchButtonPressed(); break;
 				case DatePicker date: date.Date = DateTime.Parse(text, CultureInfo.InvariantCulture); break;
@@ -295,7 +300,7 @@ namespace Phone
 				return null;
 			if (!mTargets.Contains(mFocused))
 				return "nothing took the scan: no camera scanner is scanning and no field has the focus";
-			return _Type(mFocused, code);
+			return _Type(mFocused, code, false);
 		}
 
 		string _Back()

@@ -224,11 +224,16 @@ namespace Server.Mobile
 		private static string _Closed(JObject order) =>
 			IsOpen(order) ? null : $"Order {order.Str("OrderNumber")} is {(order.Num("HandheldStatus") == Cancelled ? "cancelled" : "completed")}.";
 
-		/// <summary>The order as the service sends it, with its customer's code.</summary>
+		/// <summary>The order as the service sends it, with its customer's code and what the customer pays: each line's price and
+		/// tax, and the order's charges and taxes.</summary>
 		private static JObject _Out(Store store, JObject order)
 		{
 			var copy = order.Clone();
 			copy["CustomerCode"] = Accounts.Customer(store, order.Id("CustomerId"))?["CustomerCode"]?.DeepClone();
+			foreach (var line in copy.Items("OrderLines"))
+				line["CustomerPortion"] = line.Num("ExtendedPrice") + line.Num("TotalTax");
+			copy["TotalCustomerPortion"] = copy.Items("OrderLines").Sum(line => line.Num("CustomerPortion")) +
+				new[] { "DeliveryCharge", "HazzardousCharge", "TotalTax", "Freight", "Discount", "Other", "DepositAmount" }.Sum(copy.Num);
 			return copy;
 		}
 
@@ -243,6 +248,7 @@ namespace Server.Mobile
 			order["SequenceNumber"] = 0;
 			order["OrderDate"] = posted.Str("OrderDate") ?? J.Now;
 			order["OrderEnteredByInitials"] = posted.Str("OrderEnteredByInitials") ?? store.Initials(user);
+			order["DestinationBranch"] = posted.Str("DestinationBranch") ?? Accounts.Customer(store, posted.Id("CustomerId")).Str("BranchCode");
 			if (transfer) order["IsWarehouseTransfer"] = true;
 			var refusal = _Lines(store, order);
 			if (refusal != null) return Api.Refuse(refusal);
