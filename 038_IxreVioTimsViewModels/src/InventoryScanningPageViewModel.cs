@@ -532,7 +532,8 @@ namespace IxreVio.Tims.ViewModels
 
         private async Task _AttemptMatch(IInventoryScan inventoryScan)
         {
-            var result = new Result<List<Inventory>>();
+            // The barcode is searched at the scanning location, so each match carries that location first.
+            var result = await InventoryManager.SearchInventory(new Inventory { SearchText = inventoryScan.Barcode, Locations = new List<InventoryLocation> { new InventoryLocation { Location = mLocation } } }).ConfigureAwait(false);
 
             if (!result.Success || result.Value == null || result.Value.Count == 0)
             {
@@ -580,6 +581,11 @@ namespace IxreVio.Tims.ViewModels
                             {
                                 _HandleItemExistsOnOrder(inventoryScan, item);
                             }
+                        }
+                        else
+                        {
+                            // The match type is the flag the search matched on (both enums list the matches in the same order).
+                            _AddUpdateScanViewModel(new MatchedScan(inventoryScan.Barcode, item, (InventoryMatchType)System.Numerics.BitOperations.Log2((uint)item.RetrieveMatchingInventoryType)));
                         }
                     }
                 }
@@ -632,6 +638,7 @@ namespace IxreVio.Tims.ViewModels
 
         private void _PerformLookup(string barcode)
         {
+            _HandleBarcode(barcode);
         }
 
         private async Task<bool> _PriceScannedItems()

@@ -1325,6 +1325,7 @@ namespace IxreVio.Tims.ViewModels
             var orderLinePaymentDetailsGroup = new OrderLinePaymentDetailsGroup
             {
                 Header = "Item",
+                OrderLinePaymentDetailsItems = new List<OrderLinePaymentDetailsItem>()
             };
 
             foreach (var orderLine in MobileCore.Models.Extensions.OrderExtensions.GetDisplaySortedOrderLines(mOrder.OrderLines))

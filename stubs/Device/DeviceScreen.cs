@@ -253,8 +253,14 @@ namespace Phone
 			if (!int.TryParse(index, out int i) || i < 0 || i >= rows.Count)
 				return "no row " + index + " in the list";
 			Row row = rows[i];
+			// A finger on a row lands on the outermost view of the cell that takes taps (the app's ListViewGrid), as on a phone.
+			View tappable = (row.Content as ViewCell)?.View is View cellView ? _Tappable(cellView) : null;
 			switch (target)
 			{
+				case ListView _ when tappable != null:
+					foreach (TapGestureRecognizer tap in tappable.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+						tap.SendTapped(tappable);
+					break;
 				case ListView list when list.IsGroupingEnabled: list.NotifyRowTapped(row.Group, row.Index, (Cell)row.Content); break;
 				case ListView list: list.NotifyRowTapped(row.Index, (Cell)row.Content); break;
 				case SelectableItemsView items when items.SelectionMode != SelectionMode.None: items.SelectedItem = row.Item; break;
@@ -263,6 +269,20 @@ namespace Phone
 					foreach (TapGestureRecognizer tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
 						tap.SendTapped(view);
 					break;
+			}
+			return null;
+		}
+
+		static View _Tappable(View root)
+		{
+			var queue = new Queue<Element>(new[] { root });
+			while (queue.Count > 0)
+			{
+				Element element = queue.Dequeue();
+				if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+					return view;
+				foreach (Element child in ((IElementController)element).LogicalChildren)
+					queue.Enqueue(child);
 			}
 			return null;
 		}

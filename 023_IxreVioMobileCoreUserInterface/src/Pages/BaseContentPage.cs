@@ -273,6 +273,9 @@ namespace IxreVio.MobileCore.UserInterface.Pages
             ViewModel.ClearIsInitialPageAppearance();
 
             base.OnAppearing();
+
+            // The page takes input once it is shown, i.e. after this appearance has been handled.
+            ThreadCoordinator.BeginInvokeOnMainThread(UserInterfaceReadyForInteraction);
         }
 
         //---------------------------------------//

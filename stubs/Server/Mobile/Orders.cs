@@ -235,6 +235,8 @@ namespace Server.Mobile
 		/// <summary>A new order (or warehouse transfer) for a customer on file: a new number, lines priced.</summary>
 		private static IResult _Create(Store store, JObject posted, string user, bool transfer)
 		{
+			// A new order names its customer by the Customer it carries (the app sets no CustomerId on it).
+			if (posted.Id("CustomerId") == null && posted["Customer"] is JObject customer) posted["CustomerId"] = customer["CustomerId"]?.DeepClone();
 			if (Accounts.Customer(store, posted.Id("CustomerId")) == null) return Api.Refuse("Customer not on file.");
 			if (Find(store, posted.Id("OrderId")) != null) return Api.Refuse("Order already on file.");
 			var order = posted.Clone("Customer");
