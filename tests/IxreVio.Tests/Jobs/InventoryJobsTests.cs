@@ -38,7 +38,7 @@ namespace IxreVio.Tests.Jobs
 		[Fact]
 		public void Transfers_ATransferToALocationIsSubmitted_AndListedAmongItsOpenTransfers()
 		{
-			var run = _Run("tap 6\nwait\nitem 5 0\nwait\ntap 4\nwait\ntap 7\nwait\ntype 2 OX300\nwait\nitem 6 0\nwait\ntype 3 abc\ntap 5\nanswer 1\ntype 3 2\ntap 5\nwait\nanswer 1\nwait\n" +
+			var run = _Run("tap 6\nwait\nitem 5 0\nwait\ntap 4\nwait\ntap 7\nwait\ntype 2 OX300\nwait\nitem 6 0\nwait\ntype 3 0\ntap 5\nanswer 1\ntype 3 2\ntap 5\nwait\nanswer 1\nwait\n" +
 				"tap 9\nanswer 1\nwait\ntap 11\nwait\nanswer 1\nwait\nitem 5 0\nwait\ntap 3\nwait");
 			Assert.Contains("0: 02 | North branch", run);
 			Assert.Contains("Transfer Line Error: Order quantity cannot be 0.", run);
