@@ -140,6 +140,9 @@ namespace IxreVio.Tims.ViewModels
 				// prices changes nothing.
 				if (result.Value?.Prices != null)
 				{
+					// Each location priced shows its customer price.
+					foreach (var price in result.Value.Prices.Where(customerPrice => customerPrice.Prices != null).SelectMany(customerPrice => customerPrice.Prices))
+						ListItems.FirstOrDefault(location => location.Location.StringsNullTrimMatchIgnoreCase(price.Location))?.SetCustomerPriceCost(price.UnitPrice, price.UnitCost);
 					RaisePropertyChanged(() => AtLeastOneLocationPriced);
 					FinalizeListItems();
 				}
