@@ -241,7 +241,13 @@ namespace IxreVio.MobileCore.ViewModels
         /// </summary>
         public void ClearIsInitialPageAppearance()
         {
-            IsInitialPageAppearance = false;
+            // Changes made between binding and the first appearance (a reply quicker than the
+            // page) went unannounced, so every binding reads its value again.
+            if (IsInitialPageAppearance)
+            {
+                IsInitialPageAppearance = false;
+                RaisePropertyChanged(string.Empty);
+            }
         }
 
         public void ConfirmBackNavigation()

@@ -408,20 +408,6 @@ namespace IxreVio.MobileCore.ViewModels
         }
 
         /// <summary>
-        /// A page that a refresh started elsewhere delivered while this page was still being built was finalized
-        /// without notice (initial appearance); the list shows it once the page appears.
-        /// </summary>
-        public override void OnPageAppearing()
-        {
-            base.OnPageAppearing();
-            ThreadCoordinator.BeginInvokeOnMainThread(() =>
-            {
-                RaisePropertyChanged(() => FinalizedItemList);
-                RaisePropertyChanged(() => ResultCountText);
-            });
-        }
-
-        /// <summary>
         /// Refresh the page.
         /// </summary>
         public override async Task RefreshData()

@@ -29,6 +29,7 @@ namespace Phone
 		readonly Dictionary<object, List<Row>> mRows = new Dictionary<object, List<Row>>();
 		// A list's rows made from its template, by item, kept while the list lives.
 		readonly ConditionalWeakTable<Element, Dictionary<object, object>> mItemContent = new ConditionalWeakTable<Element, Dictionary<object, object>>();
+		readonly ConditionalWeakTable<Element, object> mItemSource = new ConditionalWeakTable<Element, object>();
 
 		record Row(int Group, int Index, object Item, object Content);
 
@@ -156,6 +157,13 @@ namespace Phone
 		object _Content(Element list, object item)
 		{
 			Dictionary<object, object> contents = mItemContent.GetValue(list, l => new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
+			// A new items source gets new cells, as the platform makes them afresh for it.
+			object source = (object)(list as ListView)?.ItemsSource ?? (list as ItemsView)?.ItemsSource ?? (object)list;
+			if (!mItemSource.TryGetValue(list, out object shown) || !ReferenceEquals(shown, source))
+			{
+				contents.Clear();
+				mItemSource.AddOrUpdate(list, source);
+			}
 			if (contents.TryGetValue(item, out object content))
 				return content;
 			DataTemplate template = (list as ListView)?.ItemTemplate ?? (list as ItemsView)?.ItemTemplate;

@@ -22,24 +22,25 @@ namespace IxreVio.Tests.Jobs
 		private string _Run(string commands, string dataFolder = null) => DeviceRun.Run(mServer.Url, DeviceRun.LogIn + "\ntap 5\n" + commands, dataFolder: dataFolder);
 
 		[Fact]
-		public void InventoryInquiry_AOneLetterSearchIsRefused_AnItemsLocationsShowTheirStock_AScannedCodeFindsItsItem()
+		public void InventoryInquiry_ForACustomer_ASearchAndAScanFindItems_ALocationIsPricedOnlyOnceChosen()
 		{
-			var run = _Run("tap 2\nwait\ntype 3 O\nanswer 1\ntype 3 OX\nwait\nitem 5 0\nwait\nback\ntap 6\nwait\ntype 1 012345000011\nwait\ntype 1 NOPE123\nwait\ntap 7\nwait");
-			Assert.Contains("Inventory Search Failed: Search query must be 2 or more characters", run);
-			Assert.Contains("0: AIR OX300 | EA | Oxygen 300 cf", run);
-			Assert.Contains("0: 01 - Main plant | Default | On hand | Committed | On order | 12 | 2", run);
-			Assert.Contains("2: T05 - Truck 5 | On hand | Committed | On order | 3 | 0", run);
+			// Accounts, Customers, C1001, "Inventory price and availability".
+			var run = DeviceRun.Run(mServer.Url, DeviceRun.LogIn + "\ntap 3\ntap 4\nwait\nitem 7 0\nwait\ntap 9\nwait\ntype 2 OX\nwait\n" +
+				"tap 5\nwait\ntype 1 012345000011\nwait\ntype 1 NOPE123\nwait\ntap 7\nwait\nitem 4 0\nwait\ntap 6\nanswer 1\nitem 5 0\nwait\ntap 6\nwait");
+			Assert.Contains("1: LIN REG-100 | EA | Oxygen regulator | Mfg: VR-100", run);
 			Assert.Contains("0: NOPE123 | Item not found", run);
-			var last = DeviceRun.Last(run);
-			Assert.Contains("== InventoryPage ==", last);
-			Assert.Contains("list: 1 rows", last);
+			Assert.Contains("Select Location: Please select at least one location to price.", run);
+			var priced = DeviceRun.Last(run);
+			Assert.Contains("C1001 - ACME WELDING SUPPLY", priced);
+			Assert.Contains("0: 01 - Main plant | Default | On hand | Committed | On order | 12 | 2 | Customer price: $39", priced);
+			Assert.Contains("2: T05 - Truck 5 | On hand | Committed | On order | 3 | 0", priced);
 		}
 
 		[Fact]
 		public void Transfers_ATransferToALocationIsSubmitted_AndListedAmongItsOpenTransfers()
 		{
 			var run = _Run("tap 6\nwait\nitem 5 0\nwait\ntap 4\nwait\ntap 7\nwait\ntype 2 OX300\nwait\nitem 6 0\nwait\ntype 3 0\ntap 5\nanswer 1\ntype 3 2\ntap 5\nwait\nanswer 1\nwait\n" +
-				"tap 9\nanswer 1\nwait\ntap 11\nwait\nanswer 1\nwait\nitem 5 0\nwait\ntap 3\nwait");
+				"tap 9\nanswer 1\nwait\ntoggle 8\ntap 12\nwait\nanswer 1\nwait\nitem 5 0\nwait\ntap 3\nwait");
 			Assert.Contains("0: 02 | North branch", run);
 			Assert.Contains("Transfer Line Error: Order quantity cannot be 0.", run);
 			var confirmation = run.Substring(run.IndexOf("== OrderConfirmationPage ==", StringComparison.Ordinal));
