@@ -19,7 +19,7 @@ namespace IxreVio.Tests.Jobs
 
 		public InventoryJobsTests(ServerFixture server) { mServer = server; }
 
-		private string _Run(string commands, string dataFolder = null) => DeviceRun.Run(mServer.Url, DeviceRun.LogIn + "\ntap 5\n" + commands, dataFolder: dataFolder);
+		private string _Run(string commands) => DeviceRun.Run(mServer.Url, DeviceRun.LogIn + "\ntap 5\n" + commands);
 
 		[Fact]
 		public void InventoryInquiry_ForACustomer_ASearchAndAScanFindItems_ALocationIsPricedOnlyOnceChosen()
