@@ -3,6 +3,7 @@
 // ./device-data) as the phone's home, prints the screen, then runs one command a line from standard input and
 // prints the screen after each, until `quit` or the end of input.
 using System;
+using System.Globalization;
 
 namespace Phone
 {
@@ -18,6 +19,8 @@ namespace Phone
 				else if (args[i] == "--app")
 					app = args[++i];
 			}
+			// The phone's language setting: English (United States), as the app's field staff use it.
+			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CurrentCulture = new CultureInfo("en-US");
 			var device = new DeviceScreen();
 			try
 			{

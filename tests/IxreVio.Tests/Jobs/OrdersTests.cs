@@ -41,15 +41,15 @@ namespace IxreVio.Tests.Jobs
 			Assert.Contains("0: ORDER | Ticket | Leave at the rear dock", run);
 			var line = After(run, "type 4 3");
 			Assert.Contains("== OrderLinePage ==", line);
-			Assert.Contains("¤12.75", line); // the list price (the customer's contract has expired)
-			Assert.Contains("¤38.25", line); // 3 × 12.75
-			Assert.Contains("tap: Total: ¤38.25", After(run, "type 7"));
+			Assert.Contains("$12.75", line); // the list price (the customer's contract has expired)
+			Assert.Contains("$38.25", line); // 3 × 12.75
+			Assert.Contains("tap: Total: $38.25", After(run, "type 7"));
 			Assert.Contains("Verification Error: Order has the following errors /  / Purchase order required", run);
 			var confirmation = After(run, "tap 11");
 			Assert.Contains("signature pad: blank", confirmation);
 			Assert.Contains("signature pad: signed", After(run, "tap 2"));
-			Assert.Matches(@"== OrderConfirmationPage ==[\s\S]*\n     005\d{5}-00\n[\s\S]*Customer portion\n     ¤38.25", run);
-			Assert.Contains("make a payment of ¤38.25?", run);
+			Assert.Matches(@"== OrderConfirmationPage ==[\s\S]*\n     005\d{5}-00\n[\s\S]*Customer portion\n     \$38.25", run);
+			Assert.Contains("make a payment of $38.25?", run);
 			var last = DeviceRun.Last(run);
 			Assert.Contains("== CreditCardPage ==", last);
 			Assert.Contains("-- dialog: Credit Card PreAuthorization Error: Declined.", last);
@@ -63,9 +63,9 @@ namespace IxreVio.Tests.Jobs
 			Assert.Contains("0: 00500123-00 | Order: | 05/29/2025 | Ship: | 05/29/2025 | P/O: | PO-7781", run);
 			var details = After(run, "item 6 0");
 			Assert.Contains("== OpenOrderDetailsPage ==\n     Order 00500123-00 Details", details);
-			Assert.Contains("Total: ¤285.99", details); // 4 × 39.00 + 129.99
-			Assert.Contains("1: LIN GLV-L | 01 | Welding gloves, large | Orders: 1 | Total sales: ¤126.00", run);
-			Assert.Contains("0: INV-499870 | 04/12/2025 | Qty: 12 @ ¤10.50 | ¤126.00 | Purchase order PO-7702", DeviceRun.Last(run));
+			Assert.Contains("Total: $285.99", details); // 4 × 39.00 + 129.99
+			Assert.Contains("1: LIN GLV-L | 01 | Welding gloves, large | Orders: 1 | Total sales: $126.00", run);
+			Assert.Contains("0: INV-499870 | 04/12/2025 | Qty: 12 @ $10.50 | $126.00 | Purchase order PO-7702", DeviceRun.Last(run));
 		}
 
 		[Fact]
@@ -79,8 +79,8 @@ namespace IxreVio.Tests.Jobs
 			Assert.Contains("-- dialog: Search: No customers or orders found", run);
 			Assert.Contains("0: CUSTOMER: C1001 | ACME WELDING SUPPLY | CREATE NEW ORDER", run);
 			var order = After(run, "tap 17");
-			Assert.Contains("0: HARDGOODS (1) | LIN GLV-L  (01) | EA (1) | Welding gloves, large | Order qty | 2 @ ¤12.75", order);
-			Assert.Contains("tap: Total: ¤25.50", order);
+			Assert.Contains("0: HARDGOODS (1) | LIN GLV-L  (01) | EA (1) | Welding gloves, large | Order qty | 2 @ $12.75", order);
+			Assert.Contains("tap: Total: $25.50", order);
 			var last = DeviceRun.Last(run);
 			Assert.Contains("picker: Payment type: Cash", last);
 			Assert.Contains("-- dialog: Order confirmed: Order is confirmed", last);
