@@ -240,7 +240,7 @@ namespace IxreVio.Tims.Views
 				{
 					VerticalOptions = LayoutOptions.Center
 				};
-				priceResultLabel.SetBinding(Label.TextProperty, "OverridePrice", BindingMode.TwoWay);
+				priceResultLabel.SetBinding(Label.TextProperty, "OverridePrice", BindingMode.OneWay);
 
 				priceView.AddChild(priceResultLabel, 0, 2);
 			}

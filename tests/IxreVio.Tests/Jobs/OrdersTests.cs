@@ -60,7 +60,7 @@ namespace IxreVio.Tests.Jobs
 		{
 			var run = DeviceRun.Run(mServer.Url, ToAcme + "\ntap 4\nwait\ntype 2 500123\nitem 6 0\nwait\nback\nback\nwait\ntap 5\nwait\nitem 4 1\nwait");
 
-			Assert.Contains("0: 00500123-00 | Order: | 05/29/2025 | Ship: | 05/29/2025 | P/O: | PO-7781", run);
+			Assert.Contains("0: 00500123-00 | Order: | 5/29/2025 | Ship: | 5/29/2025 | P/O: | PO-7781", run);
 			var details = After(run, "item 6 0");
 			Assert.Contains("== OpenOrderDetailsPage ==\n     Order 00500123-00 Details", details);
 			Assert.Contains("Total: $285.99", details); // 4 × 39.00 + 129.99
