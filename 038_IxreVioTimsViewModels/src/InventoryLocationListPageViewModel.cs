@@ -46,7 +46,7 @@ namespace IxreVio.Tims.ViewModels
 			get
 			{
 				return mSaveCommand ?? (mSaveCommand = new TimsRelayCommand(async () => {
-					// Unlike pricing, this path does not release its lock here.
+					// Unlike pricing, the lock is released only when pricing fails and the page stays.
 					if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mSaveCommand.Name)))
 					{
 						await _ContinueWithLocation();
@@ -163,6 +163,15 @@ namespace IxreVio.Tims.ViewModels
 
 		private async Task _ContinueWithLocation()
 		{
+			// An unpriced location is priced first; if that fails the page stays and Save is released.
+			if (ShowLocationPrice && !SelectedViewModel.HasBeenPriced && !await _TryPriceItem())
+			{
+				ActionLockCoordinator.UnlockAction(BuildActionUri(mSaveCommand.Name));
+				return;
+			}
+
+			SelectedViewModel.InventoryLocation.TranslateInventoryLocationToOrderLine(mOrderLine, mOrderLine.QuantityOrdered);
+			Back(mOrderLine);
 		}
 
 		private bool _IsDirty()
