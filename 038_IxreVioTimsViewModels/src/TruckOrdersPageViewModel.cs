@@ -2,12 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using IxreVio.MobileCore.IocService;
-using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Models.Enums;
 using IxreVio.MobileCore.Models.Extensions;
-using IxreVio.MobileCore.ViewModels;
-using IxreVio.Tims.Managers.Contracts;
 using IxreVio.Tims.Models;
 
 namespace IxreVio.Tims.ViewModels
@@ -15,75 +11,29 @@ namespace IxreVio.Tims.ViewModels
     /// <summary>
     /// Orders on the current truck, grouped by handheld status; pull to refresh downloads them again.
     /// </summary>
-    public class TruckOrdersPageViewModel : BaseRefreshListPageViewModel<TruckOrderViewModel, TruckOrdersRefreshedMessage>
+    public class TruckOrdersPageViewModel : BaseTruckDetailListPageViewModel<TruckOrderViewModel, TruckOrder, TruckOrdersRefreshedMessage>
     {
+        #region Constructors
+
+        public TruckOrdersPageViewModel() : base(RefreshType.RefreshTypeOrders, "Orders")
+        {
+        }
+
+        #endregion
+
         #region Properties
-
-        public string GenericInformation => $"{CurrentTruck.Instance.TruckNumber} - {CurrentTruck.Instance.Description}";
-
-        public override string RefreshText => DataFormatter.FormatRefreshText(IsRefreshing, CurrentTruck.Instance.LastRefreshDates[RefreshType.RefreshTypeOrders]);
 
         public override string SearchBarPlaceholderText => "Filter orders";
 
         #endregion
 
-        #region Functions
-
-        public void Initialize()
-        {
-            PageTitle = $"Truck {CurrentTruck.Instance.TruckNumber} Orders";
-
-            ExecuteTapToRefresh = true;
-            // The truck detail page sets this flag while the download it started is running.
-            CheckRefreshingProperty = () => CurrentTruck.Instance.RefreshTypes[RefreshType.RefreshTypeOrders];
-
-            // A new message carries no Value, so the first fill comes from the current truck.
-            _LoadRefreshedData(new TruckOrdersRefreshedMessage());
-        }
-
-        public override void LoadRefreshedData(TruckOrdersRefreshedMessage message)
-        {
-            if (message.IsAuthorizationFailure)
-            {
-                HandleAuthorizationFailure(NavigateForward);
-                return;
-            }
-
-            if (message.IsSuccess)
-            {
-                _LoadRefreshedData(message);
-            }
-            else
-            {
-                DialogManager.Show(new DialogMessage { ButtonAcceptText = "OK", Message = message.Message, Title = "Truck Orders Refresh Failure" });
-            }
-
-            RaiseRefreshProperties();
-        }
-
-        public override async Task RefreshData()
-        {
-            // The shared flag keeps a second download from starting while one is running; the
-            // manager clears it.
-            if (!CurrentTruck.Instance.RefreshTypes[RefreshType.RefreshTypeOrders])
-            {
-                CurrentTruck.Instance.RefreshTypes[RefreshType.RefreshTypeOrders] = true;
-                await TrucksManager.RetrieveTruckOrders(CurrentTruck.Instance.TruckId).ConfigureAwait(false);
-            }
-        }
-
-        private void _LoadRefreshedData(TruckOrdersRefreshedMessage refreshedMessage)
-        {
-            var orders = refreshedMessage.Value ?? CurrentTruck.Instance.Orders ?? new List<TruckOrder>();
-
-            ListItems = orders.Select(order => new TruckOrderViewModel(order)).ToList();
-
-            FinalizeListItems();
-        }
-
-        #endregion
-
         #region Overrides
+
+        protected override List<TruckOrder> CurrentTruckItems => CurrentTruck.Instance.Orders;
+
+        protected override TruckOrderViewModel CreateItemViewModel(TruckOrder item) => new TruckOrderViewModel(item);
+
+        protected override Task RetrieveTruckItems(Guid truckId) => TrucksManager.RetrieveTruckOrders(truckId);
 
         protected override List<TruckOrderViewModel> GetFilteredListItems()
         {
@@ -106,13 +56,6 @@ namespace IxreVio.Tims.ViewModels
 
             base.PostFinalizationProcessing();
         }
-
-        #endregion
-
-        #region Dependencies
-
-        private readonly LazyDependency<ITrucksManager> mTrucksManager = new LazyDependency<ITrucksManager>();
-        protected ITrucksManager TrucksManager => mTrucksManager.Value;
 
         #endregion
     }
