@@ -46,7 +46,7 @@ namespace IxreVio.Tims.ViewModels
 			get
 			{
 				return mSaveCommand ?? (mSaveCommand = new TimsRelayCommand(async () => {
-					// Unlike pricing, the lock is released only when pricing fails and the page stays.
+					// Unlike pricing, this path does not release its lock here.
 					if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mSaveCommand.Name)))
 					{
 						await _ContinueWithLocation();
