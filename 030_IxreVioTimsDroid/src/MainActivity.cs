@@ -7,6 +7,7 @@ using IxreVio.MobileCore.Interfaces.DeviceInformation;
 using IxreVio.MobileCore.Interfaces.Dialog;
 using IxreVio.MobileCore.Interfaces.Email;
 using IxreVio.MobileCore.Interfaces.ForegroundService;
+using IxreVio.MobileCore.Interfaces.Geolocation;
 using IxreVio.MobileCore.Interfaces.Sound;
 using IxreVio.MobileCore.Interfaces.Sqlite;
 using IxreVio.MobileCore.Location;
@@ -49,6 +50,7 @@ namespace IxreVio.Tims.Droid
             DependencyService.Register<IApplicationInfo, AndroidDeviceInfo>();
             DependencyService.Register<IAppInfo, AndroidDeviceInfo>();
             DependencyService.Register<IPowerManagementService, AndroidPowerManagementService>();
+            DependencyService.Register<IGeolocation, AndroidGeolocation>();
 
             LoadApplication(new App());
         }

@@ -1,7 +1,10 @@
 // Stand-in for the Xamarin.Forms.Maps package: a map view that draws nothing but holds its visible
-// region and its pins, so a screen or a test can read them and tap a pin (SendMarkerClick).
+// region and its pins, so a screen or a test can read them and tap a pin (SendMarkerClick); and a Geocoder with no
+// geocoding service behind it (none can be had here), answering as a phone without one does: no positions, no addresses.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 
 namespace Xamarin.Forms.Maps
 {
@@ -12,6 +15,13 @@ namespace Xamarin.Forms.Maps
 		public MapSpan VisibleRegion { get; }
 
 		public IList<Pin> Pins { get; } = new List<Pin>();
+	}
+
+	public class Geocoder
+	{
+		public Task<IEnumerable<Position>> GetPositionsForAddressAsync(string address) => Task.FromResult(Enumerable.Empty<Position>());
+
+		public Task<IEnumerable<string>> GetAddressesForPositionAsync(Position position) => Task.FromResult(Enumerable.Empty<string>());
 	}
 
 	public class Pin : Element
