@@ -241,7 +241,7 @@ namespace IxreVio.Tests.Jobs
 			Get<IMessengerService>().Register<ChangeModeMessage>(this, message => { lock (mModes) mModes.Add(message); });
 		}
 
-		private sealed class Inline : IThreadCoordinator, ISound
+		internal sealed class Inline : IThreadCoordinator, ISound
 		{
 			public Task BeginInvokeOnBackgroundThread(Task task) => task;
 			public void BeginInvokeOnMainThread(Action action) => action();

@@ -2,10 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using IxreVio.MobileCore.Interfaces.ThreadCoordinator;
+using IxreVio.MobileCore.IocService;
+using IxreVio.MobileCore.IocService.SimpleIoc;
 using IxreVio.MobileCore.Models;
+using IxreVio.MobileCore.Models.Enums;
 using IxreVio.Tims.DataAccess.Contracts;
 using IxreVio.Tims.Managers.Contracts;
 using IxreVio.Tims.Models;
+using IxreVio.Tims.ViewModels;
 using Xunit;
 
 namespace IxreVio.Tests.Managers
@@ -71,6 +76,32 @@ namespace IxreVio.Tests.Managers
 			var notStored = await Orders.RetrieveOrderHistory(Guid.NewGuid());
 			Assert.True(notStored.Success);
 			Assert.Empty(notStored.Value);
+		}
+
+		/// <summary>The order line's Select Location page (as ChangeLocationCommand opens it): Save prices the other location and goes back with the line.</summary>
+		[Fact]
+		public async Task SavingAnotherLocationPricesItThere_AndGoesBackWithTheLineAtIt()
+		{
+			var ioc = (MobileCoreSimpleIoc)IocServiceProvider.Current;
+			ioc.Register<ViewModelHelper>();
+			ioc.Unregister<IThreadCoordinator>();
+			ioc.Register<IThreadCoordinator>(() => new Jobs.CylinderScanPageRulesTests.Inline());
+			CurrentCustomer.Instance = await _Acme();
+			InventoryLocation At(string location, decimal onHand) => new InventoryLocation { Supplier = "LIN", Part = "GLV-L", Location = location, QuantityOnHand = onHand, IsQuantityControlled = true };
+			var line = new OrderLine { Supplier = "LIN", Part = "GLV-L", UnitOfMeasure = "EA", QuantityOrdered = 3, Location = "01", ItemPrice = 10.5m,
+				Item = new Inventory { Supplier = "LIN", Part = "GLV-L", Locations = new List<InventoryLocation> { At("01", 48), At("02", 10) } } };
+			var page = new InventoryLocationListPageViewModel();
+			page.Initialize(new InventoryLocationListPageData { OrderLine = line, IsFromOrderLinePage = true });
+			var back = new TaskCompletionSource<NavigationRequest>();
+			page.SetNavigationAction(back.SetResult);
+			Assert.Equal(new[] { "01", "02" }, page.FinalizedItemList.Select(row => row.Location));
+
+			page.ListItemTappedCommand.Execute(page.FinalizedItemList[1]);
+			page.SaveCommand.Execute(null);
+			var request = await back.Task.WaitAsync(TimeSpan.FromSeconds(20));
+			Assert.Equal(NavigationAction.Back, request.Action);
+			Assert.Same(line, request.Data);
+			Assert.Equal(("02", 12.75m, 10m), (line.Location, line.ItemPrice, line.QuantityAvailable)); // the list price: C1001's contract has expired
 		}
 	}
 }
