@@ -21,6 +21,7 @@ namespace IxreVio.Tims.ViewModels
         private readonly LazyDependency<ISalespersonDataAccess> mSalespersonDataAccess = new LazyDependency<ISalespersonDataAccess>();
         private ApplicationModeType mAppMode;
         private TimsRelayCommand<object> mChangeModeCommand;
+        private TimsRelayCommand mChangeSalespersonCommand;
         private TimsRelayCommand mHomeCommand;
         private int mUsernameTapCount = 0;
         /// <summary>
@@ -37,8 +38,8 @@ namespace IxreVio.Tims.ViewModels
         public MasterDetailPageViewModel()
             : base()
         {
-            // Loads the salesperson list before Salesperson is first read; until it is filled, the
-            // list stays null and Salesperson reads "No salesperson".
+            // Loads the salesperson list before Salesperson is first read; while none is marked as
+            // the application salesperson, Salesperson reads "No salesperson".
             _UpdateSalespersons();
 
             IsAcmConfigured = StaticConfiguration.Application.IsAcmConfigured;
@@ -110,6 +111,23 @@ namespace IxreVio.Tims.ViewModels
                             ActionLockCoordinator.UnlockActionWithDelay(BuildActionUri(mChangeModeCommand.Name));
                         }
                     }));
+            }
+        }
+
+        public TimsRelayCommand ChangeSalespersonCommand
+        {
+            get
+            {
+                return mChangeSalespersonCommand
+                    ?? (mChangeSalespersonCommand = new TimsRelayCommand(() =>
+                    {
+                        // The salesperson page reloads the shown salesperson after a successful change.
+                        if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mChangeSalespersonCommand.Name)))
+                        {
+                            ShowMenu();
+                            NavigateForward(DestinationMappings.SalespersonPage, (Action)_UpdateSalespersons);
+                        }
+                    }, () => CanChangeSalesperson));
             }
         }
 
@@ -251,6 +269,8 @@ namespace IxreVio.Tims.ViewModels
             {
                 _UpdateSalespersons();
             });
+            // A change announced while no page was registered (the first sign-in's download) is read here.
+            _UpdateSalespersons();
         }
 
         public override void UnregisterMessages()
@@ -266,6 +286,8 @@ namespace IxreVio.Tims.ViewModels
 
         private void _UpdateSalespersons()
         {
+            mSalespersons = SalespersonDataAccess.SelectAll();
+            RaisePropertyChanged(() => Salesperson);
         }
 
         #endregion Private Methods

@@ -9,7 +9,7 @@ namespace IxreVio.Tims.Views
     public partial class FlyoutHeader : Grid
     {
         /// <summary>
-        /// The name label binds to Username on whatever BindingContext this header receives.
+        /// The labels bind to Username and Salesperson on whatever BindingContext this header receives.
         /// </summary>
         public FlyoutHeader ()
         {

@@ -65,6 +65,19 @@ namespace IxreVio.Tests.Jobs
 			Assert.Contains("Description : Truck 5", found);
 			Assert.Contains("0: /configuration/v1/location | NO REQUEST | Response", DeviceRun.Last(run));
 		}
+
+		[Fact]
+		public void Settings_TheMenuShowsTheUsersSalesperson_ChoosingAnotherDownloadsItsCustomersAndTheMenuShowsIt()
+		{
+			var run = Run("tap 1\ntap 2\nitem 3 0\nitem 3 1\ntap 5\nanswer 1\nwait\ntap 1\ntap 6\nwait");
+			Assert.Contains("[2]  tap: 101 | Jordan Smith", Screen(run, 1));
+			Assert.Contains("1: 102 | MORGAN LEE", Screen(run, 2));
+			Assert.Contains("Change Salespersons: Are you sure you want to change salespersons?", Screen(run, 5));
+			Assert.Contains("[2]  tap: 102 | Morgan Lee", Screen(run, 8));
+			var customers = DeviceRun.Last(run);
+			Assert.Contains("list: 1 rows", customers);
+			Assert.Contains("0: RIVERSIDE BREWING CO | C1003", customers);
+		}
 	}
 
 	/// <summary>The rules jobs 22 and 23 rest on, through the app's view models: what a truck load or unload lists, and how
