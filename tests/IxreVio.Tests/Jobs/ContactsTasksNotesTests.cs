@@ -34,7 +34,7 @@ namespace IxreVio.Tests.Jobs
 		public void Contacts_ABadEmailGetsTheAppsMessage_AContactIsCreatedAtTheCustomer_EditedAndDeletedFromMyContacts()
 		{
 			var run = DeviceRun.Run(mServer.Url, DeviceRun.LogIn + "\ntap 3\ntap 4\nwait\nitem 7 0\ntap 13\ntap 5\ntype 1 Dana Kim\ntype 4 dana.acme\ntap 6\nanswer 1\n" +
-				"type 4 dana@acme.example.com\ntap 6\nwait\nback\nback\ntap 1\ntap 5\nwait\nitem 5 0\ntap 6\ntype 2 Safety officer\ntap 6\nwait\ntap 5\nanswer 1\nwait");
+				"type 4 dana@acme.example.com\ntap 6\nwait\nback\nback\ntap 1\ntap 6\nwait\nitem 5 0\ntap 6\ntype 2 Safety officer\ntap 6\nwait\ntap 5\nanswer 1\nwait");
 			_InOrder(run, "== ContactEditPage ==", "Create Contact", "Verification Error: Input errors: /  /   - Email invalid",
 				"== ContactsPage ==", "0: Dana Kim | No title provided | No phone provided | ", "== MyContactsPage: My Contacts ==",
 				"== ContactDetailsPage ==", "Dana Kim", "Edit Contact", "== ContactDetailsPage ==", "Safety officer", "Delete Contact: Are you sure you want to delete this contact?");
@@ -48,7 +48,7 @@ namespace IxreVio.Tests.Jobs
 		public void Tasks_MyTaskIsCompleted_ATaskWithoutATitleIsNotSaved_OneFromATemplateIsCreatedAtTheCustomer()
 		{
 			var run = DeviceRun.Run(mServer.Url, DeviceRun.LogIn + "\ntap 6\ntap 2\nwait\nitem 6 0\npick 2 1\ntype 4 Called Pat; renewal signed.\ntap 4\nwait\n" +
-				"tap 1\ntap 6\nwait\nitem 7 0\ntap 15\ntap 6\nitem 4 1\ntype 3 \ntap 6\ntype 3 Quarterly pricing review\ntap 6\nwait\ntap 4\nanswer 1");
+				"tap 1\ntap 7\nwait\nitem 7 0\ntap 15\ntap 6\nitem 4 1\ntype 3 \ntap 6\ntype 3 Quarterly pricing review\ntap 6\nwait\ntap 4\nanswer 1");
 			_InOrder(run, "== MyTasksPage: My Tasks ==", "0: FOLLOW UP ON 06/15/2025 | ACME WELDING SUPPLY | C1001 | Follow-up call", "Edit Task",
 				"== MyTasksPage: My Tasks ==", "== TaskTemplatePage ==", "1: Quarterly review | Review usage and pricing.", "Add Task",
 				"> tap 6\n== TaskEditPage ==", "entry: (Name required)", "== TaskPage ==");

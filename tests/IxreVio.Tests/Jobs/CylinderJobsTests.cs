@@ -31,7 +31,7 @@ namespace IxreVio.Tests.Jobs
 		[Fact]
 		public void Inquiry_ShowsTheCylinderAndTheUpdateVerifyChangeSaved_ATooLongTagGetsThePagesMessage()
 		{
-			var run = DeviceRun.Run(mServer.Url, Cylinders + "tap 18\ntype 3 100001\ntype 20 3AL2216\ntap 28\nwait\ntap 1\ntap 9\ntype 3 100001\nwait\nback\ntype 3 1234567890123456789012345\nwait");
+			var run = DeviceRun.Run(mServer.Url, Cylinders + "tap 18\ntype 3 100001\ntype 20 3AL2216\ntap 28\nwait\ntap 1\ntap 10\ntype 3 100001\nwait\nback\ntype 3 1234567890123456789012345\nwait");
 			Assert.Contains("Tag ID: 100001", run);
 			Assert.Contains("[20] entry: 3AL2216", run);
 			Assert.Contains("0: CURRENT | FULL - FULL | (0 days) | 100001", run);
@@ -42,7 +42,7 @@ namespace IxreVio.Tests.Jobs
 		[Fact]
 		public void AttachTags_ATagOnFileIsQuestioned_ANewTagIsAttachedToTheUntaggedCylinder()
 		{
-			var run = DeviceRun.Run(mServer.Url, Cylinders + "tap 2\ntype 3 100004\nwait\nanswer 2\ntype 3 300006\ntype 3 MS5006\nwait\nanswer 1\ntap 22\nwait\ntap 1\ntap 12\ntype 3 300006\nwait");
+			var run = DeviceRun.Run(mServer.Url, Cylinders + "tap 2\ntype 3 100004\nwait\nanswer 2\ntype 3 300006\ntype 3 MS5006\nwait\nanswer 1\ntap 22\nwait\ntap 1\ntap 13\ntype 3 300006\nwait");
 			Assert.Contains("-- dialog: Tag ID: Tag ID already on file with work flow state VENDOR.  Attach a new tag to this cylinder?", run);
 			Assert.Contains("MFG serial number exists with work flow state NEW.  Select Yes to use item AIR OX300", run);
 			Assert.Contains("0: CURRENT | NEW - NEW | (0 days) | 300006 | ", DeviceRun.Last(run));
@@ -80,7 +80,7 @@ namespace IxreVio.Tests.Jobs
 		[Fact]
 		public void Transfer_MovesTheCylinderToTheChosenLocation_OneAtACustomerIsRefused()
 		{
-			var run = DeviceRun.Run(mServer.Url, Cylinders + "tap 14\ntap 4\nitem 4 1\nwait\ntap 9\nwait\ntype 3 100001\nwait\ntype 3 100003\nwait\ntap 12\nanswer 1\nwait\ntap 1\ntap 10\ntype 3 100001\nwait");
+			var run = DeviceRun.Run(mServer.Url, Cylinders + "tap 14\ntap 4\nitem 4 1\nwait\ntap 9\nwait\ntype 3 100001\nwait\ntype 3 100003\nwait\ntap 12\nanswer 1\nwait\ntap 1\ntap 11\ntype 3 100001\nwait");
 			Assert.Contains("[3]  entry: 02 - North branch", run);
 			Assert.Contains("0: 100003 | AIR OX300 | Cylinder status is customer site - transfer not allowed", run);
 			Assert.Contains("1: 100001 | AIR OX300 | Cylinder transferred", run);

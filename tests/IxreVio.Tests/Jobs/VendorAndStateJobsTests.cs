@@ -11,7 +11,7 @@ namespace IxreVio.Tests.Jobs
 	public class VendorAndStateJobsTests : IClassFixture<ServerFixture>
 	{
 		/// <summary>From the scan page's DONE (confirmed) through the side menu's Home to Cylinder Inquiry for the tag.</summary>
-		private static string _DoneThenInquiry(int done, string tag) => $"tap {done}\nanswer 1\ntap 2\ntap 2\ntap 4\ntap 4\ntype 3 {tag}\nwait 1";
+		private static string _DoneThenInquiry(int done, string tag) => $"tap {done}\nanswer 1\ntap 2\ntap 3\ntap 4\ntap 4\ntype 3 {tag}\nwait 1";
 
 		private readonly ServerFixture mServer;
 
