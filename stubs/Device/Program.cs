@@ -19,8 +19,11 @@ namespace Phone
 				else if (args[i] == "--app")
 					app = args[++i];
 			}
-			// The phone's language setting: English (United States), as the app's field staff use it.
-			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			// The phone's language setting: English (United States), as the app's field staff use it, with a phone's two
+			// decimals in plain numbers.
+			var english = new CultureInfo("en-US");
+			english.NumberFormat.NumberDecimalDigits = 2;
+			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CurrentCulture = english;
 			var device = new DeviceScreen();
 			try
 			{

@@ -49,13 +49,13 @@ namespace IxreVio.Tests.Jobs
 		{
 			var run = DeviceRun.Run(mServer.Url, DeviceRun.LogIn + "\ntap 6\ntap 2\nwait\nitem 6 0\npick 2 1\ntype 4 Called Pat; renewal signed.\ntap 4\nwait\n" +
 				"tap 1\ntap 7\nwait\nitem 7 0\ntap 15\ntap 6\nitem 4 1\ntype 3 \ntap 6\ntype 3 Quarterly pricing review\ntap 6\nwait\ntap 4\nanswer 1");
-			_InOrder(run, "== MyTasksPage: My Tasks ==", "0: FOLLOW UP ON 06/15/2025 | ACME WELDING SUPPLY | C1001 | Follow-up call", "Edit Task",
+			_InOrder(run, "== MyTasksPage: My Tasks ==", "0: FOLLOW UP ON 6/15/2025 | ACME WELDING SUPPLY | C1001 | Follow-up call", "Edit Task",
 				"== MyTasksPage: My Tasks ==", "== TaskTemplatePage ==", "1: Quarterly review | Review usage and pricing.", "Add Task",
 				"> tap 6\n== TaskEditPage ==", "entry: (Name required)", "== TaskPage ==");
 			var tasks = DeviceRun.Last(run);
 			Assert.Contains("Filter: All", tasks);
 			Assert.Contains("Follow-up call | Completed | Called Pat; renewal signed.", tasks);
-			Assert.Contains("Quarterly pricing review | " + DateTime.Today.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " | Review usage and pricing.", tasks);
+			Assert.Contains("Quarterly pricing review | " + DateTime.Today.ToString("M/d/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " | Review usage and pricing.", tasks);
 		}
 
 		[Fact]

@@ -40,7 +40,7 @@ namespace IxreVio.Tests.Jobs
 		public void Transfers_ATransferToALocationIsSubmitted_AndListedAmongItsOpenTransfers()
 		{
 			var run = _Run("tap 6\nwait\nitem 5 0\nwait\ntap 4\nwait\ntap 7\nwait\ntype 2 OX300\nwait\nitem 6 0\nwait\ntype 3 0\ntap 5\nanswer 1\ntype 3 2\ntap 5\nwait\nanswer 1\nwait\n" +
-				"tap 9\nanswer 1\nwait\ntoggle 8\ntap 12\nwait\nanswer 1\nwait\nitem 5 0\nwait\ntap 3\nwait");
+				"tap 9\nanswer 1\nwait\ntoggle 9\ntap 13\nwait\nanswer 1\nwait\nitem 5 0\nwait\ntap 3\nwait");
 			Assert.Contains("0: 02 | North branch", run);
 			Assert.Contains("Transfer Line Error: Order quantity cannot be 0.", run);
 			var confirmation = run.Substring(run.IndexOf("== OrderConfirmationPage ==", StringComparison.Ordinal));
@@ -59,7 +59,7 @@ namespace IxreVio.Tests.Jobs
 			const string begin = "tap 4\nwait\nanswer 1\nitem 3 0\nwait\nitem 11 0\nwait\n";
 			var run = _Run(begin + "tap 7\nanswer 1\nwait\ntype 7 ZZZ999\nwait\nanswer 1\ntype 7 REG-100\nwait\ntype 10 3\ntap 12\nwait\nback\nwait\ntap 5\nwait");
 			Assert.Contains("Physical Inventory Location: Choose your default physical inventory location", run);
-			Assert.Contains("0: PI-0001 | 05/28/2025 | Main plant hardgoods", run);
+			Assert.Contains("0: PI-0001 | 5/28/2025 | Main plant hardgoods", run);
 			Assert.Contains("Inventory Search: No items found", run);
 			Assert.Contains("Items counted: 1 of 3", run);
 			Assert.Contains("LIN REG-100 | COUNTED | Oxygen regulator | BIN: A1-03 | ACTUAL QUANTITY: 3", DeviceRun.Last(run));

@@ -37,7 +37,7 @@ namespace IxreVio.Tests.Jobs
 		{
 			// Requalify; location T05; retest date 0431 (checked on leaving the field); the default state EMPTY; scan.
 			var run = _Run("tap 10\ntap 4\nitem 4 2\ntype 5 0431\ntap 3\ntap 9\ntap 3\nscan 100001\nscan 100005\nwait 2\n" + _DoneThenInquiry(12, "100005"));
-			Assert.Contains("[5]  entry: 04/30/2031", run);
+			Assert.Contains("[5]  entry: 4/30/2031", run);
 			Assert.Contains("100001 | AIR OX300 | Different location", run);
 			Assert.Contains("100005 | AIR OX300 | Cylinder requalified", run);
 			var inquiry = DeviceRun.Last(run);
