@@ -37,15 +37,16 @@ namespace IxreVio.Tests.Jobs
 		}
 
 		[Fact]
-		public void Transfers_ATransferToALocationIsSubmitted_AndListedAmongItsOpenTransfers()
+		public void Transfers_ATransferToALocationIsSubmittedWithItsPrinter_AndListedAmongItsOpenTransfers()
 		{
 			var run = _Run("tap 6\nwait\nitem 5 0\nwait\ntap 4\nwait\ntap 7\nwait\ntype 2 OX300\nwait\nitem 6 0\nwait\ntype 3 0\ntap 5\nanswer 1\ntype 3 2\ntap 5\nwait\nanswer 1\nwait\n" +
-				"tap 9\nanswer 1\nwait\ntoggle 9\ntap 13\nwait\nanswer 1\nwait\nitem 5 0\nwait\ntap 3\nwait");
+				"tap 9\nanswer 1\nwait\ntap 10\nwait\nitem 4 1\nwait\ntoggle 9\ntap 13\nwait\nanswer 1\nwait\nitem 5 0\nwait\ntap 3\nwait");
 			Assert.Contains("0: 02 | North branch", run);
 			Assert.Contains("Transfer Line Error: Order quantity cannot be 0.", run);
 			var confirmation = run.Substring(run.IndexOf("== OrderConfirmationPage ==", StringComparison.Ordinal));
 			var number = confirmation.Split('\n')[3].Trim();
 			Assert.Matches(@"^\d{8}-00$", number);
+			Assert.Contains("[10] tap: 2 - North branch office", run); // the picking ticket's printer, chosen from the list
 			Assert.Contains("Transfer confirmed: Transfer is confirmed", run);
 			var last = DeviceRun.Last(run);
 			Assert.Contains("== OpenOrdersPage ==", last);
