@@ -213,9 +213,11 @@ namespace IxreVio.Tims.ViewModels
             set
             {
                 Set(ref mContactPhoneNumber, value);
-                // The contact name rule depends on the phone, so its state is refreshed when the
-                // phone changes.
+                // Both contact rules depend on the phone, so both are refreshed when the phone
+                // changes.
                 RaisePropertyChanged(() => IsContactNameValid);
+                IsContactPhoneValid = (!string.IsNullOrEmpty(ContactName) && value.RemoveNonDigits().Length == 10) ||
+                                      (string.IsNullOrEmpty(ContactName) && (string.IsNullOrEmpty(value) || value.RemoveNonDigits().Length == 10));
             }
         }
         /// <summary>

@@ -40,11 +40,11 @@ namespace IxreVio.Tims.ViewModels
             // it to build FormattedShippingAddressWithName.
             _SetAddresses();
             _SetSalespersons();
-            // Built last so the filter arrays capture the final address strings, including
-            // placeholders such as "(Same as bill-to)", which are therefore searchable too.
+            // Built last so the filter arrays capture the final address strings; ship-to filters on
+            // the ship-to address itself, which "(Same as bill-to)" would hide from a city search.
             mFilterFields = new Dictionary<AddressType, string[]>
             {
-                {AddressType.Shipping, new[] {FormattedShippingNameUpper, FormattedShippingAddress, CustomerCode}},
+                {AddressType.Shipping, new[] {FormattedShippingNameUpper, Customer.GetFormattedAddress(AddressType.Shipping), CustomerCode}},
                 {AddressType.Billing, new[] {FormattedName, FormattedBillingAddress, CustomerCode}},
                 {
                     AddressType.Both,

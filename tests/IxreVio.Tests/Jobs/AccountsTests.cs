@@ -38,20 +38,24 @@ namespace IxreVio.Tests.Jobs
 		}
 
 		[Fact]
-		public void Customers_TheDownloadHoldsTheUsersOwn_ASearchFindingNothingIsTold_AndAFoundCustomerShowsItsReceivables()
+		public void Customers_TheDownloadHoldsTheUsersOwn_ASearchFindingNothingIsTold_ACitySearchListsWhatItFound_AndFoundCustomersShowContractsAndReceivables()
 		{
-			var run = DeviceRun.Run(mServer.Url, DeviceRun.LogIn + "\ntap 3\ntap 4\nwait\ntap 6\ntype 3 Zzzz\nwait\nanswer 1\ntype 3 Riverside\nwait\nitem 7 0\nwait\ntap 3\nwait");
+			var run = DeviceRun.Run(mServer.Url, DeviceRun.LogIn + "\ntap 3\ntap 4\nwait\ntap 6\ntype 3 Zzzz\nwait\nanswer 1\ntype 3 Spring\nwait\nitem 7 0\nwait\ntap 7\nwait\nback\nback\n" +
+				"type 3 Riverside\nwait\nitem 7 0\nwait\ntap 3\nwait");
 			var mine = _After(run, "wait", 2);
 			Assert.Contains("ACME WELDING SUPPLY | C1001", mine);
 			Assert.Contains("BRIGHT DENTAL CLINIC | C1002", mine);
 			Assert.DoesNotContain("C1003", mine);
 			Assert.Contains("Customer Search: No customers found", run);
-			Assert.Contains("RIVERSIDE BREWING CO | C1003", _After(run, "wait", 4));
-			Assert.Contains("Customer C1003 Detail", _After(run, "wait", 5));
+			Assert.Contains("list: 3 rows", _After(run, "wait", 4));
+			Assert.Contains("2: LAKEVIEW HOSPITAL | P2002 | 900 Lakeview Blvd / Springfield", _After(run, "wait", 4));
+			Assert.Contains("Item: LIN GLV-L / Location: 01 | Price: | 10.50 |", _After(run, "wait", 6));
+			Assert.Contains("RIVERSIDE BREWING CO | C1003", _After(run, "wait", 7));
+			Assert.Contains("Customer C1003 Detail", _After(run, "wait", 8));
 			var receivables = DeviceRun.Last(run);
 			Assert.Contains("== AccountsReceivablePage ==", receivables);
 			Assert.Contains("Document INV-10088", receivables);
-			Assert.Contains("30 days past due", receivables);
+			Assert.Contains("| Invoice | 30 days past due", receivables);
 		}
 
 		[Fact]
@@ -59,7 +63,7 @@ namespace IxreVio.Tests.Jobs
 		{
 			var run = DeviceRun.Run(mServer.Url, DeviceRun.LogIn + "\ntap 3\ntap 6\nwait\ntap 8\nwait\ntap 20\nanswer 1\n" +
 				"type 1 Harbor Marine\ntype 5 Peoria\ntap 14\nwait\ntype 2 sales\nwait\nitem 4 0\nwait\ntap 15\nwait\nitem 4 1\nwait\ntap 20\nanswer 1\nwait\nanswer 1\nwait\n" +
-				"item 7 1\nwait\ntap 6\nwait\ntype 1 Harbor Marine Services\ntap 20\nanswer 1\nwait\nanswer 1\nwait\ntap 1\nwait");
+				"item 7 1\nwait\ntap 6\nwait\ntype 1 Harbor Marine Services\ntype 9 Casey Park\ntype 10 3095550199\ntap 20\nanswer 1\nwait\nanswer 1\nwait\ntap 1\nwait");
 			Assert.Contains("NORTHSIDE FABRICATION | P2001", _After(run, "wait", 2));
 			Assert.Contains("Validation Errors: Missing Required Fields: / Name / Tax code / Workflow definition state", run);
 			Assert.Contains("Added Prospect: Prospect was successfully added.", run);
