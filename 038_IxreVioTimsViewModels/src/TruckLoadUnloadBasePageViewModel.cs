@@ -294,8 +294,15 @@ namespace IxreVio.Tims.ViewModels
 			}
 
 			truckLoadUnloadRequest.Inventory = new List<TruckLoadInventoryItem>();
-			// Only orders marked fully loaded or unloaded are sent, one entry per order line, each
-			// carrying its full ordered quantity.
+			// Each stock row is sent with its loaded or unloaded quantity at its truck inventory
+			// location; orders go only when marked fully loaded or unloaded, one entry per order
+			// line, each carrying its full ordered quantity.
+			foreach (var viewModel in ListItems.Where(viewModel => !viewModel.IsOrder))
+				truckLoadUnloadRequest.Inventory.Add(new TruckLoadInventoryItem
+				{
+					InventoryLocationId = viewModel.InventoryItem.Locations.First().InventoryLocationId,
+					Quantity = viewModel.GetQuantityLoadedUnloaded()
+				});
 			foreach (var viewModel in ListItems.Where(viewModel => viewModel.IsOrder && viewModel.IsFullyLoadedUnloaded))
 				foreach (var line in viewModel.OrderLines)
 					truckLoadUnloadRequest.Inventory.Add(new TruckLoadInventoryItem

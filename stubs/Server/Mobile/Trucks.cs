@@ -98,8 +98,8 @@ namespace Server.Mobile
 					})) };
 			});
 
-		/// <summary>Load (from the branch onto the truck) or unload (back): the items named by inventory location or order line,
-		/// the base stock still missing (full load) or all stock on the truck (full unload), and the cylinders named; refused
+		/// <summary>Load (from the branch onto the truck) or unload (back): the quantities named by inventory location or order line (a full
+		/// load or unload that names none: the base stock still missing, or all stock on the truck), and the cylinders named; refused
 		/// while another user holds the truck or a location has too little.</summary>
 		private static IResult _Move(Store store, JToken request, string user, bool load)
 		{
@@ -117,16 +117,16 @@ namespace Server.Mobile
 				var item = locationId != null ? Inventory.Items(store).FirstOrDefault(i => i.Items("Locations").Any(l => l.Id("InventoryLocationId") == locationId))
 					: line == null ? null : Inventory.Find(store, line.Id("ItemId"), line.Str("Supplier"), line.Str("Part"));
 				if (item == null) return Api.Done(locationId != null ? "Inventory location not on file." : "Order line not on file.");
-				moves.Add((item, entry.Num("Quantity")));
+				if (entry.Num("Quantity") != 0) moves.Add((item, entry.Num("Quantity")));
 			}
-			if (load && request.Flag("IsFullLoad"))
+			if (load && request.Flag("IsFullLoad") && !request.Items("Inventory").Any())
 				foreach (var stock in truck.Items("BaseStock"))
 				{
 					var item = Inventory.Find(store, null, stock.Str("Supplier"), stock.Str("Part"));
-					var missing = stock.Num("Quantity") - (_At(item, _Place(truck, item))?.Num("QuantityOnHand") ?? 0) - moves.Where(m => m.Item == item).Sum(m => m.Quantity);
+					var missing = stock.Num("Quantity") - (_At(item, _Place(truck, item))?.Num("QuantityOnHand") ?? 0);
 					if (item != null && missing > 0) moves.Add((item, missing));
 				}
-			if (!load && request.Flag("IsFullUnload"))
+			if (!load && request.Flag("IsFullUnload") && !request.Items("Inventory").Any())
 				moves = Inventory.Items(store).Select(item => (item, _At(item, _Place(truck, item))?.Num("QuantityOnHand") ?? 0)).Where(m => m.Item2 > 0).ToList();
 
 			foreach (var item in moves.GroupBy(m => m.Item))

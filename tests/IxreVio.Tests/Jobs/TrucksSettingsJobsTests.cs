@@ -23,9 +23,9 @@ namespace IxreVio.Tests.Jobs
 		private static string Screen(string run, int command) => run.Split("\n> ")[5 + command];
 
 		[Fact]
-		public void Trucks_TheMapPinsTheTrucks_TheDetailShowsStockBaseStockAndOrders_AnUnknownItemIsNotFound_AFullLoadBringsTheTruckToItsBaseStock()
+		public void Trucks_TheMapPinsTheTrucks_TheDetailShowsStockBaseStockAndOrders_AnUnknownItemIsNotFound_LoadAndUnloadMoveTheQuantitiesEntered()
 		{
-			var run = Run("tap 5\ntap 8\nwait\ntap 5\nwait\nback\nitem 6 0\nwait\ntap 4\nback\ntap 5\nback\ntap 6\nback\ntap 7\nwait\ntap 7\ntype 2 ZZZ99\nwait\nanswer 1\nback\ntap 10\nanswer 1\nwait\ntap 8\nwait");
+			var run = Run("tap 5\ntap 8\nwait\ntap 5\nwait\nback\nitem 6 0\nwait\ntap 4\nback\ntap 5\nback\ntap 6\nback\ntap 7\nwait\ntap 7\ntype 2 ZZZ99\nwait\nanswer 1\ntype 2 AR300\nwait\nitem 4 0\ntype 1 2\ntap 3\ntap 7\ntype 2 GLV-L\nwait\nitem 4 0\ntype 1 12\ntap 5\ntap 10\nanswer 1\nwait\ntap 8\nwait\nitem 6 2\ntype 1 5\ntap 4\ntap 9\nanswer 1\nwait");
 			Assert.Contains("0: 5 | Delivery truck 5", Screen(run, 2));
 			Assert.Contains("map: 2 pins | Delivery truck 5 (39.79, -89.64) | Service van 6 (40.4842, -88.9937)", Screen(run, 5));
 			Assert.Contains("Truck 5 Detail", Screen(run, 7));
@@ -35,10 +35,14 @@ namespace IxreVio.Tests.Jobs
 			Assert.Contains("0: AIR OX300 | Oxygen 300 cf | Stock: | 0 | On Orders: | 4 | Loaded: | 0 | (4 short)", Screen(run, 16));
 			Assert.Contains("Inventory Search: No inventory results found for the search query ZZZ99", run);
 			Assert.Contains("Save: Items exist without enough quantity loaded. Save truck load?", run);
-			var unload = DeviceRun.Last(run);
+			var unload = Screen(run, 36);
 			Assert.Contains("== TruckUnloadPage ==", unload);
-			Assert.Contains("AIR OX300 | Oxygen 300 cf | Loaded: | 6 | On Truck: | 6", unload);
+			Assert.Contains("AIR AR300 | Argon 300 cf | Loaded: | 2 | On Truck: | 2", unload);
+			Assert.Contains("AIR OX300 | Oxygen 300 cf | Loaded: | 3 | On Truck: | 3", unload);
 			Assert.Contains("LIN GLV-L | Welding gloves, large | Loaded: | 12 | On Truck: | 12", unload);
+			var truck = DeviceRun.Last(Run("tap 5\ntap 8\nwait\nitem 6 0\nwait\ntap 4\nwait"));
+			Assert.Contains("AIR AR300 | Argon 300 cf | On Truck: | 2", truck);
+			Assert.Contains("LIN GLV-L | Welding gloves, large | On Truck: | 7", truck);
 		}
 
 		[Fact]
