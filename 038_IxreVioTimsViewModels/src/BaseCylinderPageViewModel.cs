@@ -603,7 +603,7 @@ namespace IxreVio.Tims.ViewModels
             }
             else
             {
-                SetLocation(LocationDataAccess.Select(cylinder.Location), false);
+                SetLocation(cylinder.Location == null ? null : LocationDataAccess.Select(cylinder.Location), false);
                 SearchText = DataFormatter.FormatSupplierPart(cylinder.Supplier, cylinder.Part);
             }
 

@@ -12,8 +12,8 @@ namespace IxreVio.Tims.ViewModels
     using System.Linq;
 
     /// <summary>
-    /// Row view model for an inventory item. Price, customer price and list cost members are fixed
-    /// empty or default values, and IsAssembly and IsBulkRental are always false.
+    /// Row view model for an inventory item. Customer price and list cost members are fixed empty
+    /// values, and IsAssembly and IsBulkRental are always false.
     /// </summary>
     public class InventoryViewModel : BaseViewModel, IInventoryViewModel
     {
@@ -63,14 +63,14 @@ namespace IxreVio.Tims.ViewModels
         }
 
         public string AvailableQuantity => string.Empty;
-        public decimal ListPrice => default(decimal);
+        public decimal ListPrice => Item.ListPrice.GetValueOrDefault();
 
         public string HistoryQuantity => string.Empty;
 
         public string FormattedCustomerPrice => string.Empty;
         public string FormattedListCost => string.Empty;
-        public string FormattedListPrice => string.Empty;
-        public string FormattedListPriceWithPrompt => string.Empty;
+        public string FormattedListPrice => ListPrice.ToDollarStringUsingDecimalPlaces((int)PriceFactor);
+        public string FormattedListPriceWithPrompt => "List price: " + FormattedListPrice;
 
         public bool IsAssembly => false;
         public bool IsBulkRental => false;

@@ -487,6 +487,9 @@ namespace IxreVio.Tims.ViewModels
             PhysicalInventoryViewModel.PhysicalInventoryHardgood =
                     PhysicalInventoryHardgoodDataAccess.Select(PhysicalInventoryViewModel
                         .PhysicalInventoryHardgood.CountId);
+            RaisePropertyChanged(() => CountedItems);
+            RaisePropertyChanged(() => TotalItems);
+            RaisePropertyChanged(() => DownloadedItems);
 
             // If the user has made no tour choice yet, the tour defaults to a new tour on every
             // refresh.

@@ -47,6 +47,11 @@ namespace IxreVio.Tests.Jobs
 			Assert.Contains("MFG serial number exists with work flow state NEW.  Select Yes to use item AIR OX300", run);
 			Assert.Contains("0: CURRENT | NEW - NEW | (0 days) | 300006 | ", DeviceRun.Last(run));
 			Assert.Contains("MFG Serial #: MS5006 | MFG Code: CHK | Item: AIR OX300  01 | User: JSMITH (JS) | Source: TIMS Plant - Attach Tags", DeviceRun.Last(run));
+
+			// Yes to the question: the cylinder at the vendor has no location, so the page asks for one.
+			var yes = DeviceRun.Last(DeviceRun.Run(mServer.Url, Cylinders + "tap 2\ntype 3 100004\nwait\nanswer 1\nwait\nanswer 1\nwait"));
+			Assert.Contains("Tag ID: 100004", yes);
+			Assert.Contains("Non-blank location required", yes);
 		}
 
 		[Fact]

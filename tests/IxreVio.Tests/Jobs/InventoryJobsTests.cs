@@ -26,12 +26,13 @@ namespace IxreVio.Tests.Jobs
 		{
 			// Accounts, Customers, C1001, "Inventory price and availability".
 			var run = DeviceRun.Run(mServer.Url, DeviceRun.LogIn + "\ntap 3\ntap 4\nwait\nitem 7 0\nwait\ntap 9\nwait\ntype 2 OX\nwait\n" +
-				"tap 5\nwait\ntype 1 012345000011\nwait\ntype 1 NOPE123\nwait\ntap 7\nwait\nitem 4 0\nwait\ntap 6\nanswer 1\nitem 5 0\nwait\ntap 6\nwait");
-			Assert.Contains("1: LIN REG-100 | EA | Oxygen regulator | Mfg: VR-100", run);
+				"tap 5\nwait\ntype 1 012345000011\nwait\ntype 1 NOPE123\nwait\ntap 7\nwait\nitem 4 0\nwait\ntap 6\nanswer 1\nitem 5 0\nwait\ntap 6\nwait\ntap 4");
+			Assert.Contains("1: LIN REG-100 | EA | Oxygen regulator | Mfg: VR-100 | List price: $129.99", run);
 			Assert.Contains("0: NOPE123 | Item not found", run);
 			Assert.Contains("Select Location: Please select at least one location to price.", run);
 			var priced = DeviceRun.Last(run);
 			Assert.Contains("C1001 - ACME WELDING SUPPLY", priced);
+			Assert.Contains("AIR OX300 Oxygen 300 cf Type Gas UOMs EA - 1 List price $45.00", priced);
 			Assert.Contains("0: 01 - Main plant | Default | On hand | Committed | On order | 12 | 2 | Customer price: $39", priced);
 			Assert.Contains("2: T05 - Truck 5 | On hand | Committed | On order | 3 | 0", priced);
 		}
@@ -63,6 +64,7 @@ namespace IxreVio.Tests.Jobs
 			Assert.Contains("0: PI-0001 | 5/28/2025 | Main plant hardgoods", run);
 			Assert.Contains("Inventory Search: No items found", run);
 			Assert.Contains("Items counted: 1 of 3", run);
+			Assert.Contains("Counted: 1", run); // the count file's page, back from the entry
 			Assert.Contains("LIN REG-100 | COUNTED | Oxygen regulator | BIN: A1-03 | ACTUAL QUANTITY: 3", DeviceRun.Last(run));
 
 			// Another device downloads the count file: the count came from the server.
