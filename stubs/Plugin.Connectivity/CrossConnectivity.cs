@@ -1,5 +1,5 @@
 // Stands in for Plugin.Connectivity (CrossConnectivity, IConnectivity): connected while this machine has a
-// network interface up; loopback counts, as the servers run on 127.0.0.1.
+// network interface up; loopback counts while it is up, as the servers run on 127.0.0.1.
 using System.Linq;
 using System.Net.NetworkInformation;
 using Plugin.Connectivity.Abstractions;
@@ -21,7 +21,6 @@ namespace Plugin.Connectivity
 
 	public class ConnectivityImplementation : IConnectivity
 	{
-		public bool IsConnected => NetworkInterface.GetAllNetworkInterfaces().Any(n =>
-			n.OperationalStatus == OperationalStatus.Up || n.NetworkInterfaceType == NetworkInterfaceType.Loopback);
+		public bool IsConnected => NetworkInterface.GetAllNetworkInterfaces().Any(n => n.OperationalStatus == OperationalStatus.Up);
 	}
 }

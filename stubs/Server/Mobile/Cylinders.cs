@@ -159,6 +159,7 @@ namespace Server.Mobile
 			var now = J.Now;
 			cylinder["LastTransactionDate"] = now;
 			cylinder["ModifiedDate"] = now;
+			cylinder["ModifiedTime"] = int.Parse(now.Substring(11).Replace(":", "")); // HHmmss, as CylinderInquiryViewModel reads it
 			cylinder["LastModifiedDate"] = now;
 			cylinder["ModifiedByUsername"] = user;
 			cylinder["ChangeSource"] = posted["CylinderSourceType"]?.DeepClone() ?? 0;

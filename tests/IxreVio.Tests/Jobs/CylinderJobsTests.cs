@@ -31,11 +31,15 @@ namespace IxreVio.Tests.Jobs
 		[Fact]
 		public void Inquiry_ShowsTheCylinderAndTheUpdateVerifyChangeSaved_ATooLongTagGetsThePagesMessage()
 		{
+			var start = DateTime.Now.AddSeconds(-1);
 			var run = DeviceRun.Run(mServer.Url, Cylinders + "tap 18\ntype 3 100001\ntype 20 3AL2216\ntap 28\nwait\ntap 1\ntap 10\ntype 3 100001\nwait\nback\ntype 3 1234567890123456789012345\nwait");
 			Assert.Contains("Tag ID: 100001", run);
 			Assert.Contains("[20] entry: 3AL2216", run);
 			Assert.Contains("0: CURRENT | FULL - FULL | (0 days) | 100001", run);
 			Assert.Contains("MFG Serial #: MS5001 | MFG Code: CHK | Item: AIR OX300  01 | User: JSMITH (JS) | Source: TIMS Plant - Verify/Change", run);
+			// The history line shows the date and time of the save.
+			var stamp = System.Text.RegularExpressions.Regex.Match(run, @"1: HISTORY .*? \| ([\d/]+ \| [\d:]+\s[AP]M) \|").Groups[1].Value.Replace(" |", "");
+			Assert.InRange(DateTime.Parse(stamp, System.Globalization.CultureInfo.GetCultureInfo("en-US")), start, DateTime.Now);
 			Assert.Contains("-- dialog: Tag ID: Tag ID must be less than 24 characters long", DeviceRun.Last(run));
 		}
 

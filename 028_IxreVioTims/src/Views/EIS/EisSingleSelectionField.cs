@@ -21,14 +21,12 @@ namespace IxreVio.Tims.Views.EIS
 
             var picker = new PlainBindablePicker();
 
-            // This Title binding is followed by a plain assignment of "Description", and that
-            // assignment clears the binding, so the picker title ends up as that literal.
             picker.SetBinding(Picker.TitleProperty, path: "Label");
             picker.SetBinding(Picker.ItemsSourceProperty, path: "FieldValueList");
             // SelectedItem must be one of the FieldValueList items for the picker to show it as
             // selected.
             picker.SetBinding(Picker.SelectedItemProperty, path: "FieldDataListItem");
-            picker.Title = "Description";
+            picker.ItemDisplayBinding = new Binding("Description");
 
             var layout = new Grid
             {
