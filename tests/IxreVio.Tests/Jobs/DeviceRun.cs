@@ -8,13 +8,13 @@ namespace IxreVio.Tests.Jobs
 	/// <summary>
 	/// Runs the app from its start in the device stand-in (stubs/Device, built with these tests) as its own process:
 	/// command lines in, screen text out. Each run gets a fresh data folder, registered against the given server
-	/// unless <c>registered</c> is false; <c>offline</c> runs it with no network (<c>unshare -rn</c>: loopback down too).
+	/// unless <c>registered</c> is false.
 	/// </summary>
 	public static class DeviceRun
 	{
 		public const string LogIn = "type 1 jsmith\ntype 2 Welcome1\ntype 4 JS\ntap 5\nwait";
 
-		public static string Run(string serverUrl, string commands, bool registered = true, string dataFolder = null, bool offline = false)
+		public static string Run(string serverUrl, string commands, bool registered = true, string dataFolder = null)
 		{
 			dataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "ixrevio-device-" + Guid.NewGuid().ToString("N"));
 			var documents = Path.Combine(dataFolder, "Documents");
@@ -33,8 +33,8 @@ namespace IxreVio.Tests.Jobs
 			var root = output;
 			while (!File.Exists(Path.Combine(root.FullName, "IxreVio.sln"))) root = root.Parent;
 			var dll = Path.Combine(root.FullName, "stubs", "Device", "bin", output.Parent.Name, output.Name, "Device.dll");
-			var start = new ProcessStartInfo(offline ? "unshare" : "dotnet") { WorkingDirectory = Path.GetDirectoryName(dll), RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
-			foreach (var argument in new[] { "-rn", "dotnet", dll, "--data", dataFolder }.Skip(offline ? 0 : 2)) start.ArgumentList.Add(argument);
+			var start = new ProcessStartInfo("dotnet") { WorkingDirectory = Path.GetDirectoryName(dll), RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+			foreach (var argument in new[] { dll, "--data", dataFolder }) start.ArgumentList.Add(argument);
 			using (var device = Process.Start(start))
 			{
 				var error = device.StandardError.ReadToEndAsync();

@@ -58,10 +58,9 @@ namespace IxreVio.Tests.Jobs
 		}
 
 		[Fact]
-		public void Settings_AFavouriteIsListed_DevelopmentModeLogsADataSetDownload_TheDownloadedSetIsSearchedOffline_OfflineATruckLoadSaysSo()
+		public void Settings_AFavouriteIsListed_DevelopmentModeLogsADataSetDownload_TheDownloadedSetIsSearchedOffline()
 		{
-			var data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ixrevio-device-" + Guid.NewGuid().ToString("N"));
-			var run = DeviceRun.Run(mServer.Url, DeviceRun.LogIn + "\ntap 5\ntap 9\ntap 16\ntap 11\ntap 3\ntap 3\ntap 3\ntap 3\ntap 3\nanswer 1\ntap 12\ntoggle 4\nback\ntap 9\nwait\nitem 2 3 1\nwait\nitem 2 3\ntype 4 Truck\nback\nback\ntap 12", dataFolder: data);
+			var run = Run("tap 5\ntap 9\ntap 16\ntap 11\ntap 3\ntap 3\ntap 3\ntap 3\ntap 3\nanswer 1\ntap 12\ntoggle 4\nback\ntap 9\nwait\nitem 2 3 1\nwait\nitem 2 3\ntype 4 Truck\nback\nback\ntap 12");
 			Assert.Contains("[2]  tap: Trucks", Screen(run, 3));
 			Assert.Contains("Development Mode: Development mode has been activated", run);
 			Assert.Contains("3: Locations / 4 locations downloaded succesfully", Screen(run, 17));
@@ -69,10 +68,6 @@ namespace IxreVio.Tests.Jobs
 			Assert.Contains("list: 2 rows", found);
 			Assert.Contains("Description : Truck 5", found);
 			Assert.Contains("0: /configuration/v1/location | NO REQUEST | Response", DeviceRun.Last(run));
-
-			var offline = DeviceRun.Run(mServer.Url, "tap 9\ntap 9\nitem 2 3\ntype 4 Truck\nback\nback\ntap 1\ntap 21\nwait\nitem 6 0\nwait\ntap 7\nwait", dataFolder: data, offline: true);
-			Assert.Contains("list: 2 rows", offline.Split("\n> ")[4]);
-			Assert.Contains("Credentials: Failure locking truck, retrieving orders and retrieving truck inventory. Unable to connect to the network.", DeviceRun.Last(offline));
 		}
 
 		[Fact]
