@@ -280,14 +280,17 @@ namespace IxreVio.Tests
 		private readonly Process mServer;
 		public readonly string Url = "http://127.0.0.1:" + TestSupport.FreePort();
 
-		public ServerFixture()
+		public ServerFixture() : this(new string[0]) { }
+
+		/// <summary>A server started with more arguments, e.g. --payments approve.</summary>
+		internal ServerFixture(params string[] arguments)
 		{
 			var output = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
 			var root = output;
 			while (!File.Exists(Path.Combine(root.FullName, "IxreVio.sln"))) root = root.Parent;
 			var dll = Path.Combine(root.FullName, "stubs", "Server", "bin", output.Parent.Name, output.Name, "Server.dll");
 			var start = new ProcessStartInfo("dotnet") { WorkingDirectory = Path.GetDirectoryName(dll), RedirectStandardOutput = true, RedirectStandardError = true };
-			foreach (var argument in new[] { dll, "--urls", Url }) start.ArgumentList.Add(argument);
+			foreach (var argument in new[] { dll, "--urls", Url }.Concat(arguments)) start.ArgumentList.Add(argument);
 			mServer = Process.Start(start);
 			mServer.OutputDataReceived += (sender, args) => { };
 			mServer.ErrorDataReceived += (sender, args) => { };

@@ -19,8 +19,8 @@ namespace Server.Mobile
 		/// <summary>ObjectStateType.Deleted, a line the app removed.</summary>
 		private const int DeletedLine = 2;
 
-		/// <summary>Properties the service keeps when an order is posted again.</summary>
-		private static readonly string[] mKept = { "OrderId", "OrderNumber", "SequenceNumber", "OrderDate", "CustomerId", "TruckId", "CreditCardTransactions", "CreditCardPaymentWasProcessed" };
+		/// <summary>Properties the service keeps when an order is posted again (OrderState too: an order on file has none, i.e. Existing, whatever the app posts).</summary>
+		private static readonly string[] mKept = { "OrderId", "OrderNumber", "SequenceNumber", "OrderDate", "CustomerId", "TruckId", "CreditCardTransactions", "CreditCardPaymentWasProcessed", "OrderState" };
 
 		public static IEnumerable<JObject> All(Store store) => store["orders"].OfType<JObject>();
 
@@ -237,14 +237,14 @@ namespace Server.Mobile
 			return copy;
 		}
 
-		/// <summary>A new order (or warehouse transfer) for a customer on file: a new number, lines priced.</summary>
+		/// <summary>A new order (or warehouse transfer) for a customer on file: a new number, lines priced; on file it is no longer New (the app's OrderState is dropped).</summary>
 		private static IResult _Create(Store store, JObject posted, string user, bool transfer)
 		{
 			// A new order names its customer by the Customer it carries (the app sets no CustomerId on it).
 			if (posted.Id("CustomerId") == null && posted["Customer"] is JObject customer) posted["CustomerId"] = customer["CustomerId"]?.DeepClone();
 			if (Accounts.Customer(store, posted.Id("CustomerId")) == null) return Api.Refuse("Customer not on file.");
 			if (Find(store, posted.Id("OrderId")) != null) return Api.Refuse("Order already on file.");
-			var order = posted.Clone("Customer");
+			var order = posted.Clone("Customer", "OrderState");
 			order["OrderId"] = posted.Id("OrderId") ?? Guid.NewGuid();
 			order["OrderNumber"] = _NextNumber(store);
 			order["SequenceNumber"] = 0;
@@ -287,7 +287,8 @@ namespace Server.Mobile
 			return null;
 		}
 
-		/// <summary>The card processor: an approval (when the server approves) records the transaction on the order and, when asked, saves the card as an autopay.</summary>
+		/// <summary>The card processor: an approval (when the server approves) records the transaction on the order and, when asked, saves the card as an autopay
+		/// under the branch merchant's credential, from today through its expiry month.</summary>
 		private static IResult _Preauthorize(Store store, JObject request)
 		{
 			var order = Find(store, request.Id("OrderId"));
@@ -319,10 +320,11 @@ namespace Server.Mobile
 				["CustomerNumber"] = request.Str("CustomerCode"), ["Status"] = 1, ["TransactionType"] = "Preauthorization", ["CreationDate"] = J.Now, ["TransactionDateTime"] = J.Now });
 			order["CreditCardPaymentWasProcessed"] = true;
 			if (request.Flag("SaveCard") && autoPay == null)
-				store["autoPays"].Add(new JObject { ["CustomerId"] = order["CustomerId"].DeepClone(), ["CreditCardAutoPayId"] = Guid.NewGuid(), ["CcdCredentialId"] = Guid.NewGuid(),
+				store["autoPays"].Add(new JObject { ["CustomerId"] = order["CustomerId"].DeepClone(), ["CreditCardAutoPayId"] = Guid.NewGuid(),
+					["CcdCredentialId"] = store["branches"].OfType<JObject>().FirstOrDefault(b => b.Is("BranchCode", request.Str("Branch")))?["Merchant"]?["CredentialId"]?.DeepClone(),
 					["CreditCardCompany"] = cardType, ["LastDigitsOfCardNumber"] = lastDigits, ["FirstName"] = names[0], ["LastName"] = names.Length > 1 ? names[1] : null,
-					["ExpirationDate"] = new DateTime(year <= 0 ? DateTime.Today.Year : year < 100 ? 2000 + year : year, month, 1).ToString("yyyy-MM-ddTHH:mm:ss"),
-					["StartDate"] = J.Now, ["ActiveStatus"] = 1, ["IsNewCard"] = true, ["UseInOrderEntry"] = request.Flag("UseAutopayInOrderEntry") });
+					["ExpirationDate"] = new DateTime(year <= 0 ? DateTime.Today.Year : year < 100 ? 2000 + year : year, month, 1).AddMonths(1).AddDays(-1).ToString("yyyy-MM-ddTHH:mm:ss"),
+					["StartDate"] = DateTime.Today.ToString("yyyy-MM-ddTHH:mm:ss"), ["ActiveStatus"] = 1, ["IsNewCard"] = false, ["UseInOrderEntry"] = request.Flag("UseAutopayInOrderEntry") });
 			return Api.Ok(answer);
 		}
 

@@ -53,6 +53,16 @@ namespace IxreVio.Tests.Jobs
 			var last = DeviceRun.Last(run);
 			Assert.Contains("== CreditCardPage ==", last);
 			Assert.Contains("-- dialog: Credit Card PreAuthorization Error: Declined.", last);
+
+			// Approved, a card saved with an order is on file for the next order, beside Acme's stored VISA.
+			using (var approving = new ServerFixture("--payments", "approve"))
+			{
+				const string toCard = ToAcme + "\ntap 10\nwait\nback\nwait\ntap 15\nwait\ntype 2 GLV\nwait\nitem 6 0\nwait\nanswer 1\ntype 4 3\ntap 6\nanswer 1\nwait\ntap 17\nanswer 1\nwait\nanswer 1\npick 3 3\nanswer 1\nwait";
+				DeviceRun.Run(approving.Url, toCard + "\ntype 6 Pat Rivera\ntype 7 5555555555554444\npick 8 5\npick 9 2\ntype 10 123\ntoggle 11\ntap 12\nwait\ntap 2\ntap 4\nwait\ntap 13\nwait");
+				var cards = DeviceRun.Last(DeviceRun.Run(approving.Url, toCard + "\ntap 4\nwait"));
+				Assert.Contains("MASTERCARD | ****4444 | Pat Rivera", cards);
+				Assert.Contains("VISA | ****4242 | Pat Rivera", cards);
+			}
 		}
 
 		[Fact]
@@ -84,6 +94,11 @@ namespace IxreVio.Tests.Jobs
 			var last = DeviceRun.Last(run);
 			Assert.Contains("picker: Payment type: Cash", last);
 			Assert.Contains("-- dialog: Order confirmed: Order is confirmed", last);
+
+			// Found again by its number, the order is submitted as an update (not created twice).
+			var number = System.Text.RegularExpressions.Regex.Match(last, @"\n     00(\d+)-00\n").Groups[1].Value;
+			var again = DeviceRun.Last(DeviceRun.Run(mServer.Url, DeviceRun.LogIn + $"\ntap 3\ntap 8\nwait\ntype 3 {number}\nwait\nitem 5 0\nwait\nback\nwait\ntap 17\nanswer 1\nwait"));
+			Assert.Contains($"== OrderConfirmationPage ==\n     Order Confirmation\n     C1001 - ACME WELDING SUPPLY\n     00{number}-00", again);
 		}
 	}
 
