@@ -1,5 +1,6 @@
 // Stand-in for the servers the app talks to, on one host: the device registration (licence) service, sign-in and
-// the mobile service (IMobileServiceV1), on the data of data.json (or --data FILE); the card processor declines.
+// the mobile service (IMobileServiceV1), on the data of data.json (or --data FILE); the card processor approves only when
+// started with --payments approve.
 // Start: dotnet run --project stubs/Server -- --urls http://127.0.0.1:5080
 using System;
 using System.IO;
@@ -15,6 +16,7 @@ namespace Server
 			var builder = WebApplication.CreateBuilder(args);
 			var app = builder.Build();
 			var store = new Store(builder.Configuration["data"] ?? Path.Combine(AppContext.BaseDirectory, "data.json"));
+			store.ApprovesPayments = builder.Configuration["payments"] == "approve";
 			var tokens = new Tokens();
 
 			Registration.Map(app);

@@ -31,7 +31,7 @@ namespace Server
 
 		public string Initials(string userName) => User(userName)?.Str("Initials") ?? userName;
 
-		/// <summary>Whether the card processor approves (only a test's own call may set it); else it declines.</summary>
+		/// <summary>Whether the card processor approves (set only by starting the server with --payments approve); else it declines.</summary>
 		public bool ApprovesPayments { get; set; }
 
 		#region Locks

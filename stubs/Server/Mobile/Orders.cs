@@ -1,7 +1,7 @@
 // Stand-in for the mobile service's order routes (IMobileServiceV1 CreateOrder, UpdateOrder, RetrieveOrder, CancelOrder,
 // ConvertQuoteToInvoice, InitiateTransfer, open orders, history, status, quick order, confirmations, picking tickets,
 // receipts) and for the card processor behind ExecutePreauthorization: orders and quotes of data.json created, changed and
-// read back. The card processor declines unless a test's own call sets ApprovesPayments.
+// read back. The card processor declines unless the server was started with --payments approve.
 using System;
 using System.Collections.Generic;
 using System.Linq;
