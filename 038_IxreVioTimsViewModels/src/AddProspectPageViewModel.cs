@@ -195,12 +195,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 Set(ref mContactName, value);
                 RaisePropertyChanged(() => IsContactNameValid);
-                // The contact phone is valid when a name is given and the phone has exactly 10
-                // digits. With no name, it is valid when the phone is empty or has 10 digits. For
-                // example, "(555) 123-4567" has 10 digits and passes, while "555-1234" has 7 and
-                // fails.
-                IsContactPhoneValid = (!string.IsNullOrEmpty(value) && ContactPhoneNumber.RemoveNonDigits().Length == 10) ||
-                                      (string.IsNullOrEmpty(value) && (string.IsNullOrEmpty(ContactPhoneNumber) || ContactPhoneNumber.RemoveNonDigits().Length == 10));
+                _UpdateContactPhoneValid();
             }
         }
 
@@ -216,8 +211,7 @@ namespace IxreVio.Tims.ViewModels
                 // Both contact rules depend on the phone, so both are refreshed when the phone
                 // changes.
                 RaisePropertyChanged(() => IsContactNameValid);
-                IsContactPhoneValid = (!string.IsNullOrEmpty(ContactName) && value.RemoveNonDigits().Length == 10) ||
-                                      (string.IsNullOrEmpty(ContactName) && (string.IsNullOrEmpty(value) || value.RemoveNonDigits().Length == 10));
+                _UpdateContactPhoneValid();
             }
         }
         /// <summary>
@@ -1020,6 +1014,19 @@ namespace IxreVio.Tims.ViewModels
             // The length check counts digits only, so "(555) 123-4567" gives 10 digits and is
             // valid.
             return phone.RemoveNonDigits().Length == 10;
+        }
+
+        /// <summary>
+        /// Recomputes whether the contact phone is valid from the contact name and phone.
+        /// </summary>
+        private void _UpdateContactPhoneValid()
+        {
+            // The contact phone is valid when a name is given and the phone has exactly 10
+            // digits. With no name, it is valid when the phone is empty or has 10 digits. For
+            // example, "(555) 123-4567" has 10 digits and passes, while "555-1234" has 7 and
+            // fails.
+            IsContactPhoneValid = (!string.IsNullOrEmpty(ContactName) && _IsPhoneValid(ContactPhoneNumber)) ||
+                                  (string.IsNullOrEmpty(ContactName) && (string.IsNullOrEmpty(ContactPhoneNumber) || _IsPhoneValid(ContactPhoneNumber)));
         }
 
         /// <summary>
