@@ -149,6 +149,7 @@ namespace IxreVio.Tims
             // Loading and unloading open the reconcile master page, which holds the load or the
             // unload page as its detail.
             Add(DestinationMappings.TruckLoadPage,                            new PageInfo(typeof(TruckReconcileMasterPage), new object[] { true }));
+            Add(DestinationMappings.TruckLoadUnloadScanPage,                  new PageInfo(typeof(TruckLoadUnloadScanMasterPage)));
             Add(DestinationMappings.TruckUnloadInventoryItemPage,             new PageInfo(typeof(TruckUnloadInventoryItemPage)));
             Add(DestinationMappings.TruckUnloadPage,                          new PageInfo(typeof(TruckReconcileMasterPage), new object[] { false }));
             Add(DestinationMappings.TruckListPage,                               new PageInfo(typeof(TruckListPage)));

@@ -125,6 +125,11 @@ namespace IxreVio.Tims.ViewModels
             get
             {
                 var count = 0;
+                // Matched cylinder scans count their loaded or unloaded quantity.
+                foreach (var result in mScanViewModels.Where(vm => mCountHelper(vm, TruckLoadItemType.Cylinders)))
+                {
+                    count += Convert.ToInt32(result.InventoryItemViewModel.GetQuantityLoadedUnloaded());
+                }
 
                 return count;
             }
@@ -334,6 +339,11 @@ namespace IxreVio.Tims.ViewModels
                 return mTabCommand ?? (mTabCommand = new TimsRelayCommand<object>(newMode =>
                 {
                     var pageMode = (TruckLoadItemType) newMode;
+                    if (pageMode != PageMode)
+                    {
+                        PageMode = pageMode;
+                        BuildFilteredList();
+                    }
                 }));
             }
         }
@@ -494,8 +504,8 @@ namespace IxreVio.Tims.ViewModels
             {
                 var matchingResult = results.Single();
 
-                // A single result starts as Pending and keeps that state only if the tab check
-                // below finds its item type valid for the tab.
+                // A single result starts as Pending and becomes a successful match only if the tab
+                // check below finds its item type valid for the tab.
                 viewModel.State = BarcodeScanStateType.Pending;
                 viewModel.UpdateSearchResults(results);
 
@@ -511,6 +521,10 @@ namespace IxreVio.Tims.ViewModels
                 }
 
                 _TrySetErrorTypeMessage(viewModel, matchingResult.ItemType);
+                if (viewModel.State != BarcodeScanStateType.Error)
+                {
+                    viewModel.State = BarcodeScanStateType.Success;
+                }
             }
 
             #region Sound
