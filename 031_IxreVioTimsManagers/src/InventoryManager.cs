@@ -434,6 +434,26 @@ namespace IxreVio.Tims.Managers
 			}, inventoryLocations).ConfigureAwait(false);
 		}
 
+		/// <summary>
+		/// The matched items of the response come back as a list, empty when none matched.
+		/// </summary>
+		public async Task<Result<List<Inventory>>> RetrieveMatchingInventory(MatchingInventoryRequest request)
+		{
+			return await ProcessResultMethodAsync(async () =>
+			{
+				var result = await InventoryServiceProxy.RetrieveMatchingInventory(request).ConfigureAwait(false);
+
+				return new Result<List<Inventory>>
+				{
+					ErrorCode = result.ErrorCode,
+					Message = result.Message,
+					Success = result.Success,
+					ValidationFailureType = result.ValidationFailureType,
+					Value = result.Value?.InventoryItems?.ToList() ?? new List<Inventory>()
+				};
+			}, request).ConfigureAwait(false);
+		}
+
 		public async Task<Result<PhysicalInventoryHardgood>> RetrievePhysicalInventoryHardgood(PhysicalInventoryHardgood physicalInventoryHardgood)
 		{
 			return await ProcessResultMethodAsync(async () =>

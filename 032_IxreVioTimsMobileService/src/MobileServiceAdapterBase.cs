@@ -359,6 +359,11 @@ namespace IxreVio.Tims.MobileService
         public abstract Task<ApiResult<List<Customer>>> RetrieveFullCustomers(Request<Guid> customerIds);
 
         /// <summary>
+        /// Retrieves the inventory items matching a scanned barcode or search text.
+        /// </summary>
+        public abstract Task<ApiResult<MatchingInventoryResponse>> RetrieveMatchingInventory(MatchingInventoryRequest request);
+
+        /// <summary>
         /// Retrieves a customer's notes.
         /// </summary>
         public abstract Task<ApiResult<List<Note>>> RetrieveNotes(CustomerNoteRequest request);

@@ -287,6 +287,11 @@ namespace IxreVio.Tims.MobileService
             return PerformRequest(customerIds, mMobileServiceV1.RetrieveFullCustomers, "/account/v1/retrieve");
         }
 
+        public override Task<ApiResult<MatchingInventoryResponse>> RetrieveMatchingInventory(MatchingInventoryRequest request)
+        {
+            return PerformRequest(request, mMobileServiceV1.RetrieveMatchingInventory, "/inventory/v1/matching/retrieve");
+        }
+
         public override Task<ApiResult<List<Note>>> RetrieveNotes(CustomerNoteRequest request)
         {
             return PerformRequest(request, mMobileServiceV1.RetrieveNotes, "/account/v1/note/retrieve");

@@ -87,6 +87,7 @@ namespace IxreVio.Tims.MobileService.Contracts
         Task<ApiResult<List<CylinderBalanceSummary>>> RetrieveCustomerCylinderSummaries(CylinderBalanceRequest request);
         Task<ApiResult<CylinderResponse>> RetrieveCustomerCylinders(IdentityRequest request);
         Task<ApiResult<List<Customer>>> RetrieveFullCustomers(Request<Guid> customerIds);
+        Task<ApiResult<MatchingInventoryResponse>> RetrieveMatchingInventory(MatchingInventoryRequest request);
         Task<ApiResult<List<Note>>> RetrieveNotes(CustomerNoteRequest request);
         Task<ApiResult<OpenOrdersResponse>> RetrieveOpenOrders(OpenOrdersRequest request);
         Task<ApiResult<Order>> RetrieveOrder(OrderRequest request);

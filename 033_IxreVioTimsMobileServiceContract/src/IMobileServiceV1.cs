@@ -267,6 +267,10 @@ namespace IxreVio.Tims.MobileService.Contracts
         Task<ApiResult<List<Customer>>> RetrieveFullCustomers([Body]Request<Guid> customerIds);
 
         [Headers("Authorization: Bearer")]
+        [Post("/inventory/v1/matching/retrieve")]
+        Task<ApiResult<MatchingInventoryResponse>> RetrieveMatchingInventory([Body]MatchingInventoryRequest request);
+
+        [Headers("Authorization: Bearer")]
         [Post("/account/v1/note/retrieve")]
         Task<ApiResult<List<Note>>> RetrieveNotes([Body]CustomerNoteRequest request);
 

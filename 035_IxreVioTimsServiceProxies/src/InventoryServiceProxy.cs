@@ -106,6 +106,15 @@ namespace IxreVio.Tims.ServiceProxies
                 .ConfigureAwait(continueOnCapturedContext: false);
         }
 
+        public async Task<Result<MatchingInventoryResponse>> RetrieveMatchingInventory(MatchingInventoryRequest request)
+        {
+            return await this.ApiInvoker.ExecuteApiAction(
+                () => this.TimsMobileService.RetrieveMatchingInventory(request),
+                this.HandleApiException<MatchingInventoryResponse>,
+                ServiceProxyConstants.GetMatchingInventoryWebExceptionError)
+                .ConfigureAwait(continueOnCapturedContext: false);
+        }
+
         /// <summary>
         /// Gets the physical inventory hardgood details by criteria passed.
         /// </summary>

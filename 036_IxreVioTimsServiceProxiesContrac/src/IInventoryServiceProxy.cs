@@ -10,6 +10,8 @@ using PhysicalInventoryHardgoodDetail = IxreVio.Tims.Models.PhysicalInventoryHar
 using PriceRequest = IxreVio.Tims.Models.PriceRequest;
 using PriceResponse = IxreVio.Tims.Models.PriceResponse;
 using InventoryLocation = IxreVio.Tims.Models.InventoryLocation;
+using MatchingInventoryRequest = IxreVio.Tims.Models.MatchingInventoryRequest;
+using MatchingInventoryResponse = IxreVio.Tims.Models.MatchingInventoryResponse;
 
 namespace IxreVio.Tims.ServiceProxies.Contracts
 {
@@ -45,6 +47,8 @@ namespace IxreVio.Tims.ServiceProxies.Contracts
         Task<Result<List<Inventory>>> RetrieveInventory(Request<Inventory> inventory);
 
         Task<Result<List<InventoryLocation>>> RetrieveInventoryLocations(Request<InventoryLocation> inventoryLocations);
+
+        Task<Result<MatchingInventoryResponse>> RetrieveMatchingInventory(MatchingInventoryRequest request);
 
         /// <summary>
         /// Returns one hardgood with its details. The List variant below returns the headers

@@ -873,7 +873,7 @@ namespace IxreVio.Tims.ViewModels
                     DataFormatter.FormatSupplierPart(matchingInventoryItem.Supplier, matchingInventoryItem.Part);
             }
 
-            var result = new Result<List<Inventory>>();
+            var result = await InventoryManager.RetrieveMatchingInventory(matchIventoryRequest).ConfigureAwait(false);
 
             if (result.Success
                 &&

@@ -38,6 +38,8 @@ namespace IxreVio.Tims.Managers.Contracts
 
 		Task<Result<List<InventoryLocation>>> RetrieveInventoryLocations(List<InventoryLocation> inventoryLocations);
 
+		Task<Result<List<Inventory>>> RetrieveMatchingInventory(MatchingInventoryRequest request);
+
 		Task<Result<PhysicalInventoryHardgood>> RetrievePhysicalInventoryHardgood(PhysicalInventoryHardgood physicalInventoryHardgood);
 
 		Task<Result<PhysicalInventoryHardgood>> RetrievePhysicalInventoryHardgoodDetails(PhysicalInventoryHardgood physicalInventoryHardgood);

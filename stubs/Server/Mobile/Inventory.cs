@@ -1,4 +1,4 @@
-// Stand-in for the mobile service's inventory routes (IMobileServiceV1 SearchInventory, RetrieveInventory,
+// Stand-in for the mobile service's inventory routes (IMobileServiceV1 SearchInventory, RetrieveMatchingInventory, RetrieveInventory,
 // RetrieveInventoryLocations, CreateLocationFromStandard, PriceTimsInventory): items of data.json with their locations, bins,
 // lots and serials, priced for a customer.
 using System;
@@ -29,6 +29,16 @@ namespace Server.Mobile
 				var codes = _Codes(criteria);
 				return Api.Ok(Items(store).Where(item => (supplier == null || item.Is("Supplier", supplier)) && (part == null || item.Is("Part", part)) && (text == null || _Matches(item, text)))
 					.Select(item => _At(item, codes)).Where(item => codes == null || item.Items("Locations").Any()).ToList());
+			});
+
+			// The items the search text matches as above; the gas, hardgood and rental locations named keep only items stocked there.
+			routes.Post(store, "/inventory/v1/matching/retrieve", (request, user) =>
+			{
+				var text = request.Str("SearchText");
+				var codes = new[] { request.Str("GasLocation"), request.Str("HardgoodLocation"), request.Str("RentalLocation") }.Where(code => code != null).ToArray();
+				if (codes.Length == 0) codes = null;
+				return Api.Ok(new JObject { ["InventoryItems"] = new JArray(Items(store).Where(item => text == null || _Matches(item, text))
+					.Select(item => _At(item, codes)).Where(item => codes == null || item.Items("Locations").Any())) });
 			});
 
 			routes.Post(store, "/inventory/v1/retrieve", (request, user) => Api.Ok(request.Items("Values")
