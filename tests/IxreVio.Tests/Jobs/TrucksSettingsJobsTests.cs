@@ -25,7 +25,8 @@ namespace IxreVio.Tests.Jobs
 		[Fact]
 		public void Trucks_TheMapPinsTheTrucks_TheDetailShowsStockBaseStockAndOrders_AnUnknownItemIsNotFound_LoadAndUnloadMoveTheQuantitiesEntered()
 		{
-			var run = Run("tap 5\ntap 8\nwait\ntap 5\nwait\nback\nitem 6 0\nwait\ntap 4\nback\ntap 5\nback\ntap 6\nback\ntap 7\nwait\ntap 7\ntype 2 ZZZ99\nwait\nanswer 1\ntype 2 AR300\nwait\nitem 4 0\ntype 1 2\ntap 3\ntap 7\ntype 2 GLV-L\nwait\nitem 4 0\ntype 1 12\ntap 5\ntap 10\nanswer 1\nwait\ntap 8\nwait\nitem 6 2\ntype 1 5\ntap 4\ntap 9\nanswer 1\nwait");
+			var run = Run("tap 5\ntap 8\nwait\ntap 5\nwait\nback\nitem 6 0\nwait\ntap 4\nback\ntap 5\nback\ntap 6\nback\ntap 7\nwait\ntap 7\ntype 2 ZZZ99\nwait\nanswer 1\ntype 2 AR300\nwait\nitem 4 0\ntype 1 2\ntap 3\ntap 7\ntype 2 GLV-L\nwait\nitem 4 0\ntype 1 12\ntap 5\ntap 10\nanswer 1\nwait\ntap 8\nwait\nitem 6 2\ntype 1 5\ntap 4\ntap 9\nanswer 1\nwait" +
+				"\ntap 7\nwait\ntap 8\ntap 6\ntype 3 GLV-L\ntype 3 GLV-L\ntype 3 OX300\ntap 14\nanswer 1\nitem 12 0\nanswer 1\ntap 14\nanswer 1\ntap 10\nanswer 1\nwait");
 			Assert.Contains("0: 5 | Delivery truck 5", Screen(run, 2));
 			Assert.Contains("map: 2 pins | Delivery truck 5 (39.79, -89.64) | Service van 6 (40.4842, -88.9937)", Screen(run, 5));
 			Assert.Contains("Truck 5 Detail", Screen(run, 7));
@@ -40,9 +41,16 @@ namespace IxreVio.Tests.Jobs
 			Assert.Contains("AIR AR300 | Argon 300 cf | Loaded: | 2 | On Truck: | 2", unload);
 			Assert.Contains("AIR OX300 | Oxygen 300 cf | Loaded: | 3 | On Truck: | 3", unload);
 			Assert.Contains("LIN GLV-L | Welding gloves, large | Loaded: | 12 | On Truck: | 12", unload);
+			// A scan load: two GLV-L scans on the Hardgoods tab merge, OX300 is a wrong-tab error that blocks SAVE until discarded.
+			var scans = Screen(run, 49);
+			Assert.Contains("[6]  tap: 2 Hardgoods", scans);
+			Assert.Contains("0: AIR OX300 | Oxygen 300 cf | Qty: 1 | Gas item not valid on Hardgoods tab", scans);
+			Assert.Contains("1: LIN GLV-L | Welding gloves, large | Qty: 2", scans);
+			Assert.Contains("Save: Scans with errors must be resolved before you can save", Screen(run, 50));
+			Assert.Matches(@"LIN GLV-L \| Welding gloves, large \| Stock: \| \d+ \| On Orders: \| 0 \| Loaded: \| 2 ", Screen(run, 55));
 			var truck = DeviceRun.Last(Run("tap 5\ntap 8\nwait\nitem 6 0\nwait\ntap 4\nwait"));
 			Assert.Contains("AIR AR300 | Argon 300 cf | On Truck: | 2", truck);
-			Assert.Contains("LIN GLV-L | Welding gloves, large | On Truck: | 7", truck);
+			Assert.Contains("LIN GLV-L | Welding gloves, large | On Truck: | 9", truck);
 		}
 
 		[Fact]
