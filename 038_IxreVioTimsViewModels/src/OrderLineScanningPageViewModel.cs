@@ -445,6 +445,12 @@ namespace IxreVio.Tims.ViewModels
         {
             var isDuplicate = false;
             var recordCheck = value.First();
+            // A serial already on the line is a duplicate; a repeated lot adds to its row instead.
+            if (!IsLotTrackedLine)
+            {
+                isDuplicate = mOrderLineViewModel.TrackingInformationViewModels.Any(info => info.ValidityState == TrackingInfoValidityState.IsValid &&
+                                                                                           info.PrimaryIdentifier.StringsNullTrimMatchIgnoreCase(barcode));
+            }
             return isDuplicate;
         }
 
@@ -664,20 +670,21 @@ namespace IxreVio.Tims.ViewModels
             }
         }
 
+        /// <summary>
+        /// The line's item carrying the scanned serial or lot number in its search text.
+        /// </summary>
         private List<Inventory> _ScanToItem(string scannedBarcode)
         {
+            var orderLine = mOrderLineViewModel.OrderLine;
             return new List<Inventory>
             {
-                new Inventory()
+                new Inventory { Supplier = orderLine.Supplier, Part = orderLine.Part, ItemType = orderLine.ItemType, SearchText = scannedBarcode }
             };
         }
 
         private List<Inventory> _ScanToLotItem(OrderLineScanViewModel existingViewModel)
         {
-            return new List<Inventory>
-            {
-                new Inventory()
-            };
+            return _ScanToItem(existingViewModel.TrackingInfoViewModel?.PrimaryIdentifier ?? existingViewModel.ScannedBarcode);
         }
 
         /// <summary>

@@ -862,7 +862,20 @@ namespace IxreVio.Tims.ViewModels
 
         public virtual ITrackingInfoViewModel AddTrackingInfoViewModel(Inventory inventoryItem)
         {
-            return null;
+            // The found item carries the searched lot or serial number; a found one is verified.
+            ITrackingInfoViewModel viewModel = OrderLineViewModelFactory.CreateTrackingInformationViewModel(OrderLine, new TrackingInformation
+            {
+                PrimaryIdentifier = inventoryItem.SearchText.NullTrim(),
+                SecondaryIdentifier = inventoryItem.Locations?.SelectMany(location => location.Lots ?? new List<Lot>()).FirstOrDefault(lot => lot.LotNumber.Matches(inventoryItem.SearchText))?.ManufacturersLotNumber,
+                Quantity = decimal.One,
+                ShipOrReturn = ShipOrReturn
+            });
+            if (viewModel != null)
+            {
+                viewModel.ValidityState = TrackingInfoValidityState.IsValid;
+                AddTrackingInfoViewModel(viewModel);
+            }
+            return viewModel;
         }
 
         public virtual void AddTrackingInfoViewModel(ITrackingInfoViewModel viewModel)
@@ -904,7 +917,16 @@ namespace IxreVio.Tims.ViewModels
 
         public virtual async Task<Result<List<Inventory>>> ExecuteTrackingInfoSearch(string barcode, ShipOrReturn shipOrReturn)
         {
-            return new Result<List<Inventory>>();
+            Result<List<Inventory>> result = await InventoryManager.SearchInventory(new Inventory
+            {
+                SearchText = barcode,
+                Supplier = OrderLine.Supplier,
+                Part = OrderLine.Part,
+                Locations = new List<InventoryLocation> { new InventoryLocation { Location = OrderLine.Location } }
+            });
+            // Each found item keeps the searched text, the lot or serial number AddTrackingInfoViewModel adds.
+            result.Value?.ForEach(item => item.SearchText = barcode);
+            return result;
         }
 
         public virtual decimal? GetCalculatedLocationPrice()

@@ -59,7 +59,7 @@ namespace IxreVio.Tims.ViewModels
 
         public override ITrackingInfoViewModel AddTrackingInfoViewModel(Inventory inventoryItem)
         {
-            return null;
+            return base.AddTrackingInfoViewModel(inventoryItem);
         }
 
         public override void DeleteTrackingInformation(ITrackingInfoViewModel trackingInfoViewModel)
@@ -79,7 +79,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 UserDialogs.ShowLoading("Verifying lot number...");
             }
-            Result<List<Inventory>> inventoryResult = new Result<List<Inventory>>();
+            Result<List<Inventory>> inventoryResult = await base.ExecuteTrackingInfoSearch(barcode, shipOrReturn);
             if (mIsInteractiveSearch)
             {
                 UserDialogs.HideLoading();
@@ -511,6 +511,15 @@ namespace IxreVio.Tims.ViewModels
                                         Validate();
                                     }
                                 });
+                            }
+                            else
+                            {
+                                // A single match gives the matched lot's available stock by the same rule.
+                                Lot lot = inventoryResult.Value[0].Locations?.SelectMany(location => location.Lots ?? new List<Lot>()).FirstOrDefault(found => found.LotNumber.Matches(viewModel.PrimaryIdentifier));
+                                if (lot != null)
+                                {
+                                    availableQuantity = lot.QuantityReceived - lot.QuantitySold + lot.AdjustmentQuantity;
+                                }
                             }
                         }
                         else

@@ -80,8 +80,7 @@ namespace IxreVio.Tims.ViewModels
 
     public override ITrackingInfoViewModel AddTrackingInfoViewModel(Inventory inventoryItem)
     {
-      // Returns null, so entries cannot be added straight from an inventory item.
-      return null;
+      return base.AddTrackingInfoViewModel(inventoryItem);
     }
 
     public override void AddTrackingInfoViewModel(ITrackingInfoViewModel viewModel)

@@ -69,7 +69,7 @@ namespace IxreVio.Tims.ViewModels
 
 		public override ITrackingInfoViewModel AddTrackingInfoViewModel(Inventory inventoryItem)
 		{
-			return null;
+			return base.AddTrackingInfoViewModel(inventoryItem);
 		}
 
 		public override void DeleteTrackingInformation(ITrackingInfoViewModel trackingInfoViewModel)
@@ -84,9 +84,8 @@ namespace IxreVio.Tims.ViewModels
 		}
 
 		/// <summary>
-		/// The search result is always a new default Result with no call in between, so what it
-		/// reports depends only on how Result initialises Success and Value; the loading dialog is
-		/// shown and hidden only for searches started from _VerifyTrackingInformation.
+		/// Searches the inventory for the serial number at the line's supplier, part and location; the
+		/// loading dialog is shown and hidden only for searches started from _VerifyTrackingInformation.
 		/// </summary>
 		public override async Task<Result<List<Inventory>>> ExecuteTrackingInfoSearch(string barcode, ShipOrReturn shipOrReturn)
 		{
@@ -95,7 +94,7 @@ namespace IxreVio.Tims.ViewModels
 				UserDialogs.ShowLoading("Verifying serial number...");
 			}
 
-			var result = new Result<List<Inventory>>();
+			var result = await base.ExecuteTrackingInfoSearch(barcode, shipOrReturn);
 
 			if (mIsInteractiveSearch)
 			{

@@ -54,6 +54,16 @@ namespace IxreVio.Tests.Jobs
 			Assert.Contains("== CreditCardPage ==", last);
 			Assert.Contains("-- dialog: Credit Card PreAuthorization Error: Declined.", last);
 
+			// A lot-tracked cylinder line gets its lot on the line's barcode page (typed, then scanned again); an unknown lot is refused.
+			var lots = DeviceRun.Run(mServer.Url, ToAcme + "\ntap 10\nwait\nback\nwait\ntap 15\nwait\ntype 2 OX300\nwait\nitem 6 0\nwait\nanswer 1\nanswer 1\ntype 3 2\nwait" +
+				"\ntap 5\nwait\ntype 1 OX2401\nwait\nscan BAD99\nwait\nscan OX2401\nwait\ntap 7\nwait\ntap 7\nanswer 1\nwait\ntap 17\nanswer 1\nwait");
+			var scanned = After(lots, "scan OX2401");
+			Assert.Contains("0: BAD99 | Not Found", scanned);
+			Assert.Contains("1: Lot #: OX2401   Qty: 2", scanned);
+			Assert.Contains("| 2 @ $39.00 | Lot #: OX2401 (2)", After(lots, "tap 17"));
+			Assert.DoesNotContain("Missing required lot", lots);
+			Assert.Contains("== OrderConfirmationPage ==", DeviceRun.Last(lots));
+
 			// Approved, a card saved with an order is on file for the next order, beside Acme's stored VISA.
 			using (var approving = new ServerFixture("--payments", "approve"))
 			{
