@@ -121,6 +121,9 @@ namespace IxreVio.Tims
                 DependencyService.Get<MobileCore.Interfaces.ForegroundService.IForegroundServiceManager>());
             IocService.Register<MobileCore.Interfaces.PhoneDialer.IPhoneDialer, MobileCore.PhoneDialer.PhoneDialer>();
             IocService.Register(() => DependencyService.Get<MobileCore.Interfaces.Geolocation.IGeolocation>());
+            IocService.Register(() => DependencyService.Get<MobileCore.Interfaces.ZebraPrinting.IPrintManager>());
+            // Each receipt is a label of its own, so a new one is fetched on every resolve.
+            IocService.Register(() => DependencyService.Get<MobileCore.Interfaces.ZebraPrinting.IReceiptLabel>(DependencyFetchTarget.NewInstance));
         }
 
         private void _InitializeServiceProxies()

@@ -10,6 +10,7 @@ using IxreVio.MobileCore.Interfaces.ForegroundService;
 using IxreVio.MobileCore.Interfaces.Geolocation;
 using IxreVio.MobileCore.Interfaces.Sound;
 using IxreVio.MobileCore.Interfaces.Sqlite;
+using IxreVio.MobileCore.Interfaces.ZebraPrinting;
 using IxreVio.MobileCore.Location;
 using IxreVio.MobileCore.Location.Droid;
 using IxreVio.MobileCore.Sound.Droid;
@@ -19,6 +20,7 @@ using IxreVio.MobileCore.UserInterface.Droid.DependencyInjection;
 using IxreVio.Tims.Droid.DependencyInjection;
 using IxreVio.Tims.Models;
 using Plugin.CurrentActivity;
+using Printer;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
@@ -51,6 +53,8 @@ namespace IxreVio.Tims.Droid
             DependencyService.Register<IAppInfo, AndroidDeviceInfo>();
             DependencyService.Register<IPowerManagementService, AndroidPowerManagementService>();
             DependencyService.Register<IGeolocation, AndroidGeolocation>();
+            DependencyService.Register<IPrintManager, PrintManager>();
+            DependencyService.Register<IReceiptLabel, ReceiptLabel>();
 
             LoadApplication(new App());
         }

@@ -8,6 +8,7 @@ using Acr.UserDialogs;
 using IxreVio.MobileCore.Core;
 using IxreVio.MobileCore.Interfaces.Dialog;
 using IxreVio.MobileCore.Interfaces.Email;
+using IxreVio.MobileCore.Interfaces.ZebraPrinting;
 using IxreVio.MobileCore.IocService;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Models.Enums;
@@ -37,6 +38,7 @@ namespace IxreVio.Tims.ViewModels
         private readonly LazyDependency<IConfigurationManager> mConfigurationManager = new LazyDependency<IConfigurationManager>();
         private readonly LazyDependency<IEmail> mEmail = new LazyDependency<IEmail>();
         private readonly LazyDependency<IOrdersManager> mOrdersManager = new LazyDependency<IOrdersManager>();
+        private readonly LazyDependency<IPrintManager> mPrintManager = new LazyDependency<IPrintManager>();
         private readonly string mCashPayment = OrderPaymentType.Cash.ToDescription();
         private readonly string mChargePayment = OrderPaymentType.Charge.ToDescription();
         private readonly string mCheckPayment = OrderPaymentType.Check.ToDescription();
@@ -1348,9 +1350,44 @@ namespace IxreVio.Tims.ViewModels
             return orderLinePaymentDetailsGroup;
         }
 
+        /// <summary>
+        /// The receipt in its plainest form, one text line each: the order and its number, the
+        /// customer, each line's item, description and quantity with its lots or serial numbers,
+        /// the totals (the customer's portion is what the customer pays) and the signee. A new
+        /// label is taken each time.
+        /// </summary>
+        private IReceiptLabel _GetReceiptLabel()
+        {
+            var textLines = new List<string> { $"{OrderViewModel.Type} {OrderViewModel.FormattedOrderNumber}", $"{CurrentCustomer.Instance.CustomerCode} - {CurrentCustomer.Instance.GetFormattedName()}" };
+
+            foreach (var orderLine in MobileCore.Models.Extensions.OrderExtensions.GetDisplaySortedOrderLines(mOrder.OrderLines))
+            {
+                textLines.Add($"{orderLine.GetSupplierPart()} {orderLine.Description} {orderLine.QuantityShipped.ToString(orderLine.DecimalsInQuantity)}");
+                textLines.AddRange(orderLine.Lots?.Select(lot => $"  Lot {lot.LotNumber} {lot.Quantity.ToString(orderLine.DecimalsInQuantity)}") ?? new string[0]);
+                textLines.AddRange(orderLine.GasSerialNumbers?.Select(serialNumber => $"  Serial {serialNumber.GasSerialNumber}") ?? new string[0]);
+                textLines.AddRange(orderLine.HardgoodSerialNumbers?.Select(serialNumber => $"  Serial {serialNumber.SerialNumber}") ?? new string[0]);
+            }
+
+            textLines.Add($"Items {OrderViewModel.ItemTotalWithNoTax}");
+            textLines.Add($"Discount {OrderViewModel.Discount}");
+            textLines.Add($"Charges {OrderViewModel.TotalCharges}");
+            textLines.Add($"Tax {OrderViewModel.TotalTax}");
+            textLines.Add($"Total {OrderViewModel.TotalCustomerPortion}");
+            textLines.Add($"Signed by {mOrder.SigneeName}");
+
+            var receiptLabel = IocServiceProvider.Current.GetInstanceWithoutCaching<IReceiptLabel>();
+            receiptLabel.AddMultiLineTextBlocks(textLines, ZplFont.DefaultPrinterFont, ZplTextJustification.Left, 0, 0, BlockJustification.Left, false);
+
+            return receiptLabel;
+        }
+
+        /// <summary>
+        /// The printed label's markup when there was a print; otherwise, when a receipt is
+        /// expected, the markup of the receipt label built now.
+        /// </summary>
         private ReceiptMarkup _GetReceiptMarkup()
         {
-            return null;
+            return mReceiptMarkup ?? (IsPrintReceiptDesired || IsSignatureSet || _IsCreditCardReceiptRequired() || IsEmailReceiptDesired ? _GetReceiptLabel().ToReceiptMarkup() : null);
         }
 
         /// <summary>
@@ -1743,8 +1780,20 @@ namespace IxreVio.Tims.ViewModels
             }
         }
 
+        /// <summary>
+        /// Prints the confirmed order's receipt; _HandlePrintingFinished keeps the printed label's
+        /// markup and navigates.
+        /// </summary>
         private void _PrintReceipt()
         {
+            var printInfo = new PrintInfo
+            {
+                ReceiptLabelGenerator = printerModel => _GetReceiptLabel(),
+                PrintCount = 1,
+                FinishedAction = _HandlePrintingFinished
+            };
+
+            PrintManager.Print(printInfo);
         }
 
         /// <summary>
@@ -2099,6 +2148,11 @@ namespace IxreVio.Tims.ViewModels
         protected IOrdersManager OrdersManager
         {
             get { return mOrdersManager.Value; }
+        }
+
+        protected IPrintManager PrintManager
+        {
+            get { return mPrintManager.Value; }
         }
     }
 }
