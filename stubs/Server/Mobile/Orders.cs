@@ -13,8 +13,11 @@ namespace Server.Mobile
 {
 	public static class Orders
 	{
-		/// <summary>HandheldOrderStatus (005) Completed and Cancelled: closed orders.</summary>
-		private const int Completed = 5, Cancelled = 6;
+		/// <summary>HandheldOrderStatus (005) Delivered; Completed and Cancelled: closed orders.</summary>
+		private const int Delivered = 4, Completed = 5, Cancelled = 6;
+
+		/// <summary>MobileOrderMode (034) Delivery.</summary>
+		private const int Delivery = 1;
 
 		/// <summary>ObjectStateType.Deleted, a line the app removed.</summary>
 		private const int DeletedLine = 2;
@@ -36,10 +39,11 @@ namespace Server.Mobile
 			routes.Post(store, "/order/v1/transfer/initiate", (order, user) => _Create(store, (JObject)order, user, true));
 
 			// The posted order replaces the one on file (lines the app deleted dropped), keeping its number, date and truck.
+			// A closed order is refused, but for a delivery's confirmation: submitted completed, it is updated to delivered.
 			routes.Post(store, "/order/v1/update", (posted, user) =>
 			{
 				var stored = Find(store, posted.Id("OrderId"));
-				var refusal = stored == null ? "Order not on file." : _Closed(stored);
+				var refusal = stored == null ? "Order not on file." : stored.Num("HandheldStatus") == Completed && posted.Num("MobileOrderMode") == Delivery && posted.Num("HandheldStatus") == Delivered ? null : _Closed(stored);
 				var order = ((JObject)posted).Clone("Customer");
 				foreach (var name in mKept)
 				{
