@@ -79,6 +79,21 @@ namespace IxreVio.Tests.Jobs
 		}
 
 		[Fact]
+		public void Delivery_ConfirmedWithASignature_PrintsItsReceipt_WhichTheServerKeeps_AndIsHeldAsDelivered()
+		{
+			// Create delivery, 2 large gloves, submitted; signed by Sam Ortiz, print receipt on (the default); saved, OK to print; then its open order.
+			var run = DeviceRun.Run(mServer.Url, ToAcme +
+				"\ntap 11\nwait\nback\nwait\ntap 15\nwait\ntype 2 GLV\nwait\nitem 6 0\nwait\nanswer 1\ntype 4 2\ntap 6\nanswer 1\nwait\ntap 17\nanswer 1\nwait\nanswer 1\nwait" +
+				"\ntap 7\nwait\ntap 2\ntap 4\nwait\ntype 8 Sam Ortiz\ntap 10\nwait\nanswer 1\nwait\nitem 7 0\nwait\ntap 4\nwait\nitem 6 0\nwait");
+
+			Assert.Contains("-- dialog: Print Receipt: Delivery is confirmed.", run);
+			// The printed receipt, then the menu: the page leaves only once the server has kept the receipt.
+			var receipt = System.Text.RegularExpressions.Regex.Match(run, @"\n\[print\] Delivery (005\d{5}-00)\n\[print\] C1001 - Acme Welding Supply\n\[print\] LIN GLV-L Welding gloves, large 2\n(\[print\] .*\n)*\[print\] Total \$25\.50\n\[print\] Signed by Sam Ortiz\n== CustomersPage ==");
+			Assert.True(receipt.Success, "no printed receipt followed by the menu");
+			Assert.Matches($@"Delivery {receipt.Groups[1].Value} Details\n[\s\S]*\n     C1001 - ACME WELDING SUPPLY\n     Delivered\n", DeviceRun.Last(run));
+		}
+
+		[Fact]
 		public void QuickOrder_AnUnknownSearchIsTold_ACustomersNewOrderTakesScannedLines_AndIsConfirmed()
 		{
 			var run = DeviceRun.Run(mServer.Url, DeviceRun.LogIn +
