@@ -229,13 +229,16 @@ namespace Server.Mobile
 			IsOpen(order) ? null : $"Order {order.Str("OrderNumber")} is {(order.Num("HandheldStatus") == Cancelled ? "cancelled" : "completed")}.";
 
 		/// <summary>The order as the service sends it, with its customer's code and what the customer pays: each line's price and
-		/// tax, and the order's charges and taxes.</summary>
+		/// tax (and its unit price, ItemPrice, that the app prices the line by: the Price on file unless the app set one), and the order's charges and taxes.</summary>
 		private static JObject _Out(Store store, JObject order)
 		{
 			var copy = order.Clone();
 			copy["CustomerCode"] = Accounts.Customer(store, order.Id("CustomerId"))?["CustomerCode"]?.DeepClone();
 			foreach (var line in copy.Items("OrderLines"))
+			{
+				line["ItemPrice"] = line["ItemPrice"] ?? line["Price"]?.DeepClone();
 				line["CustomerPortion"] = line.Num("ExtendedPrice") + line.Num("TotalTax");
+			}
 			copy["TotalCustomerPortion"] = copy.Items("OrderLines").Sum(line => line.Num("CustomerPortion")) +
 				new[] { "DeliveryCharge", "HazzardousCharge", "TotalTax", "Freight", "Discount", "Other", "DepositAmount" }.Sum(copy.Num);
 			return copy;

@@ -74,6 +74,7 @@ namespace IxreVio.Tests.Jobs
 			var details = After(run, "item 6 0");
 			Assert.Contains("== OpenOrderDetailsPage ==\n     Order 00500123-00 Details", details);
 			Assert.Contains("Total: $285.99", details); // 4 × 39.00 + 129.99
+			Assert.Contains("0: AIR OX300 | Oxygen 300 cf | Ordered: 4 | $156.00", details);
 			Assert.Contains("1: LIN GLV-L | 01 | Welding gloves, large | Orders: 1 | Total sales: $126.00", run);
 			Assert.Contains("0: INV-499870 | 4/12/2025 | Qty: 12 @ $10.50 | $126.00 | Purchase order PO-7702", DeviceRun.Last(run));
 		}
