@@ -1387,7 +1387,15 @@ namespace IxreVio.Tims.ViewModels
         /// </summary>
         private ReceiptMarkup _GetReceiptMarkup()
         {
-            return mReceiptMarkup ?? (IsPrintReceiptDesired || IsSignatureSet || _IsCreditCardReceiptRequired() || IsEmailReceiptDesired ? _GetReceiptLabel().ToReceiptMarkup() : null);
+            return mReceiptMarkup ?? (_IsReceiptExpected() ? _GetReceiptLabel().ToReceiptMarkup() : null);
+        }
+
+        /// <summary>
+        /// A receipt is expected when one is printed, signed, paid by card or emailed.
+        /// </summary>
+        private bool _IsReceiptExpected()
+        {
+            return IsPrintReceiptDesired || IsSignatureSet || _IsCreditCardReceiptRequired() || IsEmailReceiptDesired;
         }
 
         /// <summary>
@@ -1731,7 +1739,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 _SaveReceiptMarkup();
             }
-            else if (IsPrintReceiptDesired || IsSignatureSet || _IsCreditCardReceiptRequired() || IsEmailReceiptDesired)
+            else if (_IsReceiptExpected())
             {
                 DialogManager.Show(
                     new DialogMessage

@@ -866,7 +866,7 @@ namespace IxreVio.Tims.ViewModels
             ITrackingInfoViewModel viewModel = OrderLineViewModelFactory.CreateTrackingInformationViewModel(OrderLine, new TrackingInformation
             {
                 PrimaryIdentifier = inventoryItem.SearchText.NullTrim(),
-                SecondaryIdentifier = inventoryItem.Locations?.SelectMany(location => location.Lots ?? new List<Lot>()).FirstOrDefault(lot => lot.LotNumber.Matches(inventoryItem.SearchText))?.ManufacturersLotNumber,
+                SecondaryIdentifier = FindLot(inventoryItem, inventoryItem.SearchText)?.ManufacturersLotNumber,
                 Quantity = decimal.One,
                 ShipOrReturn = ShipOrReturn
             });
@@ -1190,6 +1190,14 @@ namespace IxreVio.Tims.ViewModels
         /// Unit count of the selected UOM, read from its display text. Anything unmatched, and a
         /// count of zero, gives 1, so callers can divide by it safely.
         /// </summary>
+        /// <summary>
+        /// The lot of a found inventory item, at any of its locations, with the given lot number.
+        /// </summary>
+        protected static Lot FindLot(Inventory inventoryItem, string lotNumber)
+        {
+            return inventoryItem.Locations?.SelectMany(location => location.Lots ?? new List<Lot>()).FirstOrDefault(lot => lot.LotNumber.Matches(lotNumber));
+        }
+
         protected decimal CalculateUomCount()
         {
             decimal uomCount = decimal.One;

@@ -515,7 +515,7 @@ namespace IxreVio.Tims.ViewModels
                             else
                             {
                                 // A single match gives the matched lot's available stock by the same rule.
-                                Lot lot = inventoryResult.Value[0].Locations?.SelectMany(location => location.Lots ?? new List<Lot>()).FirstOrDefault(found => found.LotNumber.Matches(viewModel.PrimaryIdentifier));
+                                Lot lot = FindLot(inventoryResult.Value[0], viewModel.PrimaryIdentifier);
                                 if (lot != null)
                                 {
                                     availableQuantity = lot.QuantityReceived - lot.QuantitySold + lot.AdjustmentQuantity;

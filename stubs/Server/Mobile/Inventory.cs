@@ -26,19 +26,14 @@ namespace Server.Mobile
 			routes.Post(store, "/inventory/v1/search", (criteria, user) =>
 			{
 				string text = criteria.Str("SearchText"), supplier = criteria.Str("Supplier"), part = criteria.Str("Part");
-				var codes = _Codes(criteria);
-				return Api.Ok(Items(store).Where(item => (supplier == null || item.Is("Supplier", supplier)) && (part == null || item.Is("Part", part)) && (text == null || _Matches(item, text)))
-					.Select(item => _At(item, codes)).Where(item => codes == null || item.Items("Locations").Any()).ToList());
+				return Api.Ok(_Search(store, text, supplier, part, _Codes(criteria)));
 			});
 
 			// The items the search text matches as above; the gas, hardgood and rental locations named keep only items stocked there.
 			routes.Post(store, "/inventory/v1/matching/retrieve", (request, user) =>
 			{
-				var text = request.Str("SearchText");
 				var codes = new[] { request.Str("GasLocation"), request.Str("HardgoodLocation"), request.Str("RentalLocation") }.Where(code => code != null).ToArray();
-				if (codes.Length == 0) codes = null;
-				return Api.Ok(new JObject { ["InventoryItems"] = new JArray(Items(store).Where(item => text == null || _Matches(item, text))
-					.Select(item => _At(item, codes)).Where(item => codes == null || item.Items("Locations").Any())) });
+				return Api.Ok(new JObject { ["InventoryItems"] = new JArray(_Search(store, request.Str("SearchText"), null, null, codes.Length == 0 ? null : codes)) });
 			});
 
 			routes.Post(store, "/inventory/v1/retrieve", (request, user) => Api.Ok(request.Items("Values")
@@ -107,6 +102,12 @@ namespace Server.Mobile
 			var codes = value.Items("Locations").Select(l => l.Str("Location")).Where(code => code != null).ToArray();
 			return codes.Length == 0 ? null : codes;
 		}
+
+		/// <summary>The items of the supplier and part (where given) that the text matches (where given), at the locations named
+		/// (null for all), each kept only where stocked at one of them.</summary>
+		private static List<JObject> _Search(Store store, string text, string supplier, string part, string[] codes) =>
+			Items(store).Where(item => (supplier == null || item.Is("Supplier", supplier)) && (part == null || item.Is("Part", part)) && (text == null || _Matches(item, text)))
+				.Select(item => _At(item, codes)).Where(item => codes == null || item.Items("Locations").Any()).ToList();
 
 		private static JObject _At(JObject item, string[] codes)
 		{
