@@ -1,6 +1,6 @@
 // Stand-in for the servers the app talks to, on one host: the device registration (licence) service, sign-in and
 // the mobile service (IMobileServiceV1), on the data of data.json (or --data FILE); the card processor approves only when
-// started with --payments approve.
+// started with --payments approve; --acm on turns on advanced cylinder tracking (IsAcmConfigured).
 // Start: dotnet run --project stubs/Server -- --urls http://127.0.0.1:5080
 using System;
 using System.IO;
@@ -17,6 +17,7 @@ namespace Server
 			var app = builder.Build();
 			var store = new Store(builder.Configuration["data"] ?? Path.Combine(AppContext.BaseDirectory, "data.json"));
 			store.ApprovesPayments = builder.Configuration["payments"] == "approve";
+			if (builder.Configuration["acm"] == "on") store.Configuration("application")["IsAcmConfigured"] = true;
 			var tokens = new Tokens();
 
 			Registration.Map(app);
