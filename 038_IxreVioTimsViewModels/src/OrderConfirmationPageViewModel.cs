@@ -1373,7 +1373,10 @@ namespace IxreVio.Tims.ViewModels
             textLines.Add($"Charges {OrderViewModel.TotalCharges}");
             textLines.Add($"Tax {OrderViewModel.TotalTax}");
             textLines.Add($"Total {OrderViewModel.TotalCustomerPortion}");
-            textLines.Add($"Signed by {mOrder.SigneeName}");
+            if (!string.IsNullOrWhiteSpace(mOrder.SigneeName))
+            {
+                textLines.Add($"Signed by {mOrder.SigneeName}");
+            }
 
             var receiptLabel = IocServiceProvider.Current.GetInstanceWithoutCaching<IReceiptLabel>();
             receiptLabel.AddMultiLineTextBlocks(textLines, ZplFont.DefaultPrinterFont, ZplTextJustification.Left, 0, 0, BlockJustification.Left, false);

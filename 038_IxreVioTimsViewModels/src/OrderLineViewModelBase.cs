@@ -1187,10 +1187,6 @@ namespace IxreVio.Tims.ViewModels
         #region Protected Methods
 
         /// <summary>
-        /// Unit count of the selected UOM, read from its display text. Anything unmatched, and a
-        /// count of zero, gives 1, so callers can divide by it safely.
-        /// </summary>
-        /// <summary>
         /// The lot of a found inventory item, at any of its locations, with the given lot number.
         /// </summary>
         protected static Lot FindLot(Inventory inventoryItem, string lotNumber)
@@ -1198,6 +1194,10 @@ namespace IxreVio.Tims.ViewModels
             return inventoryItem.Locations?.SelectMany(location => location.Lots ?? new List<Lot>()).FirstOrDefault(lot => lot.LotNumber.Matches(lotNumber));
         }
 
+        /// <summary>
+        /// Unit count of the selected UOM, read from its display text. Anything unmatched, and a
+        /// count of zero, gives 1, so callers can divide by it safely.
+        /// </summary>
         protected decimal CalculateUomCount()
         {
             decimal uomCount = decimal.One;
