@@ -352,6 +352,14 @@ namespace IxreVio.Tims.Managers
 			};
 		}
 
+		public async Task<Result<List<Inventory>>> RetrieveExactInventory(ExactInventoryRequest request)
+		{
+			return await ProcessResultMethodAsync(async () =>
+			{
+				return await InventoryServiceProxy.RetrieveExactInventory(request).ConfigureAwait(false);
+			}, request).ConfigureAwait(false);
+		}
+
 		public async Task<Result<Inventory>> RetrieveInventory(Inventory inventory)
 		{
 			return await ProcessResultMethodAsync(async () =>

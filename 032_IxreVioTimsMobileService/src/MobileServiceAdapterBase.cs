@@ -354,6 +354,11 @@ namespace IxreVio.Tims.MobileService
         public abstract Task<ApiResult<CylinderResponse>> RetrieveCustomerCylinders(IdentityRequest request);
 
         /// <summary>
+        /// Retrieves each requested supplier and part at the requested location, priced for the request's customer.
+        /// </summary>
+        public abstract Task<ApiResult<List<Inventory>>> RetrieveExactInventory(ExactInventoryRequest request);
+
+        /// <summary>
         /// Retrieves the full customer records for the given customer ids.
         /// </summary>
         public abstract Task<ApiResult<List<Customer>>> RetrieveFullCustomers(Request<Guid> customerIds);

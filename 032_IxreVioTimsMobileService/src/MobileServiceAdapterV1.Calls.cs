@@ -282,6 +282,11 @@ namespace IxreVio.Tims.MobileService
             return PerformRequest(request, mMobileServiceV1.RetrieveCustomerCylinders, "/account/v1/cylinders/retrieve");
         }
 
+        public override Task<ApiResult<List<Inventory>>> RetrieveExactInventory(ExactInventoryRequest request)
+        {
+            return PerformRequest(request, mMobileServiceV1.RetrieveExactInventory, "/inventory/v1/exact/retrieve");
+        }
+
         public override Task<ApiResult<List<Customer>>> RetrieveFullCustomers(Request<Guid> customerIds)
         {
             return PerformRequest(customerIds, mMobileServiceV1.RetrieveFullCustomers, "/account/v1/retrieve");

@@ -86,6 +86,7 @@ namespace IxreVio.Tims.MobileService.Contracts
         Task<ApiResult<CustomerContracts>> RetrieveCustomerContracts(CustomerContractsRequest request);
         Task<ApiResult<List<CylinderBalanceSummary>>> RetrieveCustomerCylinderSummaries(CylinderBalanceRequest request);
         Task<ApiResult<CylinderResponse>> RetrieveCustomerCylinders(IdentityRequest request);
+        Task<ApiResult<List<Inventory>>> RetrieveExactInventory(ExactInventoryRequest request);
         Task<ApiResult<List<Customer>>> RetrieveFullCustomers(Request<Guid> customerIds);
         Task<ApiResult<MatchingInventoryResponse>> RetrieveMatchingInventory(MatchingInventoryRequest request);
         Task<ApiResult<List<Note>>> RetrieveNotes(CustomerNoteRequest request);

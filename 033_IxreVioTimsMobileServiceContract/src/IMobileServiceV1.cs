@@ -263,6 +263,10 @@ namespace IxreVio.Tims.MobileService.Contracts
         Task<ApiResult<CylinderResponse>> RetrieveCustomerCylinders([Body]IdentityRequest request);
 
         [Headers("Authorization: Bearer")]
+        [Post("/inventory/v1/exact/retrieve")]
+        Task<ApiResult<List<Inventory>>> RetrieveExactInventory([Body]ExactInventoryRequest request);
+
+        [Headers("Authorization: Bearer")]
         [Post("/account/v1/retrieve")]
         Task<ApiResult<List<Customer>>> RetrieveFullCustomers([Body]Request<Guid> customerIds);
 

@@ -83,6 +83,15 @@ namespace IxreVio.Tims.ServiceProxies
                 .ConfigureAwait(continueOnCapturedContext: false);
         }
 
+        public async Task<Result<List<Inventory>>> RetrieveExactInventory(ExactInventoryRequest request)
+        {
+            return await this.ApiInvoker.ExecuteApiAction(
+                () => this.TimsMobileService.RetrieveExactInventory(request),
+                this.HandleApiException<List<Inventory>>,
+                ServiceProxyConstants.GetExactInventoryWebExceptionError)
+                .ConfigureAwait(continueOnCapturedContext: false);
+        }
+
         /// <summary>
         /// Takes a Request wrapper, whereas SearchInventory takes a bare Inventory. The two calls
         /// also report failures under different error constants.

@@ -5,6 +5,7 @@ using IxreVio.MobileCore.Core;
 using Cylinder = IxreVio.MobileCore.Core.Cylinder;
 using Inventory = IxreVio.Tims.Models.Inventory;
 using CustomerPrice = IxreVio.Tims.Models.CustomerPrice;
+using ExactInventoryRequest = IxreVio.Tims.Models.ExactInventoryRequest;
 using PhysicalInventoryHardgood = IxreVio.Tims.Models.PhysicalInventoryHardgood;
 using PhysicalInventoryHardgoodDetail = IxreVio.Tims.Models.PhysicalInventoryHardgoodDetail;
 using PriceRequest = IxreVio.Tims.Models.PriceRequest;
@@ -39,6 +40,8 @@ namespace IxreVio.Tims.ServiceProxies.Contracts
         /// Uses the MobileCore Cylinder type, not a Tims model, and returns every match as a list.
         /// </summary>
         Task<Result<List<Cylinder>>> RetrieveCylinder(Cylinder cylinder);
+
+        Task<Result<List<Inventory>>> RetrieveExactInventory(ExactInventoryRequest request);
 
         /// <summary>
         /// RetrieveInventory and RetrieveInventoryLocations take the generic Request wrapper, while

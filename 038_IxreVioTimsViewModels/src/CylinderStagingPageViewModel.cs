@@ -791,7 +791,7 @@ namespace IxreVio.Tims.ViewModels
                 inventoryRequest.Items = exactItems.ToArray();
 
                 Result<List<Inventory>> result =
-                    new Result<List<Inventory>>();
+                    await InventoryManager.RetrieveExactInventory(inventoryRequest);
 
                 UserDialogs.HideLoading();
 

@@ -383,9 +383,22 @@ namespace IxreVio.Tims.ViewModels
 
                     // Get the item
                     UserDialogs.ShowLoading("Retrieving items...");
-                    // The result is constructed empty, so no inventory lookup happens here; the
-                    // line is only added if that result reports success with at least one item.
-                    Result<List<Inventory>> retrieveResult = new Result<List<Inventory>>();
+                    // The cylinder's item at the default location; the line is only added if the
+                    // result reports success with at least one item.
+                    Result<List<Inventory>> retrieveResult = await InventoryManager.RetrieveExactInventory(new ExactInventoryRequest
+                    {
+                        CustomerId = CurrentCustomer.Instance.CustomerId,
+                        Items = new[]
+                        {
+                            new ExactInventoryItemRequest
+                            {
+                                Location = (ViewModelHelper.LocalSettings.SessionDefaultLocation ?? AccountsManager.RetrieveCustomersDefaultLocation(CurrentCustomer.Instance)).LocationCode,
+                                Part = SelectedViewModel.Cylinder.Part,
+                                Supplier = SelectedViewModel.Cylinder.Supplier,
+                                Quantity = 1
+                            }
+                        }
+                    });
                     UserDialogs.HideLoading();
 
                     if (retrieveResult.Success && retrieveResult.Value?.Any() == true)

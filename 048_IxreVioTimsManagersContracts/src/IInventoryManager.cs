@@ -34,6 +34,8 @@ namespace IxreVio.Tims.Managers.Contracts
 
 		Task<Result<List<Cylinder>>> RetrieveCylinder(Cylinder cylinder);
 
+		Task<Result<List<Inventory>>> RetrieveExactInventory(ExactInventoryRequest request);
+
 		Task<Result<Inventory>> RetrieveInventory(Inventory inventory);
 
 		Task<Result<List<InventoryLocation>>> RetrieveInventoryLocations(List<InventoryLocation> inventoryLocations);

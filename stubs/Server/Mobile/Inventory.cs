@@ -1,4 +1,4 @@
-// Stand-in for the mobile service's inventory routes (IMobileServiceV1 SearchInventory, RetrieveMatchingInventory, RetrieveInventory,
+// Stand-in for the mobile service's inventory routes (IMobileServiceV1 SearchInventory, RetrieveMatchingInventory, RetrieveExactInventory, RetrieveInventory,
 // RetrieveInventoryLocations, CreateLocationFromStandard, PriceTimsInventory): items of data.json with their locations, bins,
 // lots and serials, priced for a customer.
 using System;
@@ -34,6 +34,28 @@ namespace Server.Mobile
 			{
 				var codes = new[] { request.Str("GasLocation"), request.Str("HardgoodLocation"), request.Str("RentalLocation") }.Where(code => code != null).ToArray();
 				return Api.Ok(new JObject { ["InventoryItems"] = new JArray(_Search(store, request.Str("SearchText"), null, null, codes.Length == 0 ? null : codes)) });
+			});
+
+			// Each requested supplier and part on file, at the requested location and priced there for the request's customer in the
+			// unit of measure named (the item's first when none is).
+			routes.Post(store, "/inventory/v1/exact/retrieve", (request, user) =>
+			{
+				var items = new List<JObject>();
+				foreach (var value in request.Items("Items"))
+				{
+					string supplier = value.Str("Supplier"), part = value.Str("Part"), code = value.Str("Location"), unitName = value.Str("UnitOfMeasure");
+					if (!(Find(store, null, supplier, part) is JObject item)) continue;
+					var exact = _At(item, code == null ? null : new[] { code });
+					var unit = item.Items("UnitsOfMeasure").FirstOrDefault(u => unitName == null || u.Is("Name", unitName));
+					foreach (var location in exact.Items("Locations"))
+					{
+						var price = new JObject { ["Supplier"] = supplier, ["Part"] = part, ["Location"] = location.Str("Location"), ["Quantity"] = value.Num("Quantity"), ["UnitOfMeasure"] = unit?.DeepClone() };
+						Accounts.Price(store, request.Id("CustomerId"), item, price);
+						location["Prices"] = new JArray(price);
+					}
+					items.Add(exact);
+				}
+				return Api.Ok(items);
 			});
 
 			routes.Post(store, "/inventory/v1/retrieve", (request, user) => Api.Ok(request.Items("Values")

@@ -1,7 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using IxreVio.MobileCore.Models;
 using IxreVio.Tims.Models;
+using IxreVio.Tims.ServiceProxies.Contracts;
 using Xunit;
 
 namespace IxreVio.Tests.Jobs
@@ -125,6 +128,33 @@ namespace IxreVio.Tests.Jobs
 			var number = System.Text.RegularExpressions.Regex.Match(last, @"\n     00(\d+)-00\n").Groups[1].Value;
 			var again = DeviceRun.Last(DeviceRun.Run(mServer.Url, DeviceRun.LogIn + $"\ntap 3\ntap 8\nwait\ntype 3 {number}\nwait\nitem 5 0\nwait\nback\nwait\ntap 17\nanswer 1\nwait"));
 			Assert.Contains($"== OrderConfirmationPage ==\n     Order Confirmation\n     C1001 - ACME WELDING SUPPLY\n     00{number}-00", again);
+		}
+
+		[Fact]
+		public async Task StagedCylinders_BecomeTheDeliverysLineWithTheirTagIds_WhichTheServerKeeps_AndAQuickOrderByTagGetsTheCylindersLine()
+		{
+			using (var acm = new ServerFixture("--acm", "on"))
+			{
+				// Quick order by the tag of Acme's cylinder 100003: the new order (notes first) gets the cylinder's item.
+				var quick = DeviceRun.Run(acm.Url, DeviceRun.LogIn + "\ntap 3\ntap 8\nwait\ntype 3 100003\nwait\nitem 5 0\nwait\nback\nwait");
+				Assert.Contains("0: CYLINDERS (1) | AIR OX300  (01) | EA (1) | Oxygen 300 cf", DeviceRun.Last(quick));
+
+				// C1002 (ACM) > Create delivery (notes first) > stage: ships 100001 and 100005, returns 100003, SAVE; submitted, confirmed without a receipt.
+				var run = DeviceRun.Run(acm.Url, DeviceRun.LogIn + "\ntap 3\ntap 4\nwait\ntap 6\nwait\ntype 3 C1002\nwait\nitem 7 0\nwait\ntap 11\nwait\nback\nwait" +
+					"\ntap 16\nwait\ntype 3 100001\nwait\ntype 3 100005\nwait\ntap 6\ntype 3 100003\nwait\ntap 13\nanswer 1\nwait" +
+					"\ntap 18\nanswer 1\nwait\ntoggle 5\ntype 8 Sam Ortiz\ntap 9\nwait");
+				Assert.Matches(@"0: CYLINDERS \(1\) \| AIR OX300  \(01\) \| .* \| Ships: 2 \| Tag IDs: \| 100001 \| 100005 \| Returns: 1 \| Tag ID: \| 100003\n", After(run, "answer 1"));
+				Assert.Contains("-- dialog: Delivery confirmed: Delivery is confirmed", DeviceRun.Last(run));
+
+				// Read back from the server: C1002's open delivery holds the OX300 line with those tag IDs.
+				var number = long.Parse(System.Text.RegularExpressions.Regex.Match(DeviceRun.Last(run), @"\n     00(\d+)-00\n").Groups[1].Value);
+				var app = new TestApp();
+				await app.SignIn(acm.Url);
+				var open = await app.Get<IOrderServiceProxy>().RetrieveOpenOrders(new OpenOrdersRequest(new Guid("10000000-0000-0000-0000-000000000002")));
+				var line = Assert.Single(open.Value.Orders.Single(order => order.OrderNumber == number).OrderLines);
+				Assert.Equal(("AIR", "OX300"), (line.Supplier, line.Part));
+				Assert.Equal(new[] { "100001 Ship", "100005 Ship", "100003 Return" }, line.GasSerialNumbers.Select(serial => serial.GasSerialNumber + " " + serial.ShipOrReturnItem));
+			}
 		}
 	}
 
