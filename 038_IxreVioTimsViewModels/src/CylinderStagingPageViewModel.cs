@@ -351,6 +351,11 @@ namespace IxreVio.Tims.ViewModels
                                                             ManufacturerSerialNumber = mfgSerialNumber
                                                         });
 
+            // The service refuses a tag ID not on file with its not-on-file code (the one CylinderManager maps):
+            // staging counts that as a search with no rows, so the tag is staged as not found.
+            if (!cylinderResult.Success && cylinderResult.Message.Matches("DE45D70D-93EA-4D05-9FF8-9B2758C24FB5"))
+                cylinderResult.Success = true;
+
             if (cylinderResult.Success && cylinderResult.Value != null)
             {
                 foreach (

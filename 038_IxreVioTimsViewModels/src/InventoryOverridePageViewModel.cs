@@ -70,7 +70,11 @@ namespace IxreVio.Tims.ViewModels
 				// items never remain on screen.
 				FinalizeListItems();
 
-				Result<List<Inventory>> result = new Result<List<Inventory>>();
+				Result<List<Inventory>> result = await InventoryManager.SearchInventory(new Inventory
+				{
+					SearchText = FilterText,
+					Locations = new List<InventoryLocation> { new InventoryLocation { Location = mLocation } }
+				});
 
 				// When an authorization failure is handled here, neither the result dialogs nor
 				// the final loading hide below run.
