@@ -204,8 +204,14 @@ namespace IxreVio.Tims.ViewModels
                             {
                                 UserDialogs.ShowLoading("Verifying lot number...");
 
-                                Result<List<Inventory>> inventoryResults =
-                                    new Result<List<Inventory>>();
+                                Result<List<Inventory>> inventoryResults = await InventoryManager.SearchInventory(new Inventory
+                                {
+                                    SearchText = LotNumber,
+                                    Supplier = mSavedViewModel.Supplier,
+                                    Part = mSavedViewModel.Part,
+                                    Locations = new List<InventoryLocation> { new InventoryLocation { Location = mGasLocation } },
+                                    RetrieveMatchingInventoryType = RetrieveMatchingInventoryType.LotNumber
+                                });
 
                                 UserDialogs.HideLoading();
 
