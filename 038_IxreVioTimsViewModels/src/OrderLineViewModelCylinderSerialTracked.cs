@@ -1,6 +1,8 @@
+using IxreVio.MobileCore.IocService;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Models.Enums;
 using IxreVio.MobileCore.Models.Extensions;
+using IxreVio.Tims.Managers.Contracts;
 using IxreVio.Tims.Models;
 using System;
 using System.Collections.Generic;
@@ -403,8 +405,40 @@ namespace IxreVio.Tims.ViewModels
             });
         }
 
+        /// <summary>
+        /// async void because it is assigned as the tracking view model's VerifyAction callback; a
+        /// tag on file becomes valid, an unknown one is refused with the search's message.
+        /// </summary>
         private async void _VerifyTrackingInformation(ITrackingInfoViewModel viewModel)
         {
+            var result = await mCylinderManager.Value.SearchCylindersByTagId(viewModel.PrimaryIdentifier);
+            if (result.Success && result.Value != null)
+            {
+                // Save writes each valid entry's serial record, so the found cylinder fills it.
+                viewModel.BackingObject = JsonConvert.SerializeObject(new OrderLineGasSerialNumber
+                {
+                    GasSerialNumber = result.Value.Barcode,
+                    ShipOrReturnItem = viewModel.ShipOrReturn,
+                    Volume = result.Value.CylinderVolume
+                });
+                viewModel.ValidityState = TrackingInfoValidityState.IsValid;
+                TrackingInfoUpdatedAction(viewModel, TrackingInfoUpdateType.Verified);
+            }
+            else
+            {
+                DialogManager.Show(new DialogMessage
+                {
+                    ButtonAcceptText = "OK",
+                    Message = result.Message,
+                    Title = "Tag ID Validation"
+                });
+
+                viewModel.ValidityState = TrackingInfoValidityState.Invalid;
+            }
+
+            Validate();
         }
+
+        private readonly LazyDependency<ICylinderManager> mCylinderManager = new LazyDependency<ICylinderManager>();
     }
 }
