@@ -135,9 +135,9 @@ namespace IxreVio.Tests.Jobs
 		{
 			using (var acm = new ServerFixture("--acm", "on"))
 			{
-				// Quick order by the tag of Acme's cylinder 100003: the new order (notes first) gets the cylinder's item.
+				// Quick order by the tag of C1002's cylinder 100003: the new order (notes first) gets the cylinder's item, the tag returned.
 				var quick = DeviceRun.Run(acm.Url, DeviceRun.LogIn + "\ntap 3\ntap 8\nwait\ntype 3 100003\nwait\nitem 5 0\nwait\nback\nwait");
-				Assert.Contains("0: CYLINDERS (1) | AIR OX300  (01) | EA (1) | Oxygen 300 cf", DeviceRun.Last(quick));
+				Assert.Contains("0: CYLINDERS (1) | AIR OX300  (01) | EA (1) | Oxygen 300 cf | Order qty | 0 @ $0.00 | Ships: 0 | Returns: 1 | Tag ID: | 100003", DeviceRun.Last(quick));
 
 				// C1002 (ACM) > Create delivery (notes first) > stage: ships 100001 and 100005, returns 100003, SAVE; submitted, confirmed without a receipt.
 				var run = DeviceRun.Run(acm.Url, DeviceRun.LogIn + "\ntap 3\ntap 4\nwait\ntap 6\nwait\ntype 3 C1002\nwait\nitem 7 0\nwait\ntap 11\nwait\nback\nwait" +
