@@ -43,16 +43,11 @@ namespace Server.Mobile
 				var items = new List<JObject>();
 				foreach (var value in request.Items("Items"))
 				{
-					string supplier = value.Str("Supplier"), part = value.Str("Part"), code = value.Str("Location"), unitName = value.Str("UnitOfMeasure");
-					if (!(Find(store, null, supplier, part) is JObject item)) continue;
+					if (!(Find(store, null, value.Str("Supplier"), value.Str("Part")) is JObject item)) continue;
+					var code = value.Str("Location");
 					var exact = _At(item, code == null ? null : new[] { code });
-					var unit = item.Items("UnitsOfMeasure").FirstOrDefault(u => unitName == null || u.Is("Name", unitName));
 					foreach (var location in exact.Items("Locations"))
-					{
-						var price = new JObject { ["Supplier"] = supplier, ["Part"] = part, ["Location"] = location.Str("Location"), ["Quantity"] = value.Num("Quantity"), ["UnitOfMeasure"] = unit?.DeepClone() };
-						Accounts.Price(store, request.Id("CustomerId"), item, price);
-						location["Prices"] = new JArray(price);
-					}
+						location["Prices"] = new JArray(_Price(store, request.Id("CustomerId"), item, value, _Unit(item, value.Str("UnitOfMeasure")), location.Str("Location")));
 					items.Add(exact);
 				}
 				return Api.Ok(items);
@@ -90,11 +85,9 @@ namespace Server.Mobile
 					string supplier = criteria.Str("Supplier"), part = criteria.Str("Part"), unitName = criteria.Str("UnitOfMeasure");
 					var item = Find(store, null, supplier, part);
 					if (item == null) return Api.Refuse($"Item {supplier} {part} not on file.");
-					var unit = item.Items("UnitsOfMeasure").FirstOrDefault(u => unitName == null || u.Is("Name", unitName));
+					var unit = _Unit(item, unitName);
 					if (unit == null) return Api.Refuse($"Unit of measure {unitName} not on file for item {supplier} {part}.");
-					var price = new JObject { ["Supplier"] = supplier, ["Part"] = part, ["Location"] = criteria.Str("Location"), ["Quantity"] = criteria.Num("Quantity"), ["UnitOfMeasure"] = unit.DeepClone() };
-					Accounts.Price(store, customerId, item, price);
-					prices.Add(new JObject { ["CustomerId"] = customerId, ["Prices"] = new JArray(price) });
+					prices.Add(new JObject { ["CustomerId"] = customerId, ["Prices"] = new JArray(_Price(store, customerId, item, criteria, unit, criteria.Str("Location"))) });
 				}
 				return Api.Ok(new JObject { ["Prices"] = prices });
 			});
@@ -116,6 +109,17 @@ namespace Server.Mobile
 			created["QuantityCommitted"] = 0;
 			item.List("Locations").Add(created);
 			return created;
+		}
+
+		/// <summary>The item's unit of measure of that name, or its first when no name is given.</summary>
+		private static JToken _Unit(JObject item, string unitName) => item.Items("UnitsOfMeasure").FirstOrDefault(u => unitName == null || u.Is("Name", unitName));
+
+		/// <summary>A price (CustomerPrice) of the item the criteria names, for the customer at the location, in the unit given.</summary>
+		private static JObject _Price(Store store, Guid? customerId, JObject item, JToken criteria, JToken unit, string location)
+		{
+			var price = new JObject { ["Supplier"] = criteria.Str("Supplier"), ["Part"] = criteria.Str("Part"), ["Location"] = location, ["Quantity"] = criteria.Num("Quantity"), ["UnitOfMeasure"] = unit?.DeepClone() };
+			Accounts.Price(store, customerId, item, price);
+			return price;
 		}
 
 		/// <summary>The location codes a request names, or null for all.</summary>
