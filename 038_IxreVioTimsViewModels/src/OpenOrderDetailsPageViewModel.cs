@@ -336,9 +336,9 @@ namespace IxreVio.Tims.ViewModels
             foreach (var line in order.OrderLines)
             {
                 // ACM tracking applies only when ACM is configured, the customer tracks cylinders
-                // by serial number, and the line requires a tag ID. This is recomputed for every
+                // by advanced cylinder tracking, and the line requires a tag ID. This is recomputed for every
                 // line in both modes.
-                line.IsCylinderAcmTracked = StaticConfiguration.Application.IsAcmConfigured && CurrentCustomer.Instance.CylinderTrackingMethod == CylinderTrackingMethod.SerialNumber &&
+                line.IsCylinderAcmTracked = StaticConfiguration.Application.IsAcmConfigured && CurrentCustomer.Instance.CylinderTrackingMethod == CylinderTrackingMethod.AdvancedCylinderTracking &&
                                             line.IsTagIdRequired;
 
                 // For delivery the serial number tagging types are kept as loaded. Only a plain

@@ -22,11 +22,11 @@ namespace Server.Mobile
 		{
 			// The search text matches part, supplier, descriptions and manufacturer's number in part, or supplier and part (as the app
 			// writes an item: "AIR OX300"), a UPC, lot or serial number whole;
-			// a location named keeps only items stocked there.
+			// a location named keeps only items stocked there. A lot-number search (that search type alone) matches lot numbers only.
 			routes.Post(store, "/inventory/v1/search", (criteria, user) =>
 			{
 				string text = criteria.Str("SearchText"), supplier = criteria.Str("Supplier"), part = criteria.Str("Part");
-				return Api.Ok(_Search(store, text, supplier, part, _Codes(criteria)));
+				return Api.Ok(_Search(store, text, supplier, part, _Codes(criteria), criteria.Num("RetrieveMatchingInventoryType") == LotNumberSearch));
 			});
 
 			// The items the search text matches as above; the gas, hardgood and rental locations named keep only items stocked there.
@@ -131,8 +131,8 @@ namespace Server.Mobile
 
 		/// <summary>The items of the supplier and part (where given) that the text matches (where given), at the locations named
 		/// (null for all), each kept only where stocked at one of them.</summary>
-		private static List<JObject> _Search(Store store, string text, string supplier, string part, string[] codes) =>
-			Items(store).Where(item => (supplier == null || item.Is("Supplier", supplier)) && (part == null || item.Is("Part", part)) && (text == null || _Matches(item, text)))
+		private static List<JObject> _Search(Store store, string text, string supplier, string part, string[] codes, bool lotsOnly = false) =>
+			Items(store).Where(item => (supplier == null || item.Is("Supplier", supplier)) && (part == null || item.Is("Part", part)) && (text == null || (lotsOnly ? _HasLot(item, text) : _Matches(item, text))))
 				.Select(item => _At(item, codes)).Where(item => codes == null || item.Items("Locations").Any()).ToList();
 
 		private static JObject _At(JObject item, string[] codes)
@@ -142,10 +142,15 @@ namespace Server.Mobile
 			return copy;
 		}
 
+		/// <summary>RetrieveMatchingInventoryType.LotNumber, as the app sends it.</summary>
+		private const int LotNumberSearch = 1 << 8;
+
+		private static bool _HasLot(JObject item, string text) => item.Items("Locations").Any(l => l.Items("Lots").Any(lot => lot.Is("LotNumber", text)));
+
 		private static bool _Matches(JObject item, string text) =>
 			item.Has(text, "Part", "Supplier", "Description", "Description2", "ManufacturerPartNumber", "NounCode") ||
 			string.Join(" ", text.Split(' ', StringSplitOptions.RemoveEmptyEntries)).Equals(item.Str("Supplier") + " " + item.Str("Part"), StringComparison.OrdinalIgnoreCase) ||
 			item.Items("UnitsOfMeasure").Any(u => u.Is("UpcNumber", text) || (u["Upcs"] as JArray)?.Any(upc => upc.ToString() == text) == true) ||
-			item.Items("Locations").Any(l => l.Items("Lots").Any(lot => lot.Is("LotNumber", text)) || l.Items("HardgoodSerialNumbers").Any(serial => serial.Is("SerialNumber", text)));
+			_HasLot(item, text) || item.Items("Locations").Any(l => l.Items("HardgoodSerialNumbers").Any(serial => serial.Is("SerialNumber", text)));
 	}
 }

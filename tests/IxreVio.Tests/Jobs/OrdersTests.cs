@@ -131,7 +131,7 @@ namespace IxreVio.Tests.Jobs
 		}
 
 		[Fact]
-		public async Task StagedCylinders_BecomeTheDeliverysLineWithTheirTagIds_WhichTheServerKeeps_AndAQuickOrderByTagGetsTheCylindersLine()
+		public async Task StagedCylinders_BecomeTheDeliverysLineWithTheirTagIds_WhichTheServerKeeps_AndAQuickOrderByTagGetsTheCylindersLine_WhileANonAcmCustomersDeliveredOrderKeepsItsPlainLine()
 		{
 			using (var acm = new ServerFixture("--acm", "on"))
 			{
@@ -154,6 +154,12 @@ namespace IxreVio.Tests.Jobs
 				var line = Assert.Single(open.Value.Orders.Single(order => order.OrderNumber == number).OrderLines);
 				Assert.Equal(("AIR", "OX300"), (line.Supplier, line.Part));
 				Assert.Equal(new[] { "100001 Ship", "100005 Ship", "100003 Return" }, line.GasSerialNumbers.Select(serial => serial.GasSerialNumber + " " + serial.ShipOrReturnItem));
+
+				// C1001 tracks cylinders by serial number, not ACM: its new order (AR300 × 2, P/O PO-4411), delivered from its open orders, keeps the plain line.
+				var delivered = DeviceRun.Last(DeviceRun.Run(acm.Url, ToAcme + "\ntap 10\nwait\nback\nwait" +
+					"\ntap 15\nwait\ntype 2 AR300\nwait\nitem 6 0\nwait\nanswer 1\nanswer 1\ntype 3 2\ntap 5\nanswer 1\nwait\ntype 7 PO-4411\ntap 17\nanswer 1\nwait\ntoggle 9\ntap 13\nwait\nanswer 1\nwait" +
+					"\nitem 7 0\nwait\ntap 4\nwait\nitem 6 0\nwait\ntap 4\nwait\nback\nwait"));
+				Assert.Matches(@"Delivery 005\d{5}-00\n[\s\S]*\n       0: CYLINDERS \(1\) \| AIR AR300  \(01\) \| EA \(1\) \| Argon 300 cf \| Order qty \| 2 @ \$62\.50\n", delivered);
 			}
 		}
 	}
