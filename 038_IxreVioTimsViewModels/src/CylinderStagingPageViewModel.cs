@@ -967,7 +967,7 @@ namespace IxreVio.Tims.ViewModels
         {
             Result<List<Inventory>> result = await InventoryManager.SearchInventoryLocations(new Inventory
             {
-                SearchText = matchingCylinder.Supplier + matchingCylinder.Part,
+                SearchText = DataFormatter.FormatSupplierPart(matchingCylinder.Supplier, matchingCylinder.Part),
                 Locations = new List<InventoryLocation> { new InventoryLocation { Location = mGasLocation } },
                 RetrieveMatchingInventoryType = RetrieveMatchingInventoryType.SupplierPart
             });

@@ -139,9 +139,9 @@ namespace IxreVio.Tests.Jobs
 				var quick = DeviceRun.Run(acm.Url, DeviceRun.LogIn + "\ntap 3\ntap 8\nwait\ntype 3 100003\nwait\nitem 5 0\nwait\nback\nwait");
 				Assert.Contains("0: CYLINDERS (1) | AIR OX300  (01) | EA (1) | Oxygen 300 cf | Order qty | 0 @ $0.00 | Ships: 0 | Returns: 1 | Tag ID: | 100003", DeviceRun.Last(quick));
 
-				// C1002 (ACM) > Create delivery (notes first) > stage: ships 100001 and 100005, returns 100003, SAVE; submitted, confirmed without a receipt.
+				// C1002 (ACM) > Create delivery (notes first) > stage: ships 100005 and 100001, returns 100003, SAVE; submitted, confirmed without a receipt.
 				var run = DeviceRun.Run(acm.Url, DeviceRun.LogIn + "\ntap 3\ntap 4\nwait\ntap 6\nwait\ntype 3 C1002\nwait\nitem 7 0\nwait\ntap 11\nwait\nback\nwait" +
-					"\ntap 16\nwait\ntype 3 100001\nwait\ntype 3 100005\nwait\ntap 6\ntype 3 100003\nwait\ntap 13\nanswer 1\nwait" +
+					"\ntap 16\nwait\ntype 3 100005\nwait\ntype 3 100001\nwait\ntap 6\ntype 3 100003\nwait\ntap 13\nanswer 1\nwait" +
 					"\ntap 18\nanswer 1\nwait\ntoggle 5\ntype 8 Sam Ortiz\ntap 9\nwait");
 				Assert.Matches(@"0: CYLINDERS \(1\) \| AIR OX300  \(01\) \| .* \| Ships: 2 \| Tag IDs: \| 100001 \| 100005 \| Returns: 1 \| Tag ID: \| 100003\n", After(run, "answer 1"));
 				Assert.Contains("-- dialog: Delivery confirmed: Delivery is confirmed", DeviceRun.Last(run));
@@ -153,7 +153,7 @@ namespace IxreVio.Tests.Jobs
 				var open = await app.Get<IOrderServiceProxy>().RetrieveOpenOrders(new OpenOrdersRequest(new Guid("10000000-0000-0000-0000-000000000002")));
 				var line = Assert.Single(open.Value.Orders.Single(order => order.OrderNumber == number).OrderLines);
 				Assert.Equal(("AIR", "OX300"), (line.Supplier, line.Part));
-				Assert.Equal(new[] { "100001 Ship", "100005 Ship", "100003 Return" }, line.GasSerialNumbers.Select(serial => serial.GasSerialNumber + " " + serial.ShipOrReturnItem));
+				Assert.Equal(new[] { "100005 Ship", "100001 Ship", "100003 Return" }, line.GasSerialNumbers.Select(serial => serial.GasSerialNumber + " " + serial.ShipOrReturnItem));
 
 				// C1001 tracks cylinders by serial number, not ACM: its new order (AR300 × 2, P/O PO-4411), delivered from its open orders, keeps the plain line.
 				var delivered = DeviceRun.Last(DeviceRun.Run(acm.Url, ToAcme + "\ntap 10\nwait\nback\nwait" +
