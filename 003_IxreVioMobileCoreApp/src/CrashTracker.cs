@@ -67,10 +67,10 @@ namespace IxreVio.MobileCore.App
             var tempParams = parameters != null ? string.Join(",", parameters) : "none";
             // This id is returned to the caller and also written into the attachment body, so a
             // report can be matched to the caller's record.
-            var errorId = DateTime.Today.Ticks.ToString();
+            var errorId = DateTime.Now.Ticks.ToString();
             // The exception's InnerException is read here, so the exception argument must not be
             // null.
-            TrackError(new Exception(), "Tracked Error",
+            TrackError(exception, "Tracked Error",
                 $"{username} | {registrationCode} | {deviceNickname}\n\nError id: {errorId}\n\nException: {exception}\n\nInner Exception: {exception.InnerException}\n\nParameters: {tempParams}");
             return errorId;
         }
@@ -86,7 +86,7 @@ namespace IxreVio.MobileCore.App
         {
             // The body is stored as a text attachment under the given file name.
             var attachment = ErrorAttachmentLog.AttachmentWithText(attachmentBody, attachmentFileName);
-            Crashes.TrackError(new Exception(), properties: null, attachments: attachment);
+            Crashes.TrackError(exception, properties: null, attachments: attachment);
         }
     }
 }
