@@ -202,7 +202,12 @@ namespace IxreVio.MobileCore.BarcodeScanner.Droid
         {
             base.OnElementChanged(eventArgs);
 
+            if (eventArgs.OldElement != null)
+                eventArgs.OldElement.PropertyChanged -= _ScanningViewOnPropertyChanged;
+
             mIsCorrectBuildFingerprint = false;
+            if (eventArgs.NewElement == null)
+                return;
             // A fingerprint containing "vbox", "vsemu" or "generic" is taken as an emulator; both
             // that case and an external scanner leave no native control and
             // mIsCorrectBuildFingerprint false.
