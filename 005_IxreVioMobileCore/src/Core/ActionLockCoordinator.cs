@@ -64,10 +64,15 @@ namespace IxreVio.MobileCore.Core
 		{
 			if (CanActionExecute(actionName, true))
 			{
-				// If action throws, the unlock never runs and the name stays locked until an
-				// unlock call.
-				action();
-				UnlockActionWithDelay(actionName);
+				// The delayed unlock runs even if action throws.
+				try
+				{
+					action();
+				}
+				finally
+				{
+					UnlockActionWithDelay(actionName);
+				}
 			}
 		}
 
