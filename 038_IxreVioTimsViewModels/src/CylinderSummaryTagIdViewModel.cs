@@ -25,7 +25,7 @@ namespace IxreVio.Tims.ViewModels
             Part = cylinder.Part;
             TagId = cylinder.Barcode;
             ItemDescription = cylinder.ItemDescription;            
-            // Fractional days are kept, e.g. 36 hours shows "1.5"; no aging value shows "0".
+            // Whole days, e.g. "2"; no aging value shows "0".
             BeginningBalance = (cylinder.AgingTimeSpan.HasValue ? cylinder.AgingTimeSpan.Value.TotalDays : 0).ToString();
             MethodRate = "Aging: " + BeginningBalance + " days";
 

@@ -19,9 +19,9 @@ namespace IxreVio.MobileCore.Core
             get
             {
                 // Counts whole days from the last transaction to today. For a last transaction
-                // yesterday at 18:00, it gives 6 hours. It is null when there is no date, and it
+                // yesterday at 18:00, it gives 1 day. It is null when there is no date, and it
                 // is not serialized.
-                return LastTransactionDate.HasValue ? DateTime.Today - LastTransactionDate.Value : (TimeSpan?)null;
+                return LastTransactionDate.HasValue ? DateTime.Today - LastTransactionDate.Value.Date : (TimeSpan?)null;
             }
         }
 
