@@ -98,10 +98,10 @@ namespace IxreVio.MobileCore.Models.BarcodeScanner
 		/// </summary>
 		private void _CheckIfGs1AndHandle()
 		{
-			if (Data.Length > 16)
+			if (Data.Length > 17)
 			{
 				// Needs "01" followed by 14 digits and then AI "21" or "10" at index 16; the
-				// Length > 16 test alone does not guarantee that Substring(16, 2) has 2
+				// Length > 17 test guarantees that Substring(16, 2) has 2
 				// characters.
 				if ((Data.Substring(0, 2) == UPCIdentifier && Data.Substring(16, 2) == SerialIdentifier) ||
 					(Data.Substring(0, 2) == UPCIdentifier && Data.Substring(16, 2) == LotIdentifier))
@@ -154,14 +154,14 @@ namespace IxreVio.MobileCore.Models.BarcodeScanner
 			// Serial case: the 14 digits after "01" go to SecondaryBarcode and everything after
 			// the AI at index 16 becomes primary. With the lot AI "10", only the 14-digit code is
 			// kept.
-			if (Data.Length > 16 && Data.Substring(16, 2) != LotIdentifier)
+			if (Data.Length > 17 && Data.Substring(16, 2) != LotIdentifier)
 			{
 				SecondaryBarcode = Data.Substring(2, 14);
 				PrimaryBarcode = Data.Substring(18);
 			}
 			else
 			{
-				PrimaryBarcode = Data.Substring(2, 14);
+				PrimaryBarcode = Data.Length >= 16 ? Data.Substring(2, 14) : Data;
 				SecondaryBarcode = null;
 			}
 		}
