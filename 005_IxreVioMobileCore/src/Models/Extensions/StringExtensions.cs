@@ -682,9 +682,8 @@ namespace IxreVio.MobileCore.Models.Extensions
 
 				if (orderNumberString.Length > CoreConstants.OrderNumberLength)
 				{
-					// The order part is parsed as int, so an order number too large for int is
-					// rejected even though the out value is long.
-					var validOrderNumber = int.TryParse(orderNumberString.Substring(0, CoreConstants.OrderNumberLength), out int orderOrg);
+					// The order part is parsed as long, matching the out value.
+					var validOrderNumber = long.TryParse(orderNumberString.Substring(0, CoreConstants.OrderNumberLength), out long orderOrg);
 
 					if (validOrderNumber)
 					{
@@ -703,7 +702,7 @@ namespace IxreVio.MobileCore.Models.Extensions
 				}
 				else
 				{
-					var validOrderNumber = int.TryParse(orderNumberString, out int orderOrg);
+					var validOrderNumber = long.TryParse(orderNumberString, out long orderOrg);
 
 					if (validOrderNumber)
 					{
