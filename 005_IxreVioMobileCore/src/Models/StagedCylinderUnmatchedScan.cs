@@ -19,6 +19,7 @@ namespace IxreVio.MobileCore.Models
 			Cylinder = cylinder;
 			Id = scan.Id;
 			ShipOrReturn = scan.ShipOrReturn;
+			Type = scan.Type;
 		}
 
 		/// <summary>
