@@ -33,6 +33,9 @@ namespace IxreVio.MobileCore.ForegroundService.Droid
 
             // Must follow the foreground start request on Android O and later; a zero id is
             // rejected by StartForeground.
+            if (UniqueAppId == 0)
+                UniqueAppId = startId;
+
             StartForeground(UniqueAppId, notification);
 
             // Sticky asks the system to recreate the service after it is killed, which runs
