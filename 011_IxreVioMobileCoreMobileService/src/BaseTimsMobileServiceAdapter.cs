@@ -246,12 +246,12 @@ namespace IxreVio.MobileCore.MobileService
 
                     // With request-and-reply logging on, the entry is saved under its own id as a
                     // JsonLog; otherwise the raw JSON is saved keyed by the uri.
-                    StaticConfigurationCore.SaveJsonActionSecondaryKey(requestId.ToString(),
+                    StaticConfigurationCore.SaveJsonActionSecondaryKey?.Invoke(requestId.ToString(),
                         ApplicationDataAccessKeyType.JsonLog, JsonConvert.SerializeObject(jsonLog));
                 }
                 else
                 {
-                    StaticConfigurationCore.SaveJsonAction(uri, mRequest);
+                    StaticConfigurationCore.SaveJsonAction?.Invoke(uri, mRequest);
                 }
             }
 
@@ -279,12 +279,12 @@ namespace IxreVio.MobileCore.MobileService
                         Id = responseId
                     };
 
-                    StaticConfigurationCore.SaveJsonActionSecondaryKey(responseId.ToString(),
+                    StaticConfigurationCore.SaveJsonActionSecondaryKey?.Invoke(responseId.ToString(),
                         ApplicationDataAccessKeyType.JsonLog,JsonConvert.SerializeObject(jsonLog));
                 }
                 else
                 {
-                    StaticConfigurationCore.SaveJsonAction(uri, mResponse);
+                    StaticConfigurationCore.SaveJsonAction?.Invoke(uri, mResponse);
                 }
             }
         }
