@@ -143,13 +143,13 @@ namespace IxreVio.MobileCore.ServiceProxies
                 // are needed to read that page back from the database.
                 if (paginationInfo.IsPaginationSupportRequired)
                 {
-                    // Dictionary.Add throws if this page is already recorded, which happens when
-                    // the same page arrives again without a reset.
-                    paginationInfo.DownloadedPages.Add(pageNumber, refreshMessage.TimsPaginatedRefreshInfo.GetPrimaryKeyValues());
+                    // Assigning by key replaces this page's entry when the same page arrives
+                    // again without a reset.
+                    paginationInfo.DownloadedPages[pageNumber] = refreshMessage.TimsPaginatedRefreshInfo.GetPrimaryKeyValues();
                 }
                 else
                 { // There is only 1 page, pass in empty array because we won't need to check for this data in the database at all
-                    paginationInfo.DownloadedPages.Add(pageNumber, new string[0]);
+                    paginationInfo.DownloadedPages[pageNumber] = new string[0];
                 }
                 paginationInfo.LastRefreshDateTime = System.DateTime.Now;
                 // Remove then Add replaces the entry for this key before the whole info is written
