@@ -18,8 +18,12 @@ namespace IxreVio.MobileCore.Sound.Droid
             {
                // The task only finishes in _Dispose, so each failure path must reach _Dispose or
                // the caller waits forever.
-               mTaskCompletionSource = new TaskCompletionSource<bool>();
-               mMediaPlayer = new MediaPlayer();
+               lock (mPadLock)
+               {
+                  _Dispose();
+                  mTaskCompletionSource = new TaskCompletionSource<bool>();
+                  mMediaPlayer = new MediaPlayer();
+               }
                SetVolumeLevel(percentMaxVolumeLevel);
                // Now set player object properties
                mMediaPlayer.Prepared += _HandleMediaPlayerPrepared;                 // Assign a handler.
