@@ -17,6 +17,8 @@ namespace IxreVio.MobileCore.Sqlite.Droid
 
         public SQLiteConnection SharedDatabaseConnection { get; set; } = null;
 
+        private readonly object _connectionLock = new object();
+
         #endregion
 
         #region "Public Methods"
@@ -31,7 +33,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
 
             // The null check is repeated inside the lock because another thread may have closed
             // the connection between the first check and taking the lock.
-            lock (SharedDatabaseConnection)
+            lock (_connectionLock)
             {
                 if (SharedDatabaseConnection != null)
                 {
@@ -48,7 +50,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
 
         public int Delete<T>(T model) where T : ISqliteIdentifiable
         {
-            lock (SharedDatabaseConnection)
+            lock (_connectionLock)
             {
                 return SharedDatabaseConnection.Delete<T>(model.Id);
             }
@@ -56,7 +58,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
 
         public int Delete<T>(string id) where T : ISqliteIdentifiable
         {
-            lock (SharedDatabaseConnection)
+            lock (_connectionLock)
             {
                 return SharedDatabaseConnection.Delete<T>(id);
             }
@@ -64,7 +66,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
 
         public int DeleteAll<T>()
         {
-            lock (SharedDatabaseConnection)
+            lock (_connectionLock)
             {
                 return SharedDatabaseConnection.DeleteAll<T>();
             }
@@ -74,7 +76,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
         {
             var deletedRowCount = 0;
 
-            lock (SharedDatabaseConnection)
+            lock (_connectionLock)
             {
                 // RunInTransaction makes the deletes all-or-nothing. Sum adds up the rows each
                 // delete reports, so three matched models give 3, and an empty sequence gives 0.
@@ -95,7 +97,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
 
         public int ExecuteWithSql(string sql, params object[] bindings)
         {
-            lock (SharedDatabaseConnection)
+            lock (_connectionLock)
             {
                 return SharedDatabaseConnection.Execute(sql, bindings);
             }
@@ -120,7 +122,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
 
         public int Insert<T>(T model) where T : ISqliteIdentifiable, new()
         {
-            lock (SharedDatabaseConnection)
+            lock (_connectionLock)
             {
                 return SharedDatabaseConnection.Insert(model);
             }
@@ -128,7 +130,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
 
         public int InsertAll<T>(IEnumerable<T> models) where T : ISqliteIdentifiable, new()
         {
-            lock (SharedDatabaseConnection)
+            lock (_connectionLock)
             {
                 // Passing true makes the library wrap the whole batch in one transaction.
                 return SharedDatabaseConnection.InsertAll(models, true);
@@ -137,7 +139,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
 
         public int InsertOrReplace<T>(T model) where T : ISqliteIdentifiable, new()
         {
-            lock (SharedDatabaseConnection)
+            lock (_connectionLock)
             {
                 return SharedDatabaseConnection.InsertOrReplace(model);
             }
@@ -147,7 +149,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
         {
             var updatedRowsCount = 0;
 
-            lock (SharedDatabaseConnection)
+            lock (_connectionLock)
             {
                 // Each model is inserted or replaced inside one transaction, and the per-model row
                 // counts are summed into the result.
@@ -159,8 +161,11 @@ namespace IxreVio.MobileCore.Sqlite.Droid
 
         public void Open()
         {
-            lock (SharedDatabaseConnection)
+            lock (_connectionLock)
             {
+                // Any current connection is committed and closed first.
+                Close();
+
                 // The new connection replaces the current one, and the transaction begun next
                 // stays open until Close commits it. Writes made in between only reach the file at
                 // that commit.
@@ -172,7 +177,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
 
         public IEnumerable<T> Query<T>() where T : class, ISqliteIdentifiable, new()
         {
-            lock (SharedDatabaseConnection)
+            lock (_connectionLock)
             {
                 // ToList reads every row while the lock is held, so callers never enumerate the
                 // table outside it.
@@ -182,7 +187,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
 
         public T Query<T>(string id) where T : class, ISqliteIdentifiable, new()
         {
-            lock (SharedDatabaseConnection)
+            lock (_connectionLock)
             {
                 // Returns null when no row has this id, because T is constrained to a class.
                 return SharedDatabaseConnection.Table<T>().Where(item => item.Id == id).FirstOrDefault();
@@ -191,7 +196,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
 
         public List<T> Query<T>(string[] primaryKeys) where T : class, ISqliteIdentifiable, new()
         {
-            lock (SharedDatabaseConnection)
+            lock (_connectionLock)
             {
                 // Rows come back in the order of the given keys; a key with no row yields no item.
                 return SharedDatabaseConnection.Table<T>().Where(item => Enumerable.Contains(primaryKeys, item.Id)).ToList()
@@ -201,7 +206,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
 
         public List<T> QueryByIndex<T>(string secondaryIndex) where T : class, ISqliteIdentifiable, new()
         {
-            lock (SharedDatabaseConnection)
+            lock (_connectionLock)
             {
                 return SharedDatabaseConnection.Table<T>().Where(item => secondaryIndex == item.SecondaryId).ToList();
             }
@@ -209,7 +214,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
 
         public List<T> QueryByTertiaryIndex<T>(string tertiaryIndex) where T : class, ISqliteIdentifiable, new()
         {
-            lock (SharedDatabaseConnection)
+            lock (_connectionLock)
             {
                 return SharedDatabaseConnection.Table<T>().Where(item => tertiaryIndex == item.TertiaryId).ToList();
             }
@@ -217,7 +222,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
 
         public IEnumerable<T> QueryWithSql<T>(string sql, params object[] bindings) where T : class, new()
         {
-            lock (SharedDatabaseConnection)
+            lock (_connectionLock)
             {
                 return SharedDatabaseConnection.Query<T>(sql, bindings);
             }
@@ -225,7 +230,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
 
         public int Update<T>(T model) where T : ISqliteIdentifiable, new()
         {
-            lock (SharedDatabaseConnection)
+            lock (_connectionLock)
             {
                 return SharedDatabaseConnection.Update(model);
             }
@@ -233,7 +238,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
 
         public int UpdateAll<T>(IEnumerable<T> models) where T : ISqliteIdentifiable, new()
         {
-            lock (SharedDatabaseConnection)
+            lock (_connectionLock)
             {
                 // Passing true makes the library run all the updates in one transaction.
                 return SharedDatabaseConnection.UpdateAll(models, true);
@@ -243,7 +248,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
 
         public int CreateTable<T>(bool isIndexed)
         {
-            lock (SharedDatabaseConnection) {
+            lock (_connectionLock) {
                 // ImplicitPK makes a property named Id the primary key. ImplicitIndex also indexes
                 // properties whose names end in Id, such as the secondary and tertiary keys used
                 // by the index queries.
@@ -258,7 +263,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
             where T : ISqliteIdentifiable, new()
             where T2 : ISqliteIdentifiable, new()
         {
-            lock (SharedDatabaseConnection) {
+            lock (_connectionLock) {
                 // The tables are created with the same flags as CreateTable, and the return value
                 // is always 0.
                 SharedDatabaseConnection.CreateTables<T, T2>(tablesAreIndexed ? CreateFlags.ImplicitPK | CreateFlags.ImplicitIndex : CreateFlags.ImplicitPK);
@@ -272,7 +277,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
             where T2 : ISqliteIdentifiable, new()
             where T3 : ISqliteIdentifiable, new()
         {
-            lock (SharedDatabaseConnection) {
+            lock (_connectionLock) {
                 SharedDatabaseConnection.CreateTables<T, T2, T3>(tablesAreIndexed ? CreateFlags.ImplicitPK | CreateFlags.ImplicitIndex : CreateFlags.ImplicitPK);
             }
 
@@ -286,7 +291,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
             where T3 : ISqliteIdentifiable, new()
             where T4 : ISqliteIdentifiable, new()
         {
-            lock (SharedDatabaseConnection) {
+            lock (_connectionLock) {
                 SharedDatabaseConnection.CreateTables<T, T2, T3, T4>(tablesAreIndexed ? CreateFlags.ImplicitPK | CreateFlags.ImplicitIndex : CreateFlags.ImplicitPK);
             }
 
@@ -301,7 +306,7 @@ namespace IxreVio.MobileCore.Sqlite.Droid
             where T4 : ISqliteIdentifiable, new()
             where T5 : ISqliteIdentifiable, new()
         {
-            lock (SharedDatabaseConnection) {
+            lock (_connectionLock) {
                 SharedDatabaseConnection.CreateTables<T, T2, T3, T4, T5>(tablesAreIndexed ? CreateFlags.ImplicitPK | CreateFlags.ImplicitIndex : CreateFlags.ImplicitPK);
             }
 
