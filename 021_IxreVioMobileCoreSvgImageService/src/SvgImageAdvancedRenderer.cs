@@ -39,7 +39,7 @@ namespace IxreVio.MobileCore.SvgImageService.Droid
             {
                 base.OnElementChanged(args);
                 SvgImageAdvanced newElement = args.NewElement;
-                if (newElement != null)
+                if (newElement != null && !string.IsNullOrEmpty(newElement.SvgFileName))
                 {
                     newElement.SetAssemblyAndPath();
                 }
@@ -56,19 +56,17 @@ namespace IxreVio.MobileCore.SvgImageService.Droid
         {
             if (args.PropertyName == "SvgFileName")
             {
-                if (Control != null)
+                if (!string.IsNullOrEmpty(Element?.SvgFileName))
                 {
-                    if (!string.IsNullOrEmpty(Element?.SvgFileName))
-                    {
-                        Element.SetAssemblyAndPath();
-                    }
+                    Element.SetAssemblyAndPath();
                 }
             }
             // For these two properties the image is rebuilt here and the base handler is never
             // called. Every other property goes to the base.
             if ((args.PropertyName == "Renderer" || args.PropertyName == "SvgFileName") && Element != null)
             {
-                Stream stream = Element.GetSvgImageStream();
+                // No path yet (no file name given) gives no stream.
+                Stream stream = Element.SvgPath == null ? null : Element.GetSvgImageStream();
                 // A null stream leaves the current bitmap, or no native control at all, unchanged.
                 if (stream != null)
                 {
