@@ -19,11 +19,16 @@ namespace IxreVio.MobileCore.UserInterface
 
             UserDialogs.ShowLoading(loadingMessage);
 
-            var result = await task;
+            try
+            {
+                var result = await task;
 
-            UserDialogs.HideLoading();
-
-            return result;
+                return result;
+            }
+            finally
+            {
+                UserDialogs.HideLoading();
+            }
         }
     }
 }
