@@ -35,7 +35,7 @@ namespace IxreVio.MobileCore.UserInterface.Behaviors
         {
             if (maxCharacters.HasValue
                 && maxCharacters.Value > 0
-                && newValue.Length >= (maxCharacters.Value + 1))
+                && newValue?.Length >= (maxCharacters.Value + 1))
             {
                 return oldValue;
             }
