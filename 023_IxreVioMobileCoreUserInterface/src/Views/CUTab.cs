@@ -181,9 +181,9 @@ namespace IxreVio.MobileCore.UserInterface.Views
 
             this.AddChild(mArrowImage, 2, 0, 1);
 
-            // Must run after mLabel and mArrowImage exist. mIsActive starts false, so the tab
-            // starts dimmed with no arrow until PageMode matches its TabMode.
-            _Update();
+            // Must run after mLabel and mArrowImage exist. The tab starts active only if the
+            // current PageMode already matches its TabMode.
+            IsActive = mCUTabInfo.TabMode == PageMode;
         }
 
         public int Count
@@ -229,7 +229,7 @@ namespace IxreVio.MobileCore.UserInterface.Views
                                           object         oldValue,
                                           object         newValue)
         {
-            if (bindable is CUTab cuTab)
+            if (bindable is CUTab cuTab && cuTab.mBadge != null)
                 cuTab.mBadge.Count = (int) newValue;
         }
 
@@ -237,7 +237,7 @@ namespace IxreVio.MobileCore.UserInterface.Views
                                                    object         oldValue,
                                                    object         newValue)
         {
-            if (bindable is CUTab cuTab)
+            if (bindable is CUTab cuTab && cuTab.mImage != null)
                 cuTab.mImage.IsVisible = (bool) newValue;
         }
 
