@@ -243,7 +243,7 @@ namespace IxreVio.MobileCore.UserInterface.Views
             }
 
             // Independent of the Command block above. This is not an else branch.
-            if (clickableGrid != null && ExtendedCommand?.CanExecute(eventArgs) == true)
+            if (clickableGrid != null && ExtendedCommand?.CanExecute(CommandParameter) == true)
             {
                 await _Animate(clickableGrid);
                 ExtendedCommand.Execute(CommandParameter);

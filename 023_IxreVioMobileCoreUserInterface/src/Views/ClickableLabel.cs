@@ -250,7 +250,7 @@ namespace IxreVio.MobileCore.UserInterface.Views
                 clickableLabel.AnimateBackgroundColorOnPress(new System.Action(() => { Command.Execute(null); }));
             }
 
-            if (ExtendedCommand != null && ExtendedCommand.CanExecute(eventArgs) && clickableLabel != null)
+            if (ExtendedCommand != null && ExtendedCommand.CanExecute(CommandParameter) && clickableLabel != null)
             {
                 clickableLabel.AnimateBackgroundColorOnPress(new System.Action(() => { ExtendedCommand.Execute(CommandParameter); }));
             }

@@ -124,7 +124,7 @@ namespace IxreVio.MobileCore.UserInterface.Views
 
           // A null command counts as not executable, so the selection is handled but no command
           // runs.
-          if (ExtendedCommand?.CanExecute(eventArgs) ?? false)
+          if (ExtendedCommand?.CanExecute(listItem) ?? false)
           {
             // The flag is set before the command is handed off, so the busy background shows until
             // the callback clears it.
