@@ -114,7 +114,7 @@ namespace IxreVio.MobileCore.UserInterface.Views
         private static void _LabelTextChanged(BindableObject bindable, object oldvalue, object newvalue)
         {
             if (bindable is ClickableLabelEntry entry)
-                entry.mClickableLabel.Text = newvalue.ToString();
+                entry.mClickableLabel.Text = newvalue?.ToString();
         }
     }
 }

@@ -293,7 +293,7 @@ namespace IxreVio.MobileCore.UserInterface.Views
         {
             if (bindable is ClickableSvgImageView clickableSvgImageView)
             {
-                clickableSvgImageView.SvgImage.SvgFileName = newValue.ToString();
+                clickableSvgImageView.SvgImage.SvgFileName = newValue?.ToString();
             }
         }
 
