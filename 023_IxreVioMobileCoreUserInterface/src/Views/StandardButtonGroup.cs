@@ -138,7 +138,7 @@ namespace IxreVio.MobileCore.UserInterface.Views
         /// </summary>
         private static void _CancelButtonTextChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            ((StandardButtonGroup)bindable).mCancelButton.ButtonLabel.Text = newValue.ToString().ToUpper();
+            ((StandardButtonGroup)bindable).mCancelButton.ButtonLabel.Text = newValue?.ToString().ToUpper();
         }
 
         private static void _CancelButtonTextColorChanged(BindableObject bindable, object oldvalue, object newvalue)
@@ -195,7 +195,7 @@ namespace IxreVio.MobileCore.UserInterface.Views
 
         private static void _SaveButtonTextChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            ((StandardButtonGroup)bindable).mSaveButton.ButtonLabel.Text = newValue.ToString().ToUpper();
+            ((StandardButtonGroup)bindable).mSaveButton.ButtonLabel.Text = newValue?.ToString().ToUpper();
         }
 
         private static void _SaveButtonTextColorChanged(BindableObject bindable, object oldvalue, object newvalue)
