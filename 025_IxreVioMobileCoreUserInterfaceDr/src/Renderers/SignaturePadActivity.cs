@@ -130,6 +130,11 @@ namespace IxreVio.MobileCore.UserInterface.Droid.Renderers
 			mBtnCancel.Click += _OnCancel;
 		}
 
+		public override void OnBackPressed()
+		{
+			_OnCancel(this, System.EventArgs.Empty);
+		}
+
 		#endregion
 	}
 }
