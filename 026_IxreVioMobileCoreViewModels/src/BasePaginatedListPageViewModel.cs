@@ -211,17 +211,21 @@ namespace IxreVio.MobileCore.ViewModels
                     async () =>
                     {
                         // The action lock stops a second tap from starting another load while one
-                        // is running. If LoadNextPage throws, the unlock below is skipped and the
-                        // action stays locked.
+                        // is running. The unlock below runs even if LoadNextPage throws.
                         if (!ActionLockCoordinator.CanActionExecute(BuildActionUri(mNextPageCommand.Name)))
                         {
                             return;
                         }
 
-                        // ConfigureAwait(false) means the unlock may run on a worker thread.
-                        await LoadNextPage().ConfigureAwait(false);
-
-                        ActionLockCoordinator.UnlockAction(BuildActionUri(mNextPageCommand.Name));
+                        try
+                        {
+                            // ConfigureAwait(false) means the unlock may run on a worker thread.
+                            await LoadNextPage().ConfigureAwait(false);
+                        }
+                        finally
+                        {
+                            ActionLockCoordinator.UnlockAction(BuildActionUri(mNextPageCommand.Name));
+                        }
                     }, _CanLoadNextPage));
 
         /// <summary>
@@ -256,9 +260,14 @@ namespace IxreVio.MobileCore.ViewModels
                         return;
                     }
 
-                    await LoadPreviousPage().ConfigureAwait(false);
-
-                    ActionLockCoordinator.UnlockAction(BuildActionUri(mPreviousPageCommand.Name));
+                    try
+                    {
+                        await LoadPreviousPage().ConfigureAwait(false);
+                    }
+                    finally
+                    {
+                        ActionLockCoordinator.UnlockAction(BuildActionUri(mPreviousPageCommand.Name));
+                    }
                 }, _CanLoadPreviousPage));
 
         /// <summary>
@@ -466,6 +475,7 @@ namespace IxreVio.MobileCore.ViewModels
             mIsRefreshingFromTims = false;
 
             RaiseRefreshProperties();
+            RaiseCanExecuteChanged();
         }
 
         /// <summary>
