@@ -97,21 +97,26 @@ namespace IxreVio.MobileCore.ViewModels
 
                     RaiseRefreshProperties();
 
-                    await RefreshData().ConfigureAwait(false);
+                    try
+                    {
+                        await RefreshData().ConfigureAwait(false);
+                    }
+                    finally
+                    {
+                        // IsPullToRefreshing is cleared on the main thread because the UI's pull
+                        // control binds to it. Clearing it only after RefreshData returns keeps the
+                        // spinner visible during the request.
+                        ThreadCoordinator.BeginInvokeOnMainThread(
+                            () =>
+                            {
+                                IsPullToRefreshing = false;
+                                _RaiseRefreshProperties();
+                            });
 
-                    // IsPullToRefreshing is cleared on the main thread because the UI's pull
-                    // control binds to it. Clearing it only after RefreshData returns keeps the
-                    // spinner visible during the request.
-                    ThreadCoordinator.BeginInvokeOnMainThread(
-                        () =>
-                        {
-                            IsPullToRefreshing = false;
-                            _RaiseRefreshProperties();
-                        });
-
-                    // The delayed unlock keeps rapid repeat pulls from re-triggering right after a
-                    // refresh finishes. If RefreshData throws, this unlock is never reached.
-                    ActionLockCoordinator.UnlockActionWithDelay(BuildActionUri(RefreshCommand.Name));
+                        // The delayed unlock keeps rapid repeat pulls from re-triggering right after a
+                        // refresh finishes, whether or not RefreshData throws.
+                        ActionLockCoordinator.UnlockActionWithDelay(BuildActionUri(RefreshCommand.Name));
+                    }
                 }));
             }
         }
