@@ -289,15 +289,22 @@ namespace IxreVio.MobileCore.ViewModels.Configuration
                                 SelectedViewModel.IsSelected = false;
                                 SelectedViewModel = null;
 
+                                ListItems.Clear();
                                 LoadConfigurationData();
                                 FinalizeListItems();
                                 Core.ActionLockCoordinator.UnlockAction(BuildActionUri("DefaultTimsRelayCommandName"));
                             });
                         },
+                        CancelledAction = () =>
+                        {
+                            SelectedViewModel.IsSelected = false;
+                            Core.ActionLockCoordinator.UnlockAction(BuildActionUri("DefaultTimsRelayCommandName"));
+                        },
                     });
                 }
                 else
                 {
+                    bool prompted = false;
                     foreach (PropertyInfo propertyInfo in mProperties)
                     {
                         // It's a bit of edge case per the "special handling" exception of this conventional?
@@ -319,6 +326,7 @@ namespace IxreVio.MobileCore.ViewModels.Configuration
                                     SelectedViewModel.IsSelected = false;
                                     SelectedViewModel = null;
 
+                                    ListItems.Clear();
                                     LoadConfigurationData();
                                     FinalizeListItems();
                                     Core.ActionLockCoordinator.UnlockAction(BuildActionUri("DefaultTimsRelayCommandName"));
@@ -334,8 +342,15 @@ namespace IxreVio.MobileCore.ViewModels.Configuration
                             });
 
                             // Stops after the first matching property so only one prompt is shown.
+                            prompted = true;
                             break;
                         }
+                    }
+
+                    if (!prompted)
+                    {
+                        SelectedViewModel.IsSelected = false;
+                        Core.ActionLockCoordinator.UnlockAction(BuildActionUri("DefaultTimsRelayCommandName"));
                     }
                 }
             }
