@@ -40,10 +40,10 @@ namespace IxreVio.MobileCore.ViewModels
 			{
 				if (listItem.IsHistory == 1)
 				{
-					// DateTime.MaxValue marks a missing date; any entry that has one gets no day
-					// count.
-					if (previousListItem != null && previousListItem.LastTransactionDateTime != DateTime.MaxValue &&
-						listItem.LastTransactionDateTime != DateTime.MaxValue)
+					// A date on DateTime.MinValue's day marks a missing date (the time of day is still
+					// set); any entry that has one gets no day count.
+					if (previousListItem != null && previousListItem.LastTransactionDateTime.Date != DateTime.MinValue &&
+						listItem.LastTransactionDateTime.Date != DateTime.MinValue)
 					{
 						// previousListItem is "after" this one in time, so subtract that time (as a lowerbound estimate)
 						listItem.DaysInWorkflowState = (previousListItem.LastTransactionDateTime -
@@ -54,7 +54,7 @@ namespace IxreVio.MobileCore.ViewModels
 				}
 				else
 				{
-					if (listItem.LastTransactionDateTime != DateTime.MaxValue)
+					if (listItem.LastTransactionDateTime.Date != DateTime.MinValue)
 					{
 						// The current state's days run up to now.
 						listItem.DaysInWorkflowState = (DateTime.Now - listItem.LastTransactionDateTime)
