@@ -112,9 +112,9 @@ namespace IxreVio.MobileCore.ViewModels.PurchaseOrder
                 lastSelected.IsNotActiveAndSelected = false;
             }
 
-            // Only the active flag is refreshed here. IsNotActiveAndSelected is not set when
-            // selecting an inactive order.
+            // Both flags are refreshed here so the matching row style is applied.
             IsActiveAndSelected = IsActive && IsSelected;
+            IsNotActiveAndSelected = !IsActive && IsSelected;
         }
 
         /// <summary>
