@@ -287,8 +287,8 @@ namespace IxreVio.MobileCore.ViewModels.SelectListPopup
         private bool _IsEntryInValid(string item)
         {
             // An empty string is never "invalid", so an empty entry shows no warning. With no
-            // IsEntryValid injected, every non-empty entry counts as invalid.
-            return !string.IsNullOrEmpty(item) && (IsEntryValid == null || !IsEntryValid(item));
+            // IsEntryValid injected, every entry counts as valid.
+            return !string.IsNullOrEmpty(item) && IsEntryValid != null && !IsEntryValid(item);
         }
 
         /// <summary>
