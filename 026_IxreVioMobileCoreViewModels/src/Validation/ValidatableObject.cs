@@ -89,11 +89,11 @@ namespace IxreVio.MobileCore.ViewModels.Validation
                 return mValidatedExternally;
             }
 
-            // Any assignment, true or false, marks the value as externally validated. Only a
+            // Assigning true marks the value as externally validated; assigning false or a
             // change to Value clears the flag again.
             set
             {
-                mValidatedExternally = true;
+                mValidatedExternally = value;
                 Validate();
             }
         }
