@@ -139,6 +139,15 @@ namespace IxreVio.Tims.Pages
 
 			var salesperson2NumberRow = new StackLayout { Orientation = StackOrientation.Horizontal };
 			salesperson2NumberRow.SetBinding(IsVisibleProperty, "CustomerViewModel.FormattedSalesperson2Number", converter: HasText);
+			var salesperson2NumberLabel = new Label();
+			salesperson2NumberLabel.SetBinding(Label.TextProperty, "CustomerViewModel.FormattedSalesperson2Number", BindingMode.TwoWay);
+			salesperson2NumberLabel.SetBinding(AutomationProperties.NameProperty, "CustomerViewModel.FormattedSalesperson2Number", BindingMode.TwoWay);
+			salesperson2NumberRow.Children.Add(salesperson2NumberLabel);
+
+			var salesperson2NameLabel = new Label();
+			salesperson2NameLabel.SetBinding(IsVisibleProperty, "CustomerViewModel.FormattedSalesperson2Name", converter: HasText);
+			salesperson2NameLabel.SetBinding(Label.TextProperty, "CustomerViewModel.FormattedSalesperson2Name", BindingMode.TwoWay);
+			salesperson2NumberRow.Children.Add(salesperson2NameLabel);
 			salespersonLayout.Children.Add(salesperson2NumberRow);
 
 			details.Children.Add(salespersonLayout);

@@ -72,8 +72,7 @@ namespace IxreVio.Tims.Pages
             var salespeople = new StackLayout();
             salespeople.SetBinding(VisualElement.IsVisibleProperty, "CustomerViewModel.HasAtLeastOneSalesperson");
             salespeople.Children.Add(CreateSalespersonRow("CustomerViewModel.FormattedSalesperson1Number", "CustomerViewModel.FormattedSalesperson1Name"));
-            // Passing null adds no name label, so the second row shows only the number.
-            salespeople.Children.Add(CreateSalespersonRow("CustomerViewModel.FormattedSalesperson2Number", null));
+            salespeople.Children.Add(CreateSalespersonRow("CustomerViewModel.FormattedSalesperson2Number", "CustomerViewModel.FormattedSalesperson2Name"));
 
             details.Children.Add(salespersonCaption);
             details.Children.Add(salespeople);
