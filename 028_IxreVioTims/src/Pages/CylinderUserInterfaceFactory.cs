@@ -210,8 +210,8 @@ namespace IxreVio.Tims.Pages
 			grid.RowDefinitions.Add(FormsExtension.AutoRow());
 			grid.AddChild(lotNumberParts[1], rowIndex: grid.RowDefinitions.Count - 1, columnIndex: 0, rowSpan: 1, columnSpan: 3);
 
-			// The returned view is part [1], the error label, not the entry.
-			return lotNumberParts[1];
+			// The returned view is part [0], the entry.
+			return lotNumberParts[0];
 		}
 
 		public static void AddManufacturersDate(Grid grid)
