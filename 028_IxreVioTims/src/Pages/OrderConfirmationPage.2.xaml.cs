@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxreVio.Tims.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OrderConfirmationPage : BaseContentPagePopup
     {
         private View BuildOrderSummaryLayout()
