@@ -14,6 +14,7 @@ namespace IxreVio.Tims.Pages
     public partial class OrderLinePage : BaseContentPage
     {
         private FloatingSvgImageView OrderLineBarcodeScan;
+        private OrderLineEditContentView OrderLineEdit;
 
         public OrderLinePage()
         {
@@ -338,6 +339,7 @@ namespace IxreVio.Tims.Pages
 
             // Order line editing
             var orderLineEditView = new OrderLineEditContentView { Margin = new Thickness(0, 10, 0, 0) };
+            OrderLineEdit = orderLineEditView;
             orderLineEditView.SetBinding(OrderLineEditContentView.ViewModelProperty, "OrderLineViewModel");
             Grid.SetRow(orderLineEditView, 6);
             Grid.SetColumn(orderLineEditView, 0);
