@@ -76,6 +76,14 @@ namespace IxreVio.Tims.Pages
             await viewModel.Save(false).ConfigureAwait(false);
         }
 
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            // The content inherits the page's binding context again when the page is shown.
+            this.Content.ClearValue(BindableObject.BindingContextProperty);
+        }
+
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
@@ -129,9 +137,9 @@ namespace IxreVio.Tims.Pages
                 // matched against the addresses currently on screen.
                 var addrList = vm.IsUserEditing ? vm.GetAddressListFor(true) : vm.CustomerViewModel.AddressList.View;
                
-                // Stops come from the current route only; ConfigureAwait(false) means the rest of
-                // this handler may run off the UI thread.
-                var closestStopsResult = await App.ManagerFactory.StopManager.GetClosestStopsAsync(App.Blackboard.CurrentRouteID).ConfigureAwait(false);
+                // Stops come from the current route only; ConfigureAwait(true) keeps the rest of
+                // this handler on the captured context.
+                var closestStopsResult = await App.ManagerFactory.StopManager.GetClosestStopsAsync(App.Blackboard.CurrentRouteID).ConfigureAwait(true);
 
                 foreach (var stop in closestStopsResult.Response)
                 {
@@ -146,7 +154,7 @@ namespace IxreVio.Tims.Pages
                         page.BindingContext = new StopDetailPageViewModel();
                         ((StopDetailPageViewModel) page.BindingContext).StopCode = stop.StopCode;
                        
-                        await ((INavigator)App.Blackboard[App.BlackboardKey_Navigator]).PushAsync(page).ConfigureAwait(false);
+                        await ((INavigator)App.Blackboard[App.BlackboardKey_Navigator]).PushAsync(page).ConfigureAwait(true);
 
                         break;
                     }
