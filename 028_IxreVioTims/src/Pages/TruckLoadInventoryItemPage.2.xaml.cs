@@ -244,8 +244,8 @@ namespace IxreVio.Tims.Pages
 			};
 			entry.SetValue(CUEntry.DisallowNegativesProperty, true);
 			entry.SetBinding(Entry.TextProperty, quantityPath);
-			// Each quantity entry takes at most two characters.
-			entry.SetValue(CUEntry.MaxCharactersProperty, (int?)2);
+			// Quantity entries place no limit on the number of characters.
+			entry.SetValue(CUEntry.MaxCharactersProperty, (int?)null);
 			return entry;
 		}
 
