@@ -168,7 +168,7 @@ namespace IxreVio.Tims.Views
 		{
 			View pricePerCfStackLayout = null;
 
-			if (mAllowCustomerOwned)
+			if (mAllowCustomerOwned || ViewModel.IsVolumeRequired)
 			{
 				if (ViewModel.IsVolumeRequired)
 				{
