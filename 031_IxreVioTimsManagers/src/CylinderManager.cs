@@ -146,7 +146,7 @@ namespace IxreVio.Tims.Managers
                     cylinder.IsVariableVolumeGas = lastTaggedCylinder.IsVariableVolumeGas;
                     cylinder.IsVolumeInQuantity = lastTaggedCylinder.IsVolumeInQuantity;
                     cylinder.SpecialFactor = lastTaggedCylinder.SpecialFactor;
-                    cylinder.CylinderVolume = lastTaggedCylinder.SpecialFactor;
+                    cylinder.CylinderVolume = lastTaggedCylinder.CylinderVolume;
                     cylinder.DecimalsInVolume = lastTaggedCylinder.DecimalsInVolume;
                     cylinder.ItemDescription = lastTaggedCylinder.ItemDescription;
                     // The shelf-life date is carried only when the newly copied flag says shelf
