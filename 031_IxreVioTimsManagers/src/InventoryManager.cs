@@ -433,7 +433,7 @@ namespace IxreVio.Tims.Managers
 
 						if (getMatchingLocation != null)
 						{
-							getMatchingLocation.Description = getMatchingLocation.Description;
+							inventoryLocation.Description = getMatchingLocation.Description;
 						}
 					}
 				}
