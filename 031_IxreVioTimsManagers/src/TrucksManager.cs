@@ -111,7 +111,7 @@ namespace IxreVio.Tims.Managers
 			// update local truck data
 			var truck = TruckDataAccess.Select(truckId);
 
-			// Inventory must be handled before base stock. Base stock quantities are added onto
+			// Inventory must be handled before base stock. Base stock quantities are set on
 			// truck.Inventory, which is either this freshly merged list or, when inventory is not
 			// refreshed, the list loaded from the local database.
 			if (refreshInventory)
@@ -201,7 +201,7 @@ namespace IxreVio.Tims.Managers
 
 							if (inventoryItem != null)
 							{
-								inventoryItem.QuantityStock += item.Quantity;
+								inventoryItem.QuantityStock = item.Quantity;
 							}
 						}
 					}
