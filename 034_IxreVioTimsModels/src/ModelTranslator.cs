@@ -535,8 +535,9 @@ namespace IxreVio.Tims.Models
 				Volume = truckOrderLine.Volume
 			};
 
-			// Shipped takes the line's Quantity, which is never set here, so backordered is
+			// Shipped takes the line's Quantity, set from the truck line, so backordered is
 			// derived from that value.
+			orderLine.Quantity = truckOrderLine.Quantity;
 			orderLine.QuantityOrdered = truckOrderLine.Quantity;
 			orderLine.QuantityShipped = orderLine.Quantity;
 			orderLine.QuantityBackordered = orderLine.QuantityOrdered - orderLine.QuantityShipped;
