@@ -27,10 +27,10 @@ namespace IxreVio.Tims.Models
 				{
 					foreach (var line in orderLines)
 					{
-						// A null QuantityPerAssembly counts as one per kit; the division parses as
-						// (shipped / perAssembly) ?? 1. Example: 7 shipped at 2 per kit gives
+						// A null QuantityPerAssembly counts as one per kit; the division is
+						// shipped / (perAssembly ?? 1). Example: 7 shipped at 2 per kit gives
 						// floor(3.5) = 3 kits.
-						var possibleQty = Math.Floor(line.QuantityShipped / line.QuantityPerAssembly ?? 1);
+						var possibleQty = Math.Floor(line.QuantityShipped / (line.QuantityPerAssembly ?? 1));
 						if (possibleQty < shipQty)
 						{
 							shipQty = possibleQty;
