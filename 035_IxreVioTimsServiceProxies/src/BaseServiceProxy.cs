@@ -40,7 +40,19 @@ namespace IxreVio.Tims.ServiceProxies
 
         private string _GetErrorResponseMessage(string apiExceptionContent)
         {
-            var errorResponse = JsonConvert.DeserializeObject<ErrorResponse>(apiExceptionContent);
+            if (string.IsNullOrEmpty(apiExceptionContent))
+            {
+                return string.Empty;
+            }
+            ErrorResponse errorResponse;
+            try
+            {
+                errorResponse = JsonConvert.DeserializeObject<ErrorResponse>(apiExceptionContent);
+            }
+            catch (JsonException)
+            {
+                return string.Empty;
+            }
             // Turns the literal two-character sequences backslash-r and backslash-n in the server
             // text into real line breaks. A missing body or message yields an empty string.
             return errorResponse?.Message?.Replace(@"\r\n", "\r\n") ?? string.Empty;
