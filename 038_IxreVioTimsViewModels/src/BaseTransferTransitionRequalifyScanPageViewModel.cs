@@ -237,23 +237,26 @@ namespace IxreVio.Tims.ViewModels
             }
             else if (SavedViewModelId.HasValue)
             {
-                var vm = mScanViewModels.FirstOrDefault(scan => scan.Id == SavedViewModelId);
-
-                if (vm != null)
+                lock (mScannedLinesLock)
                 {
-                    // The old entry's barcode replaces the cylinder's barcode, so the new lookup
-                    // uses the value that was originally scanned.
-                    cylinder.Barcode = vm.Barcode;
-                    // Removal must come before the lookup; otherwise the duplicate check in
-                    // _PerformLookupByTagId would find this same barcode.
-                    mScanViewModels.Remove(vm);
+                    var vm = mScanViewModels.FirstOrDefault(scan => scan.Id == SavedViewModelId);
 
-                    ThreadCoordinator.BeginInvokeOnMainThread(() =>
+                    if (vm != null)
                     {
-                        RaisePropertyChanged(() => ScanViewModels);
-                    });
+                        // The old entry's barcode replaces the cylinder's barcode, so the new lookup
+                        // uses the value that was originally scanned.
+                        cylinder.Barcode = vm.Barcode;
+                        // Removal must come before the lookup; otherwise the duplicate check in
+                        // _PerformLookupByTagId would find this same barcode.
+                        mScanViewModels.Remove(vm);
 
-                    _PerformLookupByTagId(cylinder.Barcode, vm.Index);
+                        ThreadCoordinator.BeginInvokeOnMainThread(() =>
+                        {
+                            RaisePropertyChanged(() => ScanViewModels);
+                        });
+
+                        _PerformLookupByTagId(cylinder.Barcode, vm.Index);
+                    }
                 }
             }
 
@@ -556,10 +559,15 @@ namespace IxreVio.Tims.ViewModels
 
         private void _PerformLookupByTagId(string tagId, int scanIndex)
         {
-            // The duplicate check runs against ScanViewModels, which is the filtered list. When
-            // ShowAllScans is false, only scans already in the Error state are compared. The
+            // The duplicate check runs against the full list, whichever rows are shown. The
             // comparison ignores case.
-            if (ScanViewModels.Any(viewModels => string.Equals(viewModels.Barcode, tagId, StringComparison.CurrentCultureIgnoreCase)))
+            bool isDuplicate;
+            lock (mScannedLinesLock)
+            {
+                isDuplicate = mScanViewModels.Any(viewModels => string.Equals(viewModels.Barcode, tagId, StringComparison.CurrentCultureIgnoreCase));
+            }
+
+            if (isDuplicate)
             {
                 UpsertScanViewModel(new TransferTransitionRequalifyScanViewModel(new Cylinder { Barcode = tagId })
                 {
@@ -607,8 +615,11 @@ namespace IxreVio.Tims.ViewModels
                     // The new scan is already in the list in the MatchInProgress state, so its own
                     // Id is excluded. Without that, every lookup would match itself as a
                     // duplicate.
-                    var existViewModel =
-                        ScanViewModels.FirstOrDefault(singleViewModel => singleViewModel.Barcode.Matches(searchResult.Value[0].Barcode) && singleViewModel.Id != viewModel.Id);
+                    TransferTransitionRequalifyScanViewModel existViewModel;
+                    lock (mScannedLinesLock)
+                    {
+                        existViewModel = mScanViewModels.FirstOrDefault(singleViewModel => singleViewModel.Barcode.Matches(searchResult.Value[0].Barcode) && singleViewModel.Id != viewModel.Id);
+                    }
 
                     if (existViewModel != null)
                     {
@@ -644,8 +655,11 @@ namespace IxreVio.Tims.ViewModels
             }
             else
             {
-                var existViewModel =
-                    ScanViewModels.FirstOrDefault(singleViewModel => singleViewModel.Barcode.Matches(viewModel.Barcode) && singleViewModel.Id != viewModel.Id);
+                TransferTransitionRequalifyScanViewModel existViewModel;
+                lock (mScannedLinesLock)
+                {
+                    existViewModel = mScanViewModels.FirstOrDefault(singleViewModel => singleViewModel.Barcode.Matches(viewModel.Barcode) && singleViewModel.Id != viewModel.Id);
+                }
 
                 if (existViewModel != null)
                 {
