@@ -206,6 +206,11 @@ namespace IxreVio.Tims.ViewModels
 		{
 			if (_ContactVerified())
 			{
+				var oldName = mContact.Contact;
+				var oldTitle = mContact.Title;
+				var oldPhone = mContact.Phone;
+				var oldEmail = mContact.Email;
+				bool saved = false;
 				mContact.Contact = ContactName.NullTrim();
 				// Blank title and email are stored as null, not as empty strings.
 				mContact.Title = String.IsNullOrEmpty(ContactTitle.NullTrim()) ? null : mContactTitle.NullTrim();
@@ -230,15 +235,16 @@ namespace IxreVio.Tims.ViewModels
 							// The contact returned by the server is stored, not mContact, so the
 							// local list gets what the server produced.
 							var newContact = result.Value.First();
+							saved = true;
 							ThreadCoordinator.BeginInvokeOnMainThread(() =>
 							{
 								mCustomer.Contacts.Add(newContact);
 								CustomerDataAccess.Save(mCustomer);
-							});
 
-							// Back is called right after the local update is queued, not inside
-							// it, so the list page may reload before the local save has run.
-							Back(new ForceRefreshData());
+								// Back is called inside the queued local update, after the local
+								// save has run.
+								Back(new ForceRefreshData());
+							});
 						}
 						else
 							DialogManager.Show(new DialogMessage
@@ -260,6 +266,7 @@ namespace IxreVio.Tims.ViewModels
 					{
 						if (result.Success && result.Value != null && result.Value.Any())
 						{
+							saved = true;
 							ThreadCoordinator.BeginInvokeOnMainThread(() =>
 							{
 								// The stored contact is replaced by matching DefaultCustContactId.
@@ -288,6 +295,13 @@ namespace IxreVio.Tims.ViewModels
 					}
 				}
 				
+				if (!saved)
+				{
+					mContact.Contact = oldName;
+					mContact.Title = oldTitle;
+					mContact.Phone = oldPhone;
+					mContact.Email = oldEmail;
+				}
 			}
 			ActionLockCoordinator.UnlockActionWithDelay(BuildActionUri(mSaveCommand.Name));
 		}
