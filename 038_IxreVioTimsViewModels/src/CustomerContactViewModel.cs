@@ -33,7 +33,7 @@ namespace IxreVio.Tims.ViewModels
             }
 
             // Captured once here, so later changes to ContactName or the contact's title are not
-            // seen by Filter. A null field would throw in Contains.
+            // seen by Filter. Null fields are skipped when matching.
             mFilterFields = new[] {Name, ContactName, CustomerName, Title};
         }
 
@@ -123,7 +123,7 @@ namespace IxreVio.Tims.ViewModels
         {
             // Case-insensitive substring match in the current culture; any one field matching
             // keeps the row.
-            return mFilterFields.Any(field => field.Contains(filterText, StringComparison.CurrentCultureIgnoreCase));
+            return mFilterFields.Any(field => field != null && field.Contains(filterText, StringComparison.CurrentCultureIgnoreCase));
         }
 
         private string[] mFilterFields;
