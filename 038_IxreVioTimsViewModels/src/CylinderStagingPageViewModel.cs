@@ -23,6 +23,7 @@ namespace IxreVio.Tims.ViewModels
     {
         private TimsRelayCommand mSavePopupCommand;
         private TimsRelayCommand mScanLotNumberCommand;
+        private bool mRetrieveItemsFailed;
         private readonly bool mUseInventorySpecialFactorVariableVolume;
         private readonly bool mUseInventorySpecialFactorVolumeInQuantity;
 
@@ -502,9 +503,13 @@ namespace IxreVio.Tims.ViewModels
                               }
                               else
                               {
+                                  mRetrieveItemsFailed = false;
                                   await _SaveScans();
 
-                                  Back(new ForceRefreshData());
+                                  if (!mRetrieveItemsFailed)
+                                  {
+                                      Back(new ForceRefreshData());
+                                  }
                               }
                           };
         }
@@ -827,6 +832,7 @@ namespace IxreVio.Tims.ViewModels
                 }
                 else
                 {
+                    mRetrieveItemsFailed = true;
                     DialogManager.Show(
                         new DialogMessage
                         {
