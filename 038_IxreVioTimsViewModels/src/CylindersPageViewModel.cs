@@ -140,8 +140,8 @@ namespace IxreVio.Tims.ViewModels
             // searched, so surrounding spaces reach the lookup.
             var barcode = scannedBarcode.NullTrim();
 
-            // This early return leaves the search lock held, because the only unlock comes from
-            // the failure branch of the result handler.
+            // This early return releases the search lock itself, because otherwise the only unlock
+            // comes from the failure branch of the result handler.
             if (barcode.Length > CoreConstants.MAX_TAG_ID_LENGTH)
             {
                 var description = SearchMode == CylinderSearchModeType.TagId ? "Tag ID" : "MFG Serial #";
@@ -151,6 +151,7 @@ namespace IxreVio.Tims.ViewModels
                     Message = $"{description} must be less than 24 characters long",
                     ButtonAcceptText = "OK"
                 });
+                ActionLockCoordinator.UnlockAction(BuildActionUri(mSearchCommand.Name));
                 return;
             }
 
