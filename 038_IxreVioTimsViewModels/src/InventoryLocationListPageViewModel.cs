@@ -194,6 +194,11 @@ namespace IxreVio.Tims.ViewModels
 
 		private async Task<bool> _TryPriceItem()
 		{
+			if (SelectedViewModel == null)
+			{
+				return false;
+			}
+
 			UserDialogs.ShowLoading("Pricing location...");
 
 			Result<CustomerPrice> result = await InventoryManager.PriceOrderLine(
