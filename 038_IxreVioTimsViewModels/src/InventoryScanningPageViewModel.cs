@@ -200,12 +200,12 @@ namespace IxreVio.Tims.ViewModels
 
                                                 // Example: QuantityOrdered 5 and QuantityAvailable 3
                                                 // on a quantity-controlled, non-transfer line gives
-                                                // Quantity 5 - 3 = 2, QuantityShipped 2 and
-                                                // QuantityBackordered 3. With nothing available the
+                                                // Quantity 3, QuantityShipped 3 and
+                                                // QuantityBackordered 2. With nothing available the
                                                 // quantity is forced to 0, so all 5 are backordered.
                                                 if (existingLine.IsQuantityControlled && existingLine.QuantityAvailable < existingLine.QuantityOrdered && !existingLine.IsWarehouseTransfer)
                                                 {
-                                                    existingLine.Quantity = existingLine.QuantityOrdered - existingLine.QuantityAvailable;
+                                                    existingLine.Quantity = existingLine.QuantityAvailable;
 
                                                     if (existingLine.QuantityAvailable < 1)
                                                     {
@@ -385,9 +385,9 @@ namespace IxreVio.Tims.ViewModels
                 mOrder = inventoryScanPageModel.Order;
 
                 // The session default location takes precedence over the customer's default
-                // location. The result must not be null.
+                // location; with neither, the code is empty, as below.
                 var ohDefaultLocation = LocalSettings.SessionDefaultLocation ?? AccountsManager.RetrieveCustomersDefaultLocation(CurrentCustomer.Instance);
-                mLocation = ohDefaultLocation.LocationCode;
+                mLocation = ohDefaultLocation?.LocationCode ?? string.Empty;
 
                 if (CurrentTransferLocation.Instance != null)
                 {
@@ -471,16 +471,19 @@ namespace IxreVio.Tims.ViewModels
                         IsYesNoAlert = true,
                         AcceptAction = () =>
                         {
-                            var viewModel = mScanViewModels.FirstOrDefault
-                                (
-                                scan => Equals(scan.Id, SelectedViewModel.Id)
-                                );
-
-                            if (viewModel != null)
+                            lock (mScannedLinesLock)
                             {
-                                mScanViewModels.Remove(viewModel);
+                                var viewModel = mScanViewModels.FirstOrDefault
+                                    (
+                                    scan => Equals(scan.Id, SelectedViewModel.Id)
+                                    );
 
-                                RaisePropertyChanged(() => ScanViewModels);
+                                if (viewModel != null)
+                                {
+                                    mScanViewModels.Remove(viewModel);
+
+                                    RaisePropertyChanged(() => ScanViewModels);
+                                }
                             }
                             // Discarding the last matched scan disables Save.
                             SaveCommand.RaiseCanExecuteChanged();
@@ -556,10 +559,13 @@ namespace IxreVio.Tims.ViewModels
             {
                 // On a successful lookup the pending scan is removed. It is re-added only when one
                 // of the items already exists on the order.
-                ScanViewModel viewModel = mScanViewModels.Find(viewModel2 => viewModel2.Id == inventoryScan.Id);
-                if (viewModel != null)
+                lock (mScannedLinesLock)
                 {
-                    mScanViewModels.Remove(viewModel);
+                    ScanViewModel viewModel = mScanViewModels.Find(viewModel2 => viewModel2.Id == inventoryScan.Id);
+                    if (viewModel != null)
+                    {
+                        mScanViewModels.Remove(viewModel);
+                    }
                 }
 
                 var items = result.Value;
