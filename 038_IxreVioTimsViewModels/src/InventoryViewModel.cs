@@ -175,13 +175,13 @@ namespace IxreVio.Tims.ViewModels
                     uomStr = uomToUse.Name + " - " + Item.GetUnitOfMeasureCountString(uom);
                 }
 
-                // Index 1 is stored as "primary", 2 as "secondary", and 0 falls to the else branch
-                // as "tertiary". FormattedUoms is therefore built in order 1, 2, 0.
-                if (uom == 1)
+                // Index 0 is stored as "primary", 1 as "secondary", and 2 falls to the else branch
+                // as "tertiary". FormattedUoms is therefore built in order 0, 1, 2.
+                if (uom == 0)
                 {
                     FormattedPrimaryUnitOfMeasureWithDash = uomStr;
                 }
-                else if (uom == 2)
+                else if (uom == 1)
                 {
                     FormattedSecondaryUnitOfMeasureWithDash = uomStr;
                 }
