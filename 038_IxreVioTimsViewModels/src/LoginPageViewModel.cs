@@ -217,7 +217,7 @@ namespace IxreVio.Tims.ViewModels
                 .ConfigureAwait(false);
             // The application configuration request starts before the loading dialog appears; only
             // this result decides success.
-            var result = ConfigurationManager.RetrieveApplicationConfiguration().ConfigureAwait(false);
+            var result = ConfigurationManager.RetrieveApplicationConfiguration();
             UserDialogs.ShowLoading("Configuring application...");
 
 
