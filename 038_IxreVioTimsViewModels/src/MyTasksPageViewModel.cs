@@ -245,7 +245,7 @@ namespace IxreVio.Tims.ViewModels
             mFilterType = OPEN_FILTER;
             mFilterClauses = new Func<ITaskViewModel, bool>[]
             {
-                model => !string.IsNullOrEmpty(model.Title),
+                model => true,
                 model => model.Task.TaskStateType == TaskStateTypes.Open,
                 model => model.Task.TaskStateType == TaskStateTypes.Complete
             };
