@@ -258,7 +258,7 @@ namespace IxreVio.Tims.ViewModels
             if (SelectedViewModel.Order.IsPartialOrder)
             {
                 UserDialogs.ShowLoading("Refreshing order " + SelectedViewModel.Order.FormattedOrderNumber + "...");
-                Result<Order> result = await OrdersManager.RetrieveOrder(SelectedViewModel.OrderId, SelectedViewModel.CustomerId).ConfigureAwait(false);
+                Result<Order> result = await OrdersManager.RetrieveOrder(SelectedViewModel.OrderId, SelectedViewModel.CustomerId);
                 UserDialogs.HideLoading();
 
                 if (!TryHandleAuthorizationFailure(result.ErrorCode, NavigateForward)
