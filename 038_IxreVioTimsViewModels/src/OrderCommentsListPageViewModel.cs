@@ -135,9 +135,20 @@ namespace IxreVio.Tims.ViewModels
 
                 foreach (var orderComment in comments)
                 {
-                    // Rebuilt view models get no supplier and part, even when this is the full
-                    // order list.
-                    ListItems.Add(new OrderCommentViewModel(orderComment));
+                    var viewModel = new OrderCommentViewModel(orderComment);
+
+                    // Line comments in the full order list get their supplier and part again.
+                    if (IsFullCommentsList && viewModel.OrderComment.OrderTieLine != "000")
+                    {
+                        var line = CurrentOrder.Instance.OrderLines.FirstOrDefault(l => l.LineNumber.Matches(viewModel.OrderComment.OrderTieLine));
+
+                        if (line != null)
+                        {
+                            viewModel.SupplierPart = DataFormatter.FormatSupplierPart(line.Supplier, line.Part);
+                        }
+                    }
+
+                    ListItems.Add(viewModel);
                 }
 
                 FinalizeListItems();
