@@ -145,7 +145,7 @@ namespace IxreVio.Tims.ViewModels
         {
             // The local flag plus the action lock reject repeated taps while a retrieval is
             // pending.
-            if(!IsRefreshing && ActionLockCoordinator.CanActionExecute(BuildActionUri(mOrderHistoryCommand.Name)))
+            if(!IsRefreshing && ActionLockCoordinator.CanActionExecute(BuildActionUri(RightNavBarIconCommand.Name)))
             {
                 // The flag is set before the await, so taps during the call are refused.
                 IsRefreshing = true;
@@ -159,7 +159,7 @@ namespace IxreVio.Tims.ViewModels
                 UserDialogs.HideLoading();
                 // Unlocking after a delay keeps the icon from being re-triggered immediately. The
                 // authorization check comes last, after the loading dialog is hidden.
-                ActionLockCoordinator.UnlockActionWithDelay(BuildActionUri(mOrderHistoryCommand.Name));
+                ActionLockCoordinator.UnlockActionWithDelay(BuildActionUri(RightNavBarIconCommand.Name));
                 TryHandleAuthorizationFailure(orderResult.ErrorCode, NavigateForward);
             }
         }
