@@ -719,9 +719,9 @@ namespace IxreVio.Tims.ViewModels
         protected override bool ConfirmOnBack =>
             mInAddMode ||
             !string.Equals(mOriginalOrderLine, JsonConvert.SerializeObject(
-                OrderLineViewModel.OrderLine), StringComparison.CurrentCultureIgnoreCase) ||
+                OrderLineViewModel.OrderLine, Formatting.None, new JsonSerializerSettings { DefaultValueHandling = DefaultValueHandling.Ignore }), StringComparison.CurrentCultureIgnoreCase) ||
             !string.Equals(mOriginalOrderLineComments, JsonConvert.SerializeObject(
-                mOrderLineViewModel.Comments), StringComparison.CurrentCultureIgnoreCase);
+                mOrderLineViewModel.Comments, Formatting.None, new JsonSerializerSettings { DefaultValueHandling = DefaultValueHandling.Ignore }), StringComparison.CurrentCultureIgnoreCase);
 
         protected IConnectivity Connectivity => mConnectivity.Value;
 
