@@ -63,6 +63,7 @@ namespace IxreVio.Tims.ViewModels
                     IsMatch = true;
                 }
                 RaisePropertyChanged(() => IsMatchInProgress);
+                RaisePropertyChanged(() => CanBeResolved);
                 RaisePropertyChanged(() => Status);
                 RaisePropertyChanged(() => IsMatch);
                 RaisePropertyChanged(() => ErrorTypeToString);
