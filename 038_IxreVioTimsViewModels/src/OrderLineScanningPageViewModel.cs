@@ -423,8 +423,8 @@ namespace IxreVio.Tims.ViewModels
                 if (mOrderLineViewModel.OrderLine.PrintShipsReturns)
                 {
                     mRequiredCount = mShipOrReturn == ShipOrReturn.Return
-                                         ? Convert.ToInt32(mOrderLineViewModel.OrderLine.CylindersShipped)
-                                         : Convert.ToInt32(mOrderLineViewModel.OrderLine.CylindersReturned);
+                                         ? Convert.ToInt32(mOrderLineViewModel.OrderLine.CylindersReturned)
+                                         : Convert.ToInt32(mOrderLineViewModel.OrderLine.CylindersShipped);
                 }
             }
             else
