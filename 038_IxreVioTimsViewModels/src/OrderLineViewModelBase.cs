@@ -296,12 +296,11 @@ namespace IxreVio.Tims.ViewModels
             }
         }
 
-        // Added in OrderLineComponentViewModel
         public bool IsComponent
         {
             get
             {
-                return false;
+                return OrderLine.AssemblyType == AssemblyType.Component;
             }
         }
 
