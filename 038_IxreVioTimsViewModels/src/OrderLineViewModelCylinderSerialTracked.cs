@@ -167,13 +167,13 @@ namespace IxreVio.Tims.ViewModels
         {
             get
             {
-                // With no valid tag, the line's own volume is shown; otherwise the tag volumes are
-                // summed, for example 3 tags of 50 give 150.
+                // With no valid tag, the line's own volume is shown; otherwise the valid tags'
+                // volumes are summed, for example 3 valid tags of 50 give 150.
                 if (!TrackingInformationViewModels.Any(vm => vm.ValidityState == TrackingInfoValidityState.IsValid))
                 {
                     return OrderLine.Volume.ToStringUsingDecimalPlaces(DecimalsInVolume);
                 }
-                return TrackingInformationViewModels.Sum(vm => vm.Volume).ToStringUsingDecimalPlaces(DecimalsInVolume);
+                return TrackingInformationViewModels.Where(vm => vm.ValidityState == TrackingInfoValidityState.IsValid).Sum(vm => vm.Volume).ToStringUsingDecimalPlaces(DecimalsInVolume);
             }
             set
             {
