@@ -73,6 +73,7 @@ namespace IxreVio.Tims.ViewModels
             // The customer-owned flag picks which handler backs this line first.
             if (OrderLine.IsCustomerOwned)
             {
+                mIsCustomerOwned = true;
                 mBackingViewModel = mCylinderNonSerialViewModel;
             }
             else
@@ -138,8 +139,7 @@ namespace IxreVio.Tims.ViewModels
             set
             {
                 // This compares with the private flag, not OrderLine.IsCustomerOwned, and that
-                // flag starts false. So a line loaded as customer owned still reaches the else
-                // branch the first time it is set to true.
+                // flag is set from the order line at construction.
                 if (mIsCustomerOwned != value)
                 {
                     // Written to the current handler before the swap so the handler being left
