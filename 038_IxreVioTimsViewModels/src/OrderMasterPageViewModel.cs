@@ -59,10 +59,9 @@ namespace IxreVio.Tims.ViewModels
         }
 
         /// <summary>
-        /// Throws if no location was found, since mDefaultLocation is dereferenced without a null
-        /// check.
+        /// Empty if no location was found.
         /// </summary>
-        public string FormattedLocation =>
+        public string FormattedLocation => mDefaultLocation == null ? string.Empty :
             $@"{DataFormatter.FormatLocation(mDefaultLocation.LocationCode)} - {mDefaultLocation.Description.NullTrim()}";
 
         public string RegistrationCode { get; set; }
