@@ -176,7 +176,7 @@ namespace IxreVio.MobileCore.ViewModels
             var lat2 = maxLatitude * (Math.PI / 180D);
 
             var a = (Math.Sin(dLat / 2D) * Math.Sin(dLat / 2D)) + (Math.Sin(dLon / 2D) * Math.Sin(dLon / 2D) * Math.Cos(lat1) * Math.Cos(lat2));
-            var c = Math.Atan2(Math.Sqrt(a), Math.Sqrt(1D - a));
+            var c = 2D * Math.Atan2(Math.Sqrt(a), Math.Sqrt(1D - a));
             const double radius = 6371D;
 
             return radius * c;

@@ -195,7 +195,7 @@ namespace IxreVio.Tims.ViewModels.Pages.Trucks
             var a = (Math.Sin(latitudeRadian / 2) * Math.Sin(latitudeRadian / 2)) +
                     (Math.Sin(longitudeRadian / 2) * Math.Sin(longitudeRadian / 2) *
                      Math.Cos(minLatitudeRadian) * Math.Cos(maxLatitudeRadian));
-            var c = Math.Atan2(Math.Sqrt(a), Math.Sqrt(1 - a));
+            var c = 2 * Math.Atan2(Math.Sqrt(a), Math.Sqrt(1 - a));
             // Mean Earth radius in kilometres; the result is in the same unit.
             return 6371 * c; // Radius of earth in KM
         }
