@@ -439,6 +439,7 @@ namespace IxreVio.Tims.ViewModels
                             UserDialogs.ShowLoading(REFRESHING_COUNT_FILE);
 
                             await t;
+                            UserDialogs.HideLoading();
                             ActionLockCoordinator.UnlockAction(
                                  this.BuildActionUri(mSaveCommand.Name));
                         },
@@ -455,8 +456,8 @@ namespace IxreVio.Tims.ViewModels
 
         /// <summary>
         /// This is async void, so callers cannot await it and any exception escapes to the
-        /// synchronization context. IsRefreshing stays true until LoadDataFunction sees a fully
-        /// downloaded file.
+        /// synchronization context. IsRefreshing stays true until LoadDataFunction sees a failure
+        /// or a fully downloaded file.
         /// </summary>
         public async void Initialize(string countId)
         {
@@ -556,9 +557,7 @@ namespace IxreVio.Tims.ViewModels
                             // tracker. The user then sees only an error id.
                             if (message.Message?.Contains("stack trace") ?? false)
                             {
-                                // The id comes from today's date ticks, so every such error on the
-                                // same day gets the same id.
-                                var errorId = DateTime.Today.Ticks.ToString();
+                                var errorId = DateTime.Now.Ticks.ToString();
 
                                 CrashTracker.TrackError(
                                     new PhysicalInventoryException(),
@@ -570,9 +569,9 @@ namespace IxreVio.Tims.ViewModels
                             }
                         }
 
-                        // This check runs for both success and failure messages, using whatever
-                        // header is currently held in the view model.
-                        if (_IsPhysicalInventoryFullyDownloaded(
+                        // A failure ends the refresh; a success ends it only once the header now
+                        // held shows the file fully downloaded.
+                        if (message.IsSuccess == false || _IsPhysicalInventoryFullyDownloaded(
                             PhysicalInventoryViewModel.PhysicalInventoryHardgood))
                         {
                             // Bound state is changed on the main thread because these messages may
@@ -630,6 +629,11 @@ namespace IxreVio.Tims.ViewModels
                     AcceptAction = async () =>
                     {
                         await Begin().ConfigureAwait(false);
+                    },
+                    DeclineAction = () =>
+                    {
+                        ActionLockCoordinator.UnlockAction(
+                             BuildActionUri(mSaveCommand.Name));
                     }
                 });
         }
