@@ -1186,7 +1186,7 @@ namespace IxreVio.Tims.ViewModels
                 };
 
                 return InventoryManager.CreateLocationFromStandard(newInventoryLocation);
-            }, "Creating location...").ConfigureAwait(false);
+            }, "Creating location...").ConfigureAwait(true);
 
             if (createLocationResult.Success)
             {
@@ -1554,7 +1554,7 @@ namespace IxreVio.Tims.ViewModels
         private async Task<Result<PhysicalInventoryHardgoodDetail>> _ProcessSave()
         {
             var saveResult = new Result<PhysicalInventoryHardgoodDetail>();
-            var errorId = DateTime.Today.Ticks.ToString();
+            var errorId = DateTime.Now.Ticks.ToString();
             var exceptionOccurred = false;
 
             try
