@@ -57,12 +57,12 @@ namespace IxreVio.Tims.ViewModels
                 .ToString("C") ?? 0.ToString("C");
 
         /// <summary>
-        /// Reads IsFreightIncludedInCost without a null check on CalculatedPrice, unlike
+        /// Reads IsFreightIncludedInCost, treating a missing CalculatedPrice as not included, like
         /// FreightCost above; any nonzero value counts as included.
         /// </summary>
         public override bool FreightCostIsVisible =>
             Models.StaticConfiguration.Order.DoShowCostInInquiry &&
-            (Contract.CalculatedPrice.IsFreightIncludedInCost.GetValueOrDefault() != 0);
+            ((Contract.CalculatedPrice?.IsFreightIncludedInCost).GetValueOrDefault() != 0);
 
         public string GrossMargin => string.Format("{0}%", Contract.GrossMarginPercent);
 
