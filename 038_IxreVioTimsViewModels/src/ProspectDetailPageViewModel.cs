@@ -350,7 +350,7 @@ namespace IxreVio.Tims.ViewModels
             }
             else if (mRetrieveFullProspectTaskType == RetrieveFullProspectTaskType.NotConnected)
             {
-                DialogManager.Show(new DialogMessage() { ButtonAcceptText = "OK", Message = "Unable to connect to the network. Please connect to a wireless network and try again.", Title = "Refresh Failure" });
+                DialogManager.Show(new DialogMessage() { ButtonAcceptText = "OK", Message = "Unable to connect to the network. Please connect to a wireless network and try again.", Title = "Refresh Failure", AcceptAction = () => ActionLockCoordinator.UnlockAction(BuildActionUri(mInteractionHistoryCommand.Name)) });
             }
             else
             {
