@@ -399,7 +399,7 @@ namespace IxreVio.Tims.ViewModels
 					var allProspectsResult =
 						await
 							AccountsManager.SearchTimsProspects(FilterText,
-								ViewModelHelper.LocalSettings.CustomerSearchType).ConfigureAwait(false);
+								ViewModelHelper.LocalSettings.CustomerSearchType);
 
 					//Check for authorization failures
 					if (!TryHandleAuthorizationFailure(allProspectsResult.ErrorCode, NavigateForward))
