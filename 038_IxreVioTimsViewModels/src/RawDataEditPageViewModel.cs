@@ -143,6 +143,8 @@ namespace IxreVio.Tims.ViewModels
                     // name twice and Add throws.
                     mDictionaryEnumTypes.Add(enumType.ToString(), enumType);
                 }
+
+                StringValue = rawDataModel.RawData?.ToString();
             }
 
             CurrentValue = rawDataModel.RawData?.ToString();
