@@ -54,11 +54,11 @@ namespace IxreVio.Tims.ViewModels
                 {
                     var sb = new StringBuilder();
                     // Emails the visible rows first, then the whole object as indented JSON;
-                    // mRawClass is only set for a single object, so this assumes that mode.
+                    // mRawClass is only set for a single object; in list mode the list is serialized.
                     foreach (var rawData in ListItems) sb.AppendLine($"{rawData.Title}: {rawData.Value}");
                     sb.AppendLine(string.Empty);
                     sb.AppendLine(string.Empty);
-                    sb.AppendLine(JsonConvert.SerializeObject(mRawClass, mRawClass.GetType(), Formatting.Indented, null));
+                    sb.AppendLine(JsonConvert.SerializeObject(mRawClass ?? mRawList, (mRawClass ?? mRawList)?.GetType(), Formatting.Indented, null));
                     ViewModelHelper.AttemptEmail(sb.ToString(), $"TIMS Raw Data for {PageTitle}");
                     ActionLockCoordinator.UnlockActionWithDelay(BuildActionUri(mEmailCommand.Name));
                 }
@@ -149,9 +149,8 @@ namespace IxreVio.Tims.ViewModels
                         if (!model.CanBeFurtherEvaluated) propertyValueXref.Add(model.Title, model.Value);
                     }
 
-                    // The filter types come from the first item that has scalar properties, so
-                    // later items must share those property names or the lookup in the filter
-                    // throws.
+                    // The filter types come from the first item that has scalar properties; later
+                    // items lacking those property names show an empty value for them.
                     if (!mFilterDrawerLoaded && propertyValueXref.HasData())
                     {
                         CanFilter = true;
@@ -176,7 +175,7 @@ namespace IxreVio.Tims.ViewModels
                                     var childItem = new StringBuilder();
 
                                     foreach (var filter in filters)
-                                        childItem.AppendLine($"{filter} : {rawData.Model.PropertyValueXref[filter]}");
+                                        childItem.AppendLine($"{filter} : {(rawData.Model.PropertyValueXref.TryGetValue(filter, out var filterValue) ? filterValue : string.Empty)}");
 
                                     ListItems.Add(new RawDataViewModel(new RawDataModel
                                     {
@@ -238,12 +237,20 @@ namespace IxreVio.Tims.ViewModels
                     mRawClass.GetType().GetRuntimeProperty(SelectedViewModel.Title).SetValue(mRawClass, val);
                     SelectedViewModel.Value = val.ToString();
                 }
+                else if (rawData.Type == typeof(decimal) || rawData.Type == typeof(decimal?))
+                {
+                    var text = rawData.RawData?.ToString();
+                    decimal? val = rawData.Type == typeof(decimal?) && string.IsNullOrWhiteSpace(text)
+                        ? (decimal?) null
+                        : Convert.ToDecimal(rawData.RawData);
+                    mRawClass.GetType().GetRuntimeProperty(SelectedViewModel.Title).SetValue(mRawClass, val);
+                    SelectedViewModel.Value = val.HasValue ? $"{val}".Trim() : "NULL";
+                }
                 else
                 {
                     mRawClass.GetType().GetRuntimeProperty(SelectedViewModel.Title)
                         .SetValue(mRawClass, rawData.RawData);
-                    // Enum and decimal values are set as returned by the edit page; decimals
-                    // arrive as strings there, so SetValue throws for a decimal property.
+                    // Enum values are set as returned by the edit page.
                     SelectedViewModel.Value = rawData.RawData.ToString();
                 }
             }
