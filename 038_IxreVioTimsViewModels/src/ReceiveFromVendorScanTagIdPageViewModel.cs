@@ -867,26 +867,35 @@ namespace IxreVio.Tims.ViewModels
             }
 
             if (!SavedViewModelId.HasValue) return;
-            var viewModel = mScanViewModels.FirstOrDefault(scan => scan.Id == SavedViewModelId);
-
-            if (viewModel == null) return;
-            cylinder.Barcode = viewModel.Barcode;
-            mScanViewModels.Remove(viewModel);
-
-            ThreadCoordinator.BeginInvokeOnMainThread(() =>
+            lock (mScannedLinesLock)
             {
-                RaisePropertyChanged(() => ScanViewModels);
-            });
+                var viewModel = mScanViewModels.FirstOrDefault(scan => scan.Id == SavedViewModelId);
 
-            _PerformLookupByTagId(cylinder.Barcode, viewModel.Index);
+                if (viewModel == null) return;
+                cylinder.Barcode = viewModel.Barcode;
+                mScanViewModels.Remove(viewModel);
+
+                ThreadCoordinator.BeginInvokeOnMainThread(() =>
+                {
+                    RaisePropertyChanged(() => ScanViewModels);
+                });
+
+                _PerformLookupByTagId(cylinder.Barcode, viewModel.Index);
+            }
         }
 
         private void _PerformLookupByTagId(string tagId, int scanIndex)
         {
-            // The duplicate check looks only at rows the current filter shows and ignores case. A
-            // duplicate becomes its own error row and no lookup is made.
-            if (ScanViewModels.Any(viewModels =>
-                    string.Equals(viewModels.Barcode, tagId, StringComparison.CurrentCultureIgnoreCase)))
+            // The duplicate check looks at all rows, shown or not, and ignores case. A duplicate
+            // becomes its own error row and no lookup is made.
+            bool isDuplicate;
+            lock (mScannedLinesLock)
+            {
+                isDuplicate = mScanViewModels.Any(viewModels =>
+                    string.Equals(viewModels.Barcode, tagId, StringComparison.CurrentCultureIgnoreCase));
+            }
+
+            if (isDuplicate)
             {
                 _UpsertScanViewModel(new ReceiveFromVendorScanViewModel(new Cylinder { Barcode = tagId })
                 {
@@ -1350,6 +1359,13 @@ namespace IxreVio.Tims.ViewModels
             var searchResult =
                 await CylinderManager.SearchCylindersByManufacturer(string.Empty, viewModel.Barcode, false, false);
 
+            ReceiveFromVendorScanViewModel scannedViewModel;
+            lock (mScannedLinesLock)
+            {
+                scannedViewModel = mScanViewModels.FirstOrDefault(singleViewModel => singleViewModel.Barcode.Matches(viewModel.Barcode) &&
+                                                                                     singleViewModel.Id != viewModel.Id);
+            }
+
             // Note that a search with no data reports Success = true with no Value.
             // _HandleSearchCylindersResult then uses ValidationFailureType to decide between "not
             // on file" and a service error.
@@ -1379,9 +1395,13 @@ namespace IxreVio.Tims.ViewModels
                 {
                     // A duplicate is the same barcode on a different row; the row's own Id is
                     // excluded so it does not match itself.
-                    var existingScan = ScanViewModels.FirstOrDefault(singleViewModel =>
-                        singleViewModel.Barcode.Matches(searchResult.Value[0].Barcode) &&
-                        singleViewModel.Id != viewModel.Id);
+                    ReceiveFromVendorScanViewModel existingScan;
+                    lock (mScannedLinesLock)
+                    {
+                        existingScan = mScanViewModels.FirstOrDefault(singleViewModel =>
+                            singleViewModel.Barcode.Matches(searchResult.Value[0].Barcode) &&
+                            singleViewModel.Id != viewModel.Id);
+                    }
 
                     if (existingScan != null)
                     {
@@ -1414,8 +1434,7 @@ namespace IxreVio.Tims.ViewModels
                     _UpsertScanViewModel(viewModel);
                 }
             }
-            else if (ScanViewModels.FirstOrDefault(singleViewModel => singleViewModel.Barcode.Matches(viewModel.Barcode) &&
-                                                                      singleViewModel.Id != viewModel.Id) != null)
+            else if (scannedViewModel != null)
             {
                 result.Success = false;
                 viewModel.ErrorType = FillCylinderScanErrorType.Duplicate;
@@ -1696,12 +1715,16 @@ namespace IxreVio.Tims.ViewModels
             {
                 Errors.Add(CylinderFieldType.LotNumberExpirationDate, error);
             }
-            else if(IsShelfLifeDateRequired && Errors.ContainsKey(CylinderFieldType.ShelfLifeDate))
+            else
             {
                 mGasLot.ExpirationDate = lotExpirationDate;
                 LotExpirationDate = lotExpirationDateString;
-                ShelfLifeDate = LotExpirationDate;
-                _ValidateAndFormatShelfLifeDate();
+
+                if (IsShelfLifeDateRequired && Errors.ContainsKey(CylinderFieldType.ShelfLifeDate))
+                {
+                    ShelfLifeDate = LotExpirationDate;
+                    _ValidateAndFormatShelfLifeDate();
+                }
             }
 
             RaisePropertyChanged(() => Errors);
