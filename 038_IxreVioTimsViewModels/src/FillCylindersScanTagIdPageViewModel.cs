@@ -486,20 +486,23 @@ namespace IxreVio.Tims.ViewModels
 
             if (SavedViewModelId.HasValue)
             {
-                var viewModel = mScanViewModels.FirstOrDefault(scan => scan.Id == SavedViewModelId);
-
-                if (viewModel != null)
+                lock (mScannedLinesLock)
                 {
-                    // Returning from adding a new cylinder: the old error row is replaced by a
-                    // fresh lookup of the same barcode, so the newly created record is validated
-                    // from the start.
-                    cylinder.Barcode = viewModel.Barcode;
+                    var viewModel = mScanViewModels.FirstOrDefault(scan => scan.Id == SavedViewModelId);
 
-                    mScanViewModels.Remove(viewModel);
+                    if (viewModel != null)
+                    {
+                        // Returning from adding a new cylinder: the old error row is replaced by a
+                        // fresh lookup of the same barcode, so the newly created record is validated
+                        // from the start.
+                        cylinder.Barcode = viewModel.Barcode;
 
-                    ThreadCoordinator.BeginInvokeOnMainThread(() => RaisePropertyChanged(() => ScanViewModels));
+                        mScanViewModels.Remove(viewModel);
 
-                    _PerformLookupByTagId(cylinder.Barcode);
+                        ThreadCoordinator.BeginInvokeOnMainThread(() => RaisePropertyChanged(() => ScanViewModels));
+
+                        _PerformLookupByTagId(cylinder.Barcode);
+                    }
                 }
             }
         }
@@ -527,9 +530,15 @@ namespace IxreVio.Tims.ViewModels
 
         private void _PerformLookupByTagId(string tagId)
         {
-            // A tag already in the visible list is recorded as a Duplicate error and not looked up
-            // again. When only error rows are shown, filled rows are not checked.
-            if (ScanViewModels.Any(viewModels => string.Equals(viewModels.Barcode, tagId, StringComparison.CurrentCultureIgnoreCase)))
+            // A tag already in the list, shown or not, is recorded as a Duplicate error and not
+            // looked up again.
+            bool isDuplicate;
+            lock (mScannedLinesLock)
+            {
+                isDuplicate = mScanViewModels.Any(viewModels => string.Equals(viewModels.Barcode, tagId, StringComparison.CurrentCultureIgnoreCase));
+            }
+
+            if (isDuplicate)
             {
                 var cylinder = new Cylinder { Barcode = tagId };
 
@@ -799,7 +808,11 @@ namespace IxreVio.Tims.ViewModels
                 // resolves by picking one.
                 if (searchResult.Value.Count == 1)
                 {
-                    var scannedViewModel = ScanViewModels.FirstOrDefault(singleViewModel => singleViewModel.Barcode.Matches(searchResult.Value[0].Barcode) && singleViewModel.Id != viewModel.Id);
+                    FillCylinderScanViewModel scannedViewModel;
+                    lock (mScannedLinesLock)
+                    {
+                        scannedViewModel = mScanViewModels.FirstOrDefault(singleViewModel => singleViewModel.Barcode.Matches(searchResult.Value[0].Barcode) && singleViewModel.Id != viewModel.Id);
+                    }
 
                     if (scannedViewModel != null)
                     {

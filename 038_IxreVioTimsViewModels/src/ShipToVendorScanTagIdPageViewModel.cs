@@ -233,16 +233,19 @@ namespace IxreVio.Tims.ViewModels
 				// Returns from the tag-attach flow. The old row is dropped and the cylinder is
 				// looked up again by its tag under its original Index, so it keeps its place in
 				// the list.
-				var scan = mScanViewModels.FirstOrDefault(x => x.Id == SavedViewModelId);
-				if (scan != null)
+				lock (mScannedLinesLock)
 				{
-					// Copies the row's barcode onto the returned cylinder before the lookup uses
-					// it again.
-					cylinder.Barcode = scan.Barcode;
-					mScanViewModels.Remove(scan);
+					var scan = mScanViewModels.FirstOrDefault(x => x.Id == SavedViewModelId);
+					if (scan != null)
+					{
+						// Copies the row's barcode onto the returned cylinder before the lookup uses
+						// it again.
+						cylinder.Barcode = scan.Barcode;
+						mScanViewModels.Remove(scan);
 
-					ThreadCoordinator.BeginInvokeOnMainThread(() => RaisePropertyChanged(() => ScanViewModels));
-					_PerformLookupByTagId(cylinder.Barcode, scan.Index);
+						ThreadCoordinator.BeginInvokeOnMainThread(() => RaisePropertyChanged(() => ScanViewModels));
+						_PerformLookupByTagId(cylinder.Barcode, scan.Index);
+					}
 				}
 			}
 		}
@@ -272,10 +275,15 @@ namespace IxreVio.Tims.ViewModels
 
 		private void _PerformLookupByTagId(string tagId, int scanIndex)
 		{
-			// The duplicate check runs against the filtered ScanViewModels list, not the full
-			// backing list. With ShowAllScans off, a repeat of a tag whose earlier scan succeeded
-			// is looked up again instead of being flagged.
-			if (ScanViewModels.Any(viewModels => string.Equals(viewModels.Barcode, tagId, StringComparison.CurrentCultureIgnoreCase)))
+			// The duplicate check runs against the full backing list, not the filtered
+			// ScanViewModels list, so a repeat is flagged whichever rows are currently shown.
+			bool isDuplicate;
+			lock (mScannedLinesLock)
+			{
+				isDuplicate = mScanViewModels.Any(viewModels => string.Equals(viewModels.Barcode, tagId, StringComparison.CurrentCultureIgnoreCase));
+			}
+
+			if (isDuplicate)
 			{
 				_UpsertScanViewModel(new ShipToVendorScanViewModel(new Cylinder { Barcode = tagId })
 				{
@@ -487,7 +495,11 @@ namespace IxreVio.Tims.ViewModels
 					// excluding this one, already holds its tag. The text then says "already
 					// shipped" if that row succeeded, otherwise "MFG serial number already
 					// scanned".
-					var matchingScan = ScanViewModels.FirstOrDefault(singleViewModel => singleViewModel.Barcode.Matches(searchResult.Value[0].Barcode) && singleViewModel.Id != viewModel.Id);
+					ShipToVendorScanViewModel matchingScan;
+					lock (mScannedLinesLock)
+					{
+						matchingScan = mScanViewModels.FirstOrDefault(singleViewModel => singleViewModel.Barcode.Matches(searchResult.Value[0].Barcode) && singleViewModel.Id != viewModel.Id);
+					}
 					if (matchingScan != null)
 					{
 						viewModel.ResetCylinder(searchResult.Value[0]);
@@ -520,7 +532,11 @@ namespace IxreVio.Tims.ViewModels
 				// No manufacturer match, or a failed call. A duplicate serial still becomes an
 				// error row. Otherwise Success is set to true with no Value, so the caller goes
 				// down its failure branch and classifies the error from ValidationFailureType.
-				var matchingScan = ScanViewModels.FirstOrDefault(singleViewModel => singleViewModel.Barcode.Matches(viewModel.Barcode) && singleViewModel.Id != viewModel.Id);
+				ShipToVendorScanViewModel matchingScan;
+				lock (mScannedLinesLock)
+				{
+					matchingScan = mScanViewModels.FirstOrDefault(singleViewModel => singleViewModel.Barcode.Matches(viewModel.Barcode) && singleViewModel.Id != viewModel.Id);
+				}
 				if (matchingScan != null)
 				{
 					result.Success = false;
