@@ -203,11 +203,10 @@ namespace IxreVio.Tims.ViewModels
 
         protected override List<ITaxCodeViewModel> GetFilteredListItems()
         {
-            // The filter text is compared against upper-cased values, so only upper-case filter
-            // text matches.
+            // The filter text and the values are both upper-cased, so matching ignores case.
             return ListItems.Where(taxCodeViewModel =>
-                    taxCodeViewModel.Code != null && taxCodeViewModel.Code.ToUpper().Contains(FilterText) ||
-                    taxCodeViewModel.Description != null && taxCodeViewModel.Description.ToUpper().Contains(FilterText))
+                    taxCodeViewModel.Code != null && taxCodeViewModel.Code.ToUpper().Contains(FilterText.ToUpper()) ||
+                    taxCodeViewModel.Description != null && taxCodeViewModel.Description.ToUpper().Contains(FilterText.ToUpper()))
                 .ToList();
         }
 
