@@ -85,9 +85,10 @@ namespace IxreVio.Tims.ViewModels
             get { return mQuantity; }
             set
             {
-                bool parsed = decimal.TryParse(value, out var valueAsDecimal);
+                bool parsed = decimal.TryParse(value, out var valueAsDecimal) &&
+                    decimal.Truncate(valueAsDecimal) >= int.MinValue && decimal.Truncate(valueAsDecimal) <= int.MaxValue;
                 // Numeric input is truncated toward zero to an integer, e.g. "3.9" becomes "3" and
-                // "-2.5" becomes "-2". Unparseable text is kept as typed.
+                // "-2.5" becomes "-2". Unparseable or out-of-range text is kept as typed.
                 Set(ref mQuantity, parsed ? ((int)valueAsDecimal).ToString() : value);
             }
         }
