@@ -217,13 +217,11 @@ namespace IxreVio.Tims.ViewModels
 
 				var lockTruckResult = await ReferenceDataManager.LockResource(ResourceLock.ToTruckLock(
 					CurrentTruck.Instance.TruckId.ToString()));
-				// A lock that fails with TruckAlreadyLocked still counts as a failure and stops
-				// the flow; it only suppresses the alert.
 				success = lockTruckResult.Success;
 
 				UserDialogs.HideLoading();
 
-				if (!lockTruckResult.Success && lockTruckResult.ErrorCode != ErrorCode.ApiValidationFailure)
+				if (!lockTruckResult.Success)
 				{
 					SendOkAlertMessage("Lock Truck", lockTruckResult.Message);
 				}
