@@ -150,6 +150,9 @@ namespace IxreVio.Tims.ViewModels
                 {
                     InventoryItem.QuantityLoaded = decimal.Zero;
                 }
+
+                RaisePropertyChanged(() => IsFullyLoadedUnloaded);
+                RaisePropertyChanged(() => LoadedOverOrShortText);
             }
         }
 
@@ -318,6 +321,7 @@ namespace IxreVio.Tims.ViewModels
                 var unitOfMeasure = this.InventoryItem.GetUnitOfMeasure(2);
                 if (unitOfMeasure != null)
                 {
+                    this.mQuantityLoadedUnloadedTertiaryUom = decimal.Zero;
                     if (quantityLoadedUnloaded > decimal.Zero)
                     {
                         // A unit count of zero here would throw on division. Convert.ToInt32 also
@@ -330,6 +334,7 @@ namespace IxreVio.Tims.ViewModels
                 unitOfMeasure = this.InventoryItem.GetUnitOfMeasure(1);
                 if (unitOfMeasure != null)
                 {
+                    this.mQuantityLoadedUnloadedSecondaryUom = decimal.Zero;
                     if (quantityLoadedUnloaded > decimal.Zero)
                     {
                         this.mQuantityLoadedUnloadedSecondaryUom = (decimal)Convert.ToInt32(System.Math.Floor(quantityLoadedUnloaded / unitOfMeasure.Count));
@@ -420,6 +425,8 @@ namespace IxreVio.Tims.ViewModels
         private void _BuildFormattedUomsUpcs()
         {
             var formattedUoms = new StringBuilder();
+            this.mSecondaryUomCount = decimal.Zero;
+            this.mTertiaryUomCount = decimal.Zero;
 
             for (int i = 0; i < 3; i++)
             {
