@@ -175,8 +175,8 @@ namespace IxreVio.Tims.ViewModels
                               && mItemTypeFilter(ModelTranslator.TranslateTruckOrderLineToInventoryItem(line))
                         select line)
                     {
-                        _DeriveDeliveredQuantity(orderLine);
-                        _DeriveReturnedQuantity(orderLine);
+                        var deliveredQuantity = _DeriveDeliveredQuantity(orderLine);
+                        var returnedQuantity = _DeriveReturnedQuantity(orderLine);
 
                         var orderViewModel = TryGetExistingViewModel(orderLine.Supplier, orderLine.Part);
                         if (orderViewModel == null)
@@ -184,7 +184,14 @@ namespace IxreVio.Tims.ViewModels
                             orderViewModel =
                                 TruckInventoryViewModelFactory.CreateInventoryItemViewModel(
                                     ModelTranslator.TranslateTruckOrderLineToInventoryItem(orderLine));
+                            orderViewModel.InventoryItem.QuantityDelivered = deliveredQuantity;
+                            orderViewModel.InventoryItem.QuantityReturned = returnedQuantity;
                             ListItems.Add(orderViewModel);
+                        }
+                        else
+                        {
+                            orderViewModel.InventoryItem.QuantityDelivered += deliveredQuantity;
+                            orderViewModel.InventoryItem.QuantityReturned += returnedQuantity;
                         }
                     }
                 }
