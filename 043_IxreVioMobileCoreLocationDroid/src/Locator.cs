@@ -16,7 +16,7 @@ namespace IxreVio.MobileCore.Location.Droid
             {
                 // Null lets the plugin pick any available provider; the array restricts lookups to
                 // the listed providers.
-                string[] selection = value ? new string[] { "network", "passive" } : null;
+                string[] selection = value ? new string[] { "gps" } : null;
                 // Both lists get the same selection so one-off lookups and continuous tracking
                 // stay consistent.
                 GeolocatorImplementation.ProvidersToUse = selection;
