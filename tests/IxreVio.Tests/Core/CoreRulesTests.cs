@@ -5,6 +5,7 @@ using IxreVio.MobileCore.Core;
 using IxreVio.MobileCore.Core.PurchaseOrder;
 using IxreVio.MobileCore.Core.Validation.Cylinder;
 using IxreVio.MobileCore.Models;
+using IxreVio.MobileCore.Models.BarcodeScanner;
 using IxreVio.MobileCore.Models.Enums;
 using IxreVio.MobileCore.Models.Extensions;
 using Newtonsoft.Json;
@@ -183,6 +184,25 @@ namespace IxreVio.Tests.Core
             ActionLockCoordinator.UnlockAllActions(prefix);
             Assert.True(ActionLockCoordinator.CanActionExecute(prefix + "/save", false));
             Assert.False(ActionLockCoordinator.CanActionExecute("other" + prefix, false));
+        }
+
+        [Fact]
+        public void AnActionThatThrowsCanRunAgainAfterTheDelay()
+        {
+            var name = "tests://" + Guid.NewGuid();
+            Assert.Throws<InvalidOperationException>(() => ActionLockCoordinator.LockExecuteUnlockDelay(() => throw new InvalidOperationException(), name));
+            System.Threading.Thread.Sleep(600);
+            Assert.True(ActionLockCoordinator.CanActionExecute(name, false));
+        }
+    }
+
+    public class BarcodeTests
+    {
+        [Fact]
+        public void ASeventeenCharacterCodeAndAShortGs1CodeKeepTheirData()
+        {
+            Assert.Equal("01234567890123452", new Barcode("01234567890123452").PrimaryBarcode);
+            Assert.Equal("12345", new Barcode("12345", ScanType.Successful, "GS1-128").PrimaryBarcode);
         }
     }
 }

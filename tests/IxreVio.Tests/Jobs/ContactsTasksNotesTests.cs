@@ -34,9 +34,9 @@ namespace IxreVio.Tests.Jobs
 		public void Contacts_ABadEmailGetsTheAppsMessage_AContactIsCreatedAtTheCustomer_EditedAndDeletedFromMyContacts()
 		{
 			var run = DeviceRun.Run(mServer.Url, DeviceRun.LogIn + "\ntap 3\ntap 4\nwait\nitem 7 0\ntap 13\ntap 5\ntype 1 Dana Kim\ntype 4 dana.acme\ntap 6\nanswer 1\n" +
-				"type 4 dana@acme.example.com\ntap 6\nwait\nback\nback\ntap 1\ntap 6\nwait\nitem 5 0\ntap 6\ntype 2 Safety officer\ntap 6\nwait\ntap 5\nanswer 1\nwait");
+				"type 4 dana@acme.example.com\ntap 6\nwait\ntype 2 pat\nback\nback\ntap 1\ntap 6\nwait\nitem 5 0\ntap 6\ntype 2 Safety officer\ntap 6\nwait\ntap 5\nanswer 1\nwait");
 			_InOrder(run, "== ContactEditPage ==", "Create Contact", "Verification Error: Input errors: /  /   - Email invalid",
-				"== ContactsPage ==", "0: Dana Kim | No title provided | No phone provided | ", "== MyContactsPage: My Contacts ==",
+				"== ContactsPage ==", "0: Dana Kim | No title provided | No phone provided | ", "> type 2 pat\n== ContactsPage ==", "0: Pat Rivera | Purchasing", "== MyContactsPage: My Contacts ==",
 				"== ContactDetailsPage ==", "Dana Kim", "Edit Contact", "== ContactDetailsPage ==", "Safety officer", "Delete Contact: Are you sure you want to delete this contact?");
 			var myContacts = DeviceRun.Last(run);
 			Assert.Contains("== MyContactsPage: My Contacts ==", myContacts);

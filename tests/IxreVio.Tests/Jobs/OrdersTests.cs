@@ -38,7 +38,7 @@ namespace IxreVio.Tests.Jobs
 				// No P/O for a customer that needs one, then the P/O and the order submitted.
 				"\ntype 7 \ntap 17\nanswer 1\nwait\nanswer 1\ntype 7 PO-4471\ntap 17\nanswer 1\nwait" +
 				// The customer signs; the card is paid on the card page (signed there too).
-				"\ntap 11\nwait\ntap 2\ntap 4\nwait\npick 3 3\nanswer 1\nwait\ntype 6 Pat Rivera\ntype 7 4111111111111111\npick 8 5\npick 9 2\ntype 10 123" +
+				"\ntap 11\nwait\ntap 2\ntap 4\nwait\npick 3 3\nanswer 1\nwait\ntype 6 Pat Rivera\ntype 7 4111111111111111\npick 8 5\npick 9 2\ntype 10 -\ntype 10 123" +
 				"\ntap 12\nwait\ntap 2\ntap 4\nwait\ntap 13\nwait");
 
 			Assert.Contains("0: ORDER | Ticket | Leave at the rear dock", run);
@@ -189,6 +189,16 @@ namespace IxreVio.Tests.Jobs
 			var unpriced = new OrderLine { UnitOfMeasure = "CS", ItemPrice = 5m, Item = new Inventory() };
 			location.TranslateInventoryLocationToOrderLine(unpriced, 1);
 			Assert.Equal(5m, unpriced.ItemPrice);
+		}
+
+		[Fact]
+		public void AKitShipsAsManyKitsAsItsComponentsMake_AComponentWithNoPerAssemblyQuantityCountingOnePerKit()
+		{
+			var kit = new OrderLine { LineNumber = "1", AssemblyType = MobileCore.Models.Enums.AssemblyType.Kit, QuantityOrdered = 3 };
+			var component = new OrderLine { LineNumber = "2", ComponentTieLine = "1", AssemblyType = MobileCore.Models.Enums.AssemblyType.Component, QuantityShipped = 3 };
+			var order = new Order { OrderLines = new List<OrderLine> { kit, component } };
+			order.AdjustAssemblyShipQuantity("1");
+			Assert.Equal((3m, 0m), (kit.QuantityShipped, kit.QuantityBackordered));
 		}
 	}
 }

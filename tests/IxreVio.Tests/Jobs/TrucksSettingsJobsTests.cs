@@ -164,6 +164,7 @@ namespace IxreVio.Tests.Jobs
 			var unload = new TruckUnloadPageViewModel();
 			unload.Initialize();
 			Assert.Equal(new[] { "AR300", "OX300", "REG-100" }, unload.FinalizedItemList.Select(row => row.Part).OrderBy(part => part));
+			Assert.Equal("2", unload.FinalizedItemList.Single(row => row.Part == "AR300").QuantityDelivered);
 		}
 
 		[Fact]

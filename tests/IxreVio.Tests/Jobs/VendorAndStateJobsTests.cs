@@ -127,6 +127,28 @@ namespace IxreVio.Tests.Jobs
 		}
 
 		[Fact]
+		public void ShipToVendorTakesACylinderOnce_AlsoWhenOnlyErrorScansAreShown()
+		{
+			var ioc = (MobileCore.IocService.SimpleIoc.MobileCoreSimpleIoc)MobileCore.IocService.IocServiceProvider.Current;
+			ioc.Unregister<MobileCore.Interfaces.ThreadCoordinator.IThreadCoordinator>();
+			ioc.Register<MobileCore.Interfaces.ThreadCoordinator.IThreadCoordinator>(() => new CylinderScanPageRulesTests.Inline());
+			ioc.Register<MobileCore.Interfaces.Sound.ISound>(() => new CylinderScanPageRulesTests.Inline());
+			var page = new ShipToVendorScanTagIdPageViewModel();
+			page.Initialize(new ShipToVendorModel { Vendor = new Vendor { VendorNumber = "V100", VendorName = "Summit Cylinder Testing" }, DateSentToVendor = DateTime.Today, CylinderWorkflowState = StaticConfiguration.Cylinder.DefaultShipToVendorState, Truck = new Truck() });
+			void Until(System.Func<bool> done) { for (var deadline = DateTime.UtcNow.AddSeconds(20); !done(); System.Threading.Thread.Sleep(50)) Assert.True(DateTime.UtcNow < deadline); }
+			page.FilterText = "100002";
+			page.SearchCommand.Execute(null);
+			Until(() => page.ShippedCount == "Shipped: 1");
+			System.Threading.Thread.Sleep(600); // the search stays locked for a moment after it ends
+			page.ShowAllScans = false;
+			page.ShowErrorScans = true;
+			page.FilterText = "100002";
+			page.SearchCommand.Execute(null);
+			Until(() => page.ScanViewModels.Any() || page.ShippedCount != "Shipped: 1");
+			Assert.Equal(("Shipped: 1", FillCylinderScanErrorType.Duplicate), (page.ShippedCount, page.ScanViewModels.SingleOrDefault()?.ErrorType));
+		}
+
+		[Fact]
 		public void ShipToVendorScansOnlyWithAVendorAndASendDate_AndOffersNoFullVendorOrRetiredState()
 		{
 			var ship = new ShipToVendorPageViewModel();

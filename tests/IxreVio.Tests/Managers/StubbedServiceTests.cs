@@ -124,6 +124,16 @@ namespace IxreVio.Tests.Managers
 		}
 
 		[Fact]
+		public async Task AnErrorPageInsteadOfAnErrorBodyFailsTheRefresh_ItDoesNotThrow()
+		{
+			var truckId = Guid.NewGuid();
+			Get<ITruckDataAccess>().Save(new Truck { TruckId = truckId, TruckNumber = 5, Description = "Delivery truck 5" });
+			mService.Answer = (path, body) => (502, "<html><body>Bad Gateway</body></html>");
+			var failed = await Get<ITrucksManager>().RetrieveTruckData(truckId, true, false, false);
+			Assert.False(failed.IsSuccess);
+		}
+
+		[Fact]
 		public async Task ARefusedLocationDownloadLeavesNoLocationsAndAFailedRecordWithTheReason()
 		{
 			Get<ILocationDataAccess>().Save(new List<Location> { new Location { LocationId = Guid.NewGuid(), LocationCode = "01", Description = "Main plant" } });

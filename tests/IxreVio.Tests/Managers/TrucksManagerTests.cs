@@ -42,6 +42,8 @@ namespace IxreVio.Tests.Managers
 			var baseStock = await trucks.RetrieveTruckBaseStock(mTruck5);
 			Assert.Equal(2, baseStock.Value.TruckBaseStockItems.Length);
 			Assert.Equal(6m, Get<ITruckDataAccess>().Select(mTruck5).Inventory.Single(item => item.Part == "OX300").QuantityStock);
+			await trucks.RetrieveTruckBaseStock(mTruck5);
+			Assert.Equal(6m, Get<ITruckDataAccess>().Select(mTruck5).Inventory.Single(item => item.Part == "OX300").QuantityStock);
 
 			var position = await trucks.RetrieveTruckLocation(mTruck5);
 			Assert.True(position.Success, position.Message);
