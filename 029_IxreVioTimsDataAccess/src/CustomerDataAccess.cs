@@ -163,14 +163,14 @@ namespace IxreVio.Tims.DataAccess
             return base.SelectByIndex(secondaryId);
         }
 
-        List<Customer> IDataAccessBase<Customer>.SelectByTertiaryIndex(string secondaryId)
+        List<Customer> IDataAccessBase<Customer>.SelectByTertiaryIndex(string tertiaryId)
         {
-            return base.SelectByTertiaryIndex(secondaryId);
+            return base.SelectByTertiaryIndex(tertiaryId);
         }
 
-        List<Customer> IDataAccessBase<Customer>.SelectByTertiaryIndex(Guid secondaryId)
+        List<Customer> IDataAccessBase<Customer>.SelectByTertiaryIndex(Guid tertiaryId)
         {
-            return base.SelectByTertiaryIndex(secondaryId);
+            return base.SelectByTertiaryIndex(tertiaryId);
         }
     }
 }

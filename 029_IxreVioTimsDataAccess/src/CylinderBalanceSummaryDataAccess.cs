@@ -129,17 +129,14 @@ namespace IxreVio.Tims.DataAccess
             return base.SelectByIndex(secondaryId);
         }
 
-        /// <summary>
-        /// The parameter is named secondaryId but is passed on as a tertiary index value.
-        /// </summary>
-        List<CylinderBalanceSummary> IDataAccessBase<CylinderBalanceSummary>.SelectByTertiaryIndex(string secondaryId)
+        List<CylinderBalanceSummary> IDataAccessBase<CylinderBalanceSummary>.SelectByTertiaryIndex(string tertiaryId)
         {
-            return base.SelectByTertiaryIndex(secondaryId);
+            return base.SelectByTertiaryIndex(tertiaryId);
         }
 
-        List<CylinderBalanceSummary> IDataAccessBase<CylinderBalanceSummary>.SelectByTertiaryIndex(Guid secondaryId)
+        List<CylinderBalanceSummary> IDataAccessBase<CylinderBalanceSummary>.SelectByTertiaryIndex(Guid tertiaryId)
         {
-            return base.SelectByTertiaryIndex(secondaryId);
+            return base.SelectByTertiaryIndex(tertiaryId);
         }
     }
 }

@@ -128,17 +128,14 @@ namespace IxreVio.Tims.DataAccess
             return base.SelectByIndex(secondaryId);
         }
 
-        /// <summary>
-        /// Despite its name, secondaryId is used here as the tertiary index value.
-        /// </summary>
-        List<MobileCore.Core.Cylinder> IDataAccessBase<MobileCore.Core.Cylinder>.SelectByTertiaryIndex(string secondaryId)
+        List<MobileCore.Core.Cylinder> IDataAccessBase<MobileCore.Core.Cylinder>.SelectByTertiaryIndex(string tertiaryId)
         {
-            return base.SelectByTertiaryIndex(secondaryId);
+            return base.SelectByTertiaryIndex(tertiaryId);
         }
 
-        List<MobileCore.Core.Cylinder> IDataAccessBase<MobileCore.Core.Cylinder>.SelectByTertiaryIndex(Guid secondaryId)
+        List<MobileCore.Core.Cylinder> IDataAccessBase<MobileCore.Core.Cylinder>.SelectByTertiaryIndex(Guid tertiaryId)
         {
-            return base.SelectByTertiaryIndex(secondaryId);
+            return base.SelectByTertiaryIndex(tertiaryId);
         }
     }
 }

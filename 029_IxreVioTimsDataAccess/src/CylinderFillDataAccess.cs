@@ -127,17 +127,14 @@ namespace IxreVio.Tims.DataAccess
             return base.SelectByIndex(secondaryId);
         }
 
-        /// <summary>
-        /// The secondaryId parameter is passed on as a tertiary index value.
-        /// </summary>
-        List<CylinderFill> IDataAccessBase<CylinderFill>.SelectByTertiaryIndex(string secondaryId)
+        List<CylinderFill> IDataAccessBase<CylinderFill>.SelectByTertiaryIndex(string tertiaryId)
         {
-            return base.SelectByTertiaryIndex(secondaryId);
+            return base.SelectByTertiaryIndex(tertiaryId);
         }
 
-        List<CylinderFill> IDataAccessBase<CylinderFill>.SelectByTertiaryIndex(Guid secondaryId)
+        List<CylinderFill> IDataAccessBase<CylinderFill>.SelectByTertiaryIndex(Guid tertiaryId)
         {
-            return base.SelectByTertiaryIndex(secondaryId);
+            return base.SelectByTertiaryIndex(tertiaryId);
         }
     }
 }

@@ -175,16 +175,16 @@ namespace IxreVio.Tims.DataAccess
 
 
         ///<inheritdoc />
-        System.Collections.Generic.List<NoteTemplate> IDataAccessBase<NoteTemplate>.SelectByTertiaryIndex(string secondaryId)
+        System.Collections.Generic.List<NoteTemplate> IDataAccessBase<NoteTemplate>.SelectByTertiaryIndex(string tertiaryId)
         {
-            return SelectByTertiaryIndex(secondaryId);
+            return SelectByTertiaryIndex(tertiaryId);
         }
 
 
         ///<inheritdoc />
-        System.Collections.Generic.List<NoteTemplate> IDataAccessBase<NoteTemplate>.SelectByTertiaryIndex(Guid secondaryId)
+        System.Collections.Generic.List<NoteTemplate> IDataAccessBase<NoteTemplate>.SelectByTertiaryIndex(Guid tertiaryId)
         {
-            return SelectByTertiaryIndex(secondaryId);
+            return SelectByTertiaryIndex(tertiaryId);
         }
     }
 }

@@ -170,16 +170,16 @@ namespace IxreVio.Tims.DataAccess
 
 
         ///<inheritdoc />
-        System.Collections.Generic.List<Order> IDataAccessBase<Order>.SelectByTertiaryIndex(string secondaryId)
+        System.Collections.Generic.List<Order> IDataAccessBase<Order>.SelectByTertiaryIndex(string tertiaryId)
         {
-            return SelectByTertiaryIndex(secondaryId);
+            return SelectByTertiaryIndex(tertiaryId);
         }
 
 
         ///<inheritdoc />
-        System.Collections.Generic.List<Order> IDataAccessBase<Order>.SelectByTertiaryIndex(Guid secondaryId)
+        System.Collections.Generic.List<Order> IDataAccessBase<Order>.SelectByTertiaryIndex(Guid tertiaryId)
         {
-            return SelectByTertiaryIndex(secondaryId);
+            return SelectByTertiaryIndex(tertiaryId);
         }
     }
 }

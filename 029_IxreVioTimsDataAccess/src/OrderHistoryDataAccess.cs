@@ -167,16 +167,16 @@ namespace IxreVio.Tims.DataAccess
 
 
         ///<inheritdoc />
-        System.Collections.Generic.List<OrderHistory> IDataAccessBase<OrderHistory>.SelectByTertiaryIndex(string secondaryId)
+        System.Collections.Generic.List<OrderHistory> IDataAccessBase<OrderHistory>.SelectByTertiaryIndex(string tertiaryId)
         {
-            return SelectByTertiaryIndex(secondaryId);
+            return SelectByTertiaryIndex(tertiaryId);
         }
 
 
         ///<inheritdoc />
-        System.Collections.Generic.List<OrderHistory> IDataAccessBase<OrderHistory>.SelectByTertiaryIndex(Guid secondaryId)
+        System.Collections.Generic.List<OrderHistory> IDataAccessBase<OrderHistory>.SelectByTertiaryIndex(Guid tertiaryId)
         {
-            return SelectByTertiaryIndex(secondaryId);
+            return SelectByTertiaryIndex(tertiaryId);
         }
     }
 }

@@ -169,16 +169,16 @@ namespace IxreVio.Tims.DataAccess
 
 
         ///<inheritdoc />
-        System.Collections.Generic.List<PhysicalInventoryHardgood> IDataAccessBase<PhysicalInventoryHardgood>.SelectByTertiaryIndex(string secondaryId)
+        System.Collections.Generic.List<PhysicalInventoryHardgood> IDataAccessBase<PhysicalInventoryHardgood>.SelectByTertiaryIndex(string tertiaryId)
         {
-            return SelectByTertiaryIndex(secondaryId);
+            return SelectByTertiaryIndex(tertiaryId);
         }
 
 
         ///<inheritdoc />
-        System.Collections.Generic.List<PhysicalInventoryHardgood> IDataAccessBase<PhysicalInventoryHardgood>.SelectByTertiaryIndex(Guid secondaryId)
+        System.Collections.Generic.List<PhysicalInventoryHardgood> IDataAccessBase<PhysicalInventoryHardgood>.SelectByTertiaryIndex(Guid tertiaryId)
         {
-            return SelectByTertiaryIndex(secondaryId);
+            return SelectByTertiaryIndex(tertiaryId);
         }
     }
 }

@@ -79,11 +79,8 @@ namespace IxreVio.Tims.DataAccess
 
         System.Collections.Generic.List<PhysicalInventoryHardgoodDetail> IDataAccessBase<PhysicalInventoryHardgoodDetail>.SelectByIndex(System.Guid secondaryId) => base.SelectByIndex(secondaryId);
 
-        /// <summary>
-        /// The parameter is named secondaryId, but it is passed to the tertiary lookup.
-        /// </summary>
-        System.Collections.Generic.List<PhysicalInventoryHardgoodDetail> IDataAccessBase<PhysicalInventoryHardgoodDetail>.SelectByTertiaryIndex(string secondaryId) => base.SelectByTertiaryIndex(secondaryId);
+        System.Collections.Generic.List<PhysicalInventoryHardgoodDetail> IDataAccessBase<PhysicalInventoryHardgoodDetail>.SelectByTertiaryIndex(string tertiaryId) => base.SelectByTertiaryIndex(tertiaryId);
 
-        System.Collections.Generic.List<PhysicalInventoryHardgoodDetail> IDataAccessBase<PhysicalInventoryHardgoodDetail>.SelectByTertiaryIndex(System.Guid secondaryId) => base.SelectByTertiaryIndex(secondaryId);
+        System.Collections.Generic.List<PhysicalInventoryHardgoodDetail> IDataAccessBase<PhysicalInventoryHardgoodDetail>.SelectByTertiaryIndex(System.Guid tertiaryId) => base.SelectByTertiaryIndex(tertiaryId);
     }
 }

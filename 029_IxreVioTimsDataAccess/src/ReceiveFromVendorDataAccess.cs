@@ -71,11 +71,8 @@ namespace IxreVio.Tims.DataAccess
 
         System.Collections.Generic.List<ReceiveFromVendor> IDataAccessBase<ReceiveFromVendor>.SelectByIndex(System.Guid secondaryId) => base.SelectByIndex(secondaryId);
 
-        /// <summary>
-        /// Named secondaryId, but it is used as the tertiary key.
-        /// </summary>
-        System.Collections.Generic.List<ReceiveFromVendor> IDataAccessBase<ReceiveFromVendor>.SelectByTertiaryIndex(string secondaryId) => base.SelectByTertiaryIndex(secondaryId);
+        System.Collections.Generic.List<ReceiveFromVendor> IDataAccessBase<ReceiveFromVendor>.SelectByTertiaryIndex(string tertiaryId) => base.SelectByTertiaryIndex(tertiaryId);
 
-        System.Collections.Generic.List<ReceiveFromVendor> IDataAccessBase<ReceiveFromVendor>.SelectByTertiaryIndex(System.Guid secondaryId) => base.SelectByTertiaryIndex(secondaryId);
+        System.Collections.Generic.List<ReceiveFromVendor> IDataAccessBase<ReceiveFromVendor>.SelectByTertiaryIndex(System.Guid tertiaryId) => base.SelectByTertiaryIndex(tertiaryId);
     }
 }

@@ -79,11 +79,8 @@ namespace IxreVio.Tims.DataAccess
 
         System.Collections.Generic.List<Salesperson> IDataAccessBase<Salesperson>.SelectByIndex(System.Guid secondaryId) => base.SelectByIndex(secondaryId);
 
-        /// <summary>
-        /// The parameter is named secondaryId here even though it is the tertiary lookup key.
-        /// </summary>
-        System.Collections.Generic.List<Salesperson> IDataAccessBase<Salesperson>.SelectByTertiaryIndex(string secondaryId) => base.SelectByTertiaryIndex(secondaryId);
+        System.Collections.Generic.List<Salesperson> IDataAccessBase<Salesperson>.SelectByTertiaryIndex(string tertiaryId) => base.SelectByTertiaryIndex(tertiaryId);
 
-        System.Collections.Generic.List<Salesperson> IDataAccessBase<Salesperson>.SelectByTertiaryIndex(System.Guid secondaryId) => base.SelectByTertiaryIndex(secondaryId);
+        System.Collections.Generic.List<Salesperson> IDataAccessBase<Salesperson>.SelectByTertiaryIndex(System.Guid tertiaryId) => base.SelectByTertiaryIndex(tertiaryId);
     }
 }

@@ -79,11 +79,8 @@ namespace IxreVio.Tims.DataAccess
 
         System.Collections.Generic.List<TaskTemplate> IDataAccessBase<TaskTemplate>.SelectByIndex(System.Guid secondaryId) => base.SelectByIndex(secondaryId);
 
-        /// <summary>
-        /// Despite the name secondaryId, this value is used as the tertiary key.
-        /// </summary>
-        System.Collections.Generic.List<TaskTemplate> IDataAccessBase<TaskTemplate>.SelectByTertiaryIndex(string secondaryId) => base.SelectByTertiaryIndex(secondaryId);
+        System.Collections.Generic.List<TaskTemplate> IDataAccessBase<TaskTemplate>.SelectByTertiaryIndex(string tertiaryId) => base.SelectByTertiaryIndex(tertiaryId);
 
-        System.Collections.Generic.List<TaskTemplate> IDataAccessBase<TaskTemplate>.SelectByTertiaryIndex(System.Guid secondaryId) => base.SelectByTertiaryIndex(secondaryId);
+        System.Collections.Generic.List<TaskTemplate> IDataAccessBase<TaskTemplate>.SelectByTertiaryIndex(System.Guid tertiaryId) => base.SelectByTertiaryIndex(tertiaryId);
     }
 }

@@ -129,17 +129,14 @@ namespace IxreVio.Tims.DataAccess
 			return base.SelectByIndex(secondaryId);
 		}
 
-		/// <summary>
-		/// The parameter is named secondaryId but is passed to the tertiary index lookup.
-		/// </summary>
-		List<Territory> IDataAccessBase<Territory>.SelectByTertiaryIndex(string secondaryId)
+		List<Territory> IDataAccessBase<Territory>.SelectByTertiaryIndex(string tertiaryId)
 		{
-			return base.SelectByTertiaryIndex(secondaryId);
+			return base.SelectByTertiaryIndex(tertiaryId);
 		}
 
-		List<Territory> IDataAccessBase<Territory>.SelectByTertiaryIndex(Guid secondaryId)
+		List<Territory> IDataAccessBase<Territory>.SelectByTertiaryIndex(Guid tertiaryId)
 		{
-			return base.SelectByTertiaryIndex(secondaryId);
+			return base.SelectByTertiaryIndex(tertiaryId);
 		}
 	}
 }

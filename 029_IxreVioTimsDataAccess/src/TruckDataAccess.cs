@@ -129,17 +129,14 @@ namespace IxreVio.Tims.DataAccess
 			return base.SelectByIndex(secondaryId);
 		}
 
-		/// <summary>
-		/// The parameter is named secondaryId but is passed to the tertiary index lookup.
-		/// </summary>
-		List<Truck> IDataAccessBase<Truck>.SelectByTertiaryIndex(string secondaryId)
+		List<Truck> IDataAccessBase<Truck>.SelectByTertiaryIndex(string tertiaryId)
 		{
-			return base.SelectByTertiaryIndex(secondaryId);
+			return base.SelectByTertiaryIndex(tertiaryId);
 		}
 
-		List<Truck> IDataAccessBase<Truck>.SelectByTertiaryIndex(Guid secondaryId)
+		List<Truck> IDataAccessBase<Truck>.SelectByTertiaryIndex(Guid tertiaryId)
 		{
-			return base.SelectByTertiaryIndex(secondaryId);
+			return base.SelectByTertiaryIndex(tertiaryId);
 		}
 	}
 }

@@ -51,8 +51,8 @@ namespace IxreVio.MobileCore.Interfaces.Sqlite
 
         List<TModel> SelectByIndex(Guid secondaryId);
 
-        List<TModel> SelectByTertiaryIndex(string secondaryId);
+        List<TModel> SelectByTertiaryIndex(string tertiaryId);
 
-        List<TModel> SelectByTertiaryIndex(Guid secondaryId);
+        List<TModel> SelectByTertiaryIndex(Guid tertiaryId);
     }
 }
