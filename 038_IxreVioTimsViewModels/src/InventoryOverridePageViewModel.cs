@@ -59,7 +59,7 @@ namespace IxreVio.Tims.ViewModels
 		{
 			// Queries shorter than two characters after trimming are rejected with a dialog and
 			// the list is left as is.
-			if (FilterText.NullTrim().Length >= 2)
+			if (FilterText.NullTrim().Length >= MinimumSearchLength)
 			{
 				UserDialogs.ShowLoading("Searching inventory...");
 

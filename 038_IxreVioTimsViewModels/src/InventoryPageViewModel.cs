@@ -71,7 +71,7 @@ namespace IxreVio.Tims.ViewModels
         /// Minimum number of trimmed characters a search needs; shorter input only shows the
         /// message below and never reaches the server.
         /// </summary>
-        protected const int MaxFilterLength = 2;
+        protected const int MinimumSearchLength = 2;
 
         /// <summary>
         /// Loads every cached item without sorting, then finalizes the list once after all items
@@ -132,7 +132,7 @@ namespace IxreVio.Tims.ViewModels
 
         public override async Task Search()
         {
-            if (FilterText.NullTrim().Length >= MaxFilterLength)
+            if (FilterText.NullTrim().Length >= MinimumSearchLength)
             {
                 UserDialogs.ShowLoading("Searching inventory...");
 

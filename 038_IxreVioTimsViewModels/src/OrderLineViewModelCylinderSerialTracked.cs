@@ -238,20 +238,19 @@ namespace IxreVio.Tims.ViewModels
 
             if (IsTrackingInfoOptional(shipOrReturn) || IsTrackingInfoRequired(shipOrReturn))
             {
-                // Despite the name, this counts valid tags in the other direction.
-                int invalidScans = TrackingInformationViewModels.Count(vm => vm.ValidityState == TrackingInfoValidityState.IsValid && vm.ShipOrReturn != shipOrReturn);
+                int otherDirectionValidScans = TrackingInformationViewModels.Count(vm => vm.ValidityState == TrackingInfoValidityState.IsValid && vm.ShipOrReturn != shipOrReturn);
                 int validScans = TrackingInformationViewModels.Count(vm => vm.ValidityState == TrackingInfoValidityState.IsValid &&  vm.ShipOrReturn == shipOrReturn);
 
                 if (OrderLine.IsVolumeInQuantity)
                 {
                     // When volume is the quantity, any valid tag in either direction is enough.
-                    isMissing = validScans == 0 && invalidScans == 0;
+                    isMissing = validScans == 0 && otherDirectionValidScans == 0;
                 }
                 else
                 {
                     // Otherwise, for example with 3 ordered and 2 valid ship tags, tags are
                     // missing; having none in either direction also counts as missing.
-                    isMissing = validScans < OrderLine.QuantityOrdered || (validScans == 0 && invalidScans == 0);
+                    isMissing = validScans < OrderLine.QuantityOrdered || (validScans == 0 && otherDirectionValidScans == 0);
                 }
             }
 

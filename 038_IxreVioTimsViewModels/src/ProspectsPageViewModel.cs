@@ -89,9 +89,7 @@ namespace IxreVio.Tims.ViewModels
 					if (ActionLockCoordinator.CanActionExecute(BuildActionUri(mSavedOrderCommand.Name)))
 					{
 						var orderType = mSavedOrder.ToSpecificType();
-						// Despite the name, this holds the lower-case form, used inside the
-						// message sentence; the title uses orderType unchanged.
-						var orderTypeUpper = orderType.ToLower();
+						var orderTypeLower = orderType.ToLower();
 
 						var customerType = mSavedOrder.Customer.ToSpecificType().ToLower();
 
@@ -130,7 +128,7 @@ namespace IxreVio.Tims.ViewModels
 							ButtonNeutralText = "CANCEL",
 							ButtonAcceptText = "YES",
 							ButtonDeclineText = "NO",
-							Message = $"There is a saved {orderTypeUpper} for {customerType} {mSavedOrder.Customer.CustomerCode}.  Would you like to resume creating this {orderTypeUpper}?",
+							Message = $"There is a saved {orderTypeLower} for {customerType} {mSavedOrder.Customer.CustomerCode}.  Would you like to resume creating this {orderTypeLower}?",
 							Title = $"Saved {orderType}"
 						});
 					}

@@ -91,11 +91,10 @@ namespace IxreVio.Tims.Pages
       DeliveryChargeEntry.Focused += _OnDeliveryChargeEntryOnFocused;
       DeliveryChargeEntry.Unfocused += _OnDeliveryChargeEntryOnUnfocused;
 
-      // These handlers are named OnFocused but are attached to Unfocused, so save availability is
-      // rechecked once the user leaves a recipient entry.
-      OrderConfirmationFaxEntry.Unfocused += _OnOrderConfirmationFaxEntryOnFocused;
-      OrderConfirmationEmailEntry.Unfocused += _OnOrderConfirmationEmailEntryOnFocused;
-      RecipientEmailEntry.Unfocused += _OnRecipientEmailEntryOnFocused;
+      // Save availability is rechecked once the user leaves a recipient entry.
+      OrderConfirmationFaxEntry.Unfocused += _OnOrderConfirmationFaxEntryOnUnfocused;
+      OrderConfirmationEmailEntry.Unfocused += _OnOrderConfirmationEmailEntryOnUnfocused;
+      RecipientEmailEntry.Unfocused += _OnRecipientEmailEntryOnUnfocused;
     }
 
     public override void UnregisterMessages()
@@ -105,9 +104,9 @@ namespace IxreVio.Tims.Pages
       DeliveryChargeEntry.Focused -= _OnDeliveryChargeEntryOnFocused;
       DeliveryChargeEntry.Unfocused -= _OnDeliveryChargeEntryOnUnfocused;
 
-      OrderConfirmationFaxEntry.Unfocused -= _OnOrderConfirmationFaxEntryOnFocused;
-      OrderConfirmationEmailEntry.Unfocused -= _OnOrderConfirmationEmailEntryOnFocused;
-      RecipientEmailEntry.Unfocused -= _OnRecipientEmailEntryOnFocused;
+      OrderConfirmationFaxEntry.Unfocused -= _OnOrderConfirmationFaxEntryOnUnfocused;
+      OrderConfirmationEmailEntry.Unfocused -= _OnOrderConfirmationEmailEntryOnUnfocused;
+      RecipientEmailEntry.Unfocused -= _OnRecipientEmailEntryOnUnfocused;
     }
 
     private void _OnDeliveryChargeEntryOnFocused(object sender, FocusEventArgs args)
@@ -122,17 +121,17 @@ namespace IxreVio.Tims.Pages
       mViewModel.TryUpdateDeliveryCharge();
     }
 
-    private void _OnOrderConfirmationEmailEntryOnFocused(object sender, FocusEventArgs args)
+    private void _OnOrderConfirmationEmailEntryOnUnfocused(object sender, FocusEventArgs args)
     {
       mViewModel.SaveCommand.RaiseCanExecuteChanged();
     }
 
-    private void _OnOrderConfirmationFaxEntryOnFocused(object sender, FocusEventArgs args)
+    private void _OnOrderConfirmationFaxEntryOnUnfocused(object sender, FocusEventArgs args)
     {
       mViewModel.SaveCommand.RaiseCanExecuteChanged();
     }
 
-    private void _OnRecipientEmailEntryOnFocused(object sender, FocusEventArgs args)
+    private void _OnRecipientEmailEntryOnUnfocused(object sender, FocusEventArgs args)
     {
       mViewModel.SaveCommand.RaiseCanExecuteChanged();
     }

@@ -6,12 +6,9 @@ namespace IxreVio.MobileCore.Models.Extensions
     public static class LinqExtensions
     {
         #region Commas
-        /// <summary>
-        /// Adds each item in turn, despite the parameter name.
-        /// </summary>
-        public static void AddRange<TSource>(this IList<TSource> source, IEnumerable<TSource> itemsToRemove)
+        public static void AddRange<TSource>(this IList<TSource> source, IEnumerable<TSource> itemsToAdd)
         {
-            foreach (var tSource in itemsToRemove)
+            foreach (var tSource in itemsToAdd)
             {
                 source.Add(tSource);
             }
