@@ -12,7 +12,7 @@ namespace IxreVio.Tims.Pages
 {
 	public partial class TruckLoadInventoryItemPage : BaseContentPage
 	{
-#if PAGE_COPY // repeats the constructor in TruckLoadInventoryItemPage.2.xaml.cs
+#if PAGE_COPY // repeats the constructor in TruckLoadInventoryItemPage.Layout.cs
 		public TruckLoadInventoryItemPage ()
 		{
 			InitializeComponent ();
