@@ -53,7 +53,7 @@ namespace IxreVio.MobileCore.UserInterface
 
             if (pageInfo.AdditionalConstructorParameters?.Any() ?? false)
             {
-                parameters.AddRange((object[])pageInfo.AdditionalConstructorParameters);
+                parameters.AddRange(pageInfo.AdditionalConstructorParameters);
             }
 
             IPage resolvedPage;

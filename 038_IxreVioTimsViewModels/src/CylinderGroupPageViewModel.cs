@@ -122,7 +122,7 @@ namespace IxreVio.Tims.ViewModels
                     {
                         // Each row shares the page's tap command so tapping a row routes through
                         // ItemSelectedAction.
-                        ListItems.Add(new CylinderCurrentViewModel(cylinder) { ListItemTappedCommand = (RelayCommand<object>)ListItemTappedCommand });
+                        ListItems.Add(new CylinderCurrentViewModel(cylinder) { ListItemTappedCommand = ListItemTappedCommand });
                     }
                 }
 

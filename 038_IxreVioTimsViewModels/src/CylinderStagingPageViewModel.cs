@@ -88,7 +88,7 @@ namespace IxreVio.Tims.ViewModels
             // customer's default location must exist.
             mGasLocation = mDefaultLocation.LocationCode;
 
-            ((RelayCommand)ScanButtonCommand).RaiseCanExecuteChanged();
+            ScanButtonCommand.RaiseCanExecuteChanged();
 
             // The geocoordinate lookup runs in the background and is not awaited; its result is
             // not used here.
@@ -344,7 +344,7 @@ namespace IxreVio.Tims.ViewModels
                 }
             }
 
-            ((RelayCommand)SaveCommand).RaiseCanExecuteChanged();
+            SaveCommand.RaiseCanExecuteChanged();
         }
 
         public override async Task<Result<List<Cylinder>>> SearchForMatchingCylinder(
@@ -431,7 +431,7 @@ namespace IxreVio.Tims.ViewModels
                     StagedCylinderScanViewModel viewModel =
                         new StagedCylinderScanViewModel(scan)
                                          {
-                                             ListItemTappedCommand = (RelayCommand<object>)ListItemTappedCommand,
+                                             ListItemTappedCommand = ListItemTappedCommand,
                                              ShipOrReturn = matchedScan.ShipOrReturnItem,
                                              LotNumber = matchedScan.LotNumber
                                          };

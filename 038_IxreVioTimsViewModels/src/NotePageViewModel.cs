@@ -135,7 +135,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 ListItems.Add(new NoteViewModel(note)
                 {
-                    ListItemTappedCommand = (GalaSoft.MvvmLight.Command.RelayCommand<object>)ListItemTappedCommand,
+                    ListItemTappedCommand = ListItemTappedCommand,
                     PhoneNumberViewModels = note.Text.ParsePhoneNumbers()
 						.Select((phoneNumber) => new PhoneNumberViewModel(phoneNumber)
 						{

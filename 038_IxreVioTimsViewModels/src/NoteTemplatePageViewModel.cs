@@ -18,7 +18,7 @@ namespace IxreVio.Tims.ViewModels
 			{
                 ListItems.Add(new NoteTemplateViewModel(noteTemplate)
                 {
-                    ListItemTappedCommand = (GalaSoft.MvvmLight.Command.RelayCommand<object>)ListItemTappedCommand
+                    ListItemTappedCommand = ListItemTappedCommand
                 });
             }
 

@@ -117,7 +117,7 @@ namespace IxreVio.Tims.ViewModels
 
       if (results.Success && results.Value.HasData())
       {
-        var inventoryLots = results.Value.Where(item => ((item.Supplier.StringsNullTrimMatchIgnoreCase(((BaseOrderLine)OrderLine).Supplier)) && (item.Part.StringsNullTrimMatchIgnoreCase(OrderLine.Part) && item.ItemType == MobileCore.Models.Enums.ItemType.Hardgood)));
+        var inventoryLots = results.Value.Where(item => ((item.Supplier.StringsNullTrimMatchIgnoreCase(OrderLine.Supplier)) && (item.Part.StringsNullTrimMatchIgnoreCase(OrderLine.Part) && item.ItemType == MobileCore.Models.Enums.ItemType.Hardgood)));
 
         results.Value = new List<Inventory>();
 

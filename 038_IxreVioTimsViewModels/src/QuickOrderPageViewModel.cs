@@ -57,7 +57,7 @@ namespace IxreVio.Tims.ViewModels
 
         protected IOrdersManager OrdersManager => mOrdersManager.Value;
 
-        public bool CanScan => !((ILocalSettings)ViewModelHelper.LocalSettings).UseBluetoothScanner;
+        public bool CanScan => !ViewModelHelper.LocalSettings.UseBluetoothScanner;
 
         public override string FilterText
         {
@@ -536,7 +536,7 @@ namespace IxreVio.Tims.ViewModels
                                 ListItems.Add(new OrderSearchViewModel(customer, cylinder, FrontCounterSortMatchType.TagId)
                                 {
                                     SortingIndex = sortingIndex,
-                                    ListItemTappedCommand = (RelayCommand<object>)ListItemTappedCommand
+                                    ListItemTappedCommand = ListItemTappedCommand
                                 });
 
                                 sortingIndex++;
@@ -549,7 +549,7 @@ namespace IxreVio.Tims.ViewModels
                                     ListItems.Add(new OrderSearchViewModel(customer, orderWithTagId, cylinder, FrontCounterSortMatchType.TagId)
                                     {
                                         SortingIndex = sortingIndex,
-                                        ListItemTappedCommand = (RelayCommand<object>)ListItemTappedCommand,
+                                        ListItemTappedCommand = ListItemTappedCommand,
                                         Description = $"This {orderWithTagId.ToSpecificType()} contains the tag ID",
                                         OrderHasItemForTagId = true
                                     });
@@ -602,7 +602,7 @@ namespace IxreVio.Tims.ViewModels
                                     ListItems.Add(new OrderSearchViewModel(customer, order, cylinder, FrontCounterSortMatchType.TagId)
                                     {
                                         SortingIndex = sortingIndex,
-                                        ListItemTappedCommand = (RelayCommand<object>)ListItemTappedCommand,
+                                        ListItemTappedCommand = ListItemTappedCommand,
                                         IsFirstOrderForItem = firstOrder,
                                         OrderHasItemForTagId = cylinderLine != null
                                     });
@@ -635,7 +635,7 @@ namespace IxreVio.Tims.ViewModels
                                 ListItems.Add(new OrderSearchViewModel(customer, matchingOrder, FrontCounterSortMatchType.Order)
                                 {
                                     SortingIndex = 1,
-                                    ListItemTappedCommand = (RelayCommand<object>)ListItemTappedCommand
+                                    ListItemTappedCommand = ListItemTappedCommand
                                 });
                             }
                         }
@@ -659,7 +659,7 @@ namespace IxreVio.Tims.ViewModels
                             ListItems.Add(new OrderSearchViewModel(matchCustomer, FrontCounterSortMatchType.Customer)
                             {
                                 SortingIndex = sortingIndex,
-                                ListItemTappedCommand = (RelayCommand<object>)ListItemTappedCommand
+                                ListItemTappedCommand = ListItemTappedCommand
                             });
 
                             sortingIndex++;
@@ -674,7 +674,7 @@ namespace IxreVio.Tims.ViewModels
                                 ListItems.Add(new OrderSearchViewModel(matchCustomer, order, FrontCounterSortMatchType.Customer)
                                 {
                                     SortingIndex = sortingIndex,
-                                    ListItemTappedCommand = (RelayCommand<object>)ListItemTappedCommand
+                                    ListItemTappedCommand = ListItemTappedCommand
                                 });
 
                                 sortingIndex++;

@@ -167,7 +167,7 @@ namespace IxreVio.Tims.ViewModels
                             // Each filter pass rebuilds from mSavedListItems; with no filters
                             // selected the full saved list is restored.
                             ListItems.Clear();
-                            ShowHideDrawer(0);
+                            ShowHideDrawer(FilterDrawerIndex);
 
                             if (filters.Any())
                                 foreach (var rawData in mSavedListItems)

@@ -215,7 +215,7 @@ namespace IxreVio.Tims.ViewModels
 				{
 					ButtonAcceptText = "OK",
 					Message = $"No item associated with {(SearchMode == CylinderSearchModeType.TagId ? "tag ID" : "MFG serial")} in Cylinders",
-					Title = TextLibrary.ResolveAlertTitle((CylinderSearchModeType)SearchMode)
+					Title = TextLibrary.ResolveAlertTitle(SearchMode)
 				});
 
 				FilterText = string.Empty;
@@ -235,7 +235,7 @@ namespace IxreVio.Tims.ViewModels
 					{
 						ButtonAcceptText = "OK",
 						Message = "Cylinder is at customer site – any changes must be done in Cylinders program",
-						Title = TextLibrary.ResolveAlertTitle((CylinderSearchModeType)SearchMode),
+						Title = TextLibrary.ResolveAlertTitle(SearchMode),
 						AcceptAction = () => NavigateToDetailsPage(ApplicationModeType.VerifyChangeDisplayPage)
 					});
 				}
@@ -248,7 +248,7 @@ namespace IxreVio.Tims.ViewModels
 						{
 							ButtonAcceptText = "OK",
 							Message = "Cylinder is at vendor – any changes must be done in Cylinders program",
-							Title = TextLibrary.ResolveAlertTitle((CylinderSearchModeType)SearchMode),
+							Title = TextLibrary.ResolveAlertTitle(SearchMode),
 							AcceptAction = () => NavigateToDetailsPage(ApplicationModeType.VerifyChangeDisplayPage)
 						});
 				}
@@ -292,7 +292,7 @@ namespace IxreVio.Tims.ViewModels
 						{
 							ButtonAcceptText = "OK",
 							Message = SearchMode == CylinderSearchModeType.TagId ? "Tag ID not on file" : "MFG serial number not on file",
-							Title = TextLibrary.ResolveAlertTitle((CylinderSearchModeType)SearchMode),
+							Title = TextLibrary.ResolveAlertTitle(SearchMode),
 							AcceptAction = callback
 						});
 					}
@@ -303,7 +303,7 @@ namespace IxreVio.Tims.ViewModels
 					{
 						ButtonAcceptText = "OK",
 						Message = retrieveResult.Message,
-						Title = TextLibrary.ResolveAlertTitle((CylinderSearchModeType)SearchMode)
+						Title = TextLibrary.ResolveAlertTitle(SearchMode)
 					});
 				}
 				else

@@ -112,7 +112,7 @@ namespace IxreVio.Tims.ViewModels
                     // warehouse transfers.
                     mInventory.Add(new InventoryViewModel(item, Models.StaticConfiguration.Order.CanViewCost)
                     {
-                        ListItemTappedCommand = (RelayCommand<object>)ListItemTappedCommand,
+                        ListItemTappedCommand = ListItemTappedCommand,
                         IsCustomerPriced = true,
                         HasBeenCustomerPriced = false,
                         CanViewPrice = !(CurrentOrder.Instance?.IsWarehouseTransfer ?? false)

@@ -45,7 +45,7 @@ namespace IxreVio.MobileCore.BusinessLogic
             {
                 if (mEnumDescriptionDictionary == null)
                 {
-                    mEnumDescriptionDictionary = Enum.GetValues(typeof(T)).Cast<T>().ToDictionary(enumValue => ((T)enumValue).ToDescription().ToLower(), enumValue => enumValue);
+                    mEnumDescriptionDictionary = Enum.GetValues(typeof(T)).Cast<T>().ToDictionary(enumValue => enumValue.ToDescription().ToLower(), enumValue => enumValue);
                 }
                 return mEnumDescriptionDictionary;
             }

@@ -125,7 +125,7 @@ namespace IxreVio.MobileCore.UserInterface.Pages
                 page.RegisterMessages();
 
                 // Replacing MainPage throws away the whole existing stack in one step.
-                Application.Current.MainPage = (Page)DestinationResolver.CreateNavigationPage(page.ToPage());
+                Application.Current.MainPage = DestinationResolver.CreateNavigationPage(page.ToPage());
             });
         }
 

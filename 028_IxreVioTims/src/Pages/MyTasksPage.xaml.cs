@@ -23,7 +23,7 @@ namespace IxreVio.Tims.Pages
             mViewModel.Initialize();
             BindingContext = mViewModel;
 
-            ((BasePageViewModel)mViewModel).ShowMenuIcon = true;
+            mViewModel.ShowMenuIcon = true;
         }
 
         public override IPageViewModel ViewModel => mViewModel;

@@ -125,7 +125,7 @@ namespace IxreVio.Tims.Views
 
                 this.AddChild(applicationModeGroupGrid, row, column);
 
-                ((BindableObject) applicationModeGroupGrid).SetBinding(ClickableGrid.ExtendedCommandProperty,
+                applicationModeGroupGrid.SetBinding(ClickableGrid.ExtendedCommandProperty,
                     new Binding(nameof(ViewModels.MenuPageViewModel.ChangeGroupCommand)));
 
                 // The group type goes to ChangeGroupCommand as an int, e.g. a type with value 3
