@@ -244,7 +244,7 @@ namespace IxreVio.Tims.ViewModels
                         ? (decimal?) null
                         : Convert.ToDecimal(rawData.RawData);
                     mRawClass.GetType().GetRuntimeProperty(SelectedViewModel.Title).SetValue(mRawClass, val);
-                    SelectedViewModel.Value = val.HasValue ? $"{val}".Trim() : "NULL";
+                    SelectedViewModel.Value = val.HasValue ? val.ToString() : "NULL";
                 }
                 else
                 {

@@ -1359,13 +1359,6 @@ namespace IxreVio.Tims.ViewModels
             var searchResult =
                 await CylinderManager.SearchCylindersByManufacturer(string.Empty, viewModel.Barcode, false, false);
 
-            ReceiveFromVendorScanViewModel scannedViewModel;
-            lock (mScannedLinesLock)
-            {
-                scannedViewModel = mScanViewModels.FirstOrDefault(singleViewModel => singleViewModel.Barcode.Matches(viewModel.Barcode) &&
-                                                                                     singleViewModel.Id != viewModel.Id);
-            }
-
             // Note that a search with no data reports Success = true with no Value.
             // _HandleSearchCylindersResult then uses ValidationFailureType to decide between "not
             // on file" and a service error.
@@ -1395,13 +1388,7 @@ namespace IxreVio.Tims.ViewModels
                 {
                     // A duplicate is the same barcode on a different row; the row's own Id is
                     // excluded so it does not match itself.
-                    ReceiveFromVendorScanViewModel existingScan;
-                    lock (mScannedLinesLock)
-                    {
-                        existingScan = mScanViewModels.FirstOrDefault(singleViewModel =>
-                            singleViewModel.Barcode.Matches(searchResult.Value[0].Barcode) &&
-                            singleViewModel.Id != viewModel.Id);
-                    }
+                    var existingScan = _FindScanOnAnotherRow(searchResult.Value[0].Barcode, viewModel.Id);
 
                     if (existingScan != null)
                     {
@@ -1434,7 +1421,7 @@ namespace IxreVio.Tims.ViewModels
                     _UpsertScanViewModel(viewModel);
                 }
             }
-            else if (scannedViewModel != null)
+            else if (_FindScanOnAnotherRow(viewModel.Barcode, viewModel.Id) != null)
             {
                 result.Success = false;
                 viewModel.ErrorType = FillCylinderScanErrorType.Duplicate;
@@ -1673,6 +1660,17 @@ namespace IxreVio.Tims.ViewModels
         /// reprocessed keeps a single row. The replaced row goes to the end of the list, but the
         /// display order is unaffected because ScanViewModels sorts by Index, not by list position.
         /// </summary>
+        /// <summary>
+        /// The row, shown or not, that holds the barcode other than the row with the given Id.
+        /// </summary>
+        private ReceiveFromVendorScanViewModel _FindScanOnAnotherRow(string barcode, Guid id)
+        {
+            lock (mScannedLinesLock)
+            {
+                return mScanViewModels.FirstOrDefault(singleViewModel => singleViewModel.Barcode.Matches(barcode) && singleViewModel.Id != id);
+            }
+        }
+
         private void _UpsertScanViewModel(ReceiveFromVendorScanViewModel viewModel)
         {
             // Lookups finish on background tasks, so every add or remove on mScanViewModels
