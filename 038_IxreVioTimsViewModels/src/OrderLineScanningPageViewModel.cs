@@ -192,7 +192,9 @@ namespace IxreVio.Tims.ViewModels
                                  if (localViewModel.ErrorType == OrderLineScanErrorType.MultipleMatches)
                                  {
                                      var index = 0;
-                                     var lotList = new List<LotTrackingInformationResponse>();
+                                     // The choices are the lots the found items hold at their locations.
+                                     var lotList = localViewModel.MatchedItems.SelectMany(item => item.Locations ?? new List<InventoryLocation>()).SelectMany(location => location.Lots ?? new List<Lot>())
+                                         .Select(lot => new LotTrackingInformationResponse { LotNumber = lot.LotNumber, ManufacturerLotNumber = lot.ManufacturersLotNumber }).ToList();
                                      var lotDictionary = new Dictionary<int, LotTrackingInformationResponse>();
                                      foreach (var item in lotList)
                                      {
@@ -222,6 +224,8 @@ namespace IxreVio.Tims.ViewModels
                                              }
                                              else
                                              {
+                                                 // The row takes the chosen lot's number.
+                                                 localViewModel.MatchedItems[0].SearchText = lotDictionary[selectedAction].LotNumber;
                                                  var scannedInfoViewModel =
                                                      mOrderLineViewModel.AddTrackingInfoViewModel(
                                                          localViewModel.MatchedItems[0]);

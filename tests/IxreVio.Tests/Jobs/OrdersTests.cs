@@ -192,6 +192,33 @@ namespace IxreVio.Tests.Jobs
 		}
 
 		[Fact]
+		public async Task ALotSearchFindingSeveralLotsOffersThemToChooseFrom_AndTheChosenOneIsVerified()
+		{
+			using (var service = new HttpStub())
+			{
+				var app = new TestApp();
+				app.LocalSettings.HardReset();
+				app.LocalSettings.MobileEndpoint = service.Url;
+				app.LocalSettings.TimsMobileServiceVersion = MobileCore.Models.Enums.TimsMobileServiceVersion.Version1_0_0_0;
+				app.LocalSettings.AuthorizationToken = "header.payload.signature";
+				StaticConfiguration.Order = new OrderConfiguration { IsExpandedLotTrackingEnabled = true };
+				CurrentOrder.Instance = new Order();
+				// A lot-tracked OX300 line; the lot search at its location finds two items, each holding a lot.
+				Inventory Found(string lot) => new Inventory { Supplier = "AIR", Part = "OX300", ItemType = MobileCore.Models.Enums.ItemType.Gas, Locations = new List<InventoryLocation> { new InventoryLocation { Location = "01", Lots = new List<Lot> { new Lot { LotNumber = lot, QuantityReceived = 10 } } } } };
+				service.Answer = (path, body) => (200, Newtonsoft.Json.JsonConvert.SerializeObject(new { AcknowledgeType = MobileCore.Core.AcknowledgeType.Success, Value = new[] { Found("OX2401"), Found("OX2402") } }));
+				var line = new Tims.ViewModels.OrderLineViewModelCylinderLotTracked(new OrderLine { Supplier = "AIR", Part = "OX300", Location = "01", ItemType = MobileCore.Models.Enums.ItemType.Gas, IsLotTracked = true, QuantityOrdered = 2, UnitOfMeasureCount = 1 }) { TrackingInfoUpdatedAction = (info, update) => { } };
+				var lot = Tims.ViewModels.OrderLineViewModelFactory.CreateTrackingInformationViewModel(line.OrderLine, new TrackingInformation { PrimaryIdentifier = "OX240", ShipOrReturn = MobileCore.Models.Enums.ShipOrReturn.Ship });
+				line.AddTrackingInfoViewModel(lot);
+				lot.VerifyAction(lot);
+				for (var deadline = DateTime.UtcNow.AddSeconds(20); !app.Dialogs.Shown.OfType<DialogActionSheet>().Any(); await Task.Delay(50)) Assert.True(DateTime.UtcNow < deadline);
+				var sheet = app.Dialogs.Shown.OfType<DialogActionSheet>().Single();
+				Assert.Equal(new[] { "OX2401", "OX2402" }, sheet.Prompts);
+				sheet.SelectedAction(1);
+				Assert.Equal(("OX2402", MobileCore.Models.Enums.TrackingInfoValidityState.IsValid), (lot.PrimaryIdentifier, lot.ValidityState));
+			}
+		}
+
+		[Fact]
 		public void AKitShipsAsManyKitsAsItsComponentsMake_AComponentWithNoPerAssemblyQuantityCountingOnePerKit()
 		{
 			var kit = new OrderLine { LineNumber = "1", AssemblyType = MobileCore.Models.Enums.AssemblyType.Kit, QuantityOrdered = 3 };
