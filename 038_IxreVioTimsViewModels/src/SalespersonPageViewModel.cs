@@ -139,6 +139,9 @@ namespace IxreVio.Tims.ViewModels
             else if (result.ErrorCode == ErrorCode.AuthorizationFailure)
             {
                 mReloadCustomersOnAppearing = false;
+            }
+            else
+            {
                 DialogManager.Show(
                     new DialogMessage
                         {

@@ -89,6 +89,16 @@ namespace IxreVio.Tests.Jobs
 			var customers = DeviceRun.Last(run);
 			Assert.Contains("list: 1 rows", customers);
 			Assert.Contains("0: RIVERSIDE BREWING CO | C1003", customers);
+
+			// With the mobile service unreachable (a dead port) the download fails, and the page says so.
+			var data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ixrevio-device-" + Guid.NewGuid().ToString("N"));
+			DeviceRun.Run(mServer.Url, DeviceRun.LogIn, dataFolder: data);
+			var settings = System.IO.Path.Combine(data, "Documents", "settings.json");
+			var json = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(settings));
+			json["MobileEndpoint"] = "http://127.0.0.1:" + TestSupport.FreePort();
+			System.IO.File.WriteAllText(settings, json.ToString());
+			var failed = DeviceRun.Last(DeviceRun.Run(mServer.Url, DeviceRun.LogIn + "\ntap 1\ntap 2\nitem 3 1\ntap 5\nanswer 1\nwait", dataFolder: data));
+			Assert.Contains("-- dialog: Customer Download Failed: Customers failed to download", failed);
 		}
 	}
 
