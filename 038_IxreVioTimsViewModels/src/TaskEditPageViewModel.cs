@@ -97,7 +97,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 Set(() => SelectedState, ref mSelectedState, value);
                 // State is held both as the picker string and as two flags. "Open" clears both
-                // flags, so _Save leaves the task's existing state type unchanged.
+                // flags, so _Save makes the task open again.
                 IsComplete = SelectedState == COMPLETED_STATE;
                 IsDismissed = SelectedState == DISMISSED_STATE;
                 SaveCommand.RaiseCanExecuteChanged();
@@ -284,6 +284,10 @@ namespace IxreVio.Tims.ViewModels
             else if (IsDismissed)
             {
                 mTask.TaskStateType = TaskStateTypes.Dismissed;
+            }
+            else
+            {
+                mTask.TaskStateType = TaskStateTypes.Open;
             }
 
             var successfulSave = false;

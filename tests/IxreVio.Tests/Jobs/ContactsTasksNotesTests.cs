@@ -128,6 +128,23 @@ namespace IxreVio.Tests.Jobs
 			task.NoteId = Guid.NewGuid();
 			var gone = await Accounts.UpdateTask(task);
 			Assert.Equal((false, "Task not on file."), (gone.Success, gone.Message));
+
+			// The completed task, kept on the device as the edit page keeps it, reopened there (Open picked): open on file again.
+			var ioc = (MobileCore.IocService.SimpleIoc.MobileCoreSimpleIoc)MobileCore.IocService.IocServiceProvider.Current;
+			ioc.Register<Tims.ViewModels.ViewModelHelper>();
+			ioc.Unregister<MobileCore.Interfaces.ThreadCoordinator.IThreadCoordinator>();
+			ioc.Register<MobileCore.Interfaces.ThreadCoordinator.IThreadCoordinator>(() => new CylinderScanPageRulesTests.Inline());
+			customer.Tasks.Add(updated.Value[0]);
+			Get<ICustomerDataAccess>().Save(customer);
+			var page = new Tims.ViewModels.TaskEditPageViewModel();
+			page.Initialize(updated.Value[0]);
+			var back = new TaskCompletionSource<NavigationRequest>();
+			page.SetNavigationAction(back.SetResult);
+			page.SelectedState = "Open";
+			page.SaveCommand.Execute(null);
+			await back.Task.WaitAsync(TimeSpan.FromSeconds(20));
+			await Accounts.RetrieveTasks(customer);
+			Assert.Contains(customer.Tasks, open => open.NoteId == updated.Value[0].NoteId);
 		}
 	}
 }
