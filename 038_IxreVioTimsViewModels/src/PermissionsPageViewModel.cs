@@ -111,6 +111,7 @@ namespace IxreVio.Tims.ViewModels
                 await CreatePermission(Permissions.Phone, "Phone",
                     "Application needs phone access to register the device")
             };
+            RaisePropertyChanged(() => PermissionsList);
         }
     }
 }
