@@ -700,8 +700,13 @@ namespace IxreVio.Tims.Managers
                 {
                     CustomerContracts customerContracts = CustomerContractsDataAccess.Select(customerId);
                     PriceContract priceContract = Array.Find(customerContracts.PriceContracts, contract => contract.PriceContractId == contractId);
-                    if (priceContract != null)
+                    // The contract takes the list price returned for its supplier and part; without
+                    // one nothing is stored or sent.
+                    Price price = result.Value.Prices.Where(customerPrice => customerPrice?.Prices != null).SelectMany(customerPrice => customerPrice.Prices)
+                        .FirstOrDefault(returned => returned.Supplier.Matches(priceContract?.Supplier) && returned.Part.Matches(priceContract?.Part));
+                    if (priceContract != null && price != null)
                     {
+                        priceContract.ListPrice = price.ListPrice;
                         CustomerContractsDataAccess.Delete(customerId);
                         CustomerContractsDataAccess.Save(customerContracts);
                         MessengerService.Send(new ContractPriceUpdatedMessage { ContractId = contractId, ListPrice = priceContract.ListPrice.Value });

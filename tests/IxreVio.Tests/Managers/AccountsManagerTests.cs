@@ -5,8 +5,10 @@ using System.Threading.Tasks;
 using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Core;
 using IxreVio.MobileCore.Models.Enums;
+using IxreVio.MobileCore.MessengerService.Contracts;
 using IxreVio.Tims.DataAccess.Contracts;
 using IxreVio.Tims.Managers.Contracts;
+using IxreVio.Tims.MobileService.Contracts;
 using IxreVio.Tims.Models;
 using Newtonsoft.Json;
 using Xunit;
@@ -105,6 +107,38 @@ namespace IxreVio.Tests.Managers
 			Assert.True(deleted.Success && deleted.Value.IsSuccess, deleted.Message);
 			var again = await Accounts.UpdateContact(contact);
 			Assert.Equal((false, "Contact not on file."), (again.Success, again.Message));
+		}
+
+		[Fact]
+		public async Task AContractPricedKeepsAndSendsTheReturnedListPrice_AndContractsReturnedEmptyEndTheRefresh()
+		{
+			var c1001 = new Guid("10000000-0000-0000-0000-000000000001");
+			var customer = new Customer { CustomerId = c1001, CustomerCode = "C1001", LastName = "Acme Welding Supply" };
+			Customers.Save(customer);
+			await Accounts.RetrieveCustomerContracts(customer);
+			var contracts = Get<ICustomerContractsDataAccess>();
+			var stored = contracts.Select(c1001);
+			var oxygen = stored.PriceContracts.Single(contract => contract.Part == "OX300");
+			oxygen.ListPrice = null;
+			contracts.Delete(c1001);
+			contracts.Save(stored);
+			var sent = new List<ContractPriceUpdatedMessage>();
+			Get<IMessengerService>().Register<ContractPriceUpdatedMessage>(this, sent.Add);
+
+			var priced = await Accounts.PriceContract(new PriceRequest { CustomerId = c1001, Criterias = new List<PriceCriteria> { new PriceCriteria { Location = "01", Supplier = "AIR", Part = "OX300", Quantity = 1 } } }, oxygen.PriceContractId, c1001);
+			Assert.True(priced.Success, priced.Message);
+			Assert.Equal(45m, contracts.Select(c1001).PriceContracts.Single(contract => contract.Part == "OX300").ListPrice);
+			Assert.Equal(45m, Assert.Single(sent).ListPrice);
+
+			using (var empty = new HttpStub { Answer = (path, body) => (200, JsonConvert.SerializeObject(new { AcknowledgeType = AcknowledgeType.Success, Value = (object)null })) })
+			{
+				App.LocalSettings.MobileEndpoint = empty.Url;
+				Get<IMobileServiceFactory>().DestroyAdapter();
+				customer.RefreshTypes[RefreshType.RetrieveCustomerContracts] = true;
+				Assert.True((await Accounts.RetrieveCustomerContracts(customer)).Success);
+			}
+			Assert.Null(contracts.Select(c1001));
+			Assert.False(Customers.Select(c1001).RefreshTypes[RefreshType.RetrieveCustomerContracts]);
 		}
 
 		[Fact]
