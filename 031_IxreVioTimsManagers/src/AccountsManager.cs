@@ -865,15 +865,14 @@ namespace IxreVio.Tims.Managers
             Result<CustomerContracts> result = await AccountsServiceProxy.RetrieveCustomerContracts(new CustomerContractsRequest {CustomerId = customer.CustomerId}).ConfigureAwait(false);
             if (result.Success)
             {
-                // The id is set before the delete so the saved contracts are keyed to the
-                // requesting customer.
-                result.Value.CustomerId = customer.CustomerId;
                 // On success the stored contracts are deleted before the response is checked, so
                 // they are replaced or cleared.
                 CustomerContractsDataAccess.Delete(customer.CustomerId);
 
                 if (result.Value != null)
                 {
+                    // The id is set so the saved contracts are keyed to the requesting customer.
+                    result.Value.CustomerId = customer.CustomerId;
                     if (result.Value.PriceContracts.HasData())
                     {
                         foreach (var priceContract in result.Value.PriceContracts)
