@@ -94,31 +94,31 @@ namespace IxreVio.Tims.Managers
         /// <returns></returns>
         public async Task RetrieveConfigurations ()
         {
-            // The configuration retrievals are started without being awaited. This method can finish
-            // before they do, and their results and exceptions are not observed here.
+            // Each configuration retrieval is awaited in turn, so this method finishes after them
+            // and they do not overlap on the stored configuration.
             if (this.IsAuthorizedForCylinderOperations ())
             {
-                this.RetrieveCylinderConfiguration ().ConfigureAwait (false);
+                await this.RetrieveCylinderConfiguration ().ConfigureAwait (false);
                 // Trucks are requested only for cylinder users who also hold a truck
                 // authorization.
                 if (this.IsAuthorizedForTrucks ())
                 {
-                    this.RetrieveTrucks ().ConfigureAwait (false);
+                    await this.RetrieveTrucks ().ConfigureAwait (false);
                 }
             }
 
             // Any cylinder user, or a user with CylinderRoomInventory, gets locations.
             if (this.IsAuthorizedForLocations ())
             { 
-                this.RetrieveLocations ().ConfigureAwait (false);
+                await this.RetrieveLocations ().ConfigureAwait (false);
             }
 
             // Every user gets the order, notes and prospects configurations and the reference lists.
-            this.RetrieveOrderConfiguration ().ConfigureAwait (false);
-            this.RetrieveNotesConfiguration ().ConfigureAwait (false);
-            this.RetrieveProspectsConfiguration ().ConfigureAwait (false);
-            this.RetrieveBranches ().ConfigureAwait (false);
-            this.RetrieveTerritories ().ConfigureAwait (false);
+            await this.RetrieveOrderConfiguration ().ConfigureAwait (false);
+            await this.RetrieveNotesConfiguration ().ConfigureAwait (false);
+            await this.RetrieveProspectsConfiguration ().ConfigureAwait (false);
+            await this.RetrieveBranches ().ConfigureAwait (false);
+            await this.RetrieveTerritories ().ConfigureAwait (false);
 
             // Until customers are loaded (first sign-in, or another user), the salespeople come
             // first, then the user's own customers.
@@ -250,9 +250,8 @@ namespace IxreVio.Tims.Managers
                     var states = new List<CylinderWorkflowState> { matchingState };
 
                     // The transition keys were stored upper-case and the dictionary compares them
-                    // with case, so this lookup matches only a current state already in upper
-                    // case. Otherwise the list holds only the current state.
-                    if (cylinderWorkflow.Transitions.TryGetValue (currentState.State.NullTrim (), out var transitions))
+                    // with case, so the current state is looked up upper-case too.
+                    if (cylinderWorkflow.Transitions.TryGetValue (currentState.State.NullTrim ().ToUpper (), out var transitions))
                     {
                         states.AddRange (transitions);
                     }

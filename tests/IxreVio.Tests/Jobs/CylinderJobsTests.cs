@@ -221,6 +221,7 @@ namespace IxreVio.Tests.Jobs
 
 				var fromFull = manager.ResolveCylinderWorkflowStates("STANDARD", State("FULL", CylinderStatusType.FilledInventory));
 				Assert.Equal(new[] { "FULL", "EMPTY", "CUST" }, fromFull.Item2.Select(state => state.State));
+				Assert.Equal(new[] { "FULL", "EMPTY", "CUST" }, manager.ResolveCylinderWorkflowStates("STANDARD", State("full", CylinderStatusType.FilledInventory)).Item2.Select(state => state.State));
 				Assert.Null(manager.ResolveCylinderWorkflowStates("STANDARD", State("GONE", CylinderStatusType.Lost)));
 
 				Assert.True(TimsCylinderRules.ValidateWorkFlowState(State("full", CylinderStatusType.FilledInventory)).Item1);

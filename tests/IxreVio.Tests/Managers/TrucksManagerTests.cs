@@ -20,6 +20,11 @@ namespace IxreVio.Tests.Managers
 		[Fact]
 		public async Task LocationsAndTrucksAreDownloaded_ThenTheCurrentTrucksStockOrdersBaseStockAndPositionAreRefreshed()
 		{
+			// The sign-in's downloads for jsmith (every authorization) are done when RetrieveConfigurations returns.
+			App.LocalSettings.Authorizations = Enum.GetValues<Authorizations>().ToList();
+			App.LocalSettings.AreCustomersLoaded = true;
+			await Configuration.RetrieveConfigurations();
+			Assert.Equal((4, 2), (Get<ILocationDataAccess>().SelectAll().Count, Get<ITruckDataAccess>().SelectAll().Count));
 			Assert.True((await Configuration.RetrieveLocations()).Success);
 			Assert.Equal(4, Get<ILocationDataAccess>().SelectAll().Count);
 			var locations = Get<IApplicationDataAccess>().Select<LocationsConfiguration>(ApplicationDataAccessKeyType.LocationsConfiguration);
