@@ -43,8 +43,8 @@ namespace IxreVio.Tims.Managers
 
 		public async Task<LocationResult> RetrieveCylinderGeocoordinates()
 		{
-			// The outstanding-receiving entry is deleted before the position is requested, so it
-			// is gone even when retrieval fails.
+			// The stored cylinder coordinates are deleted before the position is requested, so they
+			// are gone even when retrieval fails.
 			ApplicationDataAccess.Delete(ApplicationDataAccessKeyType.CylinderCoordinates);
 
 			LocationResult result = await _RetrieveCurrentPositionAsync( 50 ).ConfigureAwait(false);
