@@ -143,8 +143,8 @@ namespace IxreVio.Tims.ViewModels
                 // Show loading dialog.
                 UserDialogs.ShowLoading($"Searching {scannedBarcode}...");
 
-                // Only the quick order branch performs a lookup here; lot lookups never reach a
-                // result handler from this method.
+                // Quick order looks up counter orders; a lot number is looked up for the scanning
+                // model's item at its location.
                 if (mGeneralScanningModel.IsQuickOrder)
                 {
                     await _HandleSearchResult(await OrdersManager.RetrieveFrontCounterOrders(new FrontCounterRequest
@@ -152,6 +152,17 @@ namespace IxreVio.Tims.ViewModels
                         SearchText = scannedBarcode,
                         FrontCounterSearchType = ViewModelHelper.LocalSettings.FrontCounterSearchType
                     }));
+                }
+                else
+                {
+                    await _HandleLotSearchResult(await InventoryManager.SearchInventory(new Inventory
+                    {
+                        Locations = new List<InventoryLocation> { new InventoryLocation { Location = mGeneralScanningModel.Location } },
+                        Part = mGeneralScanningModel.Part,
+                        RetrieveMatchingInventoryType = RetrieveMatchingInventoryType.LotNumber,
+                        SearchText = scannedBarcode,
+                        Supplier = mGeneralScanningModel.Supplier
+                    }), scannedBarcode);
                 }
             });
         }
