@@ -240,7 +240,7 @@ namespace IxreVio.Tims.Managers
 
         private async Task<Result<List<Customer>>> _SearchCustomers(string searchQuery, CustomerSearchType customerSearchType, bool searchingForProspects)
         {
-            Result<List<Customer>> searchResult = await AccountsServiceProxy.SearchCustomers(new Customer()).ConfigureAwait(false);
+            Result<List<Customer>> searchResult = await AccountsServiceProxy.SearchCustomers(new Customer {SearchText = searchQuery}).ConfigureAwait(false);
             if (searchResult.Success && searchResult.Value.HasData())
             {
                 // Only the side asked for is kept: prospects when searchingForProspects, otherwise
