@@ -403,7 +403,12 @@ namespace IxreVio.MobileCore.ViewModels
                             // Every error has to be cleared before the duplicate check runs. The
                             // save lock is released with a delay so that a repeated tap cannot
                             // retrigger it straight away.
-                            if (this.mScanViewModels.Any(scan => scan.CanBeSaved == false))
+                            bool hasErrors;
+                            lock (mScannedLinesLock)
+                            {
+                                hasErrors = this.mScanViewModels.Any(scan => scan.CanBeSaved == false);
+                            }
+                            if (hasErrors)
                             {
                                 this.DialogManager.Show(new DialogMessage
                                 {
@@ -1214,7 +1219,11 @@ namespace IxreVio.MobileCore.ViewModels
                                 // for the same cylinder barcode. Removed lines that came from the
                                 // order itself are kept in the deleted list so the save can
                                 // account for them.
-                                List<StagedCylinderScanViewModel> dupes = this.mScanViewModels.Where(scan => scan.Id != this.SelectedViewModel.Id && scan.StateType == StagedCylinderScanStateType.DuplicateTagIdOnSave && scan.Cylinder.Barcode.Matches(this.SelectedViewModel.Cylinder.Barcode)).ToList();
+                                List<StagedCylinderScanViewModel> dupes;
+                                lock (mScannedLinesLock)
+                                {
+                                    dupes = this.mScanViewModels.Where(scan => scan.Id != this.SelectedViewModel.Id && scan.StateType == StagedCylinderScanStateType.DuplicateTagIdOnSave && scan.Cylinder.Barcode.Matches(this.SelectedViewModel.Cylinder.Barcode)).ToList();
+                                }
                                 if (dupes.Count > 0)
                                 {
                                     foreach (StagedCylinderScanViewModel dupe in dupes)
@@ -1242,7 +1251,11 @@ namespace IxreVio.MobileCore.ViewModels
                                 break;
 
                             case CylinderStagingResolutionType.RemoveCylinder:
-                                StagedCylinderScanViewModel viewModel = this.mScanViewModels.FirstOrDefault(scan => scan.Id == this.SelectedViewModel.Id);
+                                StagedCylinderScanViewModel viewModel;
+                                lock (mScannedLinesLock)
+                                {
+                                    viewModel = this.mScanViewModels.FirstOrDefault(scan => scan.Id == this.SelectedViewModel.Id);
+                                }
                                 if (viewModel != null)
                                 {
                                     if (viewModel.Scan.TagIdAddedOutsideOfApp) mDeletedExistingScanViewModels.Add(viewModel);
@@ -1668,7 +1681,10 @@ namespace IxreVio.MobileCore.ViewModels
         /// </summary>
         private bool _CanSaveExecute()
         {
-            return mExistingTags || this.mScanViewModels.Any(scan => scan.IsMatched);
+            lock (mScannedLinesLock)
+            {
+                return mExistingTags || this.mScanViewModels.Any(scan => scan.IsMatched);
+            }
         }
 
         /// <summary>
@@ -1693,8 +1709,12 @@ namespace IxreVio.MobileCore.ViewModels
             // Already-flagged duplicates are kept in the set even though they cannot be saved.
             // Without them, a pair flagged on an earlier pass would never be seen again or
             // restored.
-            List<StagedCylinderScanViewModel> viewModels = this.mScanViewModels.Where(scan => scan.CanBeSaved || scan.StateType == StagedCylinderScanStateType.DuplicateTagIdOnSave)
-                .Where(scan => scan.Cylinder.Barcode.Matches("888888") == false).ToList(); // 888888 signifies, we only want non-cyl staging lines
+            List<StagedCylinderScanViewModel> viewModels;
+            lock (mScannedLinesLock)
+            {
+                viewModels = this.mScanViewModels.Where(scan => scan.CanBeSaved || scan.StateType == StagedCylinderScanStateType.DuplicateTagIdOnSave)
+                    .Where(scan => scan.Cylinder.Barcode.Matches("888888") == false).ToList(); // 888888 signifies, we only want non-cyl staging lines
+            }
             if (viewModels.Any())
             {
                 foreach (StagedCylinderScanViewModel viewModel in viewModels)
