@@ -91,11 +91,10 @@ namespace IxreVio.Tims.Views
             // Order.IsQuote reads the bound property, not the order argument. When called from
             // _OrderChanged the two are the same object.
             orderDatesGrid.AddChild( _StandardDisplayStack( ( Order.IsQuote ? "Created" : "Order" ) + ":", order.FormattedOrderDate, 4 ), columnIndex: 0 );
-            // Quotes show the expiry date, and any other order shows the ship date. Value is read
-            // without a check, so a quote with no expiration date throws InvalidOperationException
-            // here.
+            // Quotes show the expiry date, and any other order shows the ship date. A quote with no
+            // expiration date shows an empty date, as an order with no ship date does.
             orderDatesGrid.AddChild( _StandardDisplayStack( ( Order.IsQuote ? ( isExpiredQuote ? "Expired" : "Expires" ) : "Ship" ) + ":",
-             order.IsQuote ? order.QuoteExpirationDate.Value.ToString( "d" ) : order.FormattedShipDate, 4, isExpiredQuote ? AppColors.Red : AppColors.Gray ), columnIndex: 2 );
+             order.IsQuote ? order.QuoteExpirationDate?.ToString( "d" ) : order.FormattedShipDate, 4, isExpiredQuote ? AppColors.Red : AppColors.Gray ), columnIndex: 2 );
 
             openOrderGrid.AddChild( orderDatesGrid, rowIndex: orderViewRowCount );
 
