@@ -293,7 +293,7 @@ namespace IxreVio.Tims.Views
 				}
 				else
 				{
-					mOrderLineQuantityLabels[shipOrReturn] = CreateQuantityLabel(shipOrReturn == ShipOrReturn.Return ? ViewModel.QuantityReturned : ViewModel.QuantityOrdered, ViewModel.IsComponent ? OrderLineConstants.QuantityBindings[ShipOrReturn.Ship] : string.Empty);
+					mOrderLineQuantityLabels[shipOrReturn] = CreateQuantityLabel(shipOrReturn == ShipOrReturn.Return ? ViewModel.QuantityReturned : ViewModel.QuantityOrdered, ViewModel.IsComponent ? OrderLineConstants.QuantityBindings[shipOrReturn] : string.Empty);
 				}
 				                                                                                                              
 				// In the component case the label is stored under the Ship key. This lookup uses
