@@ -928,12 +928,14 @@ namespace IxreVio.Tims.Views
 
 		protected virtual void OnTrackingInformationUpdated(ITrackingInfoViewModel viewModel, TrackingInfoUpdateType updateEventType)
 		{
-			// Everything rebuilds both lists and expects both keys to be registered. A line with
-			// only Ship or only Return would throw here.
+			// Everything rebuilds each list the line has; a line with only Ship or only Return
+			// has a tracking list for that side alone.
 			if (updateEventType == TrackingInfoUpdateType.Refresh)
 			{
-				BuildTrackingInformationViews(ShipOrReturn.Ship, TrackingInformationContentViews[ShipOrReturn.Ship], false);
-				BuildTrackingInformationViews(ShipOrReturn.Return, TrackingInformationContentViews[ShipOrReturn.Return], false);
+				if (TrackingInformationContentViews.ContainsKey(ShipOrReturn.Ship))
+					BuildTrackingInformationViews(ShipOrReturn.Ship, TrackingInformationContentViews[ShipOrReturn.Ship], false);
+				if (TrackingInformationContentViews.ContainsKey(ShipOrReturn.Return))
+					BuildTrackingInformationViews(ShipOrReturn.Return, TrackingInformationContentViews[ShipOrReturn.Return], false);
 			}
 			else if (updateEventType == TrackingInfoUpdateType.Delete)
 			{

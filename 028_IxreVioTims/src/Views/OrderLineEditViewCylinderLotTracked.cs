@@ -15,11 +15,13 @@ namespace IxreVio.Tims.Views
 		protected override void OnTrackingInformationUpdated(ITrackingInfoViewModel viewModel,
 			TrackingInfoUpdateType updateEventType)
 		{
-			// A lot price change can affect both directions, so both lists are rebuilt.
+			// A lot price change can affect both directions, so each list the line has is rebuilt.
 			if (updateEventType == TrackingInfoUpdateType.Refresh)
 			{
-				BuildTrackingInformationViews(ShipOrReturn.Ship, TrackingInformationContentViews[ShipOrReturn.Ship], false);
-				BuildTrackingInformationViews(ShipOrReturn.Return, TrackingInformationContentViews[ShipOrReturn.Return], false);
+				if (TrackingInformationContentViews.ContainsKey(ShipOrReturn.Ship))
+					BuildTrackingInformationViews(ShipOrReturn.Ship, TrackingInformationContentViews[ShipOrReturn.Ship], false);
+				if (TrackingInformationContentViews.ContainsKey(ShipOrReturn.Return))
+					BuildTrackingInformationViews(ShipOrReturn.Return, TrackingInformationContentViews[ShipOrReturn.Return], false);
 			}
 			else if (updateEventType == TrackingInfoUpdateType.Verified)
 				BuildTrackingInformationViews(viewModel.ShipOrReturn, TrackingInformationContentViews[viewModel.ShipOrReturn], false);
