@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using IxreVio.MobileCore.Models;
@@ -67,6 +68,12 @@ namespace IxreVio.Tests.Jobs
 			Assert.DoesNotContain("Missing required lot", lots);
 			Assert.Contains("== OrderConfirmationPage ==", DeviceRun.Last(lots));
 
+			// A lot quantity of 0 on a line that only ships is refused on the line's page.
+			var zero = DeviceRun.Run(mServer.Url, ToAcme + "\ntap 10\nwait\nback\nwait\ntap 15\nwait\ntype 2 OX300\nwait\nitem 6 0\nwait\nanswer 1\nanswer 1\ntype 3 2\nwait" +
+				"\ntap 5\nwait\ntype 1 OX2401\nwait\nscan OX2401\nwait\ntap 7\nwait\ntype 5 0\nwait");
+			Assert.Contains("-- dialog: Lot Number Validation: Lot quantity must be non-zero", DeviceRun.Last(zero));
+			Assert.DoesNotContain("!! crash", zero);
+
 			// Approved, a card saved with an order is on file for the next order, beside Acme's stored VISA.
 			using (var approving = new ServerFixture("--payments", "approve"))
 			{
@@ -90,6 +97,14 @@ namespace IxreVio.Tests.Jobs
 			Assert.Contains("0: AIR OX300 | Oxygen 300 cf | Ordered: 4 | $156.00", details);
 			Assert.Contains("1: LIN GLV-L | 01 | Welding gloves, large | Orders: 1 | Total sales: $126.00", run);
 			Assert.Contains("0: INV-499870 | 4/12/2025 | Qty: 12 @ $10.50 | $126.00 | Purchase order PO-7702", DeviceRun.Last(run));
+
+			// A quote the server keeps with no expiration date is listed among the customer's quotes, with no date.
+			var root = new DirectoryInfo(AppContext.BaseDirectory);
+			while (!File.Exists(Path.Combine(root.FullName, "IxreVio.sln"))) root = root.Parent;
+			var data = Path.Combine(Path.GetTempPath(), "ixrevio-quote-" + Guid.NewGuid().ToString("N") + ".json");
+			File.WriteAllText(data, File.ReadAllText(Path.Combine(root.FullName, "stubs", "Server", "data.json")).Replace("\"QuoteExpirationDate\":\"2027-06-19T00:00:00\",", ""));
+			using (var noExpiry = new ServerFixture("--data", data))
+				Assert.Contains("0: 00500151-00 | Created: | 5/20/2025 | Expires: | LIN ROD-7018  (01) | Qty: 2", DeviceRun.Last(DeviceRun.Run(noExpiry.Url, ToAcme + "\ntap 4\nwait\ntap 5\nwait")));
 		}
 
 		[Fact]
