@@ -273,8 +273,8 @@ namespace IxreVio.Tims.ViewModels
 			var truckLoadUnloadRequest = new TruckLoadUnloadRequest
 			{
 				TruckId = CurrentTruck.Instance.TruckId,
-				IsFullLoad = CurrentTruck.Instance.TruckLoadUnloadType == TruckLoadUnloadType.New,
-				IsFullUnload = CurrentTruck.Instance.TruckLoadUnloadType == TruckLoadUnloadType.New,
+				IsFullLoad = IsTruckLoad && CurrentTruck.Instance.TruckLoadUnloadType == TruckLoadUnloadType.New,
+				IsFullUnload = !IsTruckLoad && CurrentTruck.Instance.TruckLoadUnloadType == TruckLoadUnloadType.New,
 				UserInitials = ViewModelHelper.LocalSettings.Initials
 			};
 

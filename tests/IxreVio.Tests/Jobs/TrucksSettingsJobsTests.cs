@@ -175,6 +175,13 @@ namespace IxreVio.Tests.Jobs
 			unload.Initialize();
 			Assert.Equal(new[] { "AR300", "OX300", "REG-100" }, unload.FinalizedItemList.Select(row => row.Part).OrderBy(part => part));
 			Assert.Equal("2", unload.FinalizedItemList.Single(row => row.Part == "AR300").QuantityDelivered);
+
+			// An empty truck's new load asks the server for a full load only, its unload for a full unload only.
+			(bool, bool) FullFlags(TruckLoadUnloadBasePageViewModel page) => typeof(TruckLoadUnloadBasePageViewModel).GetMethod("BuildTruckLoadRequest", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.Invoke(page, null) is TruckLoadUnloadRequest request ? (request.IsFullLoad, request.IsFullUnload) : default;
+			CurrentTruck.Instance = new Truck { TruckId = Guid.NewGuid(), TruckLoadUnloadType = TruckLoadUnloadType.New, Inventory = new List<Inventory>(), Orders = new List<TruckOrder>() };
+			Assert.Equal((true, false), FullFlags(new TruckLoadPageViewModel()));
+			Assert.Equal((false, true), FullFlags(new TruckUnloadPageViewModel()));
 		}
 
 		[Fact]
