@@ -233,6 +233,15 @@ namespace IxreVio.Tims.Models
 		}
 
 		/// <summary>
+		/// The lots the items hold at their locations, as lot choices.
+		/// </summary>
+		public static List<LotTrackingInformationResponse> TranslateInventoryItemsToLots(IEnumerable<Inventory> items)
+		{
+			return items.SelectMany(item => item.Locations ?? new List<InventoryLocation>()).SelectMany(location => location.Lots ?? new List<Lot>())
+				.Select(lot => new LotTrackingInformationResponse { LotNumber = lot.LotNumber, ManufacturerLotNumber = lot.ManufacturersLotNumber, QuantityReceived = lot.QuantityReceived, QuantitySold = lot.QuantitySold, AdjustmentQuantity = lot.AdjustmentQuantity }).ToList();
+		}
+
+		/// <summary>
 		/// Applies a chosen location, its price for the line's unit of measure and the order quantity
 		/// to an existing line.
 		/// </summary>

@@ -193,8 +193,7 @@ namespace IxreVio.Tims.ViewModels
                                  {
                                      var index = 0;
                                      // The choices are the lots the found items hold at their locations.
-                                     var lotList = localViewModel.MatchedItems.SelectMany(item => item.Locations ?? new List<InventoryLocation>()).SelectMany(location => location.Lots ?? new List<Lot>())
-                                         .Select(lot => new LotTrackingInformationResponse { LotNumber = lot.LotNumber, ManufacturerLotNumber = lot.ManufacturersLotNumber }).ToList();
+                                     var lotList = ModelTranslator.TranslateInventoryItemsToLots(localViewModel.MatchedItems);
                                      var lotDictionary = new Dictionary<int, LotTrackingInformationResponse>();
                                      foreach (var item in lotList)
                                      {

@@ -469,8 +469,7 @@ namespace IxreVio.Tims.ViewModels
                             if (inventoryResult.Value.Count > 1)
                             {
                                 // The choices are the lots the found items hold at their locations.
-                                List<LotTrackingInformationResponse> lots = inventoryResult.Value.SelectMany(item => item.Locations ?? new List<InventoryLocation>()).SelectMany(location => location.Lots ?? new List<Lot>())
-                                    .Select(lot => new LotTrackingInformationResponse { LotNumber = lot.LotNumber, ManufacturerLotNumber = lot.ManufacturersLotNumber, QuantityReceived = lot.QuantityReceived, QuantitySold = lot.QuantitySold, AdjustmentQuantity = lot.AdjustmentQuantity }).ToList();
+                                List<LotTrackingInformationResponse> lots = ModelTranslator.TranslateInventoryItemsToLots(inventoryResult.Value);
                                 success = false;
                                 int count = 0;
                                 lotDictionary = new Dictionary<int, LotTrackingInformationResponse>();

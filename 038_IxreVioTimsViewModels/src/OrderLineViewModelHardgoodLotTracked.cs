@@ -461,8 +461,7 @@ namespace IxreVio.Tims.ViewModels
                 int count = 0;
                 verifyWithoutLot = false;
                 // The choices are the lots the found items hold at their locations.
-                lots.AddRange(result.Value.SelectMany(item => item.Locations ?? new List<InventoryLocation>()).SelectMany(location => location.Lots ?? new List<Lot>())
-                  .Select(lot => new LotTrackingInformationResponse { LotNumber = lot.LotNumber, ManufacturerLotNumber = lot.ManufacturersLotNumber, QuantityReceived = lot.QuantityReceived, QuantitySold = lot.QuantitySold, AdjustmentQuantity = lot.AdjustmentQuantity }));
+                lots.AddRange(ModelTranslator.TranslateInventoryItemsToLots(result.Value));
                 Dictionary<int, LotTrackingInformationResponse> lotDictionary = new Dictionary<int, IxreVio.Tims.Models.LotTrackingInformationResponse>();
                 foreach (LotTrackingInformationResponse lot in lots)
                 {

@@ -15,14 +15,10 @@ namespace IxreVio.Tims.Views
 		protected override void OnTrackingInformationUpdated(ITrackingInfoViewModel viewModel,
 			TrackingInfoUpdateType updateEventType)
 		{
-			// A lot price change can affect both directions, so each list the line has is rebuilt.
+			// A lot price change can affect both directions, so each list the line has is rebuilt,
+			// as the base view does.
 			if (updateEventType == TrackingInfoUpdateType.Refresh)
-			{
-				if (TrackingInformationContentViews.ContainsKey(ShipOrReturn.Ship))
-					BuildTrackingInformationViews(ShipOrReturn.Ship, TrackingInformationContentViews[ShipOrReturn.Ship], false);
-				if (TrackingInformationContentViews.ContainsKey(ShipOrReturn.Return))
-					BuildTrackingInformationViews(ShipOrReturn.Return, TrackingInformationContentViews[ShipOrReturn.Return], false);
-			}
+				base.OnTrackingInformationUpdated(viewModel, updateEventType);
 			else if (updateEventType == TrackingInfoUpdateType.Verified)
 				BuildTrackingInformationViews(viewModel.ShipOrReturn, TrackingInformationContentViews[viewModel.ShipOrReturn], false);
 			else if (updateEventType == TrackingInfoUpdateType.Delete)
