@@ -1106,7 +1106,7 @@ namespace IxreVio.Tims.Managers
         public async Task<Result> RetrieveFullProspects(Guid[] customerIds)
         {
             var refreshMessage = new FullCustomerRefreshMessage {IsSuccess = false};
-            Result<List<Customer>> searchResult = await AccountsServiceProxy.SearchCustomers(new Customer()).ConfigureAwait(false);
+            Result<List<Customer>> searchResult = await AccountsServiceProxy.RetrieveFullCustomers(customerIds.ToList()).ConfigureAwait(false);
 
             var customersFound = new List<Customer>();
             if (searchResult.Success && searchResult.Value.HasData())

@@ -142,6 +142,21 @@ namespace IxreVio.Tests.Managers
 		}
 
 		[Fact]
+		public async Task AFullProspectRefreshRefreshesTheNamedProspect_AndLeavesOtherStoredCustomersAlone()
+		{
+			var p2002 = new Guid("10000000-0000-0000-0000-000000000005");
+			var customer = new Customer { CustomerId = mC1002, CustomerCode = "C1002", LastName = "Bright Dental Clinic" };
+			var prospect = new Customer { CustomerId = p2002, CustomerCode = "P2002", LastName = "Lakeview Hospital", IsProspect = true };
+			customer.RefreshTypes[RefreshType.Prospect] = prospect.RefreshTypes[RefreshType.Prospect] = true;
+			Customers.Save(new List<Customer> { customer, prospect });
+
+			var refreshed = await Accounts.RetrieveFullProspects(p2002);
+			Assert.True(refreshed.Success, refreshed.Message);
+			Assert.False(Customers.Select(p2002).RefreshTypes[RefreshType.Prospect]);
+			Assert.True(Customers.Select(mC1002).RefreshTypes[RefreshType.Prospect]);
+		}
+
+		[Fact]
 		public async Task AProspectIsCreatedAsLookedUp_AndAnUpdateKeepsWhatTheDeviceHolds()
 		{
 			Assert.Equal("TX1", Assert.Single((await Get<IReferenceDataManager>().RetrieveTaxCodes(new TaxCodeRequest { SearchText = "sales tax" })).Value).Code);
