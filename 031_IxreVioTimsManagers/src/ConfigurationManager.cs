@@ -492,9 +492,6 @@ namespace IxreVio.Tims.Managers
             this.ApplicationDataAccess.SaveConfiguration (locationsConfiguration);
 
             var retrieveResult = await retrieveTask;
-            // Stored locations are removed as soon as the call returns, before success is checked.
-            // A failed call therefore leaves no locations stored locally.
-            this.LocationDataAccess.DeleteAll ();
             if (retrieveResult.Value == null)
             {
                 // A fresh Failed record replaces the "Retrieving" one. Because the value is null,
@@ -520,10 +517,11 @@ namespace IxreVio.Tims.Managers
                 this.ApplicationDataAccess.SaveConfiguration (locationsConfiguration);
             }
 
-            // This save depends only on Success, so it also runs when Success is true but the
-            // value is null.
-            if (retrieveResult.Success)
+            // The stored locations are replaced only when locations came back. On failure, or
+            // success with no value, the earlier set stays.
+            if (retrieveResult.Success && retrieveResult.Value != null)
             {
+                this.LocationDataAccess.DeleteAll ();
                 this.LocationDataAccess.Save (retrieveResult.Value);
             }
 
@@ -711,9 +709,6 @@ namespace IxreVio.Tims.Managers
             this.ApplicationDataAccess.SaveConfiguration (trucksConfiguration);
 
             var retrieveResult = await retrieveTask;
-            // Stored trucks are removed before success is checked, so a failed call leaves none
-            // stored locally.
-            this.TruckDataAccess.DeleteAll ();
             if (retrieveResult.Value == null)
             {
                 trucksConfiguration = new TrucksConfiguration
@@ -735,9 +730,11 @@ namespace IxreVio.Tims.Managers
                 this.ApplicationDataAccess.SaveConfiguration (trucksConfiguration);
             }
 
-            // This save runs whenever Success is true, regardless of whether the value is null.
-            if (retrieveResult.Success)
+            // The stored trucks are replaced only when trucks came back. On failure, or success
+            // with no value, the earlier set stays.
+            if (retrieveResult.Success && retrieveResult.Value != null)
             {
+                this.TruckDataAccess.DeleteAll ();
                 this.TruckDataAccess.Save (retrieveResult.Value);
             }
 

@@ -5,8 +5,11 @@ using IxreVio.MobileCore.Models;
 using IxreVio.MobileCore.Models.Sqlite;
 using IxreVio.Tims.DataAccess.Contracts;
 using IxreVio.Tims.Managers.Contracts;
+using IxreVio.Tims.MobileService.Contracts;
 using IxreVio.Tims.Models;
+using Newtonsoft.Json;
 using Xunit;
+using AcknowledgeType = IxreVio.MobileCore.Core.AcknowledgeType;
 
 namespace IxreVio.Tests.Managers
 {
@@ -53,6 +56,25 @@ namespace IxreVio.Tests.Managers
 			var position = await trucks.RetrieveTruckLocation(mTruck5);
 			Assert.True(position.Success, position.Message);
 			Assert.Equal((39.79m, -89.64m), (CurrentTruck.Instance.Latitude, CurrentTruck.Instance.Longitude));
+		}
+
+		[Fact]
+		public async Task ALocationsOrTrucksDownloadThatFailsOrBringsNoList_KeepsTheStoredOnes()
+		{
+			Assert.True((await Configuration.RetrieveLocations()).Success);
+			Assert.True((await Configuration.RetrieveTrucks()).Success);
+
+			foreach (var answer in new[] { (500, "{}"), (200, JsonConvert.SerializeObject(new { AcknowledgeType = AcknowledgeType.Success, Value = (object)null })) })
+			{
+				using (var server = new HttpStub { Answer = (path, body) => answer })
+				{
+					App.LocalSettings.MobileEndpoint = server.Url;
+					Get<IMobileServiceFactory>().DestroyAdapter();
+					await Configuration.RetrieveLocations();
+					await Configuration.RetrieveTrucks();
+				}
+				Assert.Equal((4, 2), (Get<ILocationDataAccess>().SelectAll().Count, Get<ITruckDataAccess>().SelectAll().Count));
+			}
 		}
 	}
 }
