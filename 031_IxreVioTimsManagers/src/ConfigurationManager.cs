@@ -311,9 +311,9 @@ namespace IxreVio.Tims.Managers
 
             var retrieveResult = await retrieveTask;
             // When no value comes back, a Failed record carrying the server message is stored and
-            // returned in place of the value. The success block below then always runs on a
-            // non-null value, so it also runs on this Failed record whenever Success is still
-            // true.
+            // returned in place of the value. The success block below runs only on a value that
+            // came back, so this Failed record is never marked Retrieved or cached, even when
+            // Success is true.
             if (retrieveResult.Value == null)
             {
                 retrieveResult.Value = new ApplicationConfiguration
@@ -326,8 +326,7 @@ namespace IxreVio.Tims.Managers
 
                 this.ApplicationDataAccess.SaveConfiguration (retrieveResult.Value);
             }
-
-            if (retrieveResult.Success && retrieveResult.Value != null)
+            else if (retrieveResult.Success)
             {
                 retrieveResult.Value.WasLastRetrievalSuccess = true;
                 retrieveResult.Value.LastRetrievalErrorMessage = string.Empty;

@@ -76,5 +76,20 @@ namespace IxreVio.Tests.Managers
 				Assert.Equal((4, 2), (Get<ILocationDataAccess>().SelectAll().Count, Get<ITruckDataAccess>().SelectAll().Count));
 			}
 		}
+
+		[Fact]
+		public async Task AnApplicationConfigurationAnsweredWithoutAValue_IsNotTakenForTheLoadedOne()
+		{
+			var loaded = StaticConfiguration.Application;
+			using (var server = new HttpStub { Answer = (path, body) => (200, JsonConvert.SerializeObject(new { AcknowledgeType = AcknowledgeType.Success, Value = (object)null })) })
+			{
+				App.LocalSettings.MobileEndpoint = server.Url;
+				Get<IMobileServiceFactory>().DestroyAdapter();
+				await Configuration.RetrieveApplicationConfiguration();
+			}
+			Assert.Same(loaded, StaticConfiguration.Application);
+			var stored = Get<IApplicationDataAccess>().Select<ApplicationConfiguration>(ApplicationDataAccessKeyType.ApplicationConfiguration);
+			Assert.Equal(ConfigurationState.FailedDownloading, stored.ConfigurationState);
+		}
 	}
 }
