@@ -258,7 +258,12 @@ namespace IxreVio.Tims.ViewModels
          }
          set
          {
-            Set(ref mVendorNumber, value);
+            // A changed number is not verified, so it holds a vendor error until a search or the
+            // vendor list loads a vendor for it.
+            if (Set(ref mVendorNumber, value))
+            {
+               HandleError(CylinderFieldType.Vendor, ErrorInfo.ToInvalidVendor(mVendorNumber));
+            }
 
             // Clearing the number also clears the name. Otherwise the name is taken from the last
             // loaded vendor, which may not match the typed number until it is verified.

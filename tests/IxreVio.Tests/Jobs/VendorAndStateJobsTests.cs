@@ -165,5 +165,15 @@ namespace IxreVio.Tests.Jobs
 			ship.VerifyCommand.Execute(CylinderFieldType.DateSentToVendor);
 			Assert.False(ship.CanScanCylinders);
 		}
+
+		[Fact]
+		public void ShipToVendorScansNoMoreOnceTheLoadedVendorsNumberIsChanged()
+		{
+			var ship = new ShipToVendorPageViewModel();
+			ship.Initialize();
+			ship.Refresh(new Vendor { VendorNumber = "V100", VendorName = "Summit Cylinder Testing" });
+			ship.VendorNumber = "V200";
+			Assert.False(ship.CanScanCylinders);
+		}
 	}
 }
