@@ -623,8 +623,9 @@ namespace IxreVio.Tims.ViewModels
             if (IsUntaggedMode)
             {
                 var receiveFromVendors = ReceiveFromVendorDataAccess.SelectAll();
-                // Appended without clearing first, so a repeated Initialize can add the same
-                // stored records to ListItems again.
+                // Cleared first, so a repeated Initialize reloads the stored records instead of
+                // adding them to ListItems again.
+                ListItems.Clear();
                 ListItems.AddRange(
                     receiveFromVendors.Select(receiveFromVendor => new ReceiveFromVendorViewModel(receiveFromVendor)).ToList());
             }
@@ -1170,13 +1171,12 @@ namespace IxreVio.Tims.ViewModels
                     _UpdateItemFields();
                 };
                 SearchText.RequiresExternalValidation = true;
+            }
 
-                // Required status is decided only when the field is first created. Because
-                // Initialize rebuilds mValidatables, later calls leave SearchText out of the list.
-                if (IsItemRequired)
-                {
-                    mValidatables.Add(SearchText);
-                }
+            // Required status is decided on each call, because Initialize rebuilds mValidatables.
+            if (IsItemRequired)
+            {
+                mValidatables.Add(SearchText);
             }
 
             SearchText.Value = string.Empty;
@@ -1198,10 +1198,10 @@ namespace IxreVio.Tims.ViewModels
                     }
                 };
                 VendorNumber.RequiresExternalValidation = true;
-                // This also runs only on first creation. After Initialize rebuilds mValidatables,
-                // the vendor number is no longer listed.
-                mValidatables.Add(VendorNumber);
             }
+
+            // Added on each call, because Initialize rebuilds mValidatables.
+            mValidatables.Add(VendorNumber);
 
             VendorNumber.Value = string.Empty;
         }

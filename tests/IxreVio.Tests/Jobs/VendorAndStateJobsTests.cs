@@ -59,6 +59,25 @@ namespace IxreVio.Tests.Jobs
 			Assert.Contains("Source: TIMS Plant - Receive from Vendor", inquiry);
 		}
 
+		/// <summary>From Vendor switched to Untagged in the side menu.</summary>
+		private const string Untagged = "tap 8\nwait 1\ntap 1\ntap 7\nwait 1\n";
+
+		[Fact]
+		public void ReceiveFromVendorUntagged_CancelKeepsEachSavedReceiptOnceInTheHistory()
+		{
+			// Vendor, item, quantity, SAVE; CANCEL; HISTORY.
+			var run = _Run(Untagged + "type 6 V100\ntype 8 AR300\ntype 15 2\ntap 19\nwait 2\ntap 18\ntap 5\nwait 1");
+			Assert.Contains("list: 1 rows", DeviceRun.Last(run));
+		}
+
+		[Fact]
+		public void ReceiveFromVendorUntagged_AfterCancelASaveStillNeedsAVendor()
+		{
+			// CANCEL; item and quantity but no vendor; SAVE; HISTORY.
+			var run = _Run(Untagged + "tap 18\ntype 8 AR300\ntype 15 1\ntap 19\nwait 2\ntap 5\nwait 1");
+			Assert.Contains("list: 0 rows", DeviceRun.Last(run));
+		}
+
 		[Fact]
 		public void ShipToVendor_ACylinderAtACustomerCannotGoToTheVendor_AnEmptyOneGoes()
 		{
