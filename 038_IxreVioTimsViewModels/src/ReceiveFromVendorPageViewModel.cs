@@ -861,8 +861,13 @@ namespace IxreVio.Tims.ViewModels
                     {
                         if (StaticConfiguration.Order.IsExpandedLotTrackingEnabled)
                         {
-                            var retrieveResult = await _TryRetrieveGasLotNumber();
-                            _HandleRetrieveGasLotNumberResult(retrieveResult);
+                            // The lookup is scoped to the item, so without one the lot waits for
+                            // _LoadItem to verify it against the item once it is loaded.
+                            if (mItem != null)
+                            {
+                                var retrieveResult = await _TryRetrieveGasLotNumber();
+                                _HandleRetrieveGasLotNumberResult(retrieveResult);
+                            }
                         }
                         else
                         {

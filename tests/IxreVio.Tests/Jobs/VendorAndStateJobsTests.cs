@@ -79,6 +79,15 @@ namespace IxreVio.Tests.Jobs
 		}
 
 		[Fact]
+		public void ReceiveFromVendorUntagged_ALotTypedBeforeTheItemWaitsForTheItem()
+		{
+			// Lot number, then the lot-tracked item it belongs to.
+			var run = _Run(Untagged + "type 16 OX2401\ntype 8 OX300\nwait 2");
+			Assert.DoesNotContain("!! crash", run);
+			Assert.Contains("Oxygen 300 cf", DeviceRun.Last(run));
+		}
+
+		[Fact]
 		public void ShipToVendor_ACylinderAtACustomerCannotGoToTheVendor_AnEmptyOneGoes()
 		{
 			// To Vendor; vendor; today's date and the default state VENDOR; scan.
