@@ -505,15 +505,16 @@ namespace IxreVio.Tims.ViewModels
                         var cylinder = retrieveOrdersResult.Value.Cylinder;
 
                         // The cylinder group needs a lost-and-found cylinder or one tied to a
-                        // customer code, and the response must also carry the tag match flag.
+                        // customer code, and the response must also carry the tag match flag and
+                        // the cylinder's customer.
                         if (cylinder != null && (cylinder.CylinderStatus == CylinderStatusType.Lost || !string.IsNullOrWhiteSpace(cylinder.CustomerCode)))
                         {
-                            if (retrieveOrdersResult.Value.MatchType.HasFlag(FrontCounterMatchType.TagId))
+                            // Find the customer
+                            var customer = retrieveOrdersResult.Value.Customers.FirstOrDefault(cust => cust.CustomerCode.StringsNullTrimMatchIgnoreCase(cylinder.CustomerCode));
+
+                            if (customer != null && retrieveOrdersResult.Value.MatchType.HasFlag(FrontCounterMatchType.TagId))
                             {
                                 sendNoFoundMessage = false;
-
-                                // Find the customer
-                                var customer = retrieveOrdersResult.Value.Customers.FirstOrDefault(cust => cust.CustomerCode.StringsNullTrimMatchIgnoreCase(cylinder.CustomerCode));
 
                                 // Find the order for this cylinder just in case
                                 var orderWithTagId = orders.FirstOrDefault(order =>

@@ -2,9 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using IxreVio.MobileCore.Core;
+using IxreVio.MobileCore.Models;
+using IxreVio.MobileCore.Models.Enums;
 using IxreVio.Tests.Managers;
 using IxreVio.Tims.DataAccess.Contracts;
 using IxreVio.Tims.Models;
+using IxreVio.Tims.ViewModels;
 using Xunit;
 
 namespace IxreVio.Tests.Jobs
@@ -97,6 +101,35 @@ namespace IxreVio.Tests.Jobs
 			salespeople.Save(chosen);
 			await Configuration.RetrieveConfigurations();
 			Assert.Equal(2, salespeople.SelectAll().Count(salesperson => salesperson.ApplicationSalesperson));
+		}
+	}
+
+	/// <summary>Quick order's search results as the page lists them from the server's answer.</summary>
+	public class QuickOrderSearchTests : SignedInTests
+	{
+		public QuickOrderSearchTests(ServerFixture server) : base(server) { MobileCore.IocService.IocServiceProvider.Current.Register<ViewModelHelper>(); }
+
+		[Fact]
+		public void ALostCylinderWithNoCustomerFoundByItsTagIsNotListed_AndTheSearchTellsNothingWasFound()
+		{
+			StaticConfiguration.Application.IsAcmConfigured = true;
+			var customer = new Customer { CustomerId = Guid.NewGuid(), CustomerCode = "C1001", LastName = "Acme Welding Supply" };
+			var page = new QuickOrderPageViewModel();
+			page.Initialize();
+			page.Refresh(new Result<FrontCounterResponse>
+			{
+				Success = true,
+				Value = new FrontCounterResponse
+				{
+					SearchText = "100007",
+					MatchType = FrontCounterMatchType.TagId,
+					Cylinder = new Cylinder { Barcode = "100007", Supplier = "AIR", Part = "OX300", CylinderStatus = CylinderStatusType.Lost },
+					Customers = new List<Customer> { customer },
+					Orders = new List<Order> { new Order { OrderId = Guid.NewGuid(), OrderNumber = 500123, CustomerId = customer.CustomerId, CustomerCode = "C1001", OrderLines = new List<OrderLine>() } }
+				}
+			});
+			Assert.Empty(page.FinalizedItemList);
+			Assert.Equal("No customers, orders or cylinders found", Assert.Single(App.Dialogs.Shown.OfType<DialogMessage>()).Message);
 		}
 	}
 }
