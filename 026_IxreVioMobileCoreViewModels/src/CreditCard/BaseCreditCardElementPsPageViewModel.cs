@@ -214,14 +214,24 @@ namespace IxreVio.MobileCore.ViewModels.CreditCard
                             // 30-second timeout is dropped instead of replacing the timeout
                             // response being reported.
                             bool isTransactionSetupResponseCompleted = false;
+                            // A setup call that throws ends the wait at once, and its exception is
+                            // rethrown here to be reported below.
+                            Exception transactionSetupException = null;
 
                             Task.Run(() =>
                             {
-                                ICreditCardResponse creditCardResponse = creditCardProcessor.ExecuteTransactionSetup();
-
-                                if (!isTransactionSetupResponseCompleted)
+                                try
                                 {
-                                    transactionSetupResponse = creditCardResponse;
+                                    ICreditCardResponse creditCardResponse = creditCardProcessor.ExecuteTransactionSetup();
+
+                                    if (!isTransactionSetupResponseCompleted)
+                                    {
+                                        transactionSetupResponse = creditCardResponse;
+                                    }
+                                }
+                                catch (Exception exception)
+                                {
+                                    transactionSetupException = exception;
                                 }
 
                                 waitHandle.Set();
@@ -229,6 +239,11 @@ namespace IxreVio.MobileCore.ViewModels.CreditCard
 
                             waitHandle.WaitOne(30000);
                             isTransactionSetupResponseCompleted = true;
+
+                            if (transactionSetupException != null)
+                            {
+                                throw transactionSetupException;
+                            }
                         }
                         catch (Exception exception)
                         {

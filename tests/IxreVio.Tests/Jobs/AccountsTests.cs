@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using IxreVio.MobileCore.Core;
@@ -9,6 +10,7 @@ using IxreVio.Tests.Managers;
 using IxreVio.Tims.DataAccess.Contracts;
 using IxreVio.Tims.Models;
 using IxreVio.Tims.ViewModels;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace IxreVio.Tests.Jobs
@@ -74,6 +76,24 @@ namespace IxreVio.Tests.Jobs
 			Assert.Contains("1: HARBOR MARINE | P2003 | Priority | Low | Qualified", _After(run, "wait", 10));
 			Assert.Contains("Updated Prospect: Prospect was successfully updated.", run);
 			Assert.Contains("1: HARBOR MARINE SERVICES | P2003 | Priority | Low | Qualified", DeviceRun.Last(run));
+		}
+
+		[Fact]
+		public void QuickOrderCardPayment_AHostedCardSetupThatFailsShowsItsErrorAtOnce()
+		{
+			// The main plant's card merchant takes new cards on a hosted page (ElementPs).
+			var root = new DirectoryInfo(AppContext.BaseDirectory);
+			while (!File.Exists(Path.Combine(root.FullName, "IxreVio.sln"))) root = root.Parent;
+			var data = JObject.Parse(File.ReadAllText(Path.Combine(root.FullName, "stubs", "Server", "data.json")));
+			data["branches"][0]["Merchant"]["MerchantType"] = 2;
+			var file = Path.Combine(Path.GetTempPath(), "ixrevio-data-" + Guid.NewGuid().ToString("N") + ".json");
+			File.WriteAllText(file, data.ToString());
+			using (var server = new ServerFixture("--data", file))
+			{
+				var run = DeviceRun.Run(server.Url, DeviceRun.LogIn + "\ntap 3\ntap 8\nwait\ntype 3 C1001\nwait\nitem 5 0\nwait\nback\nwait\ntap 15\nwait\ntap 7\nwait\ntap 1\n" +
+					"scan 012345000035\nwait\ntap 8\nanswer 1\nwait\ntap 17\nanswer 1\nwait\npick 3 3\nanswer 1\nwait\ntap 7\nwait 5");
+				Assert.Contains("-- dialog: Transaction Setup Error: ElementPs transaction setup ID was not retrieved due to exception:", DeviceRun.Last(run));
+			}
 		}
 	}
 
