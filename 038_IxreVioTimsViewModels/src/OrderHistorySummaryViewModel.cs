@@ -98,8 +98,8 @@ namespace IxreVio.Tims.ViewModels
 
         /// <summary>
         /// Adds a line to its type's year bucket and to the All bucket, as full-year totals and,
-        /// when inside the year-to-date windows, as YoY totals. For a line whose type already maps
-        /// to All, both adds land in the same bucket, so its sales count twice there.
+        /// when inside the year-to-date windows, as YoY totals. A line whose type already maps to
+        /// All is added to that bucket once.
         /// </summary>
         private void _UpsertHistoryLine(OrderHistorySummaryType type, OrderLineHistory orderLineHistory,
             DateTime invoiceDate)
@@ -145,7 +145,8 @@ namespace IxreVio.Tims.ViewModels
                     Dictionary<int, OrderHistoryYearlyData> orderHistoryAllYearlyDatalDictionary;
                     OrderHistoryYearlyData orderHistoryAllYearlyData;
 
-                    if (OrderHistoryYearlyDatas.TryGetValue(OrderHistorySummaryType.Total,
+                    if (type != OrderHistorySummaryType.Total &&
+                        OrderHistoryYearlyDatas.TryGetValue(OrderHistorySummaryType.Total,
                             out orderHistoryAllYearlyDatalDictionary) &&
                         orderHistoryAllYearlyDatalDictionary.TryGetValue(invoiceDate.Year,
                             out orderHistoryAllYearlyData))
@@ -179,7 +180,8 @@ namespace IxreVio.Tims.ViewModels
                 Dictionary<int, OrderHistoryYearlyData> allYearlyDataDictionary;
                 OrderHistoryYearlyData allYearlyData;
 
-                if (OrderHistoryYearlyDatas.TryGetValue(OrderHistorySummaryType.Total,
+                if (type != OrderHistorySummaryType.Total &&
+                    OrderHistoryYearlyDatas.TryGetValue(OrderHistorySummaryType.Total,
                     out allYearlyDataDictionary) &&
                     allYearlyDataDictionary.TryGetValue(invoiceDate.Year,
                     out allYearlyData))

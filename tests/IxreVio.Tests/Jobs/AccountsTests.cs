@@ -124,6 +124,21 @@ namespace IxreVio.Tests.Jobs
 		}
 	}
 
+	/// <summary>The customer's order history summary: each item's sales by year, for its own type and for All.</summary>
+	public class OrderHistorySummaryTests
+	{
+		private static OrderHistory _History(ItemType type, decimal sales) =>
+			new OrderHistory { ItemType = type, OrderLineHistory = new List<OrderLineHistory> { new OrderLineHistory { InvoiceDate = DateTime.Today, ExtendedActualPrice = sales } } };
+
+		[Fact]
+		public void AnItemOfAnotherTypeCountsOnceInAll()
+		{
+			var summary = new OrderHistorySummaryViewModel(new[] { _History(ItemType.Gas, 100m), _History(ItemType.Fee, 10m) });
+			var all = summary.OrderHistoryYearlyDatas[OrderHistorySummaryType.Total][DateTime.Today.Year];
+			Assert.Equal((110m, 110m), (all.TotalSale, all.TotalSaleYoY));
+		}
+	}
+
 	/// <summary>Quick order's search results as the page lists them from the server's answer.</summary>
 	public class QuickOrderSearchTests : SignedInTests
 	{
