@@ -205,4 +205,13 @@ namespace IxreVio.Tests.Core
             Assert.Equal("12345", new Barcode("12345", ScanType.Successful, "GS1-128").PrimaryBarcode);
         }
     }
+
+    public class SupplierPartTests
+    {
+        [Fact]
+        public void ATextOfTwoCharactersWithoutASpaceIsAllSupplier()
+        {
+            Assert.Equal(Tuple.Create("AB", ""), "AB".ParseStringIntoSupplierPart());
+        }
+    }
 }

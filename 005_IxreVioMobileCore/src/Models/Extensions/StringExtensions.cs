@@ -402,9 +402,9 @@ namespace IxreVio.MobileCore.Models.Extensions
 			else
 			{
 				// With no usable space, a 3-character string splits 2+1 and longer strings split
-				// 3+rest. A string shorter than 3 throws ArgumentOutOfRangeException.
-				supplier = stringToParse.Length == 3 ? stringToParse.Substring(0, 2) : stringToParse.Substring(0, 3);
-				partNumber = stringToParse.Length == 3 ? stringToParse.Substring(2, 1) : stringToParse.Substring(3);
+				// 3+rest. A string shorter than 3 is all supplier, with an empty part number.
+				supplier = stringToParse.Length == 3 ? stringToParse.Substring(0, 2) : stringToParse.Substring(0, Math.Min(3, stringToParse.Length));
+				partNumber = stringToParse.Length == 3 ? stringToParse.Substring(2, 1) : stringToParse.Substring(Math.Min(3, stringToParse.Length));
 			}
 
 			return new Tuple<string, string>(supplier, partNumber);
