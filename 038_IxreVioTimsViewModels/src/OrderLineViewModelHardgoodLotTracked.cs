@@ -229,9 +229,8 @@ namespace IxreVio.Tims.ViewModels
         var existingLot = OrderLine.Lots.FirstOrDefault(lot => lot.ShipOrReturn == trackingInformationViewModel.ShipOrReturn && lot.LotNumber.Matches(trackingInformationViewModel.PrimaryIdentifier));
         if (existingLot != null)
         {
-          // A repeated lot number adds 1 to the stored quantity, whatever quantity the repeated
-          // entry has.
-          existingLot.Quantity++;
+          // A repeated lot number adds the repeated entry's quantity to the stored quantity.
+          existingLot.Quantity += trackingInformationViewModel.Quantity.ToDecimal();
         }
         else
         {

@@ -242,5 +242,20 @@ namespace IxreVio.Tests.Jobs
 			order.AdjustAssemblyShipQuantity("1");
 			Assert.Equal((3m, 0m), (kit.QuantityShipped, kit.QuantityBackordered));
 		}
+
+		/// <summary>A lot-tracked hardgood line of welding rod, ordered 5, with the given lots on it.</summary>
+		private static Tims.ViewModels.OrderLineViewModelHardgoodLotTracked _RodLine(params OrderLot[] lots) =>
+			new Tims.ViewModels.OrderLineViewModelHardgoodLotTracked(new OrderLine { Supplier = "LIN", Part = "ROD-7018", Location = "01", ItemType = MobileCore.Models.Enums.ItemType.Hardgood, IsLotTracked = true, QuantityOrdered = 5, UnitOfMeasureCount = 1, Lots = lots.ToList() }) { TrackingInfoUpdatedAction = (info, update) => { } };
+
+		/// <summary>With manufacturer lot tracking a lot number may come on two entries, one per manufacturer's lot.</summary>
+		[Fact]
+		public void TwoVerifiedEntriesOfOneLotAreSavedAsOneLotWithBothQuantities()
+		{
+			new TestApp();
+			StaticConfiguration.Order = new OrderConfiguration { IsExpandedLotTrackingEnabled = true, UseMfgLotNumberTracking = true };
+			var line = _RodLine(new OrderLot { LotNumber = "R7018A", ManufacturerLotNumber = "M1", Quantity = 2 }, new OrderLot { LotNumber = "R7018A", ManufacturerLotNumber = "M2", Quantity = 3 });
+			line.Save();
+			Assert.Equal(5m, line.OrderLine.Lots.Single().Quantity);
+		}
 	}
 }
