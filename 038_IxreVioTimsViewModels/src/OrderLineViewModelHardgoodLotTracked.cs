@@ -176,12 +176,12 @@ namespace IxreVio.Tims.ViewModels
     {
       var totalVerifiedQuantity = TrackingInformationViewModels.Any(info => info.ValidityState == TrackingInfoValidityState.IsValid)
                  ? TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.IsValid)
-                                                    .Sum(info => Convert.ToDecimal(info.Quantity))
+                                                    .Sum(info => info.Quantity.ToDecimal())
                  : 0;
 
       var totalInvalidQuantity = TrackingInformationViewModels.Any(info => info.ValidityState == TrackingInfoValidityState.InvalidQuantity)
                  ? TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.InvalidQuantity)
-                                                    .Sum(info => Convert.ToDecimal(info.Quantity))
+                                                    .Sum(info => info.Quantity.ToDecimal())
                  : 0;
 
       var calculatedQuantity = CalculatedQuantityOrdered(true);
@@ -371,7 +371,7 @@ namespace IxreVio.Tims.ViewModels
                                                                       !info.PrimaryIdentifier.StringsNullTrimMatchIgnoreCase(trackingInfoViewModel.PrimaryIdentifier))
                                       ? TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.IsValid &&
                                                                      !info.PrimaryIdentifier.StringsNullTrimMatchIgnoreCase(trackingInfoViewModel.PrimaryIdentifier))
-                                                                   .Sum(info => Convert.ToDecimal(info.Quantity))
+                                                                   .Sum(info => info.Quantity.ToDecimal())
                                       : 0;
         var calculatedQuantity = CalculatedQuantityOrdered(true);
         var quantityRemainingRequired = calculatedQuantity - totalVerifiedQuantity;

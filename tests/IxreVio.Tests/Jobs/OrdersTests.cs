@@ -257,5 +257,20 @@ namespace IxreVio.Tests.Jobs
 			line.Save();
 			Assert.Equal(5m, line.OrderLine.Lots.Single().Quantity);
 		}
+
+		[Fact]
+		public void ALotQuantityClearedAndVerifiedIsRefused_AndTheOrderQuantityCanStillChange()
+		{
+			var app = new TestApp();
+			StaticConfiguration.Order = new OrderConfiguration { IsExpandedLotTrackingEnabled = true };
+			var line = _RodLine(new OrderLot { LotNumber = "R7018A", Quantity = 2 });
+			var lot = line.TrackingInformationViewModels.Single();
+			lot.Quantity = "";
+			lot.VerifyAction(lot);
+			Assert.Contains(app.Dialogs.Shown.OfType<DialogMessage>(), message => message.Message == "Lot quantity must be non-zero");
+			line.OrderLine.QuantityOrdered = 4;
+			line.QuantityChanged(MobileCore.Models.Enums.ShipOrReturn.Ship, string.Empty);
+			Assert.Equal(MobileCore.Models.Enums.TrackingInfoValidityState.InvalidQuantity, lot.ValidityState);
+		}
 	}
 }
