@@ -172,7 +172,7 @@ namespace IxreVio.Tims.ViewModels
                                                                         .TrackingInfoViewModel?.Quantity
                                                                 ?? 1.ToString();
 
-                                                 var quantityInt = Convert.ToInt32(quantity);
+                                                 var quantityInt = Convert.ToInt32(quantity.ToDecimal());
                                                  mScannedCount -= quantityInt;
                                              }
 
@@ -396,9 +396,8 @@ namespace IxreVio.Tims.ViewModels
                       vm.ShipOrReturn == mShipOrReturn))
             {
                 // Scans already on the line count toward the scanned total from the start.
-                // Quantity is a string, so a null value adds 0 and non-numeric text throws
-                // FormatException here.
-                mScannedCount += Convert.ToInt32(viewModel.Quantity);
+                // Quantity is a string, so a null, cleared or non-numeric value adds 0.
+                mScannedCount += Convert.ToInt32(viewModel.Quantity.ToDecimal());
                 // These keys mark tracking info that existed before the page opened, so Cancel
                 // removes only what this session added.
                 mExistingTrackingInfoIds.Add(viewModel.UniqueKey);
@@ -520,7 +519,7 @@ namespace IxreVio.Tims.ViewModels
                                 // upsert updates it in place by Id.
                                 viewModel = alreadyScannedSuccessfullyModel;
 
-                                var quantity = Convert.ToInt32(viewModel.TrackingInfoViewModel.Quantity);
+                                var quantity = Convert.ToInt32(viewModel.TrackingInfoViewModel.Quantity.ToDecimal());
                                 quantity++;
                                 viewModel.TrackingInfoViewModel.Quantity = quantity.ToString();
                                 viewModel.Barcode = viewModel.TrackingInfoViewModel.ExtendedDisplayString;

@@ -243,9 +243,38 @@ namespace IxreVio.Tests.Jobs
 			Assert.Equal((3m, 0m), (kit.QuantityShipped, kit.QuantityBackordered));
 		}
 
+		/// <summary>Runs work meant for the main thread at once.</summary>
+		private class InlineThreads : MobileCore.Interfaces.ThreadCoordinator.IThreadCoordinator
+		{
+			public void BeginInvokeOnMainThread(Action action) => action();
+			public Task BeginInvokeOnBackgroundThread(Task task) => task;
+		}
+
+		/// <summary>A line's scanning page, with the view model helper 028 registers and the main thread the test's own.</summary>
+		private static Tims.ViewModels.OrderLineScanningPageViewModel _ScanningPage()
+		{
+			var ioc = (MobileCore.IocService.SimpleIoc.MobileCoreSimpleIoc)MobileCore.IocService.IocServiceProvider.Current;
+			ioc.Register<Tims.ViewModels.ViewModelHelper>();
+			ioc.Unregister<MobileCore.Interfaces.ThreadCoordinator.IThreadCoordinator>();
+			ioc.Register<MobileCore.Interfaces.ThreadCoordinator.IThreadCoordinator>(() => new InlineThreads());
+			return new Tims.ViewModels.OrderLineScanningPageViewModel();
+		}
+
 		/// <summary>A lot-tracked hardgood line of welding rod, ordered 5, with the given lots on it.</summary>
 		private static Tims.ViewModels.OrderLineViewModelHardgoodLotTracked _RodLine(params OrderLot[] lots) =>
 			new Tims.ViewModels.OrderLineViewModelHardgoodLotTracked(new OrderLine { Supplier = "LIN", Part = "ROD-7018", Location = "01", ItemType = MobileCore.Models.Enums.ItemType.Hardgood, IsLotTracked = true, QuantityOrdered = 5, UnitOfMeasureCount = 1, Lots = lots.ToList() }) { TrackingInfoUpdatedAction = (info, update) => { } };
+
+		[Fact]
+		public void AScanningPageOpensOnALotWhoseQuantityWasCleared_CountingItAsNone()
+		{
+			new TestApp();
+			StaticConfiguration.Order = new OrderConfiguration { IsExpandedLotTrackingEnabled = true };
+			var line = new Tims.ViewModels.OrderLineViewModelCylinderLotTracked(new OrderLine { Supplier = "AIR", Part = "OX300", Location = "01", ItemType = MobileCore.Models.Enums.ItemType.Gas, IsLotTracked = true, QuantityOrdered = 3, UnitOfMeasureCount = 1, Lots = new List<OrderLot> { new OrderLot { LotNumber = "OX2401", Quantity = 1, ShipOrReturn = MobileCore.Models.Enums.ShipOrReturn.Ship } } });
+			line.TrackingInformationViewModels.Single().Quantity = "";
+			var page = _ScanningPage();
+			page.Initialize(Tuple.Create<Tims.ViewModels.IOrderLineViewModel, MobileCore.Models.Enums.ShipOrReturn>(line, MobileCore.Models.Enums.ShipOrReturn.Ship));
+			Assert.Equal(("Scanned: 0", "OX2401"), (page.ScannedCount, page.ScanViewModels.Single().ScannedBarcode));
+		}
 
 		/// <summary>With manufacturer lot tracking a lot number may come on two entries, one per manufacturer's lot.</summary>
 		[Fact]
