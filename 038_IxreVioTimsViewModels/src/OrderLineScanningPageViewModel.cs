@@ -223,13 +223,16 @@ namespace IxreVio.Tims.ViewModels
                                              }
                                              else
                                              {
-                                                 // The row takes the chosen lot's number.
+                                                 // The row takes the chosen lot's number and its
+                                                 // manufacturer's lot number, which the first found
+                                                 // item may not hold.
                                                  localViewModel.MatchedItems[0].SearchText = lotDictionary[selectedAction].LotNumber;
                                                  var scannedInfoViewModel =
                                                      mOrderLineViewModel.AddTrackingInfoViewModel(
                                                          localViewModel.MatchedItems[0]);
                                                  if (scannedInfoViewModel != null)
                                                  {
+                                                     scannedInfoViewModel.SecondaryIdentifier = lotDictionary[selectedAction].ManufacturerLotNumber;
                                                      scannedInfoViewModel.ShipOrReturn = mShipOrReturn;
                                                      localViewModel.Barcode = scannedInfoViewModel.ExtendedDisplayString;
                                                      localViewModel.TrackingInfoViewModel =

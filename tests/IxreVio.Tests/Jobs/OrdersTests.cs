@@ -265,6 +265,34 @@ namespace IxreVio.Tests.Jobs
 			new Tims.ViewModels.OrderLineViewModelHardgoodLotTracked(new OrderLine { Supplier = "LIN", Part = "ROD-7018", Location = "01", ItemType = MobileCore.Models.Enums.ItemType.Hardgood, IsLotTracked = true, QuantityOrdered = 5, UnitOfMeasureCount = 1, Lots = lots.ToList() }) { TrackingInfoUpdatedAction = (info, update) => { } };
 
 		[Fact]
+		public async Task AScannedLotWithSeveralMatchesTakesTheChosenLot_WithItsManufacturerLot()
+		{
+			using (var service = new HttpStub())
+			{
+				var app = new TestApp();
+				app.LocalSettings.HardReset();
+				app.LocalSettings.MobileEndpoint = service.Url;
+				app.LocalSettings.TimsMobileServiceVersion = MobileCore.Models.Enums.TimsMobileServiceVersion.Version1_0_0_0;
+				app.LocalSettings.AuthorizationToken = "header.payload.signature";
+				StaticConfiguration.Order = new OrderConfiguration { IsExpandedLotTrackingEnabled = true };
+				CurrentOrder.Instance = new Order();
+				// The scanned lot finds two rod items, each holding a lot with its manufacturer's lot number.
+				Inventory Found(string lot) => new Inventory { Supplier = "LIN", Part = "ROD-7018", ItemType = MobileCore.Models.Enums.ItemType.Hardgood, Locations = new List<InventoryLocation> { new InventoryLocation { Location = "01", Lots = new List<Lot> { new Lot { LotNumber = lot, ManufacturersLotNumber = "M" + lot, QuantityReceived = 10 } } } } };
+				service.Answer = (path, body) => (200, Newtonsoft.Json.JsonConvert.SerializeObject(new { AcknowledgeType = MobileCore.Core.AcknowledgeType.Success, Value = new[] { Found("R7018A"), Found("R7018B") } }));
+				var page = _ScanningPage();
+				page.Initialize(Tuple.Create<Tims.ViewModels.IOrderLineViewModel, MobileCore.Models.Enums.ShipOrReturn>(_RodLine(), MobileCore.Models.Enums.ShipOrReturn.Ship));
+				page.SearchCommand.Execute(new MobileCore.Models.BarcodeScanner.Barcode("R7018"));
+				for (var deadline = DateTime.UtcNow.AddSeconds(20); page.ScanViewModels.Single().State != Tims.ViewModels.OrderLineScanState.Error; await Task.Delay(50)) Assert.True(DateTime.UtcNow < deadline);
+				var row = page.ScanViewModels.Single();
+				page.ListItemTappedCommand.Execute(row);
+				var sheet = app.Dialogs.Shown.OfType<DialogActionSheet>().Single();
+				Assert.Equal(new[] { "R7018A", "R7018B", "Discard Scan" }, sheet.Prompts);
+				sheet.SelectedAction(1);
+				Assert.Equal(("R7018B", "MR7018B"), (row.TrackingInfoViewModel.PrimaryIdentifier, row.TrackingInfoViewModel.SecondaryIdentifier));
+			}
+		}
+
+		[Fact]
 		public void AScanningPageOpensOnALotWhoseQuantityWasCleared_CountingItAsNone()
 		{
 			new TestApp();
