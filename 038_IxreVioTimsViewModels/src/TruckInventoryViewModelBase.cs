@@ -161,9 +161,8 @@ namespace IxreVio.Tims.ViewModels
             get { return mQuantityLoadedUnloadedPrimaryUom.ToStringUsingDecimalPlaces(); }
             set
             {
-                // Convert.ToDecimal throws on non-numeric text that is not blank. Blank text
-                // becomes zero.
-                mQuantityLoadedUnloadedPrimaryUom = string.IsNullOrWhiteSpace(value) ? decimal.Zero : Convert.ToDecimal(value);
+                // Non-numeric or blank text becomes zero.
+                mQuantityLoadedUnloadedPrimaryUom = decimal.TryParse(value, out var quantity) ? quantity : decimal.Zero;
                 _SetQuantityLoadedUnloaded();
             }
         }
@@ -178,7 +177,7 @@ namespace IxreVio.Tims.ViewModels
                 var secondaryUom = InventoryItem.GetUnitOfMeasure(1);
                 if (secondaryUom != null)
                 {
-                    mQuantityLoadedUnloadedSecondaryUom = string.IsNullOrWhiteSpace(value) ? decimal.Zero : Convert.ToDecimal(value);
+                    mQuantityLoadedUnloadedSecondaryUom = decimal.TryParse(value, out var quantity) ? quantity : decimal.Zero;
                     _SetQuantityLoadedUnloaded();
                 }
             }
@@ -192,7 +191,7 @@ namespace IxreVio.Tims.ViewModels
                 var tertiaryUom = InventoryItem.GetUnitOfMeasure(2);
                 if (tertiaryUom != null)
                 {
-                    mQuantityLoadedUnloadedTertiaryUom = string.IsNullOrWhiteSpace(value) ? decimal.Zero : Convert.ToDecimal(value); ;
+                    mQuantityLoadedUnloadedTertiaryUom = decimal.TryParse(value, out var quantity) ? quantity : decimal.Zero; ;
                     _SetQuantityLoadedUnloaded();
                 }
             }

@@ -46,7 +46,7 @@ namespace IxreVio.Tims.ViewModels
             get { return mQuantityLoadedUnloadedPrimaryUom.ToStringUsingDecimalPlaces(); }
             set
             {
-                mQuantityLoadedUnloadedPrimaryUom = string.IsNullOrWhiteSpace(value) ? decimal.Zero : System.Convert.ToDecimal(value);
+                mQuantityLoadedUnloadedPrimaryUom = decimal.TryParse(value, out var quantity) ? quantity : decimal.Zero;
                 // Always writes the unloaded quantity, even while the truck is being loaded.
                 InventoryItem.QuantityUnloaded = mQuantityLoadedUnloadedPrimaryUom + TrackingInformationViewModels.Count;
 
