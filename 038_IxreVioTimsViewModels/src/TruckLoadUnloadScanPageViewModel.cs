@@ -417,7 +417,7 @@ namespace IxreVio.Tims.ViewModels
         {
             var duplicateBarcode = false;
             var hasInvResults = results.HasData();
-            var hasNoInvResults = !results.HasData();
+            var hasNoInvResults = results == null;
 
             if (hasInvResults && mIsItemScanning)
             {
