@@ -188,7 +188,8 @@ namespace IxreVio.Tims.ViewModels
             }
         }
 
-        private TruckLoadItemType mPageMode;
+        // The page opens on the first tab, Cylinders, unless the item scanned for picks another.
+        private TruckLoadItemType mPageMode = TruckLoadItemType.Cylinders;
         public TruckLoadItemType PageMode
         {
             get { return mPageMode; }
@@ -560,8 +561,8 @@ namespace IxreVio.Tims.ViewModels
         }
 
         /// <summary>
-        /// Preloaded items go straight in as successful scans with an empty barcode, so they merge
-        /// by supplier-part with any later matching scan.
+        /// Preloaded items go straight in as successful scans with an empty barcode, on the tab of
+        /// their item type, so they merge by supplier-part with any later matching scan.
         /// </summary>
         private void _LoadItem(Inventory item)
         {
@@ -571,6 +572,11 @@ namespace IxreVio.Tims.ViewModels
             {
                 ListItemTappedCommand = ListItemTappedCommand,
                 Index = mScanCounter,
+                TruckLoadItemType = item.ItemType == ItemType.Gas
+                    ? TruckLoadItemType.Cylinders
+                    : item.ItemType == ItemType.Rental
+                        ? TruckLoadItemType.Rentals
+                        : TruckLoadItemType.Hardgoods
             };
 
             scanViewModel.UpdateSearchResults(new List<Inventory> { item });
