@@ -562,7 +562,8 @@ namespace IxreVio.Tims.ViewModels
 
         /// <summary>
         /// Preloaded items go straight in as successful scans with an empty barcode, on the tab of
-        /// their item type, so they merge by supplier-part with any later matching scan.
+        /// their item type and with the quantity they came with, so they merge by supplier-part
+        /// with any later matching scan.
         /// </summary>
         private void _LoadItem(Inventory item)
         {
@@ -579,7 +580,9 @@ namespace IxreVio.Tims.ViewModels
                         : TruckLoadItemType.Hardgoods
             };
 
+            var quantityLoadedUnloaded = mScanningForTruckLoad ? item.QuantityLoaded : item.QuantityUnloaded;
             scanViewModel.UpdateSearchResults(new List<Inventory> { item });
+            scanViewModel.InventoryItemViewModel.SetQuantityLoadedUnloaded(quantityLoadedUnloaded);
             scanViewModel.State = BarcodeScanStateType.Success;
             _UpsertScanViewModel(scanViewModel);
         }
