@@ -54,6 +54,19 @@ namespace IxreVio.Tests.Jobs
 		}
 
 		[Fact]
+		public void TruckLoadScans_ANonNumberQuantityCountsZero_PreloadedItemsKeepTheirQuantity_AScanOnTheOpeningTabMatches_AnUnknownBarcodeIsNotFound()
+		{
+			var run = Run("tap 5\ntap 8\nwait\nitem 6 0\nwait\ntap 7\nwait\nitem 6 0\ntype 1 2\ntype 1 two\ntype 1 3\ntap 3\ntap 8\nwait" +
+				"\ntype 3 OX300\nwait\ntype 3 ZZZ99\nwait\nitem 12 0\nanswer 1\ntap 14\nanswer 1\nwait");
+			Assert.Matches(@"Loaded:\s+0\s+\(4 short\)", Screen(run, 10));
+			Assert.Contains("0: AIR OX300 | Oxygen 300 cf | Qty: 3", Screen(run, 14));
+			var scans = Screen(run, 18);
+			Assert.Contains("0: Barcode not found", scans);
+			Assert.Contains("1: AIR OX300 | Oxygen 300 cf | Qty: 4", scans);
+			Assert.Contains("0: AIR OX300 | Oxygen 300 cf | Stock: | 0 | On Orders: | 4 | Loaded: | 4", DeviceRun.Last(run));
+		}
+
+		[Fact]
 		public void EisScreens_ANonNumberGetsTheFieldsMessage_AValidScreenIsSaved_ARatingPickerShowsItsChoices()
 		{
 			var run = Run("tap 3\ntap 4\nwait\nitem 7 0\nwait\ntap 17\nitem 4 0\ntype 5 twelve\ntap 12\ntype 5 12\ntap 12\nitem 4 1\npick 2 1");
