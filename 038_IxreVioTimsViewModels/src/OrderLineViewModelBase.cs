@@ -1168,13 +1168,12 @@ namespace IxreVio.Tims.ViewModels
         // to call from their level.
         public virtual ValidationResult Validate()
         {
-            // IsValid is never set to false here. Callers have to check Message to find the
-            // failure.
             var result = new ValidationResult { IsValid = true, Message = new List<string>() };
             // Only an empty value or a literal "0" is rejected. Text such as "0.00" passes this
             // check.
             if (string.IsNullOrEmpty(this.QuantityOrdered) || this.QuantityOrdered.StringsNullTrimMatchIgnoreCase("0"))
             {
+                result.IsValid = false;
                 result.Message.Add("Order quantity cannot be 0.");
             }
 
