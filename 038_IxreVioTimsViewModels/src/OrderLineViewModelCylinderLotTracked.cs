@@ -171,9 +171,9 @@ namespace IxreVio.Tims.ViewModels
             if (IsTrackingInfoOptional(shipOrReturn) || IsTrackingInfoRequired(shipOrReturn))
             {
                 decimal totalLineQuantity = TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.IsValid && shipOrReturn == info.ShipOrReturn)
-                    .Aggregate(0m, (current, info) => current + Convert.ToDecimal(info.Quantity));
+                    .Aggregate(0m, (current, info) => current + info.Quantity.ToDecimal());
                 decimal totalRevertQuantity = TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.InvalidQuantity && shipOrReturn == info.ShipOrReturn)
-                    .Aggregate(0m, (current, info) => current + Convert.ToDecimal(info.Quantity));
+                    .Aggregate(0m, (current, info) => current + info.Quantity.ToDecimal());
                 // With PrintShipsReturns set, the ship and return counts on the line are the
                 // targets for lot totals; otherwise both directions are measured against the
                 // calculated ordered quantity. For example, 5 shipped with 3 verified lots leaves
@@ -225,14 +225,13 @@ namespace IxreVio.Tims.ViewModels
             OrderLine.Lots = new List<OrderLot>();
             foreach (var trackingInformationViewModel in TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.IsValid))
             {
-                // Lots are merged by direction and lot number, and each extra match adds exactly 1
-                // to the first lot's quantity. The second row's own quantity is not added. For
-                // example, two verified rows for lot A with quantities 2 and 3 save as one lot of
-                // 3.
+                // Lots are merged by direction and lot number, and each extra match adds its own
+                // quantity to the first lot's. For example, two verified rows for lot A with
+                // quantities 2 and 3 save as one lot of 5.
                 OrderLot existingLot = OrderLine.Lots.FirstOrDefault(lot => lot.ShipOrReturn == trackingInformationViewModel.ShipOrReturn && lot.LotNumber.Matches(trackingInformationViewModel.PrimaryIdentifier));
                 if (existingLot != null)
                 {
-                    existingLot.Quantity += 1;
+                    existingLot.Quantity += trackingInformationViewModel.Quantity.ToDecimal();
                 }
                 else
                 {
@@ -378,7 +377,7 @@ namespace IxreVio.Tims.ViewModels
                 && !info.PrimaryIdentifier.StringsNullTrimMatchIgnoreCase(trackingInfoViewModel.PrimaryIdentifier))
                     ? TrackingInformationViewModels.Where(info => info.ValidityState == TrackingInfoValidityState.IsValid
                     && info.ShipOrReturn == trackingInfoViewModel.ShipOrReturn
-                    && !info.PrimaryIdentifier.StringsNullTrimMatchIgnoreCase(trackingInfoViewModel.PrimaryIdentifier)).Sum(info => Convert.ToDecimal(info.Quantity)) : 0;
+                    && !info.PrimaryIdentifier.StringsNullTrimMatchIgnoreCase(trackingInfoViewModel.PrimaryIdentifier)).Sum(info => info.Quantity.ToDecimal()) : 0;
                 decimal compareValue;
                 if (OrderLine.PrintShipsReturns)
                 {

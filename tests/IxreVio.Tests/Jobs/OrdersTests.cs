@@ -177,6 +177,36 @@ namespace IxreVio.Tests.Jobs
 				Assert.Matches(@"Delivery 005\d{5}-00\n[\s\S]*\n       0: CYLINDERS \(1\) \| AIR AR300  \(01\) \| EA \(1\) \| Argon 300 cf \| Order qty \| 2 @ \$62\.50\n", delivered);
 			}
 		}
+
+		[Fact]
+		public void ALotTrackedCylinderLine_ItsLotQuantityCleared_TakesANewOrderQuantity_AndTwoRowsOfOneLotSaveBothQuantities()
+		{
+			// With a second OX300 lot in stock, the line's lots OX2401 (2) and OX2402 (1): the first one's quantity is cleared,
+			// the second one's entered again, then the order quantity changed.
+			var root = new DirectoryInfo(AppContext.BaseDirectory);
+			while (!File.Exists(Path.Combine(root.FullName, "IxreVio.sln"))) root = root.Parent;
+			var data = Path.Combine(Path.GetTempPath(), "ixrevio-lots-" + Guid.NewGuid().ToString("N") + ".json");
+			const string firstLot = "{\"InventoryLotId\":\"32000000-0000-0000-0000-000000000001\"";
+			File.WriteAllText(data, File.ReadAllText(Path.Combine(root.FullName, "stubs", "Server", "data.json")).Replace(firstLot,
+				"{\"InventoryLotId\":\"32000000-0000-0000-0000-000000000009\",\"Supplier\":\"AIR\",\"Part\":\"OX300\",\"Location\":\"01\",\"LotNumber\":\"OX2402\",\"QuantityReceived\":20}," + firstLot));
+			using (var twoLots = new ServerFixture("--data", data))
+			{
+				var run = DeviceRun.Run(twoLots.Url, ToAcme + "\ntap 10\nwait\nback\nwait\ntap 15\nwait\ntype 2 OX300\nwait\nitem 6 0\nwait\nanswer 1\nanswer 1\ntype 3 3\nwait" +
+					"\ntap 5\nwait\ntype 1 OX2401\nwait\nscan OX2401\nwait\ntype 1 OX2402\nwait\ntap 7\nwait\ntype 5 \nwait\ntype 7 1\nwait\ntype 3 4\nwait");
+				Assert.Contains("[5]  entry: 2\n[6]  entry: OX2402\n[7]  entry: 1", After(run, "tap 7"));
+				Assert.DoesNotContain("!! crash", run);
+				Assert.Contains("$156.00", DeviceRun.Last(run));
+			}
+
+			// A saved line holding lot OX2401 twice (by manufacturer lot) keeps both quantities when saved again.
+			new TestApp();
+			StaticConfiguration.Order = new OrderConfiguration { IsExpandedLotTrackingEnabled = true };
+			CurrentOrder.Instance = new Order();
+			OrderLot Lot(string manufacturerLot, decimal quantity) => new OrderLot { LotNumber = "OX2401", ManufacturerLotNumber = manufacturerLot, Quantity = quantity, ShipOrReturn = MobileCore.Models.Enums.ShipOrReturn.Ship };
+			var line = new Tims.ViewModels.OrderLineViewModelCylinderLotTracked(new OrderLine { Supplier = "AIR", Part = "OX300", Location = "01", ItemType = MobileCore.Models.Enums.ItemType.Gas, IsLotTracked = true, QuantityOrdered = 5, UnitOfMeasureCount = 1, Lots = new List<OrderLot> { Lot("MOX2401", 2), Lot("MOX2402", 3) } });
+			line.Save();
+			Assert.Equal(5m, Assert.Single(line.OrderLine.Lots).Quantity);
+		}
 	}
 
 	/// <summary>The rules an order line's price and quantities rest on: a location keeps the customer's price per unit of measure and gives it, with what it has available, to the line.</summary>
