@@ -236,18 +236,25 @@ namespace IxreVio.Tests.Jobs
 			Assert.Equal(5m, unpriced.ItemPrice);
 		}
 
+		/// <summary>An app signed in to the given service, with expanded lot tracking on and a new current order.</summary>
+		private static TestApp _App(HttpStub service)
+		{
+			var app = new TestApp();
+			app.LocalSettings.HardReset();
+			app.LocalSettings.MobileEndpoint = service.Url;
+			app.LocalSettings.TimsMobileServiceVersion = MobileCore.Models.Enums.TimsMobileServiceVersion.Version1_0_0_0;
+			app.LocalSettings.AuthorizationToken = "header.payload.signature";
+			StaticConfiguration.Order = new OrderConfiguration { IsExpandedLotTrackingEnabled = true };
+			CurrentOrder.Instance = new Order();
+			return app;
+		}
+
 		[Fact]
 		public async Task ALotSearchFindingSeveralLotsOffersThemToChooseFrom_AndTheChosenOneIsVerified()
 		{
 			using (var service = new HttpStub())
 			{
-				var app = new TestApp();
-				app.LocalSettings.HardReset();
-				app.LocalSettings.MobileEndpoint = service.Url;
-				app.LocalSettings.TimsMobileServiceVersion = MobileCore.Models.Enums.TimsMobileServiceVersion.Version1_0_0_0;
-				app.LocalSettings.AuthorizationToken = "header.payload.signature";
-				StaticConfiguration.Order = new OrderConfiguration { IsExpandedLotTrackingEnabled = true };
-				CurrentOrder.Instance = new Order();
+				var app = _App(service);
 				// A lot-tracked OX300 line; the lot search at its location finds two items, each holding a lot.
 				Inventory Found(string lot) => new Inventory { Supplier = "AIR", Part = "OX300", ItemType = MobileCore.Models.Enums.ItemType.Gas, Locations = new List<InventoryLocation> { new InventoryLocation { Location = "01", Lots = new List<Lot> { new Lot { LotNumber = lot, QuantityReceived = 10 } } } } };
 				service.Answer = (path, body) => (200, Newtonsoft.Json.JsonConvert.SerializeObject(new { AcknowledgeType = MobileCore.Core.AcknowledgeType.Success, Value = new[] { Found("OX2401"), Found("OX2402") } }));
@@ -299,13 +306,7 @@ namespace IxreVio.Tests.Jobs
 		{
 			using (var service = new HttpStub())
 			{
-				var app = new TestApp();
-				app.LocalSettings.HardReset();
-				app.LocalSettings.MobileEndpoint = service.Url;
-				app.LocalSettings.TimsMobileServiceVersion = MobileCore.Models.Enums.TimsMobileServiceVersion.Version1_0_0_0;
-				app.LocalSettings.AuthorizationToken = "header.payload.signature";
-				StaticConfiguration.Order = new OrderConfiguration { IsExpandedLotTrackingEnabled = true };
-				CurrentOrder.Instance = new Order();
+				var app = _App(service);
 				// The scanned lot finds two rod items, each holding a lot with its manufacturer's lot number.
 				Inventory Found(string lot) => new Inventory { Supplier = "LIN", Part = "ROD-7018", ItemType = MobileCore.Models.Enums.ItemType.Hardgood, Locations = new List<InventoryLocation> { new InventoryLocation { Location = "01", Lots = new List<Lot> { new Lot { LotNumber = lot, ManufacturersLotNumber = "M" + lot, QuantityReceived = 10 } } } } };
 				service.Answer = (path, body) => (200, Newtonsoft.Json.JsonConvert.SerializeObject(new { AcknowledgeType = MobileCore.Core.AcknowledgeType.Success, Value = new[] { Found("R7018A"), Found("R7018B") } }));
