@@ -134,14 +134,14 @@ namespace IxreVio.Tests.Managers
 		}
 
 		[Fact]
-		public async Task ARefusedLocationDownloadLeavesNoLocationsAndAFailedRecordWithTheReason()
+		public async Task ARefusedLocationDownloadKeepsTheStoredLocationsAndAFailedRecordWithTheReason()
 		{
 			Get<ILocationDataAccess>().Save(new List<Location> { new Location { LocationId = Guid.NewGuid(), LocationCode = "01", Description = "Main plant" } });
 			mService.Answer = (path, body) => _Refused("Locations are being rebuilt.");
 
 			var result = await Get<IConfigurationManager>().RetrieveLocations();
 			Assert.False(result.Success);
-			Assert.Empty(Get<ILocationDataAccess>().SelectAll());
+			Assert.Equal("01", Assert.Single(Get<ILocationDataAccess>().SelectAll()).LocationCode);
 			var record = Get<IApplicationDataAccess>().Select<LocationsConfiguration>(ApplicationDataAccessKeyType.LocationsConfiguration);
 			Assert.Equal((ConfigurationState.FailedDownloading, false), (record.ConfigurationState, record.WasLastRetrievalSuccess));
 			Assert.Equal("Locations are being rebuilt.", record.LastRetrievalErrorMessage);
