@@ -44,11 +44,7 @@ namespace IxreVio.Tims.ViewModels
                 mInventoryItem = data as Inventory;
                 if (mInventoryItem != null)
                 {
-                    PageMode = mInventoryItem.ItemType == ItemType.Gas
-                        ? TruckLoadItemType.Cylinders
-                        : mInventoryItem.ItemType == ItemType.Rental
-                            ? TruckLoadItemType.Rentals
-                            : TruckLoadItemType.Hardgoods;
+                    PageMode = _TruckLoadItemTypeOf(mInventoryItem.ItemType);
                 }
             }
             else
@@ -573,11 +569,7 @@ namespace IxreVio.Tims.ViewModels
             {
                 ListItemTappedCommand = ListItemTappedCommand,
                 Index = mScanCounter,
-                TruckLoadItemType = item.ItemType == ItemType.Gas
-                    ? TruckLoadItemType.Cylinders
-                    : item.ItemType == ItemType.Rental
-                        ? TruckLoadItemType.Rentals
-                        : TruckLoadItemType.Hardgoods
+                TruckLoadItemType = _TruckLoadItemTypeOf(item.ItemType)
             };
 
             var quantityLoadedUnloaded = mScanningForTruckLoad ? item.QuantityLoaded : item.QuantityUnloaded;
@@ -585,6 +577,19 @@ namespace IxreVio.Tims.ViewModels
             scanViewModel.InventoryItemViewModel.SetQuantityLoadedUnloaded(quantityLoadedUnloaded);
             scanViewModel.State = BarcodeScanStateType.Success;
             _UpsertScanViewModel(scanViewModel);
+        }
+
+        /// <summary>
+        /// The tab an item type is listed on: gas on Cylinders, rentals on Rentals, anything else
+        /// on Hardgoods.
+        /// </summary>
+        private static TruckLoadItemType _TruckLoadItemTypeOf(ItemType itemType)
+        {
+            return itemType == ItemType.Gas
+                ? TruckLoadItemType.Cylinders
+                : itemType == ItemType.Rental
+                    ? TruckLoadItemType.Rentals
+                    : TruckLoadItemType.Hardgoods;
         }
 
         private void _PerformLookup(Barcode barcode, string location, Inventory matchingInventoryItem)
