@@ -48,6 +48,16 @@ namespace IxreVio.Tests
 
 		public static string DataFolder => Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 
+		/// <summary>A temporary copy of the server stand-in's data.json with the given edit, for a server started with --data.</summary>
+		public static string EditedServerData(Func<string, string> edit)
+		{
+			var root = new DirectoryInfo(AppContext.BaseDirectory);
+			while (!File.Exists(Path.Combine(root.FullName, "IxreVio.sln"))) root = root.Parent;
+			var data = Path.Combine(Path.GetTempPath(), "ixrevio-data-" + Guid.NewGuid().ToString("N") + ".json");
+			File.WriteAllText(data, edit(File.ReadAllText(Path.Combine(root.FullName, "stubs", "Server", "data.json"))));
+			return data;
+		}
+
 		public static int FreePort()
 		{
 			var listener = new TcpListener(IPAddress.Loopback, 0);

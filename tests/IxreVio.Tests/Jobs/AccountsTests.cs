@@ -82,12 +82,12 @@ namespace IxreVio.Tests.Jobs
 		public void QuickOrderCardPayment_AHostedCardSetupThatFailsShowsItsErrorAtOnce()
 		{
 			// The main plant's card merchant takes new cards on a hosted page (ElementPs).
-			var root = new DirectoryInfo(AppContext.BaseDirectory);
-			while (!File.Exists(Path.Combine(root.FullName, "IxreVio.sln"))) root = root.Parent;
-			var data = JObject.Parse(File.ReadAllText(Path.Combine(root.FullName, "stubs", "Server", "data.json")));
-			data["branches"][0]["Merchant"]["MerchantType"] = 2;
-			var file = Path.Combine(Path.GetTempPath(), "ixrevio-data-" + Guid.NewGuid().ToString("N") + ".json");
-			File.WriteAllText(file, data.ToString());
+			var file = TestSupport.EditedServerData(json =>
+			{
+				var data = JObject.Parse(json);
+				data["branches"][0]["Merchant"]["MerchantType"] = 2;
+				return data.ToString();
+			});
 			using (var server = new ServerFixture("--data", file))
 			{
 				var run = DeviceRun.Run(server.Url, DeviceRun.LogIn + "\ntap 3\ntap 8\nwait\ntype 3 C1001\nwait\nitem 5 0\nwait\nback\nwait\ntap 15\nwait\ntap 7\nwait\ntap 1\n" +

@@ -99,10 +99,7 @@ namespace IxreVio.Tests.Jobs
 			Assert.Contains("0: INV-499870 | 4/12/2025 | Qty: 12 @ $10.50 | $126.00 | Purchase order PO-7702", DeviceRun.Last(run));
 
 			// A quote the server keeps with no expiration date is listed among the customer's quotes, with no date.
-			var root = new DirectoryInfo(AppContext.BaseDirectory);
-			while (!File.Exists(Path.Combine(root.FullName, "IxreVio.sln"))) root = root.Parent;
-			var data = Path.Combine(Path.GetTempPath(), "ixrevio-quote-" + Guid.NewGuid().ToString("N") + ".json");
-			File.WriteAllText(data, File.ReadAllText(Path.Combine(root.FullName, "stubs", "Server", "data.json")).Replace("\"QuoteExpirationDate\":\"2027-06-19T00:00:00\",", ""));
+			var data = TestSupport.EditedServerData(json => json.Replace("\"QuoteExpirationDate\":\"2027-06-19T00:00:00\",", ""));
 			using (var noExpiry = new ServerFixture("--data", data))
 				Assert.Contains("0: 00500151-00 | Created: | 5/20/2025 | Expires: | LIN ROD-7018  (01) | Qty: 2", DeviceRun.Last(DeviceRun.Run(noExpiry.Url, ToAcme + "\ntap 4\nwait\ntap 5\nwait")));
 		}
@@ -183,11 +180,8 @@ namespace IxreVio.Tests.Jobs
 		{
 			// With a second OX300 lot in stock, the line's lots OX2401 (2) and OX2402 (1): the first one's quantity is cleared,
 			// the second one's entered again, then the order quantity changed.
-			var root = new DirectoryInfo(AppContext.BaseDirectory);
-			while (!File.Exists(Path.Combine(root.FullName, "IxreVio.sln"))) root = root.Parent;
-			var data = Path.Combine(Path.GetTempPath(), "ixrevio-lots-" + Guid.NewGuid().ToString("N") + ".json");
 			const string firstLot = "{\"InventoryLotId\":\"32000000-0000-0000-0000-000000000001\"";
-			File.WriteAllText(data, File.ReadAllText(Path.Combine(root.FullName, "stubs", "Server", "data.json")).Replace(firstLot,
+			var data = TestSupport.EditedServerData(json => json.Replace(firstLot,
 				"{\"InventoryLotId\":\"32000000-0000-0000-0000-000000000009\",\"Supplier\":\"AIR\",\"Part\":\"OX300\",\"Location\":\"01\",\"LotNumber\":\"OX2402\",\"QuantityReceived\":20}," + firstLot));
 			using (var twoLots = new ServerFixture("--data", data))
 			{
@@ -280,20 +274,13 @@ namespace IxreVio.Tests.Jobs
 			Assert.Equal((3m, 0m), (kit.QuantityShipped, kit.QuantityBackordered));
 		}
 
-		/// <summary>Runs work meant for the main thread at once.</summary>
-		private class InlineThreads : MobileCore.Interfaces.ThreadCoordinator.IThreadCoordinator
-		{
-			public void BeginInvokeOnMainThread(Action action) => action();
-			public Task BeginInvokeOnBackgroundThread(Task task) => task;
-		}
-
 		/// <summary>A line's scanning page, with the view model helper 028 registers and the main thread the test's own.</summary>
 		private static Tims.ViewModels.OrderLineScanningPageViewModel _ScanningPage()
 		{
 			var ioc = (MobileCore.IocService.SimpleIoc.MobileCoreSimpleIoc)MobileCore.IocService.IocServiceProvider.Current;
 			ioc.Register<Tims.ViewModels.ViewModelHelper>();
 			ioc.Unregister<MobileCore.Interfaces.ThreadCoordinator.IThreadCoordinator>();
-			ioc.Register<MobileCore.Interfaces.ThreadCoordinator.IThreadCoordinator>(() => new InlineThreads());
+			ioc.Register<MobileCore.Interfaces.ThreadCoordinator.IThreadCoordinator>(() => new CylinderScanPageRulesTests.Inline());
 			return new Tims.ViewModels.OrderLineScanningPageViewModel();
 		}
 
